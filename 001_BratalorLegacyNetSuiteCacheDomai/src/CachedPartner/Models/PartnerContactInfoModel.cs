@@ -1,0 +1,22 @@
+using Bratalor.LegacyNetSuiteCache.Domain.Common.Models;
+
+namespace Bratalor.LegacyNetSuiteCache.Domain.CachedPartner.Models
+{
+    /// <summary>
+    /// Contact details kept on a cached partner; each default address may be null when none is set.
+    /// </summary>
+    public class PartnerContactInfoModel
+    {
+        public string Phone { get; set; }
+
+        public string Email { get; set; }
+
+        public string Fax { get; set; }
+
+        public string Url { get; set; }
+
+        public AddressModel DefaultShippingAddress { get; set; }
+
+        public AddressModel DefaultBillingAddress { get; set; }
+    }
+}

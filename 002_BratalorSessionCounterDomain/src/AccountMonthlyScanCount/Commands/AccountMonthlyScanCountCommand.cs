@@ -1,0 +1,19 @@
+using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Commands.Requests;
+using SyroRix.CloudCore.Domain;
+
+namespace Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Commands;
+
+/// <summary>
+/// Command wrapper for account-level requests, carrying the account identifier and the acting user
+/// id.
+/// </summary>
+public class AccountMonthlyScanCountCommand<T> : AggregateCommand<AccountMonthlyScanCountIdentifier, T> where T : IAccountMonthlyScanCountRequest
+{
+    public AccountMonthlyScanCountCommand(
+        AccountMonthlyScanCountIdentifier identifier,
+        T request,
+        string userId)
+        : base(identifier, request, userId)
+    {
+    }
+}

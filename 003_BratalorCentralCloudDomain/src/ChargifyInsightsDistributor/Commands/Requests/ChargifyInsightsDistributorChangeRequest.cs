@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Commands.Requests
+{
+    /// <summary>
+    /// Renames and archives a record; the name stays required and unique among the others.
+    /// </summary>
+    public class ChargifyInsightsDistributorChangeRequest : IChargifyInsightsDistributorRequest, IAggregateRequest
+    {
+        [Required]
+        public string Name { get; set; }
+
+        public bool Archived { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Central.Cloud.Domain.ChargifyProProduct.Commands.Requests
+{
+    public class ChargifyProProductChangeRequest : IChargifyProProductRequest, IAggregateRequest
+    {
+        [Required]
+        public string Handle { get; set; }
+
+        /// <summary>
+        /// Not required, so an omitted value reads as false and un-archives.
+        /// </summary>
+        public bool Archived { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Central.Cloud.Domain.Customer.Commands.Requests;
+
+/// <summary>
+/// Updates contact details and partner payout details together in one command; both parts are
+/// required.
+/// </summary>
+public class CustomerChangeContactInfoAndPartnerRequest : ICustomerRequest, IAggregateRequest
+{
+    [Required]
+    public CustomerChangeContactInfoRequest Customer { get; set; }
+
+    [Required]
+    public CustomerChangePartnerRequest Partner { get; set; }
+}

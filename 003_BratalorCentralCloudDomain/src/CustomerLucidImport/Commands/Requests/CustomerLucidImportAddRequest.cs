@@ -1,0 +1,11 @@
+namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands.Requests
+{
+    using SyroRix.CloudCore.Domain.Requests;
+
+    /// <summary>
+    ///     The creation information for a <see cref="CustomerLucidImport.Commands.CustomerLucidImportCommand" />
+    /// </summary>
+    public class CustomerLucidImportAddRequest : ICustomerLucidImportRequest
+    {
+    }
+}

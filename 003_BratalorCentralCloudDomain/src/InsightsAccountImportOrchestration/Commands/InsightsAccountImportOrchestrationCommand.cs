@@ -1,0 +1,21 @@
+using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
+using SyroRix.CloudCore.Domain;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Commands
+{
+    /// <summary>
+    /// Insights account import orchestration command
+    /// </summary>
+    public class InsightsAccountImportOrchestrationCommand<T> : AggregateCommand<InsightsAccountImportOrchestrationIdentifier, T>
+        where T : IAggregateRequest
+    {
+        /// <inheritdoc />
+        public InsightsAccountImportOrchestrationCommand(
+            InsightsAccountImportOrchestrationIdentifier identifier, 
+            T request
+        ) : base(identifier, request)
+        {
+        }
+    }
+}

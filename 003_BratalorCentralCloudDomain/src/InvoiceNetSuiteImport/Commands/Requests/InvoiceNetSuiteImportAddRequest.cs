@@ -1,0 +1,9 @@
+namespace Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Commands.Requests;
+
+/// <summary>
+/// Marker request with no payload of its own.
+/// </summary>
+public class InvoiceNetSuiteImportAddRequest : IInvoiceNetSuiteImportRequest
+{
+    // This Request should not contain any of the SubscriptioNImport character
+}

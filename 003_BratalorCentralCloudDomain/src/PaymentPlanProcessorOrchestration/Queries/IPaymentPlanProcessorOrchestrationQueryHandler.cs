@@ -1,0 +1,16 @@
+using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Models;
+using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using SyroRix.CloudCore.Domain;
+
+namespace Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Queries;
+
+/// <summary>
+/// Query side of the processor orchestration; adds a last-successful lookup to the base.
+/// </summary>
+public interface IPaymentPlanProcessorOrchestrationQueryHandler : IOrchestrationQueryHandler<PaymentPlanProcessorOrchestrationModel>
+{
+    /// <summary>
+    /// Latest run that completed successfully.
+    /// </summary>
+    Task<PaymentPlanProcessorOrchestrationModel> HandleAsync(PaymentPlanProcessorOrchestrationGetLastSuccessfulQuery query, CancellationToken cancellationToken = default);
+}

@@ -1,0 +1,18 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain;
+
+namespace Bratalor.Central.Cloud.Domain.ProClinicEmployee.Queries;
+
+#nullable disable
+/// <summary>
+/// Same keys as the plain by-id query, for the detailed result shape.
+/// </summary>
+public class ProClinicEmployeeGetByIdWithDetailsQuery
+{
+    [Identifier("ProClinicEmployees")]
+    [Required]
+    public string Id { get; set; }
+
+    [Required]
+    public string ClinicId { get; set; }
+}

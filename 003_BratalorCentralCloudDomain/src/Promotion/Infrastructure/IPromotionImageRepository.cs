@@ -1,0 +1,14 @@
+using Bratalor.Central.Cloud.Domain.Common.Models;
+using Bratalor.Central.Cloud.Domain.Promotion.Commands;
+using SyroRix.CloudCore.Domain.Models;
+
+namespace Bratalor.Central.Cloud.Domain.Promotion.Infrastructure
+{
+    /// <summary>
+    /// Stores one uploaded image for a promotion and returns a master and HTML image pair.
+    /// </summary>
+    public interface IPromotionImageRepository
+    {
+        Task<MasterAndHtmlImageModel> InsertAsync(PromotionIdentifier identifier, FileStreamModel fileStream, CancellationToken cancellationToken = default);
+    }
+}

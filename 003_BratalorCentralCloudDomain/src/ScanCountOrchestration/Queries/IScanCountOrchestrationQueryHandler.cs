@@ -1,0 +1,13 @@
+using Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Models;
+using SyroRix.CloudCore.Domain.Orchestration.Queries;
+
+namespace Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Queries
+{
+    /// <summary>
+    /// Adds a last-successful-run lookup to the standard orchestration queries.
+    /// </summary>
+    public interface IScanCountOrchestrationQueryHandler : IOrchestrationQueryHandler<ScanCountOrchestrationModel>
+    {
+        Task<ScanCountOrchestrationModel> HandleAsync(ScanCountOrchestrationGetLastSuccessfulQuery query, CancellationToken cancellationToken = default);
+    }
+}

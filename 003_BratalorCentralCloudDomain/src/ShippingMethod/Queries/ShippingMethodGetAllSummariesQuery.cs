@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Central.Cloud.Domain.ShippingMethod.Queries
+{
+    /// <summary>
+    /// Represents the query message to get all shipping method summaries.
+    /// </summary>
+    public class ShippingMethodGetAllSummariesQuery
+    {
+        /// <summary>
+        /// The query parameters.
+        /// </summary>
+        public ShippingMethodGetAllQuery Query { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests
+{
+    /// <summary>
+    /// Carries no data.
+    /// </summary>
+    public class ShoppingCartProcessInfoStartProcessingRequest : IShoppingCartRequest, IAggregateRequest
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Central.Cloud.Domain.SoftwareProduct.Queries
+{
+    public class SoftwareProductGetAllLibrariesQuery
+    {
+        [Required]
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Central.Cloud.Domain.SoftwareProduct.Queries
+{
+    public class SoftwareProductGetByIdFromCacheQuery
+    {
+        [Required]
+        public string Id { get; set; }
+
+        public string Currency { get; set; }
+    }
+}

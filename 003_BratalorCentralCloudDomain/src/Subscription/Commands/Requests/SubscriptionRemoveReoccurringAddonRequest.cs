@@ -1,0 +1,12 @@
+namespace Bratalor.Central.Cloud.Domain.Subscription.Commands.Requests;
+
+using System.ComponentModel.DataAnnotations;
+
+/// <summary>
+/// Request to remove a recurring add-on; the add-on id must be supplied.
+/// </summary>
+public class SubscriptionRemoveReoccurringAddonRequest : ISubscriptionRequest
+{
+    [Required]
+    public string ReoccurringAddonId { get; set; }
+}

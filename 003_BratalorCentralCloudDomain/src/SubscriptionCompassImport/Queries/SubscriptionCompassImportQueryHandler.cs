@@ -1,0 +1,56 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Infrastructure;
+
+using SyroRix.CloudCore.Domain;
+
+
+using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.CalculatedProperties;
+using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Models;
+
+namespace Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Queries
+{
+    /// <summary>
+    /// Read-side handler that wraps the reader and adds computed properties to every returned
+    /// import record.
+    /// </summary>
+    public class SubscriptionCompassImportQueryHandler : ISubscriptionCompassImportQueryHandler
+    {
+        private readonly ISubscriptionCompassImportReader reader;
+
+        public SubscriptionCompassImportQueryHandler(ISubscriptionCompassImportReader reader)
+        {
+            this.reader = reader;
+        }
+
+        public async Task<SubscriptionCompassImportModel> HandleAsync(SubscriptionCompassImportGetByIdQuery query, CancellationToken cancellationToken = default)
+        {
+            var queryResult = await reader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            // Enrichment mutates the record in place after the read, so the caller always gets
+            // computed properties; a null result from the reader is passed straight to the
+            // calculator.
+            SubscriptionCompassImportPropertyCalculator.AddProperties(queryResult);
+
+            return queryResult;
+        }
+
+        public async Task<PagedResult<SubscriptionCompassImportModel>> HandleAsync(SubscriptionCompassImportGetAllQuery query, CancellationToken cancellationToken = default)
+        {
+            var queryResult = await reader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+
+            // A null or empty page skips enrichment and is returned unchanged, so callers must
+            // allow Items to be null.
+            if (queryResult.Items != null && queryResult.Items.Any())
+            {
+                foreach (var item in queryResult.Items)
+                {
+                    SubscriptionCompassImportPropertyCalculator.AddProperties(item);
+                }
+            }
+
+            return queryResult;
+        }
+
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using Bratalor.Central.Cloud.Domain.Registration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Commands.Requests
+{
+    /// <summary>
+    /// Sets the linked analytics account; accepted only while the import is running.
+    /// </summary>
+    public class SubscriptionInsightsImportSetInsightsAccountIdRequest : IRegistrationRequest, IAggregateRequest
+    {
+        [Required]
+        public string InsightsAccountId { get; set; }
+    }
+}

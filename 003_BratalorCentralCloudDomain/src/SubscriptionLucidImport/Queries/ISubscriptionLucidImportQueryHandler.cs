@@ -1,0 +1,28 @@
+using ZettaVision.CloudCore.Domain;
+using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Models;
+
+namespace Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Queries;
+
+/// <summary>
+///     The interface that represents all the SubscriptionLucidImport related queries
+/// </summary>
+public interface ISubscriptionLucidImportQueryHandler
+{
+    /// <summary>
+    ///     Gets the SubscriptionLucidImportModel model by its id
+    /// </summary>
+    /// <param name="query">The query that represent the parameters for any request</param>
+    /// <param name="cancellationToken">This token is created each time an HTTP request is made</param>
+    /// <returns>A task that represents the asynchronous operation, containing the entity of the query.</returns>
+    Task<SubscriptionLucidImportModel> HandleAsync(SubscriptionLucidImportGetByIdQuery query,
+        CancellationToken cancellationToken = default);
+
+    /// <summary>
+    ///     Query for getting all the available models based using the paging and filtering options
+    /// </summary>
+    /// <param name="query">The query that represent the parameters for any request</param>
+    /// <param name="cancellationToken">This token is created each time an HTTP request is made</param>
+    /// <returns>A task that represents the asynchronous operation, containing the paged result of the query.</returns>
+    Task<PagedResult<SubscriptionLucidImportModel>> HandleAsync(SubscriptionLucidImportGetAllQuery query,
+        CancellationToken cancellationToken = default);
+}

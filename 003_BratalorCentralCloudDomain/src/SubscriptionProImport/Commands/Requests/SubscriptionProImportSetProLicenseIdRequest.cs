@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+using Bratalor.Central.Cloud.Domain.Registration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
+
+namespace Bratalor.Central.Cloud.Domain.SubscriptionProImport.Commands.Requests
+{
+    /// <summary>
+    /// ProLicenseId is required here and validated again by the aggregate.
+    /// </summary>
+    public class SubscriptionProImportSetProLicenseIdRequest : IRegistrationRequest, IAggregateRequest
+	{
+		[Required]
+		public string ProLicenseId { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Models;
+using SyroRix.CloudCore.Domain.Requests;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests
+{
+    /// <summary>
+    /// Carries no data; the request type alone selects the action.
+    /// </summary>
+    public class SubscriptionServiceCreditNetSuiteImportAddRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest 
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using SyroRix.CloudCore.Domain.Requests;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests
+{
+    /// <summary>
+    /// Lets a user close a run that ended in error.
+    /// </summary>
+    public class SubscriptionServiceCreditNetSuiteImportCompletedForUserRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests;
+
+/// <summary>
+///     Request to handle completed user request
+/// </summary>
+public class SubscriptionServiceCreditNetSuiteImportCompletedForUserRequest
+{
+    /// <summary>
+    ///     The userId of the user with a completed job
+    /// </summary>
+    [Required]
+    [MaxLength(64)]
+    public required string CompletedUserId { get; init; }
+}

@@ -1,0 +1,10 @@
+using SyroRix.CloudCore.Domain.Requests;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests
+{
+    /// <summary>
+    /// Closes a run that is still running.
+    /// </summary>
+    public class SubscriptionServiceCreditNetSuiteImportCompletedRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest 
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using SyroRix.CloudCore.Domain.Requests;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests
+{
+    /// <summary>
+    /// Carries no data; the request type alone selects the action.
+    /// </summary>
+    public class SubscriptionServiceCreditNetSuiteImportProcessRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest 
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Requests;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests
+{
+    /// <summary>
+    /// Sets the current balance; each value is also appended to the balance history.
+    /// </summary>
+    public class SubscriptionServiceCreditNetSuiteImportUpdateServiceCreditBalanceRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest
+    {
+        [Required]
+        public decimal ServiceCreditBalance { get; set; } = default;
+    }
+}

@@ -1,0 +1,11 @@
+using SyroRix.CloudCore.Domain;
+using SyroRix.CloudCore.Domain.Models;
+namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrchestration.Queries
+{
+    /// <summary>
+    /// Asks for the most recent orchestration whose status is Completed.
+    /// </summary>
+    public class SubscriptionServiceCreditNetSuiteImportOrchestrationGetLastSuccessfulQuery
+    {
+    }
+}

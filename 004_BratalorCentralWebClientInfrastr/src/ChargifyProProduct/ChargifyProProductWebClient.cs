@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Converters;
+using SyroRix.CloudCore.Domain;
+using Bratalor.Central.Cloud.Domain.ChargifyProProduct;
+using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Commands;
+using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Commands.Requests;
+using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Models;
+using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Queries;
+using Bratalor.Central.WebClient.Domain.ChargifyProProduct;
+using Bratalor.Central.WebClient.Infrastructure.Common;
+using Bratalor.Pro.WebClient.Domain.Product.Models;
+
+namespace Bratalor.Central.WebClient.Infrastructure.ChargifyProProduct
+{
+    /// <summary>
+    /// Lists, fetches, adds and changes billing product mappings.
+    /// </summary>
+    public class ChargifyProProductWebClient : BaseWebClient, IChargifyProProductWebClient
+    {
+        private ChargifyProProductsClient autoWebClient;
+
+        public ChargifyProProductWebClient(HttpClient httpClient, IEnumerable<string> assemblyNames)
+            : base(assemblyNames)
+        {
+            autoWebClient = new ChargifyProProductsClient(httpClient);
+
+            // Enums are sent and read as their names instead of numbers.
+            autoWebClient.JsonSerializerSettings.Converters.Add(new StringEnumConverter());
+        }
+
+        public async Task<ChargifyProProductModel> HandleAsync(ChargifyProProductGetByIdQuery query, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                var response = await autoWebClient
+                    .GetByIdAsync(query.Id, cancellationToken)
+                    .ConfigureAwait(false);
+
+                return response.Result;
+            }
+            catch (Exception ex)
+            {
+                throw domainExceptionMapper.Map(ex);
+            }
+        }
+
+        /// <summary>
+        /// The continuation token comes back in a response header, not the body; null means there
+        /// are no more pages.
+        /// </summary>
+        public async Task<PagedResult<ChargifyProProductModel>> HandleAsync(ChargifyProProductGetAllQuery query, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                var response = await autoWebClient
+                    .GetAllAsync(query?.Archived, query?.SearchText, query?.PageParameters?.MaxItemCount, query?.PageParameters?.ContinuationToken, cancellationToken)
+                    .ConfigureAwait(false);
+
+                return new PagedResult<ChargifyProProductModel>
+                {
+                    Items = response.Result,
+                    ContinuationToken = HttpHeaderReader.GetValue(response.Headers, "continuation-token")
+                };
+            }
+            catch (Exception ex)
+            {
+                throw domainExceptionMapper.Map(ex);
+            }
+        }
+
+        /// <summary>
+        /// With OnlyUnmapped set, only products that have no mapping yet are returned.
+        /// </summary>
+        public async Task<IEnumerable<ProductResponse>> HandleAsync(ChargifyProProductGetAllProProducts query, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                var response = await autoWebClient
+                    .GetAllProProductsAsync(query.OnlyUnmapped, cancellationToken)
+                    .ConfigureAwait(false);
+
+                return response.Result;
+            }
+            catch (Exception ex)
+            {
+                throw domainExceptionMapper.Map(ex);
+            }
+        }
+
+        /// <summary>
+        /// The id comes from the command identifier, so a null command or identifier throws before
+        /// any request is sent.
+        /// </summary>
+        public async Task<ChargifyProProductModel> HandleAsync(ChargifyProProductCommand<ChargifyProProductAddRequest> command, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                var response = await autoWebClient
+                    .AddAsync(command.Identifier.Id, command.Request, cancellationToken)
+                    .ConfigureAwait(false);
+
+                return response.Result;
+            }
+            catch (Exception ex)
+            {
+                throw domainExceptionMapper.Map(ex);
+            }
+        }
+
+        /// <summary>
+        /// The ETag is sent for optimistic concurrency; a stale one comes back as
+        /// OptimisticConcurrencyException through status 412.
+        /// </summary>
+        public async Task<ChargifyProProductModel> HandleAsync(ChargifyProProductCommand<ChargifyProProductChangeRequest> command, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                var response = await autoWebClient
+                    .ChangeAsync(command?.Identifier?.Id, command?.Identifier?.ETag, command?.Request, cancellationToken)
+                    .ConfigureAwait(false);
+
+                return response.Result;
+            }
+            catch (Exception ex)
+            {
+                throw domainExceptionMapper.Map(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Bratalor.Insights.Cloud.Domain.Account.Models;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
+{
+    /// <summary>
+    /// Replaces the account's advanced food settings.
+    /// </summary>
+    public class AccountChangeAdvancedFoodSettingsRequest : IAccountRequest
+    {
+        public AccountSettingsAdvancedFoodModel AdvancedFoodSettings { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using Bratalor.Insights.Cloud.Domain.Account.Models;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
+{
+    /// <summary>
+    /// Replaces the account's compass settings.
+    /// </summary>
+    public class AccountChangeCompassSettingsRequest : IAccountRequest
+    {
+        public AccountSettingsCompassModel CompassSettings { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
+{
+    /// <summary>
+    /// Changes the account's language; LanguageId is required.
+    /// </summary>
+    public class AccountChangeLanguageIdRequest : IAccountRequest
+    {
+        [Required]
+        public string LanguageId { get; set; }
+    }
+}

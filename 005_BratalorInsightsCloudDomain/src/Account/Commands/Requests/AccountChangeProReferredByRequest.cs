@@ -1,0 +1,13 @@
+using Bratalor.Insights.Cloud.Domain.Account.Models;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
+{
+    /// <summary>
+    /// Sets who referred the professional; nothing here requires a value.
+    /// </summary>
+    public class AccountChangeProReferredByRequest : IAccountRequest
+    {
+        public AccountProReferredByModel ProReferredBy { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Requests;
+
+namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
+{
+    /// <summary>
+    /// Changes the account time zone; TimeZoneId is required.
+    /// </summary>
+    public class AccountChangeTimeZoneIdRequest : IAccountRequest
+    {
+        [Required]
+        public string TimeZoneId { get; set; }
+    }
+}

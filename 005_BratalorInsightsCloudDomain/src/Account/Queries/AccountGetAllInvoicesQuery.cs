@@ -1,0 +1,16 @@
+using SyroRix.CloudCore.Domain;
+using SyroRix.CloudCore.Domain.Models;
+
+namespace Bratalor.Insights.Cloud.Domain.Account.Queries
+{
+    /// <summary>
+    /// Lists the invoices for one account, page by page.
+    /// </summary>
+    [Identifier("Accounts")]
+    public class AccountGetAllInvoicesQuery
+    {
+        public PageParametersModel PageParameters { get; set; }
+
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Bratalor.Insights.Cloud.Domain.Common;
+
+namespace Bratalor.Insights.Cloud.Domain.Appointment
+{
+    public static class AppointmentConfirmationTokenCalculator
+    {
+        /// <summary>
+        /// Calculate the confirmation token for an appointment
+        /// </summary>
+        /// <param name="accountId">AccountId</param>
+        /// <param name="appointmentId">Appointment id</param>
+        /// <returns></returns>
+        public static string Calculate(string accountId, string appointmentId)
+        {
+            if (accountId == null) throw new ArgumentNullException(nameof(accountId));
+            if (appointmentId == null) throw new ArgumentNullException(nameof(appointmentId));
+            const string salt = "YOUR_CONFIRMATION_TOKEN_SALT";
+            return Md5Hasher.GetHash($"{accountId}.{appointmentId}.{salt}").ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// Check if given confirmation token is valid
+        /// </summary>
+        /// <param name="accountId">AccountId</param>
+        /// <param name="appointmentId">Appointment id</param>
+        /// <param name="confirmationToken">Confirmation token</param>
+        /// <returns>Returns true if the hash match the one calculated from the other values</returns>
+        public static bool IsValidToken(string accountId, string appointmentId, string confirmationToken)
+        {
+            return string.Equals(Calculate(accountId, appointmentId), confirmationToken, StringComparison.InvariantCultureIgnoreCase);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using ZettaVision.CloudCore.Domain;
+
+namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
+{
+    public class AppointmentGetByIdQuery
+    {
+        #region Properties
+        [Identifier("Accounts")]
+        public string AccountId { get; set; }
+        [Identifier("Appointments")]
+        public string Id { get; set; }
+        #endregion
+
+        #region Constructors
+        public AppointmentGetByIdQuery()
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,21 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain.Requests;
+using Bratalor.Insights.Cloud.Domain.Common.Models;
+using Bratalor.Insights.Cloud.Domain.Common.Validators;
+
+namespace Bratalor.Insights.Cloud.Domain.Associate.Commands.Requests
+{
+    public class AssociateCreateRequest : IAssociateRequest
+    {
+
+        [Required]
+        public string AccountId { get; set; }
+
+        [Required]
+        public PersonNameModel Name {get; set;}
+        public string Email {get; set;}
+        public string Phone {get; set;}
+        [MaxLength(10)]
+        public string PhoneExtension { get; set; }
+    }
+}

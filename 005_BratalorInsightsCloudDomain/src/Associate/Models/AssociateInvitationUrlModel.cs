@@ -1,0 +1,7 @@
+namespace Bratalor.Insights.Cloud.Domain.Associate.Models
+{
+    public class AssociateInvitationUrlModel
+    {
+        public string Url {get; set;}
+    }
+}

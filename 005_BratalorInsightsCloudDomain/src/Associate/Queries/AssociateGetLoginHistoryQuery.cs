@@ -1,0 +1,16 @@
+using SyroRix.CloudCore.Domain;
+using SyroRix.CloudCore.Domain.Models;
+
+namespace Bratalor.Insights.Cloud.Domain.Associate.Queries
+{
+    public class AssociateGetLoginHistoryQuery
+    {
+        /// <summary>
+        /// Identity.
+        /// </summary>
+        [Identifier("Associates")]
+        public string Id { get; set; }
+
+        public PageParametersModel PageParameters { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain.Models;
+
+namespace Bratalor.Insights.Cloud.Domain.Common.Models
+{
+    /// <summary>
+    /// Pair of image references, one master and one for HTML use; either may be null.
+    /// </summary>
+    public class MasterAndHtmlImageModel
+    {
+        public ImageReferenceModel Master { get; set; }
+
+        public ImageReferenceModel Html { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+using ZettaVision.CloudCore.Domain;
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Insights.Cloud.Domain.Distributor.Commands.Requests
+{
+    /// <summary>
+    /// Change request for the products of a distributor category.
+    /// </summary>
+    public class DistributorChangeCategoryProductsRequest : IDistributorRequest
+    {
+        /// <summary>
+        /// ID of the Category you are changing.
+        /// </summary>
+        [Required]
+        [Identifier("Categories")]
+        public string CategoryId { get; set; }
+
+        /// <summary>
+        /// New values.
+        /// </summary>
+        [Required]
+        public DistributorCategoryChangeProductsRequest Request { get; set; }
+    }
+}

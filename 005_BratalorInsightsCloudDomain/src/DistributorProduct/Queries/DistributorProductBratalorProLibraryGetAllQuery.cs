@@ -1,0 +1,18 @@
+using System;
+using SyroRix.CloudCore.Domain;
+using SyroRix.CloudCore.Domain.Models.Paging;
+
+namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Queries
+{
+	public class DistributorProductBratalorProLibraryGetAllQuery
+	{
+		/// <summary>
+		/// Tags the distributor ID as an identifier of the Distributors kind, so it is handled like
+		/// other aggregate keys.
+		/// </summary>
+		[Identifier("Distributors")]
+		public String DistributorId { get; set; }
+
+		public String LibraryId { get; set; }
+	}
+}

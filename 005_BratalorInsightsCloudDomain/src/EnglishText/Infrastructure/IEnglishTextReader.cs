@@ -1,0 +1,28 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Bratalor.Insights.Cloud.Domain.EnglishText.Models;
+using Bratalor.Insights.Cloud.Domain.EnglishText.Queries;
+using ZettaVision.CloudCore.Domain;
+
+namespace Bratalor.Insights.Cloud.Domain.EnglishText.Infrastructure
+{
+    /// <summary>
+    /// EnglishText read interface.
+    /// </summary>
+    public interface IEnglishTextReader
+    {
+        /// <summary>
+        /// Queries EnglishText by the specified query.
+        /// </summary>
+        /// <param name="query">The query.</param>
+        /// <param name="cancellationToken">Token to request cancellation of the operation.</param>
+        Task<EnglishTextModel> HandleAsync(EnglishTextGetByIdQuery query, CancellationToken cancellationToken = default);
+
+        /// <summary>
+        /// Gets the paged filtered query.
+        /// </summary>
+        /// <param name="query">The query.</param>
+        /// <param name="cancellationToken">Token to request cancellation of the operation.</param>
+        Task<PagedResult<EnglishTextModel>> HandleAsync(EnglishTextGetAllQuery query, CancellationToken cancellationToken = default);
+    }
+}

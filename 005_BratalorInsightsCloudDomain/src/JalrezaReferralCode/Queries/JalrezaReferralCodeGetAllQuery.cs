@@ -1,0 +1,9 @@
+namespace Bratalor.Insights.Cloud.Domain.JalrezaReferralCode.Queries
+{
+    /// <summary>
+    /// Oh sreferralcode get all query.
+    /// </summary>
+    public class JalrezaReferralCodeGetAllQuery
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Insights.Cloud.Domain.Migration.Queries
+{
+    /// <summary>
+    /// Gets all legacy biomarkers
+    /// </summary>
+    public class LegacyBiomarkerGetAllQuery
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Bratalor.Insights.Cloud.Domain.Migration.Queries
+{
+    /// <summary>
+    /// Gets all legacy serviceCollections
+    /// </summary>
+    public class LegacyServiceGetCollectionQuery
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Bratalor.Insights.Cloud.Domain.Files.Models;
+using Bratalor.Insights.Cloud.Domain.ProgramRun.Models;
+using SyroRix.CloudCore.Domain;
+
+namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Queries
+{
+    public class ProgramRunGetExcelFileQuery
+    {
+        public ProgramRunGetAllWithDetailsQuery Query { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using ZettaVision.CloudCore.Domain;
+
+namespace Bratalor.Insights.Cloud.Domain.QuestionnaireResult.Queries
+{
+    /// <summary>
+    /// Fetches one stored result by its id within an account and client.
+    /// </summary>
+    public class QuestionnaireResultGetByIdQuery
+    {
+        [Identifier("Accounts")]
+        public string AccountId { get; set; }
+
+        [Identifier("Clients")]
+        public string ClientId { get; set; }
+
+        [Identifier("QuestionnaireResults")]
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain.Requests;
+
+namespace Bratalor.Insights.Cloud.Domain.TextTemplate.Commands.Requests
+{
+    /// <summary>
+    /// Caller input for adding a template; placeholders are derived from Body.
+    /// </summary>
+    public class TextTemplateAddRequest : ITextTemplateRequest, IAggregateRequest
+    {
+        [Required]
+		public string Body { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using SyroRix.CloudCore.Domain;
+
+namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Queries
+{
+    /// <summary>
+    /// Takes the same filters as the list query; Required makes them mandatory.
+    /// </summary>
+    public class VirtualItemGetExcelFileQuery
+    {
+        [Required]
+        public VirtualItemGetAllQuery Query { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+using System.Threading;
+using System.Threading.Tasks;
+using System.Linq;
+using SyroRix.CloudCore.Domain.User.Infrastructure;
+using SyroRix.CloudCore.Domain.User.Models;
+using SyroRix.CloudCore.Domain.User.Queries;
+using System;
+using SyroRix.CloudCore.Domain;
+
+namespace Bratalor.Lucid.Cloud.Domain.Common
+{
+    public static class UserReaderExtensions
+    {
+        /// <summary>
+        /// Returns null both when no user matches and when more than one user shares the e-mail, so
+        /// a duplicate never picks one at random.
+        /// </summary>
+        public static async Task<UserModel> GetUserWithEmail(
+            this IUserReader userReader,
+            string email,
+            CancellationToken cancellationToken = default(CancellationToken)
+        )
+        {
+            RequiredStringValidator.Validate(email, nameof(email));
+
+            var result = await userReader.HandleAsync(new UserGetAllQuery
+            {
+                Email = email
+            }, cancellationToken).ConfigureAwait(false);
+
+            if(result.Items == null || result.Items.Count() != 1)
+            {
+                return null;
+            }
+
+            return result.Items.Single();
+        }
+
+
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using SyroRix.CloudCore.Domain;
+using System.Collections.Generic;
+using Bratalor.Lucid.Cloud.Domain;
+using Bratalor.Lucid.Cloud.Domain.Common;
+
+
+namespace Bratalor.Lucid.Cloud.Domain.Common.Validators
+{
+    public static class FacebookUrlValidator
+    {
+        public static string Normalize(string value)
+        {
+            return SocialMediaUrlValidator.Normalize(value);
+        }
+
+
+        public static string NormalizeAndValidate(string value, string paramName = null)
+        {
+            var allowPrefixes = new List<string>
+            {
+                "https://www.facebook.com/",
+                "https://facebook.com/"
+            };
+
+            return SocialMediaUrlValidator.NormalizeAndValidate(value, allowPrefixes, "Facebook", paramName);
+        }
+
+    }
+}

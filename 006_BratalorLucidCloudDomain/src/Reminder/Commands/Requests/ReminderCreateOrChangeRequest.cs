@@ -1,0 +1,19 @@
+using ZettaVision.CloudCore.Domain.Requests;
+
+namespace Bratalor.Lucid.Cloud.Domain.Reminder.Commands.Requests;
+
+/// <summary>
+/// Resolved by target and type to a create or a change; when the reminder exists only Dates is
+/// used.
+/// </summary>
+public class ReminderCreateOrChangeRequest : IReminderRequest, IAggregateRequest
+{
+    [System.ComponentModel.DataAnnotations.Required()]
+    public Models.ReminderTargetModel Target { get; set; }
+
+    [System.ComponentModel.DataAnnotations.Required()]
+    public Models.ReminderTypeEnum Type { get; set; }
+
+    [System.ComponentModel.DataAnnotations.Required()]
+    public IEnumerable<DateTime> Dates { get; set; }
+}
