@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using Bratalor.Address.Domain.Country.Queries;
 using Bratalor.Address.Domain.Subdivision.Queries;
 using Bratalor.Central.Cloud.Domain.Common.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.Common
 {

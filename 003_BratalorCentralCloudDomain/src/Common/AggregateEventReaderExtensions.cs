@@ -6,11 +6,11 @@ using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.Administrator.Infrastructure;
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
 using Bratalor.Central.Cloud.Domain.Administrator.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
-using SyroRix.CloudCore.Domain.AggreateEvent.Queries;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Queries;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Common
 {
@@ -32,7 +32,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
             PageParametersModel pageParameters,
             CancellationToken cancellationToken = default
             )
-            where T : SyroRix.CloudCore.Domain.Models.IAggregateModel
+            where T : ZettaVision.CloudCore.Domain.Models.IAggregateModel
         {
             return orderReversed ? await GetAllOrderReveredAsync(
                 aggregateEventReader,
@@ -203,7 +203,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
             object query,
             PageParametersModel pageParameters,
             CancellationToken cancellationToken = default
-            ) where T : SyroRix.CloudCore.Domain.Models.IAggregateModel
+            ) where T : ZettaVision.CloudCore.Domain.Models.IAggregateModel
         {
             int? pageAsInt = null;
             int lastEventIdAsInt;

@@ -1,6 +1,6 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Common
@@ -110,7 +110,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
 
                 if (result.Items != null && result.Items.Count() > 1) // Spotlight might have multiple objects sharing the same id if records are being tracked across instances
                 {
-                    throw new SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage).AddToData("GetSingle.MoreThanOne");
+                    throw new ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage).AddToData("GetSingle.MoreThanOne");
                 }
                 else if (result.Items != null && result.Items.Count() == 1)
                 {
@@ -118,7 +118,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
                     // record.
                     if (model != null) // in case of multiple continuation tokens mulitple records
                     {
-                        throw new SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage).AddToData("GetSingle.MoreThanOne");
+                        throw new ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage).AddToData("GetSingle.MoreThanOne");
                     }
 
                     model = result.Items.Single();
@@ -134,7 +134,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
 
             if (model == null)
             {
-                throw new SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage);
+                throw new ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage);
             }
 
             return model;
@@ -160,7 +160,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
 
                 if (result.ContinuationToken == null)
                 {
-                    throw new SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage);
+                    throw new ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException(notFoundMessage);
                 }
 
                 continuationToken = result.ContinuationToken;

@@ -22,7 +22,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
         /// </summary>
         public static void ValidateUniqueWithoutEmptyEntries(this IEnumerable<string> enumeration, string paramName)
         {
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(paramName, nameof(paramName));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(paramName, nameof(paramName));
 
             if (enumeration.IsNullOrEmpty())
             {

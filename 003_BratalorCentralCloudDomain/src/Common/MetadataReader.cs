@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Common
@@ -67,7 +67,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
                     {
                         ResourceType = resourceType,
                         ResourceIds = idChunk,
-                        PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel { ContinuationToken = continuationToken }
+                        PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel { ContinuationToken = continuationToken }
                     }).ConfigureAwait(false);
 
                     if (result.Items != null && result.Items.Any())

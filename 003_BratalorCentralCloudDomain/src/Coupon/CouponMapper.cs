@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.Coupon.Models;
 using CouponChargifyModel = Bratalor.Chargify.Domain.Coupon.Models.CouponModel;
 using CouponRestrictionChargifyModel = Bratalor.Chargify.Domain.Coupon.Models.CouponRestrictionModel;

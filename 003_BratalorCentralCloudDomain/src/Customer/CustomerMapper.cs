@@ -13,7 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 using CustomerAPIModel = Bratalor.Chargify.Domain.Customer.Models.CustomerModel;
 

@@ -27,7 +27,7 @@ namespace Bratalor.Central.Cloud.Domain.Customer
 
             // A null credentials object is accepted as absent, but an object that is present must
             // have a name.
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(medicalCredentials.Name, nameof(medicalCredentials));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(medicalCredentials.Name, nameof(medicalCredentials));
             // Custom names are free text, so they are not checked against the list.
             if (medicalCredentials.CustomName)
             {
@@ -40,7 +40,7 @@ namespace Bratalor.Central.Cloud.Domain.Customer
 
             if(!validOptions.Contains(medicalCredentials.Name))
             {
-                throw new SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException($"MedicalCredential {medicalCredentials.Name} not found");
+                throw new ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException($"MedicalCredential {medicalCredentials.Name} not found");
             }
         }
     }

@@ -140,7 +140,7 @@ namespace Bratalor.Central.Cloud.Domain.Invoice
             {
                 CustomerId = chargifyInvoice.CustomerId.ToString(),
                 Id = chargifyInvoice.Uid,
-                AggregateInfo = new SyroRix.CloudCore.Domain.Models.AggregateInfoModel
+                AggregateInfo = new ZettaVision.CloudCore.Domain.Models.AggregateInfoModel
                 {
                     CreatedDate = chargifyInvoice.CreatedAt,
                     LastModifiedDate = chargifyInvoice.UpdatedAt
@@ -184,7 +184,7 @@ namespace Bratalor.Central.Cloud.Domain.Invoice
             InvoiceModel model = new InvoiceModel
             {
                 Id = chargifyInvoice.Uid,
-                AggregateInfo = new SyroRix.CloudCore.Domain.Models.AggregateInfoModel
+                AggregateInfo = new ZettaVision.CloudCore.Domain.Models.AggregateInfoModel
                 {
                     CreatedDate = chargifyInvoice.CreatedAt,
                     LastModifiedDate = chargifyInvoice.UpdatedAt

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ReferralBonus.Models;
 
 namespace Bratalor.Central.Cloud.Domain.ReferralBonus

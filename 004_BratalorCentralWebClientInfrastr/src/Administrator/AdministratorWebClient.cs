@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Administrator.Commands;
 using Bratalor.Central.Cloud.Domain.Administrator.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
@@ -12,7 +12,7 @@ using System.Net.Http;
 using Bratalor.Central.WebClient.Domain.Administrator.Queries;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Administrator
 {

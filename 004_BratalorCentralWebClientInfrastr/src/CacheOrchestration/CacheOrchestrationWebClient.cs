@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.WebClient.Domain.CacheOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using System.Net.Http;
-using SyroRix.CloudCore.Domain.Orchestration.Commands;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
 
 namespace Bratalor.Central.WebClient.Infrastructure.CacheOrchestration
 {

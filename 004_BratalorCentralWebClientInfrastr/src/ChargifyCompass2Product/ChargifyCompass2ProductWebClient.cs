@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass2Product.Commands;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass2Product.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass2Product.Models;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Models;

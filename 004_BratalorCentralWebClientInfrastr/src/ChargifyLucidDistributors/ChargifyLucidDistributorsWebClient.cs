@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyLucidDistributor.Commands;
 using Bratalor.Central.Cloud.Domain.ChargifyLucidDistributor.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ChargifyLucidDistributor.Models;

@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyProProduct;
 using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Commands;
 using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Commands.Requests;

@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChurnReasonCode.Models;
 using Bratalor.Central.Cloud.Domain.ChurnReasonCode.Queries;
 using Bratalor.Central.WebClient.Domain.ChurnReasonCode;

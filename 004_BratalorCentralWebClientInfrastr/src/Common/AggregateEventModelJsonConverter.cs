@@ -3,9 +3,9 @@ using System.Diagnostics.CodeAnalysis;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Common
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Common

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Address.Domain.Country.Models;
 using Bratalor.Address.Domain.Country.Queries;
 using Bratalor.Central.WebClient.Domain.Country;

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Coupon.Models;
 using Bratalor.Central.Cloud.Domain.Coupon.Queries;
 using Bratalor.Central.WebClient.Domain.Coupon;

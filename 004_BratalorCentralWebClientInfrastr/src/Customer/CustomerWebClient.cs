@@ -16,7 +16,7 @@ using Bratalor.Central.WebClient.Domain.Customer;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using Bratalor.Lucid.Cloud.Domain.ClientGroup.Models;
 
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Customer
 {

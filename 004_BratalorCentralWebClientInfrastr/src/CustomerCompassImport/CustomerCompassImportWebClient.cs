@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.CustomerCompassImport.Commands;
 using Bratalor.Central.Cloud.Domain.CustomerCompassImport.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.CustomerCompassImport.Models;

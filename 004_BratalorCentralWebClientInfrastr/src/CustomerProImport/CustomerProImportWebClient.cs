@@ -10,7 +10,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.CustomerProImport
     using Bratalor.Central.Cloud.Domain.CustomerProImport.Queries;
     using Bratalor.Central.WebClient.Domain.CustomerProImport;
     using Bratalor.Central.WebClient.Infrastructure.Common;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.EmailTemplate
     using Bratalor.Central.Cloud.Domain.EmailTemplate.Queries;
     using Bratalor.Central.WebClient.Domain.EmailTemplate;
     using Bratalor.Central.WebClient.Infrastructure.Common;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.InsightsAccountImport
     using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Queries;
     using Bratalor.Central.WebClient.Domain.InsightsAccountImport;
     using Bratalor.Central.WebClient.Infrastructure.Common;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
 
     /// <summary>

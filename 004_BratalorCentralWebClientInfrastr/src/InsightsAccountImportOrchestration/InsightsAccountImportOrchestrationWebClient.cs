@@ -7,10 +7,10 @@ using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.InsightsAccountImportOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Newtonsoft.Json.Converters;
 
 namespace Bratalor.Central.WebClient.Infrastructure.InsightsAccountImportOrchestration

@@ -9,7 +9,7 @@ using Bratalor.Central.Cloud.Domain.Invoice.Models;
 using Bratalor.Central.Cloud.Domain.Invoice.Queries;
 using Bratalor.Central.WebClient.Domain.Invoice;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Invoice
 {

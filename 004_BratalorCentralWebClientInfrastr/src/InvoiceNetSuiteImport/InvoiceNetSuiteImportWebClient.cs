@@ -10,7 +10,7 @@ using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Models;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Queries;
 using Bratalor.Central.WebClient.Domain.InvoiceNetSuiteImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.InvoiceNetSuiteImport
 {

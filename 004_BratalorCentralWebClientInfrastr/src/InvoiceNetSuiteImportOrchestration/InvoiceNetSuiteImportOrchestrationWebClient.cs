@@ -2,14 +2,14 @@ using System.Net.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Queries;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.InvoiceNetSuiteImportOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using System;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.WebClient.Infrastructure.InvoiceNetSuiteImportOrchestration
 {
@@ -67,7 +67,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.InvoiceNetSuiteImportOrchest
             }
         }
 
-		public async Task<InvoiceNetSuiteImportOrchestrationModel> HandleAsync(InvoiceNetSuiteImportOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateRequest<InvoiceNetSuiteImportOrchestrationCreateInputModel>> command, CancellationToken cancellationToken = default)
+		public async Task<InvoiceNetSuiteImportOrchestrationModel> HandleAsync(InvoiceNetSuiteImportOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateRequest<InvoiceNetSuiteImportOrchestrationCreateInputModel>> command, CancellationToken cancellationToken = default)
 		{
 			try
 			{
@@ -82,7 +82,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.InvoiceNetSuiteImportOrchest
 			}
 		}
 
-		public async Task<InvoiceNetSuiteImportOrchestrationModel> HandleAsync(InvoiceNetSuiteImportOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
+		public async Task<InvoiceNetSuiteImportOrchestrationModel> HandleAsync(InvoiceNetSuiteImportOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
 		{
 			try
 			{

@@ -5,8 +5,8 @@ namespace Bratalor.Central.WebClient.Infrastructure.LastOrchestration
     using System.Threading;
     using System.Threading.Tasks;
     using Newtonsoft.Json.Converters;
-    using SyroRix.CloudCore.Domain.LastOrchestration.Models;
-    using SyroRix.CloudCore.Domain.LastOrchestration.Queries;
+    using ZettaVision.CloudCore.Domain.LastOrchestration.Models;
+    using ZettaVision.CloudCore.Domain.LastOrchestration.Queries;
     using Bratalor.Central.WebClient.Domain.LastOrchestration;
     using Bratalor.Central.WebClient.Infrastructure.Common;
 

@@ -2,14 +2,14 @@ using System.Net.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Queries;
 using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.LastOrchestrationMonitorOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using System;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.WebClient.Infrastructure.LastOrchestrationMonitorOrchestration
 {
@@ -70,7 +70,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.LastOrchestrationMonitorOrch
             }
         }
 
-        public async Task<LastOrchestrationMonitorOrchestrationModel> HandleAsync(LastOrchestrationMonitorOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateWithoutInputRequest> command, CancellationToken cancellationToken = default)
+        public async Task<LastOrchestrationMonitorOrchestrationModel> HandleAsync(LastOrchestrationMonitorOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateWithoutInputRequest> command, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -85,7 +85,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.LastOrchestrationMonitorOrch
             }
         }
 
-        public async Task<LastOrchestrationMonitorOrchestrationModel> HandleAsync(LastOrchestrationMonitorOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
+        public async Task<LastOrchestrationMonitorOrchestrationModel> HandleAsync(LastOrchestrationMonitorOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
         {
             try
             {

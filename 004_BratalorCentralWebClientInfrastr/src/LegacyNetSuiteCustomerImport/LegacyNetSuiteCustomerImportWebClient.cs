@@ -3,7 +3,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Queries;
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Models;
 using Bratalor.Central.WebClient.Domain.LegacyNetSuiteCustomerImport;

@@ -2,14 +2,14 @@ using System.Net.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.LitmosUser.Commands;
 using Bratalor.Central.Cloud.Domain.LitmosUser.Queries;
 using Bratalor.Central.Cloud.Domain.LitmosUser.Models;
 using Bratalor.Central.WebClient.Domain.LitmosUser;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using System;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

@@ -10,7 +10,7 @@ using Bratalor.Central.Cloud.Domain.PaymentPlan.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlan.Queries;
 using Bratalor.Central.WebClient.Domain.PaymentPlan;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.PaymentPlan
 {

@@ -8,8 +8,8 @@ using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.PaymentPlanCreatorOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.WebClient.Infrastructure.PaymentPlanCreatorOrchestration
 {
@@ -63,7 +63,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.PaymentPlanCreatorOrchestrat
             }
         }
 
-        public async Task<PaymentPlanCreatorOrchestrationModel> HandleAsync(PaymentPlanCreatorOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateRequest<PaymentPlanCreatorOrchestrationCreateInputModel>> command, CancellationToken cancellationToken = default)
+        public async Task<PaymentPlanCreatorOrchestrationModel> HandleAsync(PaymentPlanCreatorOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateRequest<PaymentPlanCreatorOrchestrationCreateInputModel>> command, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -78,7 +78,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.PaymentPlanCreatorOrchestrat
             }
         }
 
-        public async Task<PaymentPlanCreatorOrchestrationModel> HandleAsync(PaymentPlanCreatorOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
+        public async Task<PaymentPlanCreatorOrchestrationModel> HandleAsync(PaymentPlanCreatorOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
         {
             try
             {

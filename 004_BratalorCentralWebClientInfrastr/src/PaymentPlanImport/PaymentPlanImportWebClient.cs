@@ -10,7 +10,7 @@ using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Queries;
 using Bratalor.Central.WebClient.Domain.PaymentPlanImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.PaymentPlanImport
 {

@@ -8,10 +8,10 @@ using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.PaymentPlanProcessorOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 namespace Bratalor.Central.WebClient.Infrastructure.PaymentPlanProcessorOrchestration
 {

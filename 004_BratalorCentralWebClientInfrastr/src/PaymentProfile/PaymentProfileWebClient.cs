@@ -10,7 +10,7 @@ using Bratalor.Central.Cloud.Domain.PaymentProfile.Models;
 using Bratalor.Central.Cloud.Domain.PaymentProfile.Queries;
 using Bratalor.Central.WebClient.Domain.PaymentProfile;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.PaymentProfile
 {

@@ -11,7 +11,7 @@ using Bratalor.Central.Cloud.Domain.PhysicalProduct.Queries;
 using Bratalor.Central.WebClient.Domain.PhysicalProduct;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using Bratalor.Chargify.Domain.Component.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.PhysicalProduct
 {

@@ -9,7 +9,7 @@ using Bratalor.Central.Cloud.Domain.ProClinicEmployee.Models;
 using Bratalor.Central.Cloud.Domain.ProClinicEmployee.Queries;
 using Bratalor.Central.WebClient.Domain.ProClinicEmployee;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.ProClinicEmployee
 {

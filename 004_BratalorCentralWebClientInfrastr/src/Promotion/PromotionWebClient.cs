@@ -9,7 +9,7 @@ using Bratalor.Central.Cloud.Domain.Promotion.Models;
 using Bratalor.Central.Cloud.Domain.Promotion.Queries;
 using Bratalor.Central.WebClient.Domain.Promotion;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Promotion
 {

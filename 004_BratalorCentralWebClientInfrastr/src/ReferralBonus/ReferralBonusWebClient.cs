@@ -7,7 +7,7 @@ using Bratalor.Central.Cloud.Domain.ReferralBonus.Models;
 using Bratalor.Central.Cloud.Domain.ReferralBonus.Queries;
 using Bratalor.Central.WebClient.Domain.ReferralBonus;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.ReferralBonus
 {

@@ -9,8 +9,8 @@ using Bratalor.Central.Cloud.Domain.ReferralBonusImport.Models;
 using Bratalor.Central.Cloud.Domain.ReferralBonusImport.Queries;
 using Bratalor.Central.WebClient.Domain.ReferralBonusImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 namespace Bratalor.Central.WebClient.Infrastructure.ReferralBonusImport
 {

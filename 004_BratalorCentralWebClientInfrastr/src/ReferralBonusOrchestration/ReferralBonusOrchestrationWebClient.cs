@@ -7,10 +7,10 @@ using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.ReferralBonusOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.WebClient.Infrastructure.ReferralBonusOrchestration
 {

@@ -15,12 +15,12 @@ using Bratalor.Central.WebClient.Domain.Registration.Commands.Requests;
 using Bratalor.Central.WebClient.Domain.Registration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using Bratalor.Central.WebClient.Domain;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Runtime.Serialization.Json;
 using Bratalor.Central.Cloud.Domain.Registration;
 using Newtonsoft.Json;
 using System.Security.Authentication;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Registration
 {

@@ -6,9 +6,9 @@ using Bratalor.Central.WebClient.Infrastructure.Common;
 using System.Collections.Generic;
 using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 using Newtonsoft.Json.Converters;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SalesforcePartnerSyncOrchestration

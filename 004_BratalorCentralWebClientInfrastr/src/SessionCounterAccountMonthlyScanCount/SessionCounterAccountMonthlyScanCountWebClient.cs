@@ -8,7 +8,7 @@ using Bratalor.Central.WebClient.Domain;
 using Bratalor.Central.WebClient.Domain.SessionCounterAccountMonthlyScanCount;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using System.IO;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Exceptions;
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Queries;
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Models;

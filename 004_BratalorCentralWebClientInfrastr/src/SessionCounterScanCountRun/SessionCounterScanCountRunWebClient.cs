@@ -7,13 +7,13 @@ using System.Threading.Tasks;
 using Bratalor.Central.WebClient.Domain;
 using Bratalor.Central.WebClient.Domain.SessionCounterScanCountRun;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Exceptions;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Queries;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Commands;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Commands.Requests;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Models;
-using SyroRix.CloudCore.Domain.Run.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Run.Commands.Requests;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SessionCounterScanCountRun
 {

@@ -11,9 +11,9 @@ using Bratalor.Central.Cloud.Domain.SetupOrchestration.Models;
 using Bratalor.Central.WebClient.Domain;
 using Bratalor.Central.WebClient.Domain.SetupOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SetupOrchestration
 {

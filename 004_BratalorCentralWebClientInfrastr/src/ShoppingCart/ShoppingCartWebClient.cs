@@ -1,7 +1,7 @@
 using Newtonsoft.Json.Converters;
 using System.Net.Http;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Commands;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Models;

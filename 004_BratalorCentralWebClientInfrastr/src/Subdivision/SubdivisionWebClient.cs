@@ -4,7 +4,7 @@ using Bratalor.Address.Domain.Subdivision.Models;
 using Bratalor.Address.Domain.Subdivision.Queries;
 using Bratalor.Central.WebClient.Domain.Subdivision;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Net.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;

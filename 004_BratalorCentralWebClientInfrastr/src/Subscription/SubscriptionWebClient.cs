@@ -4,7 +4,7 @@ using Bratalor.Central.Cloud.Domain.Subscription.Models;
 using Bratalor.Central.Cloud.Domain.Subscription.Queries;
 using Bratalor.Central.WebClient.Domain.Subscription;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Chargify.Domain.Subscription.Commands.Requests;
 using System.Net.Http;
 using System.Collections.Generic;

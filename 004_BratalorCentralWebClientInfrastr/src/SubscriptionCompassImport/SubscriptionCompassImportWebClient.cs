@@ -7,7 +7,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Models;
 using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Queries;
 using Bratalor.Central.WebClient.Domain.SubscriptionCompassImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionCompassImport
 {

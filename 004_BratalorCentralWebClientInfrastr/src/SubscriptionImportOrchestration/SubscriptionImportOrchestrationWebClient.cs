@@ -1,12 +1,12 @@
 using Newtonsoft.Json.Converters;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.SubscriptionImportOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionImportOrchestration
 {
@@ -61,7 +61,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionImportOrchestrat
             }
         }
 
-        public async Task<SubscriptionImportOrchestrationModel> HandleAsync(SubscriptionImportOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateRequest<SubscriptionImportCreateInputModel>> command, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task<SubscriptionImportOrchestrationModel> HandleAsync(SubscriptionImportOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationCreateRequest<SubscriptionImportCreateInputModel>> command, CancellationToken cancellationToken = default(CancellationToken))
         {
             try
             {
@@ -75,7 +75,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionImportOrchestrat
             }
         }
 
-        public async Task<SubscriptionImportOrchestrationModel> HandleAsync(SubscriptionImportOrchestrationCommand<SyroRix.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task<SubscriptionImportOrchestrationModel> HandleAsync(SubscriptionImportOrchestrationCommand<ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default(CancellationToken))
         {
             try
             {

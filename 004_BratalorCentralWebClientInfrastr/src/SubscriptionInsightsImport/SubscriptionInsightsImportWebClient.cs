@@ -7,7 +7,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Models;
 using Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Queries;
 using Bratalor.Central.WebClient.Domain.SubscriptionInsightsImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionInsightsImport
 {

@@ -6,7 +6,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Models;
 using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Queries;
 using Bratalor.Central.WebClient.Domain.SubscriptionLucidImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionLucidImport;
 

@@ -6,7 +6,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionProImport.Models;
 using Bratalor.Central.Cloud.Domain.SubscriptionProImport.Queries;
 using Bratalor.Central.WebClient.Domain.SubscriptionProImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionProImport;
 

@@ -5,7 +5,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Mode
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Queries;
 using Bratalor.Central.WebClient.Domain.SubscriptionServiceCreditNetSuiteImport;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionServiceCreditNetSuiteImport;
 

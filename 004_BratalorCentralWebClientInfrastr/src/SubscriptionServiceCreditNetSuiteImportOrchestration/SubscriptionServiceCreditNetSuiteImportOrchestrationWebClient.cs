@@ -7,9 +7,9 @@ using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrche
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrchestration.Models;
 using Bratalor.Central.WebClient.Domain.SubscriptionServiceCreditNetSuiteImportOrchestration;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.WebClient.Infrastructure.SubscriptionServiceCreditNetSuiteImportOrchestration;
 /// <summary>

@@ -9,11 +9,11 @@ using Bratalor.Central.Cloud.Domain.User.Queries;
 using Bratalor.Central.WebClient.Domain.User;
 using Bratalor.Central.WebClient.Domain.User.Queries;
 using Bratalor.Central.WebClient.Infrastructure.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.User.Commands;
-using SyroRix.CloudCore.Domain.User.Commands.Requests;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.User.Commands;
+using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.WebClient.Infrastructure.User;
 /// <summary>

@@ -1,6 +1,6 @@
 using Bratalor.Insights.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System;
 
 namespace Bratalor.Insights.Cloud.Domain.ProgramRun

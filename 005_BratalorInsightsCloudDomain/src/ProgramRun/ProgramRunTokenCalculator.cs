@@ -1,6 +1,6 @@
 using Bratalor.Insights.Cloud.Domain.Common;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Commands;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 {

@@ -1,18 +1,18 @@
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Lucid.Cloud.Domain.Account.Queries;
 using System;
 using Bratalor.Lucid.Cloud.Domain.Common.Models;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.AggreateEvent.Queries;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Queries;
 using Bratalor.Lucid.Cloud.Domain.Account.Models;
 using Bratalor.Lucid.Cloud.Domain.Administrator.Models;
 using Bratalor.Lucid.Cloud.Domain.Administrator.Queries;
-using SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.Account.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.Administrator.Infrastructure;
 

@@ -1,5 +1,5 @@
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Lucid.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Lucid.Cloud.Domain.Common

@@ -1,11 +1,11 @@
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Lucid.Cloud.Domain.Common
 {

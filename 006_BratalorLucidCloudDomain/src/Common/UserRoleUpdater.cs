@@ -1,12 +1,12 @@
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
-using SyroRix.CloudCore.Domain.User.Providers;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Commands.Requests;
-using SyroRix.CloudCore.Domain.User.Commands;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain.User.Providers;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+using ZettaVision.CloudCore.Domain.User.Commands;
 using System.Collections.Generic;
 using Bratalor.Lucid.Cloud.Domain.Administrator.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.Administrator.Queries;
@@ -17,8 +17,8 @@ using Bratalor.Lucid.Cloud.Domain.Account.Queries;
 using Bratalor.Lucid.Cloud.Domain.TextTranslation.Queries;
 using Bratalor.Lucid.Cloud.Domain.RemoteUser.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.RemoteUser.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Lucid.Cloud.Domain.Common
 {

@@ -1,5 +1,5 @@
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Commands;
 

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Queries;
 

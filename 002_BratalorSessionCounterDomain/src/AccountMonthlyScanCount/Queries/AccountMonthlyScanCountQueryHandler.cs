@@ -6,8 +6,8 @@ using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Infrastructure;
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Models;
 using Bratalor.SessionCounter.Domain.Common;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Infrastructure;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Queries;
 

@@ -1,6 +1,6 @@
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Commands;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.SessionCounter.Domain.MonthlyScanCount.Aggregate;
 

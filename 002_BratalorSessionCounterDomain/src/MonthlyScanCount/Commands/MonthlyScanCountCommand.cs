@@ -1,5 +1,5 @@
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.SessionCounter.Domain.MonthlyScanCount.Commands;
 

@@ -5,7 +5,7 @@ using Bratalor.SessionCounter.Domain.MonthlyScanCount.Commands.Requests;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Infrastructure;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Models;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Queries;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.SessionCounter.Domain.MonthlyScanCount.Commands;
 

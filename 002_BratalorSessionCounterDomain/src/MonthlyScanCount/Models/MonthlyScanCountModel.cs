@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.SessionCounter.Domain.MonthlyScanCount.Models;
 

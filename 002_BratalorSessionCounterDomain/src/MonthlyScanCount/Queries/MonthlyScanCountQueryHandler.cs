@@ -5,8 +5,8 @@ using System.Threading.Tasks;
 using Bratalor.SessionCounter.Domain.Common;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Infrastructure;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.SessionCounter.Domain.MonthlyScanCount.Queries;
 

@@ -6,7 +6,7 @@ namespace Bratalor.Central.Cloud.Domain.Administrator.Aggregate
     using Bratalor.Central.Cloud.Domain.Administrator.Commands.Requests;
     using Bratalor.Central.Cloud.Domain.Administrator.Models;
     using Bratalor.Central.Cloud.Domain.Common;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     /// Administrator state; setters enforce a non-empty account id and name and a non-null contact

@@ -1,5 +1,5 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.Cloud.Domain.Administrator.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.Administrator.Commands

@@ -8,13 +8,13 @@ using Bratalor.Central.Cloud.Domain.Administrator.Queries;
 using Bratalor.Central.Cloud.Domain.Common.Validators;
 using Bratalor.Central.Cloud.Domain.User.Commands;
 using Bratalor.Central.Cloud.Domain.User.Commands.Request;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.User.Commands;
-using SyroRix.CloudCore.Domain.User.Commands.Requests;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.User.Commands;
+using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 /// <summary>
 /// Creates and changes administrators, keeping each login account tied to at most one administrator

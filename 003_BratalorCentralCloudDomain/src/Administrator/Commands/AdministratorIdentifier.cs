@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.Administrator.Commands
 {
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     /// Identifies an administrator aggregate; the ETag form is used for updates that must match the

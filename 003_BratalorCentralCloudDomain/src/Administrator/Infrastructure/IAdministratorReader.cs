@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
 using Bratalor.Central.Cloud.Domain.Administrator.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 /// <summary>
 /// Read side used by the handler; the get-all query can filter by account id.

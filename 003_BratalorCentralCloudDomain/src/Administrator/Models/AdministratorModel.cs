@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.Common.Models;

@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 using System.Collections.Generic;
 
 namespace Bratalor.Central.Cloud.Domain.Administrator.Queries

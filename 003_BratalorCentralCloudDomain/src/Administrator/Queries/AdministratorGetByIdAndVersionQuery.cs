@@ -1,5 +1,5 @@
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.ComponentModel.DataAnnotations;
 
 namespace Bratalor.Central.Cloud.Domain.Administrator.Queries

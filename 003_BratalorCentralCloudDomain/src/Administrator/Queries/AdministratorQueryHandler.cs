@@ -1,18 +1,18 @@
-using SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 using Bratalor.Central.Cloud.Domain.Administrator.Infrastructure;
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
 using Bratalor.Central.Cloud.Domain.Common;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
 using System.Collections.Generic;
 using System.Linq;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.Administrator.Queries
 {

@@ -1,7 +1,7 @@
 namespace Bratalor.Central.Cloud.Domain.Administrator.Queries;
 using Bratalor.Central.Cloud.Domain.Administrator.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 
 /// <summary>
 /// Read side for administrators, including lookup by account id and the event history with or

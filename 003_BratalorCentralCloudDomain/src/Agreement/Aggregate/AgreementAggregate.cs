@@ -1,7 +1,7 @@
 using System;
 using Bratalor.Central.Cloud.Domain.Agreement.Commands;
 using Bratalor.Central.Cloud.Domain.Agreement.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Text.RegularExpressions;
 
 namespace Bratalor.Central.Cloud.Domain.Agreement.Aggregate

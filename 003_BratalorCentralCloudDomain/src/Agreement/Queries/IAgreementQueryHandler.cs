@@ -2,7 +2,7 @@ namespace Bratalor.Central.Cloud.Domain.Agreement.Queries
 {
     using System.Threading;
     using System.Threading.Tasks;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
     using Bratalor.Central.Cloud.Domain.Agreement.Models;
 
     /// <summary>

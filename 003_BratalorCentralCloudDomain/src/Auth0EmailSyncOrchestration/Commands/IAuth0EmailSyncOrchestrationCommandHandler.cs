@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 /// <summary>
 /// Lifecycle of the email sync job: create without input, process a step, rewind, or terminate.

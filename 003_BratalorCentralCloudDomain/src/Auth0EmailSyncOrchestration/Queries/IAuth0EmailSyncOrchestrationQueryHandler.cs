@@ -3,7 +3,7 @@ namespace Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Queries;
 using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 /// <summary>
 /// Adds lookup of the last successful run on top of the common orchestration queries.

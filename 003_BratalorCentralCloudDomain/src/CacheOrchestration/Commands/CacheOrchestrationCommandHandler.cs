@@ -4,10 +4,10 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.Common;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Infrastructure;
@@ -296,7 +296,7 @@ public class CacheOrchestrationCommandHandler : ICacheOrchestrationCommandHandle
                     DateOnOrBefore = checkOnOrBefore,
                     DateField = Chargify.Domain.Common.Models.DateFieldEnum.LastModifiedAt,
                     SortDirection = Common.Models.SortDirectionEnum.Asc,
-                    PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel
+                    PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel
                     {
                         ContinuationToken = continuationToken,
                         MaxItemCount = 100,

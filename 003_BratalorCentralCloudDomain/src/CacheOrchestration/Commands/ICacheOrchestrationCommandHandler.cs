@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 /// <summary>
 /// Lifecycle of the cache job; creation takes a typed input model, unlike the email sync job.

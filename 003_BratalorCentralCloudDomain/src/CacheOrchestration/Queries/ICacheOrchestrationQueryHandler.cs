@@ -3,7 +3,7 @@ namespace Bratalor.Central.Cloud.Domain.CacheOrchestration.Queries;
 using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.CacheOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 /// <summary>
 /// Adds lookup of the last successful cache run.

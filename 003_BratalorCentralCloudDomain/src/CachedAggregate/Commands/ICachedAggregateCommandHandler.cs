@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.CachedAggregate.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.CachedAggregate.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 /// <summary>
 /// Generic handler: T identifies the aggregate, T2 is the returned model wrapping cached data of

@@ -1,5 +1,5 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.Cloud.Domain.CachedAggregate.Aggregate;
 using Bratalor.Central.Cloud.Domain.CachedCustomerWithMetadata.Commands;
 using Bratalor.Central.Cloud.Domain.CachedAggregate.Commands.Requests;

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.CachedAggregate.Models;
 using Bratalor.Central.Cloud.Domain.Customer.Models;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.CachedCustomerWithMetadata.Queries;
 

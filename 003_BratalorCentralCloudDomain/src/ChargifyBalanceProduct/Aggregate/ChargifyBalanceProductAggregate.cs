@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyBalanceProduct.Commands;
 using Bratalor.Central.Cloud.Domain.ChargifyBalanceProduct.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Common;

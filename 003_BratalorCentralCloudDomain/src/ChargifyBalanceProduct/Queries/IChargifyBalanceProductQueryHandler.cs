@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyBalanceProduct.Models;
 using Bratalor.Pro.WebClient.Domain.Product.Models;
 using System.Collections.Generic;

@@ -14,8 +14,8 @@ using Bratalor.Chargify.Domain.Metafield;
 using Bratalor.Chargify.Domain.Metafield.Commands;
 using Bratalor.Chargify.Domain.Metafield.Commands.Requests;
 using Bratalor.Chargify.Domain.Metafield.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass2Product.Commands

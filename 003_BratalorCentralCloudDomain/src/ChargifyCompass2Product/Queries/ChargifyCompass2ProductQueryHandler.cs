@@ -10,8 +10,8 @@ using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Compass.WebClient.Domain.Product;
 using Bratalor.Compass.WebClient.Domain.Product.Models;
 using Bratalor.Compass.WebClient.Domain.Product.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass2Product.Queries
 {

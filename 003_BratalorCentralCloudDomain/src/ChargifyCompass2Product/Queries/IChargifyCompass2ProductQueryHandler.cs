@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass2Product.Models;
 using Bratalor.Compass.WebClient.Domain.Product.Models;
 using System.Collections.Generic;

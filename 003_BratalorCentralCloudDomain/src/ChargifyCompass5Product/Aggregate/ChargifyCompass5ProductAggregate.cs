@@ -5,7 +5,7 @@ using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Common;
 using Bratalor.Central.Cloud.Domain.Common.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Aggregate
 {

@@ -1,7 +1,7 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands
 {
 	using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands.Requests;
-	using SyroRix.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain;
 
 	/// <summary>
 	/// Command that pairs a Compass 5 product identifier with a request. userId is optional.

@@ -11,9 +11,9 @@ namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands
 	using Bratalor.Chargify.Domain.Metafield.Commands;
 	using Bratalor.Chargify.Domain.Metafield.Commands.Requests;
 	using Bratalor.Chargify.Domain.Metafield.Models;
-	using SyroRix.CloudCore.Domain;
-	using SyroRix.CloudCore.Domain.Exceptions;
-	using SyroRix.CloudCore.Domain.Models; 
+	using ZettaVision.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain.Exceptions;
+	using ZettaVision.CloudCore.Domain.Models; 
 	using Bratalor.Pro.WebClient.Domain.Product.Models;
 	using System;
 	using System.Collections.Generic;

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands
 {
-	using SyroRix.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain;
 
 	/// <summary>
 	/// Identifier for a Compass 5 product. The ETag is set only by the two-argument constructor.

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Models;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Infrastructure;
 

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Models
 {
-	using SyroRix.CloudCore.Domain.Models;
+	using ZettaVision.CloudCore.Domain.Models;
 	using System.Collections.Generic;
 	using System.ComponentModel.DataAnnotations;
 

@@ -1,7 +1,7 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Queries
 {
-	using SyroRix.CloudCore.Domain;
-	using SyroRix.CloudCore.Domain.Models;
+	using ZettaVision.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain.Models;
 
 	/// <summary>
 	/// Defaults to paged, so callers must clear Paged to get the full list in one result.

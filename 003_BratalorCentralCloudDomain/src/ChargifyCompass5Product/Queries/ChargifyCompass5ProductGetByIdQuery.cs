@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Queries
 {
-	using SyroRix.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain;
 
 	public class ChargifyCompass5ProductGetByIdQuery
 	{

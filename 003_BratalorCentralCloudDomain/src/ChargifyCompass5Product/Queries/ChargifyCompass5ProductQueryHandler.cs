@@ -5,9 +5,9 @@ namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Queries
 	using Bratalor.Central.Cloud.Domain.Common;
 	using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
 	using Bratalor.Central.Cloud.Domain.Common.Models;
-	using SyroRix.CloudCore.Domain;
-	using SyroRix.CloudCore.Domain.Exceptions;
-	using SyroRix.CloudCore.Domain.Models;
+	using ZettaVision.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain.Exceptions;
+	using ZettaVision.CloudCore.Domain.Models;
 	using Bratalor.Pro.WebClient.Domain.Product;
 	using Bratalor.Pro.WebClient.Domain.Product.Models;
 	using Bratalor.Pro.WebClient.Domain.Product.Queries;

@@ -4,8 +4,8 @@ namespace Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Aggregate
 	using Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Commands.Requests;
 	using Bratalor.Central.Cloud.Domain.Common;
 	using Bratalor.Central.Cloud.Domain.Common.Models;
-	using SyroRix.CloudCore.Domain;
-	using SyroRix.CloudCore.Domain.Exceptions;
+	using ZettaVision.CloudCore.Domain;
+	using ZettaVision.CloudCore.Domain.Exceptions;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

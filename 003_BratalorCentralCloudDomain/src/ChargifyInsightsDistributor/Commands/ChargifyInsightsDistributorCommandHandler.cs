@@ -16,8 +16,8 @@ using Bratalor.Chargify.Domain.Metafield.Commands.Requests;
 using Bratalor.Chargify.Domain.Metafield.Models;
 using Bratalor.Insights.Cloud.Domain.Distributor.Models;
 using Bratalor.Insights.Cloud.Domain.Distributor.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Commands
 {

@@ -10,9 +10,9 @@ using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Insights.Cloud.Domain.Distributor.Models;
 using Bratalor.Insights.Cloud.Domain.Distributor.Queries;
 using Bratalor.Insights.WebClient.Domain.Distributor;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Queries
 {

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Models;
 using Bratalor.Insights.Cloud.Domain.Distributor.Models;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyLucidDistributor.Models;
 using Bratalor.Lucid.Cloud.Domain.Distributor.Models;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.ChargifyProAddon.Models;
 using Bratalor.Central.Cloud.Domain.ChargifyProAddon.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyProAddon.Infrastructure;
 

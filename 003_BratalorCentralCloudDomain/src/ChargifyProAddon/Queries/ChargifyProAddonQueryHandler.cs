@@ -7,8 +7,8 @@ using Bratalor.Central.Cloud.Domain.ChargifyProAddon.Models;
 using Bratalor.Pro.WebClient.Domain.ProductAddon;
 using Bratalor.Pro.WebClient.Domain.ProductAddon.Models;
 using Bratalor.Pro.WebClient.Domain.ProductAddon.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyProAddon.Queries
 {

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.ChargifyProAddon.Models;
 using Bratalor.Pro.WebClient.Domain.ProductAddon.Models;
 using System.Collections.Generic;

@@ -11,8 +11,8 @@ using Bratalor.Central.Cloud.Domain.ChargifyProProduct.Queries;
 using Bratalor.Central.Cloud.Domain.Common;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Chargify.Domain.Metafield;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.ChargifyProProduct.Commands
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.Common.Models;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.CompassLicense.Models
 {

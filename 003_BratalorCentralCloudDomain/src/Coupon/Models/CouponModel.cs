@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Coupon.Models;
 

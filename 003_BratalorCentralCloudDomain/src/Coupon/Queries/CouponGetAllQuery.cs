@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Coupon.Queries;
 

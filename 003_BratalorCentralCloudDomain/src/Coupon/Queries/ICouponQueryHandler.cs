@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Coupon.Models;
 using System.Threading;
 using System.Threading.Tasks;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Currency.Models;
 using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Chargify.Domain.Site;

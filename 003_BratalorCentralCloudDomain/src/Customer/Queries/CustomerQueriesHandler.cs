@@ -36,7 +36,7 @@ namespace Bratalor.Central.Cloud.Domain.Customer.Queries
             OrderBy = DateFieldEnum.Updated;
         }
 
-        public SyroRix.CloudCore.Domain.Models.PageParametersModel? PageParameters { get; set; }
+        public ZettaVision.CloudCore.Domain.Models.PageParametersModel? PageParameters { get; set; }
 
         public string? SearchText { get; set; }
 

@@ -1,6 +1,6 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using System.Text.Json;
 using System.Text;
 
@@ -24,7 +24,7 @@ using Bratalor.Chargify.Domain.Metafield;
 using Bratalor.Chargify.Domain.Metafield.Queries;
 using Bratalor.Lucid.WebClient.Domain.ClientGroup;
 using Bratalor.Central.Cloud.Domain.CachedCustomerWithMetadata.Infrastructure;
-using SyroRix.CloudCore.Domain.Infrastructure;
+using ZettaVision.CloudCore.Domain.Infrastructure;
 using Bratalor.Central.Cloud.Domain.CachedCustomerWithMetadata.Models;
 using Bratalor.Central.Cloud.Domain.CachedCustomerWithMetadata.Queries;
 using Bratalor.Central.Cloud.Domain.CachedAggregate.Commands.Requests;

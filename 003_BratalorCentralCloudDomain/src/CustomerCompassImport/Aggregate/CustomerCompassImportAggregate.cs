@@ -1,7 +1,7 @@
 #nullable enable
 
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Common.Aggregate.Entities;
 using Bratalor.Central.Cloud.Domain.Common.Aggregate.ValueObjects;
 using Bratalor.Central.Cloud.Domain.Common.Commands.Requests;

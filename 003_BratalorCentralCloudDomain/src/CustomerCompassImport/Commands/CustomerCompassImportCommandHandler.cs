@@ -16,12 +16,12 @@ using Bratalor.Compass.WebClient.Domain.Account;
 using Bratalor.Compass.WebClient.Domain.Account.Commands;
 using Bratalor.Compass.WebClient.Domain.Account.Commands.Requests;
 using Bratalor.Compass.WebClient.Domain.Account.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.User.Commands;
-using SyroRix.CloudCore.Domain.User.Commands.Requests;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.User.Commands;
+using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerCompassImport.Commands;
 

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Commands
 {
@@ -6,7 +6,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Commands
     /// Ties any aggregate request T to a CustomerImportOrchestrationIdentifier, so the command
     /// always targets one orchestration.
     /// </summary>
-    public class CustomerImportOrchestrationCommand<T> : SyroRix.CloudCore.Domain.AggregateCommand<CustomerImportOrchestrationIdentifier, T>
+    public class CustomerImportOrchestrationCommand<T> : ZettaVision.CloudCore.Domain.AggregateCommand<CustomerImportOrchestrationIdentifier, T>
         where T : IAggregateRequest
     {
         public CustomerImportOrchestrationCommand(CustomerImportOrchestrationIdentifier identifier, T request) : base(identifier, request)

@@ -1,11 +1,11 @@
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Models;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Queries
 {
@@ -26,7 +26,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Queries
                 .ConfigureAwait(false);
         }
 
-        public async Task<SyroRix.CloudCore.Domain.PagedResult<CustomerImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
+        public async Task<ZettaVision.CloudCore.Domain.PagedResult<CustomerImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
             return await boostOrchestrationReader
                 .HandleAsync(query, cancellationToken)
@@ -53,7 +53,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Queries
                 var list = await HandleAsync(
                     new OrchestrationSequentialGetAllQuery
                     {
-                        PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel
+                        PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel
                         {
                             ContinuationToken = token,
                             MaxItemCount = 5

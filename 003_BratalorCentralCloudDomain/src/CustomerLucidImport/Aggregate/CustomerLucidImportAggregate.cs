@@ -5,7 +5,7 @@ using Bratalor.Central.Cloud.Domain.Common.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands;
 using Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Aggregate
 {

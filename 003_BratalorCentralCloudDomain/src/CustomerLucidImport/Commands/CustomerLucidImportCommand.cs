@@ -1,7 +1,7 @@
 namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands
 {
     using Requests;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     ///     A command class for Customer Lucid Import.

@@ -16,8 +16,8 @@ namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands
     using Models;
     using Queries;
     using Requests;
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.Exceptions;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.Exceptions;
     using Customer.Commands;
     using Customer.Commands.Requests;
     using Customer.Models;
@@ -25,10 +25,10 @@ namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands
     using User.Commands;
     using User.Commands.Request;
     using User.Queries;
-    using SyroRix.CloudCore.Domain.User.Commands;
-    using SyroRix.CloudCore.Domain.User.Commands.Requests;
-    using SyroRix.CloudCore.Domain.User.Models;
-    using SyroRix.CloudCore.Domain.User.Queries;
+    using ZettaVision.CloudCore.Domain.User.Commands;
+    using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+    using ZettaVision.CloudCore.Domain.User.Models;
+    using ZettaVision.CloudCore.Domain.User.Queries;
 
     /// <summary>
     ///     Handler for commands

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands
 {
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     ///     The identifier for the aggregate

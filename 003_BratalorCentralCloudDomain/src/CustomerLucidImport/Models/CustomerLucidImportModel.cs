@@ -3,7 +3,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Models
     using System;
     using System.ComponentModel.DataAnnotations;
     using Common.Models;
-    using SyroRix.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain.Models;
 
     /// <summary>
     /// Read model of one customer import run, holding its status, timing, lock state and any error.

@@ -2,8 +2,8 @@ namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Queries
 {
     using System;
     using Common.Models;
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.Models;
 
     /// <summary>
     ///     Query for getting all customer lucid import  information

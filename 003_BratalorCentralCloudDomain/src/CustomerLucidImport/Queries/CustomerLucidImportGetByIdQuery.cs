@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Queries
 {
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     ///     Query for getting customer lucid import information by the id

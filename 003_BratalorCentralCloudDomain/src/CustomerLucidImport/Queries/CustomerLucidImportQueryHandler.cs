@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.CustomerLucidImport.CalculatedProperties;
 using Bratalor.Central.Cloud.Domain.CustomerLucidImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.CustomerLucidImport.Models;

@@ -1,11 +1,11 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
 using Bratalor.Central.Cloud.Domain.CustomerMetricOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.CustomerMetricOrchestration.Models;
 

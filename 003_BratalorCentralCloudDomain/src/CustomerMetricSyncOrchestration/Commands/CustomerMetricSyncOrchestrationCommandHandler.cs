@@ -19,11 +19,11 @@ using Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Quer
 using Bratalor.Salesforce.Domain.Account;
 using Bratalor.Salesforce.Domain.Account.Commands;
 using Bratalor.Salesforce.Domain.Account.Commands.Requests;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Commands;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestration.Commands;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Aggregate;
 using Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Infrastructure;

@@ -1,10 +1,10 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Infrastructure;
 using Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Models;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.Queries
 {

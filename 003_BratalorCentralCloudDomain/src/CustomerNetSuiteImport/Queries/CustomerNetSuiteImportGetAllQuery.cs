@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerNetSuiteImport.Queries

@@ -24,12 +24,12 @@ using Bratalor.Pro.WebClient.Domain.Clinic.Commands;
 using Bratalor.Pro.WebClient.Domain.Clinic.Commands.Requests;
 using Bratalor.Pro.WebClient.Domain.Clinic.Models;
 using Bratalor.Pro.WebClient.Domain.Clinic.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.User.Commands;
-using SyroRix.CloudCore.Domain.User.Commands.Requests;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.User.Commands;
+using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerProImport.Commands
 {

@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Commands
 {

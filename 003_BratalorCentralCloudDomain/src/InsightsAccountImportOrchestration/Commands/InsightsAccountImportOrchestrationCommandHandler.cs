@@ -1,8 +1,8 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Commands;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Commands.Requests;

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
 
 namespace Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Queries;

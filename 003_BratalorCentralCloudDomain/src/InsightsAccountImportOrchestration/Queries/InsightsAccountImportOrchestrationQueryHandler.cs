@@ -3,10 +3,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Queries
 {

@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Chargify.Domain.Common.Models;
 using Bratalor.Chargify.Domain.Invoice.Models;
 

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Exceptions
 {

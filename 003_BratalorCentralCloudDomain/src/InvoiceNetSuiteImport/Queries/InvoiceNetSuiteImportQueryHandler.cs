@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Chargify.Domain.Component;
 using Bratalor.Chargify.Domain.Product;
 using Bratalor.Chargify.Domain.ProductFamily;

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Models;
 

@@ -49,7 +49,7 @@ public class InvoiceNetSuiteImportOrchestrationQueryHandler : IInvoiceNetSuiteIm
                 foreach (var item in pagedResult.Items)
                 {
                     // Check if the item meets the required criteria
-                    if (item.Status == SyroRix.CloudCore.Domain.Orchestration.Models.OrchestrationStatusEnum.Completed)
+                    if (item.Status == ZettaVision.CloudCore.Domain.Orchestration.Models.OrchestrationStatusEnum.Completed)
                     {
                         return item;
                     }

@@ -5,14 +5,14 @@ namespace Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Co
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-    using SyroRix.CloudCore.Domain.Orchestration.Infrastructure;
-    using SyroRix.CloudCore.Domain.Orchestration.Models;
+    using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+    using ZettaVision.CloudCore.Domain.Orchestration.Infrastructure;
+    using ZettaVision.CloudCore.Domain.Orchestration.Models;
     using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
     using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Commands.Requests;
     using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Infrastructure;
     using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models;
-    using SyroRix.CloudCore.Domain.LastOrchestration.Queries;
+    using ZettaVision.CloudCore.Domain.LastOrchestration.Queries;
 
     /// <summary>
     /// Handles the orchestration commands for the last-orchestration monitor, and sends one Teams
@@ -51,7 +51,7 @@ namespace Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Co
         {
             // Only orchestrations already past their warning threshold are fetched, so every
             // result here gets an alert.
-            var warnings = await lastOrchestrationQueryHandler.HandleAsync(new SyroRix.CloudCore.Domain.LastOrchestration.Queries.LastOrchestrationGetAllQuery { PastWarningThreshold = true }, cancellationToken).ConfigureAwait(false);
+            var warnings = await lastOrchestrationQueryHandler.HandleAsync(new ZettaVision.CloudCore.Domain.LastOrchestration.Queries.LastOrchestrationGetAllQuery { PastWarningThreshold = true }, cancellationToken).ConfigureAwait(false);
 
             // With nothing past the threshold, the result is null rather than an empty progress
             // model, so callers must handle null.
@@ -76,7 +76,7 @@ namespace Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Co
         /// Builds the alert text, sends it at Error level and returns it with the orchestration, so
         /// the caller has a record of what was sent.
         /// </summary>
-        private async Task<LastOrchestrationMonitorOrchestrationNotificationModel> SendNotificationAsync(SyroRix.CloudCore.Domain.LastOrchestration.Models.LastOrchestrationModel lastOrchestration, CancellationToken cancellationToken = default)
+        private async Task<LastOrchestrationMonitorOrchestrationNotificationModel> SendNotificationAsync(ZettaVision.CloudCore.Domain.LastOrchestration.Models.LastOrchestrationModel lastOrchestration, CancellationToken cancellationToken = default)
         {
             // Both durations go into the message, so a missing value is rejected before anything
             // is sent.

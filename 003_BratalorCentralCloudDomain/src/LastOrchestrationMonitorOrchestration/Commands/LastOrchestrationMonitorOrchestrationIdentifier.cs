@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Commands
 {
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     /// Identifier for a monitor orchestration. The attribute on Id ties its values to the

@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Models;
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 
 namespace Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Infrastructure;

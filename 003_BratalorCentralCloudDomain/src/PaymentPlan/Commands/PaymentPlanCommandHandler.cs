@@ -26,9 +26,9 @@ using Bratalor.Chargify.Domain.Subscription;
 using Bratalor.Chargify.Domain.Subscription.Commands;
 using Bratalor.Chargify.Domain.Subscription.Commands.Requests;
 using Bratalor.Chargify.Domain.Subscription.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlan.Commands;
 

@@ -1,5 +1,5 @@
 using Bratalor.Central.Cloud.Domain.PaymentPlan.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlan.Queries;
 

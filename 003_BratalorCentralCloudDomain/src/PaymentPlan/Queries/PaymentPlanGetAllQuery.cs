@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlan.Models;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlan.Queries
 {	

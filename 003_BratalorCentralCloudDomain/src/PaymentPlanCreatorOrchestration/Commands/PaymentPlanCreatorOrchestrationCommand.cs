@@ -1,5 +1,5 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Commands
 {

@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models
 {

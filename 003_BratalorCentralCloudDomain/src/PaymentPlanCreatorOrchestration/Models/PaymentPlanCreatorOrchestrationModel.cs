@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models
 {

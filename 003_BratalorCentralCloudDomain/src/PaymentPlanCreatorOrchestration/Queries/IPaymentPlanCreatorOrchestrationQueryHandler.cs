@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Queries;
 

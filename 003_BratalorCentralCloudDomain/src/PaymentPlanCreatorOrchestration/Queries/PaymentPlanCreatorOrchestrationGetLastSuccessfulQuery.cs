@@ -1,8 +1,8 @@
 using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Queries
 {

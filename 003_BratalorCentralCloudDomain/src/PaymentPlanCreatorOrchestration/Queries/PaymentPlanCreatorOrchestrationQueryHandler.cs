@@ -4,10 +4,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Queries
 {
@@ -61,7 +61,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Queries
                 {
                     foreach (var run in result.Items)
                     {
-                        if (run.Status == SyroRix.CloudCore.Domain.Orchestration.Models.OrchestrationStatusEnum.Completed)
+                        if (run.Status == ZettaVision.CloudCore.Domain.Orchestration.Models.OrchestrationStatusEnum.Completed)
                         {
                             return run;
                         }

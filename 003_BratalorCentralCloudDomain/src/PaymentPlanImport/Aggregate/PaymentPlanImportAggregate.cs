@@ -5,7 +5,7 @@ using Bratalor.Central.Cloud.Domain.Common.Aggregate.Entities;
 using Bratalor.Central.Cloud.Domain.Common.Aggregate.ValueObjects;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Aggregate
 {

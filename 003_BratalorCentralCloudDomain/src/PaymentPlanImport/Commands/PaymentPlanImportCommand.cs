@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Common.Exceptions;
 using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Central.Cloud.Domain.Common.Models;
@@ -82,7 +82,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
             {
                 throw new ArgumentNullException(nameof(command.Request));
             }
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
             try
             {
                 // A successful lookup means the import already exists. Only
@@ -92,9 +92,9 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
                     Id = command.Identifier.Id
                 }).ConfigureAwait(false);
 
-                throw new SyroRix.CloudCore.Domain.Exceptions.ObjectAlreadyExistsException($"Cannot create if payment plan import already exists.");
+                throw new ZettaVision.CloudCore.Domain.Exceptions.ObjectAlreadyExistsException($"Cannot create if payment plan import already exists.");
             }
-            catch (SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException)
+            catch (ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException)
             {
                 //ignored
             }
@@ -182,8 +182,8 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
             {
                 throw new ArgumentNullException(nameof(command.Request));
             }
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.ETag, nameof(command.Identifier.ETag));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.ETag, nameof(command.Identifier.ETag));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
             var aggregateWithMetadata = await this.paymentPlanImportRepository.LoadAsync(command.Identifier, cancellationToken).ConfigureAwait(false);
             // A completed import is final. Rerunning it could create a second financial
             // subscription or record a second payment.
@@ -262,7 +262,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
                     // sorted by creation date descending.
                     var invoiceGetAllResult = await this.invoiceWebClient.HandleAsync(new InvoiceGetAllQuery()
                     {
-                        PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel()
+                        PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel()
                         {
                             MaxItemCount = 1
                         },

@@ -1,7 +1,7 @@
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Infrastructure;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlanImport.CalculatedProperties;

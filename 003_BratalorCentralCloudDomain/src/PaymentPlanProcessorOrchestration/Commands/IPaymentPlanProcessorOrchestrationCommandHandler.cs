@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Models;
 using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Commands.Requests;
 

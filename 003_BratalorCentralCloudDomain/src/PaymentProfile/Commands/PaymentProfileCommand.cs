@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.PaymentProfile.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentProfile.Commands;

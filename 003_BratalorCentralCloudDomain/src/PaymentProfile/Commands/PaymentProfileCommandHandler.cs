@@ -12,8 +12,8 @@ using Bratalor.Central.Cloud.Domain.Subscription.Queries;
 using Bratalor.Chargify.Domain.PaymentProfile;
 using Bratalor.Chargify.Domain.PaymentProfile.Commands;
 using Bratalor.Chargify.Domain.Subscription;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentProfile.Commands;

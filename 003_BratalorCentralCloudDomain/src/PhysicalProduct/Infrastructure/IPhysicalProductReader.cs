@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.PhysicalProduct.Models;
 using Bratalor.Central.Cloud.Domain.PhysicalProduct.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 
 namespace Bratalor.Central.Cloud.Domain.PhysicalProduct.Infrastructure;

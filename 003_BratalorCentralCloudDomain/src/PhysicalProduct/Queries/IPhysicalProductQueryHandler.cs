@@ -1,5 +1,5 @@
 using Bratalor.Central.Cloud.Domain.PhysicalProduct.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Chargify.Domain.Component.Models;
 
 namespace Bratalor.Central.Cloud.Domain.PhysicalProduct.Queries;

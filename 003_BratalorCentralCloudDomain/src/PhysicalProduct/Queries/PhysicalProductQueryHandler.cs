@@ -14,9 +14,9 @@ using Bratalor.Chargify.Domain.Component.Models;
 using Bratalor.Chargify.Domain.Component.Queries;
 using Bratalor.Chargify.Domain.ProductFamily;
 using Bratalor.Chargify.Domain.ProductFamily.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.PhysicalProduct.Queries
 {

@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.ProClinicEmployee.Models;
 using Bratalor.Central.Cloud.Domain.ProClinicEmployee.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ProClinicEmployee.Infrastructure
 {

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Models;
 
 namespace Bratalor.Central.Cloud.Domain.ProClinicEmployee.Models;
 

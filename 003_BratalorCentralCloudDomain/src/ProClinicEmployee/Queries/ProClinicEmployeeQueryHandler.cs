@@ -11,10 +11,10 @@ using Bratalor.Pro.WebClient.Domain.ClinicEmployee;
 using Bratalor.Pro.WebClient.Domain.Common;
 using Bratalor.Pro.WebClient.Domain.ClinicEmployee.Models;
 using Bratalor.Pro.WebClient.Domain.ClinicEmployee.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.ProClinicEmployee.Queries;
 

@@ -1,5 +1,5 @@
 using System.Linq;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Promotion.Commands;
 using Bratalor.Central.Cloud.Domain.Promotion.Commands.Requests;
 

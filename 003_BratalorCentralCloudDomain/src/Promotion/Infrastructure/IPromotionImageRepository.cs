@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.Promotion.Commands;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Promotion.Infrastructure
 {

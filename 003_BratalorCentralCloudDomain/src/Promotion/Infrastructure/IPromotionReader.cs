@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.Promotion.Models;
 using Bratalor.Central.Cloud.Domain.Promotion.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.Promotion.Infrastructure
 {

@@ -28,7 +28,7 @@ public class ReferralBonusCommandHandler : IReferralBonusCommandHandler
         }
         
         // An empty id is rejected before any validation of the request fields runs.
-        SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
+        ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
 
         // Create a new Aggregate (and the value objects within).
         // It will validate the account information in the Request

@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.ReferralBonus.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ReferralBonus.Queries
 {

@@ -22,8 +22,8 @@ using Bratalor.Chargify.Domain.Subscription.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.UserNotification.Commands;
 using Bratalor.Lucid.Cloud.Domain.UserNotification.Commands.Requests;
 using Bratalor.Lucid.WebClient.Domain.UserNotification;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Central.Cloud.Domain.ReferralBonusImport.Commands;
 

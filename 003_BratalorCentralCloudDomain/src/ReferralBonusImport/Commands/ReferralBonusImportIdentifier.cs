@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ReferralBonusImport.Commands;
 
@@ -25,6 +25,6 @@ public class ReferralBonusImportIdentifier : AggregateIdentifier
 		ETag = eTag;
 	}
 
-	[SyroRix.CloudCore.Domain.Identifier("ReferralBonusImports")]
+	[ZettaVision.CloudCore.Domain.Identifier("ReferralBonusImports")]
 	public sealed override string Id { get; set; }
 }

@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.ReferralBonusImport.Models;
 using Bratalor.Central.Cloud.Domain.ReferralBonusImport.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ReferralBonusImport.Infrastructure
 {

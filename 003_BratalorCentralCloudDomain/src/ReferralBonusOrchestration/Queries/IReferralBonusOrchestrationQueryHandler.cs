@@ -1,5 +1,5 @@
 using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Queries
 {

@@ -2,10 +2,10 @@ using System.Linq;
 
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Models;
 
@@ -65,7 +65,7 @@ namespace Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Queries
                 {
                     foreach (var item in page.Items)
                     {
-                        if (item.Status == SyroRix.CloudCore.Domain.Orchestration.Models.OrchestrationStatusEnum.Succeeded)
+                        if (item.Status == ZettaVision.CloudCore.Domain.Orchestration.Models.OrchestrationStatusEnum.Succeeded)
                         {
                             return item;
                         }

@@ -1,7 +1,7 @@
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.Registration.Models;
 using Bratalor.Central.Cloud.Domain.Registration.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.Registration.Infrastructure
 {

@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Registration.Models
 {
@@ -27,6 +27,6 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Models
         [Required]
         public decimal Total { get; set; }
 
-        public SyroRix.CloudCore.Domain.Models.ImageReferenceModel? HtmlImage { get; set; }
+        public ZettaVision.CloudCore.Domain.Models.ImageReferenceModel? HtmlImage { get; set; }
     }
 }

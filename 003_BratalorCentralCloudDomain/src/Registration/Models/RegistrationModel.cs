@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.Promotion.Models;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Registration.Models
 {
@@ -23,7 +23,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Models
         public string ETag { get; set; }
 
         [Required]
-        public SyroRix.CloudCore.Domain.Models.AggregateInfoModel AggregateInfo { get; set; }
+        public ZettaVision.CloudCore.Domain.Models.AggregateInfoModel AggregateInfo { get; set; }
 
         public string UserId { get; set; }
 

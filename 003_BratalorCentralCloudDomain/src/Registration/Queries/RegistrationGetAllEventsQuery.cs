@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.Registration.Queries;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
 
 /// <summary>
 /// The identifier attributes name the Events and Registrations collections that this query reads.

@@ -1,9 +1,9 @@
 namespace Bratalor.Central.Cloud.Domain.Registration.Queries;
 using System;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 [Identifier("Registrations")]
 public class RegistrationGetAllQuery

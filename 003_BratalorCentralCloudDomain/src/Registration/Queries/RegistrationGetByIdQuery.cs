@@ -1,5 +1,5 @@
 namespace Bratalor.Central.Cloud.Domain.Registration.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.ComponentModel.DataAnnotations;
 
 public class RegistrationGetByIdQuery

@@ -4,14 +4,14 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 using Bratalor.Central.Cloud.Domain.Administrator.Infrastructure;
 using Bratalor.Central.Cloud.Domain.Common;
 using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
@@ -41,11 +41,11 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
         private readonly Bratalor.Chargify.Domain.Metafield.IMetafieldWebClient metafieldWebClient;
         private readonly Bratalor.Central.Cloud.Domain.Common.Infrastructure.ICache cache;
         private readonly Bratalor.Central.Cloud.Domain.Customer.Commands.ICustomerCommandHandler customerCommandHandler;
-        private readonly SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure.IAggregateEventReader aggregateEventReader;
+        private readonly ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure.IAggregateEventReader aggregateEventReader;
         private readonly Bratalor.Central.Cloud.Domain.Registration.Infrastructure.IRegistrationReader registrationReader;
-        private readonly SyroRix.CloudCore.Domain.User.Infrastructure.IUserReader userReader;
+        private readonly ZettaVision.CloudCore.Domain.User.Infrastructure.IUserReader userReader;
 
-        public RegistrationQueryHandler(Bratalor.Central.Cloud.Domain.Registration.Infrastructure.IRegistrationReader registrationReader, SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure.IAggregateEventReader aggregateEventReader, SyroRix.CloudCore.Domain.User.Infrastructure.IUserReader userReader, Bratalor.Central.Cloud.Domain.Administrator.Infrastructure.IAdministratorReader administratorReader, Bratalor.Chargify.Domain.Customer.ICustomerWebClient customerWebClient, Bratalor.Central.Cloud.Domain.Registration.CalculatedProperties.RegistrationPropertyCalculator registrationPropertyCalculator, Bratalor.Chargify.Domain.Metafield.IMetafieldWebClient metafieldWebClient, Bratalor.Central.Cloud.Domain.Common.Infrastructure.ICache cache, Bratalor.Central.Cloud.Domain.Customer.Commands.ICustomerCommandHandler customerCommandHandler)
+        public RegistrationQueryHandler(Bratalor.Central.Cloud.Domain.Registration.Infrastructure.IRegistrationReader registrationReader, ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure.IAggregateEventReader aggregateEventReader, ZettaVision.CloudCore.Domain.User.Infrastructure.IUserReader userReader, Bratalor.Central.Cloud.Domain.Administrator.Infrastructure.IAdministratorReader administratorReader, Bratalor.Chargify.Domain.Customer.ICustomerWebClient customerWebClient, Bratalor.Central.Cloud.Domain.Registration.CalculatedProperties.RegistrationPropertyCalculator registrationPropertyCalculator, Bratalor.Chargify.Domain.Metafield.IMetafieldWebClient metafieldWebClient, Bratalor.Central.Cloud.Domain.Common.Infrastructure.ICache cache, Bratalor.Central.Cloud.Domain.Customer.Commands.ICustomerCommandHandler customerCommandHandler)
         {
             this.userReader = userReader;
             this.administratorReader = administratorReader;
@@ -71,7 +71,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
             return registration;
         }
 
-        public async Task<SyroRix.CloudCore.Domain.PagedResult<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel>> HandleAsync(RegistrationGetAllQuery query, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task<ZettaVision.CloudCore.Domain.PagedResult<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel>> HandleAsync(RegistrationGetAllQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
             // An unpaged read has to be bounded by an explicit Ids list. Otherwise it would pull
             // every registration.
@@ -83,7 +83,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
                 }
             }
 
-            SyroRix.CloudCore.Domain.PagedResult<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel> registrations;
+            ZettaVision.CloudCore.Domain.PagedResult<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel> registrations;
             if (query.Paged)
                 registrations = await this.registrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
             else
@@ -91,7 +91,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
                 // The Ids are fetched in batches through the reader. The 1000 and 400 arguments
                 // are passed to the iterator as they stand.
                 var items = await AggregateReaderIterator.GetAllWithIdsAsync<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel>(
-                    async (SyroRix.CloudCore.Domain.Models.PageParametersModel p, System.Collections.Generic.IEnumerable<string> ids) =>
+                    async (ZettaVision.CloudCore.Domain.Models.PageParametersModel p, System.Collections.Generic.IEnumerable<string> ids) =>
                     {
                         // The callback mutates the caller's query object. After this method
                         // returns, query.Ids and PageParameters hold the values from the last
@@ -102,7 +102,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
                     }, query.Ids, 1000, 400).ConfigureAwait(false);
 
                 // All batches are merged into one result, so there is never a continuation token.
-                registrations = new SyroRix.CloudCore.Domain.PagedResult<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel>()
+                registrations = new ZettaVision.CloudCore.Domain.PagedResult<Bratalor.Central.Cloud.Domain.Registration.Models.RegistrationModel>()
                 {
                     Items = items,
                     ContinuationToken = null
@@ -128,7 +128,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
             // replaces the page parameters on the caller's inner query.
             var sum = await AggregateReaderIterator.GetSumAsync(async (string continuationToken) =>
             {
-                query.Query.PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel()
+                query.Query.PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel()
                 {
                     ContinuationToken = continuationToken,
                 };

@@ -5,8 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Address.Domain.Subdivision.Models;
 using Bratalor.Address.Domain.Subdivision.Queries;
 using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
@@ -31,8 +31,8 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
 
         public async Task<Bratalor.Address.Domain.Subdivision.Models.SubdivisionModel> HandleAsync(Bratalor.Address.Domain.Subdivision.Queries.SubdivisionGetByIdQuery query, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(query.CountryId, nameof(query.CountryId));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(query.Id, nameof(query.Id));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(query.CountryId, nameof(query.CountryId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(query.Id, nameof(query.Id));
 
             // The cancellation token captured here only matters on the call that fills the cache.
             var subdivisions = await cache.GetOrAddAsync("subdivisions", () => this.subdivisionReader.GetAllAsync(cancellationToken)).ConfigureAwait(false);
@@ -47,8 +47,8 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
 
         public async Task<Bratalor.Address.Domain.Subdivision.Models.SubdivisionModel> HandleAsync(Bratalor.Address.Domain.Subdivision.Queries.SubdivisionGetByNameQuery query, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(query.CountryId, nameof(query.CountryId));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(query.Name, nameof(query.Name));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(query.CountryId, nameof(query.CountryId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(query.Name, nameof(query.Name));
 
             // Reuses the list query so that the same accent and punctuation insensitive match
             // applies. When several subdivisions match, the first one wins.
@@ -68,7 +68,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Queries
 
         public async Task<PagedResult<SubdivisionModel>> HandleAsync(SubdivisionGetAllQuery query, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(query.CountryId, nameof(query.CountryId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(query.CountryId, nameof(query.CountryId));
             var subdivisions = await cache.GetOrAddAsync("subdivisions", () => this.subdivisionReader.GetAllAsync(cancellationToken)).ConfigureAwait(false);
 
             // The filter is applied to the cached list and copied with ToList, so the cache itself

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Commands;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Requests;
 
 /// <summary>
 /// Pairs an orchestration identifier with a request; T limits which request types can be sent.

@@ -13,10 +13,10 @@ using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Commands.
 using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Models;
 using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 using Bratalor.Salesforce.Domain.Partner;
 using Bratalor.Salesforce.Domain.Partner.Commands;
 using Bratalor.Salesforce.Domain.Partner.Commands.Requests;

@@ -1,5 +1,5 @@
 namespace Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Commands;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 public class SalesforcePartnerSyncOrchestrationIdentifier : AggregateIdentifier
 {

@@ -1,5 +1,5 @@
 namespace Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
 
 /// <summary>
 /// Adds the running Skipped and Updated counts to the base orchestration model.

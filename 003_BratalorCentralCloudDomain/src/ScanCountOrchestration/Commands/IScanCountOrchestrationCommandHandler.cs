@@ -1,6 +1,6 @@
 using Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Commands
 {

@@ -1,5 +1,5 @@
 namespace Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Commands;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 public class ScanCountOrchestrationIdentifier : AggregateIdentifier
 {

@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.SetupOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.SetupOrchestration.Models;
 

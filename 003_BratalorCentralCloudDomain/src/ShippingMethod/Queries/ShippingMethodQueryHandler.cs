@@ -10,9 +10,9 @@ using Bratalor.Central.Cloud.Domain.ShippingMethod.Models;
 using Bratalor.Chargify.Domain.Component;
 using Bratalor.Chargify.Domain.Component.Models;
 using Bratalor.Chargify.Domain.Component.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.ShippingMethod.Queries
 {

@@ -9,8 +9,8 @@ namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate
     using Common.Validators;
     using ValueObjects;
     using Entities;
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.Exceptions;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.Exceptions;
 
     /// <summary>
     /// Shopping cart aggregate. Edits are rejected while processing is running or completed, and

@@ -31,12 +31,12 @@ using Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Infrastructure;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Models;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.User;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.User;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands
 {
@@ -515,7 +515,7 @@ namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands
             {
                 var getAllResult = await invoiceWebClient.HandleAsync(new Chargify.Domain.Invoice.Queries.InvoiceGetAllQuery
                 {
-                    PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel { MaxItemCount = 1, ContinuationToken = continuationToken },
+                    PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel { MaxItemCount = 1, ContinuationToken = continuationToken },
                     SubscriptionId = long.Parse(subscriptionId),
                     DateField = Chargify.Domain.Invoice.Models.InvoiceDateFieldEnum.CreatedAt,
                     Sort = Chargify.Domain.Common.Models.SortEnum.Ascending

@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Models;
 
 #nullable enable

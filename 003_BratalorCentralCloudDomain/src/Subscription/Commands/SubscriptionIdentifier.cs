@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.Subscription.Commands;
 
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 /// <summary>
 /// Represents the unique identifier for a <see cref="Models.SubscriptionModel"/>.

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
-using SyroRix.CloudCore.Domain.JsonConverters;
+using ZettaVision.CloudCore.Domain.JsonConverters;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.Customer.Models;
 using Bratalor.Central.Cloud.Domain.SoftwareProduct.Models;

@@ -28,8 +28,8 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Commands
     using Bratalor.Central.Cloud.Domain.Subscription.Queries;
     using Bratalor.Central.Cloud.Domain.User.Commands;
     using Bratalor.Central.Cloud.Domain.User.Queries;
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.Exceptions;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.Exceptions;
     using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
     using Bratalor.Central.Cloud.Domain.Common.Exceptions;
     using Bratalor.Compass.WebClient.Domain.License;
@@ -41,7 +41,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Commands
     using Bratalor.Chargify.Domain.Invoice;
     using Bratalor.Chargify.Domain.Invoice.Models;
     using Bratalor.Chargify.Domain.Invoice.Queries;
-    using SyroRix.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain.Models;
 
 /// <inheritdoc/>
 public class SubscriptionCompassImportCommandHandler : ISubscriptionCompassImportCommandHandler

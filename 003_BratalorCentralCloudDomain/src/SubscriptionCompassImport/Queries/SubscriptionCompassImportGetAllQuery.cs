@@ -1,6 +1,6 @@
 using System;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Queries

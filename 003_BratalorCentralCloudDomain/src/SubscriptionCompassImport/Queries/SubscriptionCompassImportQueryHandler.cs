@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Infrastructure;
 
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 
 using Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.CalculatedProperties;

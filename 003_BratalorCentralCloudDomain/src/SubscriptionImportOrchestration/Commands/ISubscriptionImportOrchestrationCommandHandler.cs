@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Models;
 

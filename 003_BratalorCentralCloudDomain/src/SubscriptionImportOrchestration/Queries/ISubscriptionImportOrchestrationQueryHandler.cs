@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Models;
 
 #nullable enable

@@ -34,12 +34,12 @@ using Bratalor.Insights.Cloud.Domain.Client.Models;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.ChargifyInsightsDistributor.Queries;
 using Bratalor.Insights.WebClient.Domain.Account;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.User.Commands;
-using SyroRix.CloudCore.Domain.User.Commands.Requests;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.User.Commands;
+using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Commands
 {

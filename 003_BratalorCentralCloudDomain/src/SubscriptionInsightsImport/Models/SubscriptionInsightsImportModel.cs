@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Models;

@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Models;
 using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Queries;
 

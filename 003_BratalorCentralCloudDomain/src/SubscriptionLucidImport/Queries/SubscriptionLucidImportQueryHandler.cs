@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.CalculatedProperties;
 using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.SubscriptionLucidImport.Models;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.Cloud.Domain.ChargifyBalanceProduct.Models;
 using Bratalor.Central.Cloud.Domain.ChargifyBalanceProduct.Queries;
 using Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Models;
@@ -428,7 +428,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionProImport.Commands
             // it is recorded as a plain error.
             var firstInvoice = (await invoiceWebClient.HandleAsync(new InvoiceGetAllQuery
             {
-                PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel { MaxItemCount = 1 },
+                PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel { MaxItemCount = 1 },
                 SubscriptionId = long.Parse(subscriptionId)
             }).ConfigureAwait(false)).Items?.FirstOrDefault();
 

@@ -7,8 +7,8 @@ using Bratalor.Central.Cloud.Domain.Common.Aggregate.Entities;
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Models;
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands;
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Aggregate
 {
     /// <summary>

@@ -2,7 +2,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
 
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Infrastructure;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 /// <summary>
 /// Command that carries a request to the import aggregate named by the identifier.

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.Common.Models;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 
 /// <summary>
 /// Stored import aggregate, also carrying the subscription's balance history and the import's lock

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Queries;
 
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 /// <summary>
 /// Query for one import by id.

@@ -13,8 +13,8 @@ using Bratalor.Chargify.Domain.CreditNote.Models;
 using Bratalor.Chargify.Domain.CreditNote.Queries;
 using Bratalor.Chargify.Domain.Subscription;
 using Bratalor.Chargify.Domain.Subscription.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 
 /// <summary>

@@ -3,12 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrchestration.Infrastructure;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Infrastructure;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Infrastructure;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
 namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrchestration.Queries
 {
     public class SubscriptionServiceCreditNetSuiteImportOrchestrationQueryHandler : ISubscriptionServiceCreditNetSuiteImportOrchestrationQueryHandler, IOrchestrationQueryHandler<Models.SubscriptionServiceCreditNetSuiteImportOrchestrationModel>

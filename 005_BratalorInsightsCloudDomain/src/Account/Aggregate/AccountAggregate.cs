@@ -7,8 +7,8 @@ using Bratalor.Insights.Cloud.Domain.Account.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.Account.Commands;
 using Bratalor.Insights.Cloud.Domain.Account.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Insights.Cloud.Domain.Account.Aggregate
 {

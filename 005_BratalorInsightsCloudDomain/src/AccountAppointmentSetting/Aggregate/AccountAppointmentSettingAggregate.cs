@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.AccountAppointmentSetting.Aggregate.Entities;
 using Bratalor.Insights.Cloud.Domain.AccountAppointmentSetting.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.AccountAppointmentSetting.Commands;
@@ -34,7 +34,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountAppointmentSetting.Aggregate
         {
         }
 
-        [SyroRix.CloudCore.Domain.Identifier("AccountAppointmentSettings")]
+        [ZettaVision.CloudCore.Domain.Identifier("AccountAppointmentSettings")]
         public string Id
         {
             get => id;

@@ -1,6 +1,6 @@
 using Bratalor.Insights.Cloud.Domain.AccountService.Commands.Requests;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Commands;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Commands;
 
 namespace Bratalor.Insights.Cloud.Domain.AccountService.Commands
 {

@@ -10,8 +10,8 @@ using Bratalor.Insights.Cloud.Domain.AccountService.Queries;
 using Bratalor.Insights.Cloud.Domain.Account.Queries;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Models;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.AccountService.Commands
 {

@@ -7,8 +7,8 @@ using Bratalor.Insights.Cloud.Domain.AccountService.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.AccountService.Models;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Models;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.AccountService.Queries
 {

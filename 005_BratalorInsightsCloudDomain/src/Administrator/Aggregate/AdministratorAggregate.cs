@@ -5,7 +5,7 @@ using Bratalor.Insights.Cloud.Domain.Administrator.Commands;
 using Bratalor.Insights.Cloud.Domain.Administrator.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Administrator.Models;
 using Bratalor.Insights.Cloud.Domain.Common;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.Administrator.Aggregate
 {

@@ -1,7 +1,7 @@
 namespace Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Commands
 {
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.Requests;
 
     /// <summary>
     /// Command targeting an angular translation import orchestration.

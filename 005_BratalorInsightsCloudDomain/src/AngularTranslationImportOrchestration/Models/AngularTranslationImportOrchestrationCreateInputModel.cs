@@ -1,7 +1,7 @@
 namespace Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Models
 {
     using System.ComponentModel.DataAnnotations;
-    using SyroRix.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain.Models;
 
     /// <summary>
     /// Model that represents new angular translation import orchestration input.

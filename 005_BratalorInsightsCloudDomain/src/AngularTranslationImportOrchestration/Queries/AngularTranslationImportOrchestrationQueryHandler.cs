@@ -4,7 +4,7 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Q
     using Orchestration.Queries;
     using System.Threading;
     using System.Threading.Tasks;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
     using Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Infrastructure;
 
     /// <summary>

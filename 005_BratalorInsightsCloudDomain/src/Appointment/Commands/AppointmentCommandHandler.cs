@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 using Bratalor.Insights.Cloud.Domain.Account.Queries;
 using Bratalor.Insights.Cloud.Domain.Appointment.CalculatedProperties;
@@ -30,7 +30,7 @@ using Bratalor.Insights.Cloud.Domain.Invitation.Queries;
 using Bratalor.Insights.Cloud.Domain.Invitation.Exceptions;
 using Bratalor.Insights.Cloud.Domain.AccountCalendar.Commands;
 using Bratalor.Insights.Cloud.Domain.Associate.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.AccountCalendar.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Common;
 

@@ -13,8 +13,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
 {
@@ -222,7 +222,7 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
 
             while (true)
             {
-                query.PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel()
+                query.PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel()
                 {
                     ContinuationToken = continuationToken,
                 };
@@ -479,7 +479,7 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
 
             while (true)
             {
-                query.Query.PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel
+                query.Query.PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel
                 {
                     ContinuationToken = continuationToken,
                     MaxItemCount = 1,

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.Appointment.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
 {

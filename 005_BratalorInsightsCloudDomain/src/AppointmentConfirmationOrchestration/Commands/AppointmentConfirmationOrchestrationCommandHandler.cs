@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.AppointmentConfirmationOrchestration.Co
     using System.Threading.Tasks;
     using System.Transactions;
     using Bratalor.Insights.Cloud.Domain.Account.Models;
-    using SyroRix.CloudCore.Domain.Exceptions;
+    using ZettaVision.CloudCore.Domain.Exceptions;
     using Bratalor.Insights.Cloud.Domain.Appointment.Commands;
     using Bratalor.Insights.Cloud.Domain.Appointment.Commands.Requests;
     using Bratalor.Insights.Cloud.Domain.Appointment.Queries;

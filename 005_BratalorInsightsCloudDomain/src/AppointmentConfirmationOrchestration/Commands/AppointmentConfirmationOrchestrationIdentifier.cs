@@ -1,6 +1,6 @@
 namespace Bratalor.Insights.Cloud.Domain.AppointmentConfirmationOrchestration.Commands
 {
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     /// Class that holds an AppointmentConfirmationOrchestration identifier.

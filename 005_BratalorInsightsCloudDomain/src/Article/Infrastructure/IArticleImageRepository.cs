@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using System.Threading;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.Article.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.Article.Infrastructure

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.Article.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Collections.Generic;
 using Bratalor.Insights.Cloud.Domain.ArticleQuestionResult.Models;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Models;

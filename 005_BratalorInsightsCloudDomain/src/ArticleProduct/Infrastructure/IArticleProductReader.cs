@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.ArticleProduct.Queries;
 using Bratalor.Insights.Cloud.Domain.ArticleProduct.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.ArticleProduct.Infrastructure
 {

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.ArticleQuestionResult.Queries;
 using Bratalor.Insights.Cloud.Domain.ArticleQuestionResult.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.ArticleQuestionResult.Infrastructure
 {

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.ArticleQuestionResult.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Article.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.ArticleQuestionResult.Queries

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Models;
-using SyroRix.CloudCore.Domain.Run.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Run.Commands.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Commands
 {

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Queries;
 using Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Infrastructure
 {

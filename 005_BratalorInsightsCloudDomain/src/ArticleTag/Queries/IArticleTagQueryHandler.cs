@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Threading;
 using Bratalor.Insights.Cloud.Domain.ArticleTag.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Collections.Generic;
 
 namespace Bratalor.Insights.Cloud.Domain.ArticleTag.Queries

@@ -25,8 +25,8 @@ using Bratalor.Insights.Cloud.Domain.ProgramRun.Queries;
 using Bratalor.Insights.Cloud.Domain.QuestionnaireResult.Queries;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Models;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Commands
 {

@@ -5,7 +5,7 @@ namespace Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Runner
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
     using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Commands;
     using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Commands.Requests;
     using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Infrastructure;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.Common.Validators;
 using Bratalor.Insights.Cloud.Domain.BratalorLegacy.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.BratalorLegacy.Commands
 {

@@ -70,9 +70,9 @@ namespace Bratalor.Insights.Cloud.Domain.ClientArticle.Commands
                 throw new ArgumentNullException(nameof(ClientArticleCommand<ClientArticleCreateRequest>.Request));
             }
 
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.AccountId, nameof(command.Identifier.AccountId));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Request.ClientId, nameof(command.Request.ClientId));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Request.ArticleId, nameof(command.Request.ArticleId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.AccountId, nameof(command.Identifier.AccountId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Request.ClientId, nameof(command.Request.ClientId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Request.ArticleId, nameof(command.Request.ArticleId));
 
             // The id joins client id and article id with a dot, so sending the same article to the
             // same client always yields the same id. The notification code splits on the first
@@ -104,9 +104,9 @@ namespace Bratalor.Insights.Cloud.Domain.ClientArticle.Commands
                 throw new ArgumentNullException(nameof(ClientArticleCommand<ClientArticleResendRequest>.Request));
             }
 
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.AccountId, nameof(command.Identifier.AccountId));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.ETag, nameof(command.Identifier.ETag));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.AccountId, nameof(command.Identifier.AccountId));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.Id, nameof(command.Identifier.Id));
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(command.Identifier.ETag, nameof(command.Identifier.ETag));
 
             var clientArticleAggregateWithMetadata = await this.clientArticleRepository.LoadAsync(command.Identifier, cancellationToken).ConfigureAwait(false);
             // The change is applied before the send but saved after it, so a failed send leaves

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.ClientImport.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.ClientImport.Models;
-using SyroRix.CloudCore.Domain.Run.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Run.Commands.Requests;
 
 #nullable enable
 

@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.ClientImport.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.ClientImport.Queries
 {

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.ClientNote.Models;
 using Bratalor.Insights.Cloud.Domain.ClientNote.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 #nullable enable
 

@@ -32,7 +32,7 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Validators
 
         public static void Validate(string value, string paramName)
         {
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(value, paramName);
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(value, paramName);
             try
             {
                 var email = new MailAddress(value);

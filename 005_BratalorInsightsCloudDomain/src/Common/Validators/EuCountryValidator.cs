@@ -57,7 +57,7 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Validators
 
         public static void Validate(string value, string paramName)
         {
-            SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(value, paramName);
+            ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(value, paramName);
 
             // IsEuCountry is called after the required check, so null or empty never reaches this
             // message.

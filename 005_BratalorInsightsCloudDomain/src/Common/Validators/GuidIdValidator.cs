@@ -1,6 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.Common.Validators
 {

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.CompassProgramRun.Models;
 using Bratalor.Insights.Cloud.Domain.CompassProgramRun.Queries;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 #nullable enable
 namespace Bratalor.Insights.Cloud.Domain.CompassProgramRun.Infrastructure

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.CompassProgramRun.Models;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.CompassProgramRun.Queries
 {

@@ -27,8 +27,8 @@ using Bratalor.Insights.Cloud.Domain.VirtualItem.Queries;
 using Bratalor.Insights.Cloud.Domain.Vector.Common;
 using Bratalor.Insights.Cloud.Domain.Vector.Queries;
 using Bratalor.Insights.Cloud.Domain.Common;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Insights.Cloud.Domain.CompassProgramRun.Runner
 {

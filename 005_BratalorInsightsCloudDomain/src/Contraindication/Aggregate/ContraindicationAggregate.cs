@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Contraindication.Commands;
 using Bratalor.Insights.Cloud.Domain.Contraindication.Commands.Requests;
 

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.Contraindication.Models;
 using Bratalor.Insights.Cloud.Domain.Contraindication.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 #nullable enable
 namespace Bratalor.Insights.Cloud.Domain.Contraindication.Infrastructure

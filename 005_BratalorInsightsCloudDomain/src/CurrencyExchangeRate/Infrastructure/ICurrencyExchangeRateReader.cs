@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bratalor.Insights.Cloud.Domain.CurrencyExchangeRate.Models;
 using Bratalor.Insights.Cloud.Domain.CurrencyExchangeRate.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.CurrencyExchangeRate.Infrastructure
 {

@@ -11,7 +11,7 @@ using Bratalor.Insights.Cloud.Domain.DistributorProduct.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Commands;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.ComponentModel.DataAnnotations;
 
 namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Aggregate

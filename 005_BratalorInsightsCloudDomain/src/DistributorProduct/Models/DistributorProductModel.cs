@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Models

@@ -1,6 +1,6 @@
 using System;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models.Paging;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models.Paging;
 
 namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Queries
 {

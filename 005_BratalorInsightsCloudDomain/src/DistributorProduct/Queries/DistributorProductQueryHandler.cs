@@ -32,11 +32,11 @@ using Bratalor.Insights.Cloud.Domain.TextTranslation.Queries;
 using Bratalor.Insights.Cloud.Domain.Vector.Common;
 using Bratalor.Insights.Cloud.Domain.Vector.Models;
 using Bratalor.Insights.Cloud.Domain.Vector.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Queries
 {

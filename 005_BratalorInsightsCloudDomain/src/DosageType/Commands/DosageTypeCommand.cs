@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.DosageType.Commands.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.DosageType.Commands

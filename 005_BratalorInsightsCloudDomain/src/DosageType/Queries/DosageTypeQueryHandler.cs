@@ -10,10 +10,10 @@ using Bratalor.Insights.Cloud.Domain.DosageType.Models;
 using Bratalor.Insights.Cloud.Domain.EnglishText;
 using Bratalor.Insights.Cloud.Domain.Language.Queries;
 using Bratalor.Insights.Cloud.Domain.TextTranslation.Queries;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.AggreateEvent.Infrastructure;
-using SyroRix.CloudCore.Domain.AggreateEvent.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure;
+using ZettaVision.CloudCore.Domain.AggreateEvent.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.DosageType.Queries
 {

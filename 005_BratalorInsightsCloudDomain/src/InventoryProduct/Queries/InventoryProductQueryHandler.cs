@@ -7,8 +7,8 @@ using Bratalor.Insights.Cloud.Domain.DistributorProduct.Models;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Queries;
 using Bratalor.Insights.Cloud.Domain.InventoryProduct.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.InventoryProduct.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.InventoryProduct.Queries
 {

@@ -7,7 +7,7 @@ using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Commands;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Models;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Aggregate
 {

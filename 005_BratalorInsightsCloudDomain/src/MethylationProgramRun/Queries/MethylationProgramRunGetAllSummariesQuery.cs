@@ -1,6 +1,6 @@
 namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Queries
 {
-    using SyroRix.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain.Models;
     using System;
     using System.ComponentModel.DataAnnotations;
 

@@ -1,6 +1,6 @@
 namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Queries
 {
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     public class MethylationProgramRunGetByIdQuery 
     {

@@ -28,7 +28,7 @@ using Bratalor.Insights.Cloud.Domain.Vector.Queries;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Commands;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Models;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Queries;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Queries
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Migration.Commands;
 using Bratalor.Insights.Cloud.Domain.Migration.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Migration.Models;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.AdvancedFoodProgramRun.Commands;
 using Bratalor.Insights.Cloud.Domain.AdvancedFoodProgramRun.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Commands;

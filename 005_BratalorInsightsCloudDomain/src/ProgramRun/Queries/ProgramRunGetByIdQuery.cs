@@ -1,7 +1,7 @@
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Queries
 {

@@ -1,6 +1,6 @@
 using Bratalor.Insights.Cloud.Domain.Files.Models;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Queries
 {

@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 
 namespace Bratalor.Insights.Cloud.Domain.Registration.Exceptions

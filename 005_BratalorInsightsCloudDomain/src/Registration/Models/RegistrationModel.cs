@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.Registration.Models

@@ -1,6 +1,6 @@
 using System;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.Registration.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.Registration.Queries

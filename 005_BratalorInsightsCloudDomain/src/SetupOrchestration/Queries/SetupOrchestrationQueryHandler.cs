@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Orchestration.Queries;
 using Bratalor.Insights.Cloud.Domain.SetupOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.SetupOrchestration.Models;

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.SoftwareProduct.Commands;
 using Bratalor.Insights.Cloud.Domain.SoftwareProduct.Commands.Requests;
-using IAggregate = SyroRix.CloudCore.Domain.IAggregate;
+using IAggregate = ZettaVision.CloudCore.Domain.IAggregate;
 
 namespace Bratalor.Insights.Cloud.Domain.SoftwareProduct.Aggregate
 {

@@ -24,13 +24,13 @@ namespace Bratalor.Insights.Cloud.Domain.User.Commands
     using Bratalor.Insights.Cloud.Domain.User.Commands.Request;
     using Bratalor.Insights.Cloud.Domain.User.Models;
 
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.Models;
-    using SyroRix.CloudCore.Domain.User.Aggregate;
-    using SyroRix.CloudCore.Domain.User.Commands;
-    using SyroRix.CloudCore.Domain.User.Commands.Requests;
-    using SyroRix.CloudCore.Domain.User.Infrastructure;
-    using SyroRix.CloudCore.Domain.User.Models;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain.User.Aggregate;
+    using ZettaVision.CloudCore.Domain.User.Commands;
+    using ZettaVision.CloudCore.Domain.User.Commands.Requests;
+    using ZettaVision.CloudCore.Domain.User.Infrastructure;
+    using ZettaVision.CloudCore.Domain.User.Models;
 
     /// <summary>
     /// Handles user writes: login, token issue, role sync, password and e-mail changes, and
@@ -38,20 +38,20 @@ namespace Bratalor.Insights.Cloud.Domain.User.Commands
     /// </summary>
     public class UserCommandHandler : IUserCommandHandler
     {
-        private readonly SyroRix.CloudCore.Domain.Infrastructure.IAuth0TokenManager auth0TokenManager;
+        private readonly ZettaVision.CloudCore.Domain.Infrastructure.IAuth0TokenManager auth0TokenManager;
         private readonly IAdministratorReader administratorReader;
         private readonly IUserRepository userRepository;
-        private readonly SyroRix.CloudCore.Domain.User.Infrastructure.IUserLoginHandler userLoginHandler;
+        private readonly ZettaVision.CloudCore.Domain.User.Infrastructure.IUserLoginHandler userLoginHandler;
         private readonly IAccountReader accountReader;
         private readonly IAccountRepository accountRepository;
         private readonly IClientRepository clientRepository;
         private readonly IAssociateReader associateReader;
 
         public UserCommandHandler(
-            SyroRix.CloudCore.Domain.Infrastructure.IAuth0TokenManager auth0TokenManager,
+            ZettaVision.CloudCore.Domain.Infrastructure.IAuth0TokenManager auth0TokenManager,
             IAdministratorReader administratorReader,
             IUserRepository userRepository,
-            SyroRix.CloudCore.Domain.User.Infrastructure.IUserLoginHandler userLoginHandler,
+            ZettaVision.CloudCore.Domain.User.Infrastructure.IUserLoginHandler userLoginHandler,
             IAccountReader accountReader,
             IAccountRepository accountRepository,
             IClientRepository clientRepository,
@@ -67,7 +67,7 @@ namespace Bratalor.Insights.Cloud.Domain.User.Commands
             this.associateReader = associateReader;
         }
 
-        public async Task<UserLoginResponseModel> HandleAsync(UserCommand<SyroRix.CloudCore.Domain.User.Commands.Requests.UserLoginRequest> command, CancellationToken cancellationToken = default)
+        public async Task<UserLoginResponseModel> HandleAsync(UserCommand<ZettaVision.CloudCore.Domain.User.Commands.Requests.UserLoginRequest> command, CancellationToken cancellationToken = default)
         {
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -121,7 +121,7 @@ namespace Bratalor.Insights.Cloud.Domain.User.Commands
             return await this.userRepository.UpdateAsync(aggregrateWithMetadata, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<UserModel> HandleAsync(UserCommand<SyroRix.CloudCore.Domain.User.Commands.Requests.UserChangePasswordRequest> command, CancellationToken cancellationToken = default)
+        public async Task<UserModel> HandleAsync(UserCommand<ZettaVision.CloudCore.Domain.User.Commands.Requests.UserChangePasswordRequest> command, CancellationToken cancellationToken = default)
         {
             if (command.Request == null)
             {
@@ -263,7 +263,7 @@ namespace Bratalor.Insights.Cloud.Domain.User.Commands
             return await this.accountRepository.UpdateAsync(aclAggregrateWithMetadata, request, userId, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<UserModel> HandleAsync(UserCommand<SyroRix.CloudCore.Domain.User.Commands.Requests.UserCreateRequest> command, CancellationToken cancellationToken = default)
+        public async Task<UserModel> HandleAsync(UserCommand<ZettaVision.CloudCore.Domain.User.Commands.Requests.UserCreateRequest> command, CancellationToken cancellationToken = default)
         {
             var userAggregate = new UserAggregate(command.Request);
 

@@ -4,11 +4,11 @@ using Bratalor.Insights.Cloud.Domain.Administrator.Models;
 using Bratalor.Insights.Cloud.Domain.Administrator.Queries;
 using Bratalor.Insights.Cloud.Domain.Common.Validators;
 using Bratalor.Insights.Cloud.Domain.User.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.User.Infrastructure;
-using SyroRix.CloudCore.Domain.User.Models;
-using SyroRix.CloudCore.Domain.User.Queries;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.User.Infrastructure;
+using ZettaVision.CloudCore.Domain.User.Models;
+using ZettaVision.CloudCore.Domain.User.Queries;
 
 namespace Bratalor.Insights.Cloud.Domain.User.Queries
 {
@@ -16,7 +16,7 @@ namespace Bratalor.Insights.Cloud.Domain.User.Queries
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
-    using SyroRix.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain;
 
     /// <summary>
     /// Serves user reads: role lookup by id, single-user lookup by e-mail, and pass-through reads

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Collections.Generic;
 
 namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Queries

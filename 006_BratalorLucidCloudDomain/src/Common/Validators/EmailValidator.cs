@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Lucid.Cloud.Domain;
 using System.Net.Mail;
 

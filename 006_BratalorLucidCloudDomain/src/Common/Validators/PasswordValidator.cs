@@ -1,7 +1,7 @@
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Text.RegularExpressions;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Lucid.Cloud.Domain.Common.Validators
 {

@@ -1,6 +1,6 @@
 using System;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Lucid.Cloud.Domain.Common.Validators
 {

@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using System.Collections.Generic;
 using System.Linq;
 using Bratalor.Lucid.Cloud.Domain;

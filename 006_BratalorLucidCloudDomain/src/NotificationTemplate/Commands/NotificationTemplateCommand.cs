@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Commands.Requests;
 
 namespace Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Commands

@@ -1,7 +1,7 @@
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Lucid.Cloud.Domain.Common;
 using Bratalor.Lucid.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.EnglishText;

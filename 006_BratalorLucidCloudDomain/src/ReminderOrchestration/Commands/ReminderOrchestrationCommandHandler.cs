@@ -1,12 +1,12 @@
 using System.Diagnostics;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.Reminder.Commands;
 using Bratalor.Lucid.Cloud.Domain.Reminder.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.Reminder.Queries;
 using Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Models;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Queries;
 
 namespace Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Commands

@@ -1,5 +1,5 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
 
 namespace Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Models
 {

@@ -1,8 +1,8 @@
 using Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Models;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Infrastructure;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Infrastructure;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
 namespace Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Queries
 {

@@ -1,6 +1,6 @@
 using System.Diagnostics;
-using SyroRix.CloudCore.Domain.Orchestration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Orchestration.Commands.Requests;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Lucid.Cloud.Domain.Account.Models;
 using Bratalor.Lucid.Cloud.Domain.Account.Queries;
 using Bratalor.Lucid.Cloud.Domain.Administrator.Models;
@@ -84,7 +84,7 @@ public class RoleSyncOrchestrationCommandHandler : IRoleSyncOrchestrationCommand
             inputModel.AdministratorLastCheckedDate = last.Progress?.AdministratorChanges?.LastCheckedDate ?? last.Input.AdministratorLastCheckedDate;
             inputModel.RemoteUserLastCheckedDate = last.Progress?.RemoteUserChanges?.LastCheckedDate ?? last.Input.RemoteUserLastCheckedDate;
         }
-        catch (SyroRix.CloudCore.Domain.Exceptions.ObjectNotFoundException)
+        catch (ZettaVision.CloudCore.Domain.Exceptions.ObjectNotFoundException)
         {
         }
     }

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
 using System.ComponentModel.DataAnnotations;
 
 namespace Bratalor.Lucid.Cloud.Domain.RoleSyncOrchestration.Models;

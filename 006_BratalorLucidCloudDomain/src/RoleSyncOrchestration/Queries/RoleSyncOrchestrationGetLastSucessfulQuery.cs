@@ -1,6 +1,6 @@
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
-using SyroRix.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Exceptions;
 
 namespace Bratalor.Lucid.Cloud.Domain.RoleSyncOrchestration.Queries;
 

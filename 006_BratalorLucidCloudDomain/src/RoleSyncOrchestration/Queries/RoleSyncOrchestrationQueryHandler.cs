@@ -1,6 +1,6 @@
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.Orchestration.Models;
-using SyroRix.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Models;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Lucid.Cloud.Domain.RoleSyncOrchestration.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.RoleSyncOrchestration.Models;
 

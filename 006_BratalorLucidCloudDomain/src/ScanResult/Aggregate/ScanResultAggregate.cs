@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Lucid.Cloud.Domain.Client.Aggregate.ValueObjects;
 using Bratalor.Lucid.Cloud.Domain.Scan.Aggregate.ValueObjects;
 using Bratalor.Lucid.Cloud.Domain.ScanResult.Commands;

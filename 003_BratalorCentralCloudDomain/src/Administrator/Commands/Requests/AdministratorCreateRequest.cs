@@ -2,7 +2,7 @@ namespace Bratalor.Central.Cloud.Domain.Administrator.Commands.Requests
 {
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
     using Bratalor.Central.Cloud.Domain.Administrator.Models;
     using Bratalor.Central.Cloud.Domain.Common.Models;
 

@@ -1,5 +1,5 @@
 using Bratalor.Central.Cloud.Domain.Agreement.Aggregate;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using System.ComponentModel.DataAnnotations;
 
 namespace Bratalor.Central.Cloud.Domain.Agreement.Commands.Requests

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using System.ComponentModel.DataAnnotations;
 
 namespace Bratalor.Central.Cloud.Domain.Agreement.Commands.Requests

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.CacheOrchestration.Commands.Requests;
 

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands.Requests
 {
-	using SyroRix.CloudCore.Domain.Requests;
+	using ZettaVision.CloudCore.Domain.Requests;
 	using System.ComponentModel.DataAnnotations;
 
 	public class ChargifyCompass5ProductChangeRequest : IChargifyCompass5ProductRequest

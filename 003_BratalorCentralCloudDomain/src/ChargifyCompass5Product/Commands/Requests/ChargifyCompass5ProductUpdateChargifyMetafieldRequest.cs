@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.ChargifyCompass5Product.Commands.Requests
 {
-	using SyroRix.CloudCore.Domain.Requests;
+	using ZettaVision.CloudCore.Domain.Requests;
 
 	/// <summary>
 	/// Carries no data, because the metafield update is built from stored products.

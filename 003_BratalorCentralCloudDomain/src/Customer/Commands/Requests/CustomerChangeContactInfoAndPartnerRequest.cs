@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.Customer.Commands.Requests;
 

@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Address.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.Customer.Commands.Requests;
 

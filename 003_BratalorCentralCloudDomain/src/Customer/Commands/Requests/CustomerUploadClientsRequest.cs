@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.Customer.Commands.Requests;
 

@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands.Requests
 {
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
 
     /// <summary>
     ///     The creation information for a <see cref="CustomerLucidImport.Commands.CustomerLucidImportCommand" />

@@ -2,7 +2,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands.Requests
 {
     using System.ComponentModel.DataAnnotations;
     using Common.Models;
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
 
     /// <summary>
     /// Records a failure on the import; the error is built from the caught exception.

@@ -1,7 +1,7 @@
 namespace Bratalor.Central.Cloud.Domain.CustomerLucidImport.Commands.Requests
 {
     using System.ComponentModel.DataAnnotations;
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
 
     /// <summary>
     /// Although the property is marked Required, ProcessAsync sets it even when the customer has no

@@ -2,7 +2,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerMetricOrchestration.Commands.Req
 {
     using System;
     using System.Collections.Generic;
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
 
     /// <summary>
     ///     The creation information for a <see cref="CustomerMetricOrchestration.Commands.CustomerMetricOrchestrationCommand" />

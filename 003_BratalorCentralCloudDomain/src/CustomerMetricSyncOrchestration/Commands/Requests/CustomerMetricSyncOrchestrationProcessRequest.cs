@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestration.Commands.Requests
 {

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.NetSuite2.Domain.Customer.Models;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerNetSuiteImport.Commands.Requests

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Central.Cloud.Domain.Registration.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerNetSuiteImport.Commands.Requests

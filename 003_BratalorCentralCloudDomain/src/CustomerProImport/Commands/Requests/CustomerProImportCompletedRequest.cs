@@ -1,5 +1,5 @@
 using Bratalor.Central.Cloud.Domain.Registration.Commands.Requests;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.CustomerProImport.Commands.Requests
 {

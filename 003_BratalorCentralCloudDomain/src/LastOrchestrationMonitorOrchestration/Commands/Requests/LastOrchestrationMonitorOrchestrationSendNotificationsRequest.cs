@@ -1,6 +1,6 @@
 namespace Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Commands.Requests
 {
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
 
     /// <summary>
     /// Carries no data. The request type alone selects the notification-sending handler overload.

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Address.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using System.ComponentModel.DataAnnotations;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Pro.WebClient.Domain.ClinicEmployee.Models;
 
 namespace Bratalor.Central.Cloud.Domain.ProClinicEmployee.Commands.Requests

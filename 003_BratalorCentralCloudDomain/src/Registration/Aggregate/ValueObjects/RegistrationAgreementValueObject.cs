@@ -27,7 +27,7 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.ValueObjects
             {
                 // A missing IP address is rejected here, including when it comes in through the
                 // constructor.
-                SyroRix.CloudCore.Domain.RequiredStringValidator.Validate(value, "IPAddress");
+                ZettaVision.CloudCore.Domain.RequiredStringValidator.Validate(value, "IPAddress");
 
                 iPAddress = value;
             }

@@ -1,6 +1,6 @@
 using System;
-using SyroRix.CloudCore.Domain;
-using SyroRix.CloudCore.Domain.ValueObjects;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.ValueObjects;
 using Bratalor.Central.Cloud.Domain.Registration.Commands.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.ValueObjects

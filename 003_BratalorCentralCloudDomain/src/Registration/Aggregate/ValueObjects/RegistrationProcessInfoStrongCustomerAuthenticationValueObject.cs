@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Registration.Models;
 
 namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.ValueObjects

@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Address.Domain.Common.Aggregate.ValueObjects;
 using Bratalor.Central.Cloud.Domain.Common.Validators;
 using Bratalor.Central.Cloud.Domain.Registration.Models;

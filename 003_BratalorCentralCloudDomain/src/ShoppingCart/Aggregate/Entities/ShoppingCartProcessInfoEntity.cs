@@ -3,7 +3,7 @@ using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate.ValueObjects;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate.Entities
 {

@@ -2,8 +2,8 @@ namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate.ValueObjects
 {
     using System;
     using Commands.Requests;
-    using SyroRix.CloudCore.Domain;
-    using SyroRix.CloudCore.Domain.ValueObjects;
+    using ZettaVision.CloudCore.Domain;
+    using ZettaVision.CloudCore.Domain.ValueObjects;
 
     /// <summary>
     /// One cart line. Id and Name are required, Quantity is positive and Price is not negative.

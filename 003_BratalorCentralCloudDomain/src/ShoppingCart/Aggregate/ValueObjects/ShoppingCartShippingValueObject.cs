@@ -2,7 +2,7 @@ using System;
 using Bratalor.Address.Domain.Common.Aggregate.ValueObjects;
 using Bratalor.Central.Cloud.Domain.ShippingMethod.Models;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate.ValueObjects
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using SyroRix.CloudCore.Domain.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests
 {

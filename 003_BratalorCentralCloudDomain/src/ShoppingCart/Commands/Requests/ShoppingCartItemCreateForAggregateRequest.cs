@@ -1,7 +1,7 @@
 namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests
 {
     using System.ComponentModel.DataAnnotations;
-    using SyroRix.CloudCore.Domain.Models;
+    using ZettaVision.CloudCore.Domain.Models;
 
     /// <summary>
     /// Item with name and price; Quantity must be positive and Price non-negative once wrapped.

@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 using Bratalor.Central.Cloud.Domain.ShoppingCart.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands.Requests
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.Commands.Requests
 {
     /// <summary>

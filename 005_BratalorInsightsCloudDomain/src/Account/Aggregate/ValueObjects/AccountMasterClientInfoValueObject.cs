@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 using Bratalor.Insights.Cloud.Domain.Client.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.Common.Aggregate.ValueObjects;

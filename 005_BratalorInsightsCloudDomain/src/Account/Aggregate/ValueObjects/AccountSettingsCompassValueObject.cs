@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.Account.Aggregate.ValueObjects

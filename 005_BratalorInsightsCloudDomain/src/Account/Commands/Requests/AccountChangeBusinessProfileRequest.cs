@@ -1,5 +1,5 @@
 using Bratalor.Insights.Cloud.Domain.Account.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
 {

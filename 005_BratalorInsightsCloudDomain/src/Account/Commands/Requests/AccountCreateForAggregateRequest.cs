@@ -1,6 +1,6 @@
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
 {

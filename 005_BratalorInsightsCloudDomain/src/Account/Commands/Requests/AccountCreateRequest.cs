@@ -1,7 +1,7 @@
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 using Bratalor.Insights.Cloud.Domain.Client.Models;
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.Account.Commands.Requests
 {

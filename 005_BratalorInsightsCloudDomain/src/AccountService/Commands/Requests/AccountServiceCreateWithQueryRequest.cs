@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Queries;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 
 namespace Bratalor.Insights.Cloud.Domain.AccountService.Commands.Requests
 {

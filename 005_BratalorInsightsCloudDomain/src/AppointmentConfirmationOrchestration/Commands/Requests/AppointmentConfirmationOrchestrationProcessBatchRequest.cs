@@ -1,6 +1,6 @@
 namespace Bratalor.Insights.Cloud.Domain.AppointmentConfirmationOrchestration.Commands.Requests
 {
-    using SyroRix.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;
 

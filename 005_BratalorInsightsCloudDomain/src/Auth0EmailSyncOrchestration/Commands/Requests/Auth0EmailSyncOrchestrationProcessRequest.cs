@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Insights.Cloud.Domain.Auth0EmailSyncOrchestration.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.Auth0EmailSyncOrchestration.Commands.Requests

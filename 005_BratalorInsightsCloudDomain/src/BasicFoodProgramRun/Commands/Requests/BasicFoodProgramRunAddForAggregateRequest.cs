@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Models;
 using Bratalor.Insights.Cloud.Domain.Client.Models;
 

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Commands.Requests

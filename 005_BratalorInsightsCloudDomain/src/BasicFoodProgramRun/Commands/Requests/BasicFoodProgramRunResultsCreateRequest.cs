@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using System.Collections.Generic;
 using Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Models;
 

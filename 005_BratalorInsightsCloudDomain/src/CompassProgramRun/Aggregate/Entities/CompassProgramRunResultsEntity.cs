@@ -5,8 +5,8 @@ using Bratalor.Insights.Cloud.Domain.Common;
 using Bratalor.Insights.Cloud.Domain.CompassProgramRun.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.CompassProgramRun.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.CompassProgramRun.Models;
-using SyroRix.CloudCore.Domain.Exceptions;
-using SyroRix.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.CompassProgramRun.Aggregate.Entities
 {

@@ -1,7 +1,7 @@
 using System;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Models;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Commands.Requests;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Aggregate.ValueObjects
 {

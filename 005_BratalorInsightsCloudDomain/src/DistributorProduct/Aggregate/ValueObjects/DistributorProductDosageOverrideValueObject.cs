@@ -1,6 +1,6 @@
 using System;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Aggregate.ValueObjects
 {

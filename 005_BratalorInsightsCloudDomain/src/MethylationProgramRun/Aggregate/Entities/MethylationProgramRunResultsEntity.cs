@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.DistributorProduct.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Aggregate.ValueObjects;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Commands.Requests;

@@ -1,5 +1,5 @@
 using System;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Models;
 

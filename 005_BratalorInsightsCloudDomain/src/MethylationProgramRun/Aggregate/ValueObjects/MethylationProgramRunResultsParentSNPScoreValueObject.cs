@@ -1,5 +1,5 @@
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Aggregate.ValueObjects
 {

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Bratalor.Insights.Cloud.Domain.Common.Validators;
 using Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Models;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 
 namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Aggregate.ValueObjects
 {

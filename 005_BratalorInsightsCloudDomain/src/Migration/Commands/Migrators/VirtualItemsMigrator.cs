@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SyroRix.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Insights.Cloud.Domain.Migration.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Migration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.Migration.Models;
@@ -425,7 +425,7 @@ namespace Bratalor.Insights.Cloud.Domain.Migration.Commands.Migrators
             {
                 // Reads every page until the continuation token comes back null, so all virtual
                 // items are held in memory.
-                var page = await this.virtualItemReader.HandleAsync(new VirtualItemGetAllQuery{ PageParameters = new SyroRix.CloudCore.Domain.Models.PageParametersModel { ContinuationToken = continuationToken }}, cancellationToken).ConfigureAwait(false);
+                var page = await this.virtualItemReader.HandleAsync(new VirtualItemGetAllQuery{ PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel { ContinuationToken = continuationToken }}, cancellationToken).ConfigureAwait(false);
 
                 if(page.Items != null)
                 {

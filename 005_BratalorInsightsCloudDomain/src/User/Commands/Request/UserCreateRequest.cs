@@ -1,8 +1,8 @@
 namespace Bratalor.Insights.Cloud.Domain.User.Commands.Request
 {
     using System.ComponentModel.DataAnnotations;
-    using SyroRix.CloudCore.Domain.Requests;
-    using SyroRix.CloudCore.Domain.User.Commands.Requests;
+    using ZettaVision.CloudCore.Domain.Requests;
+    using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 
     /// <summary>
     /// Data annotations require an e-mail in address form and a password before the request is

@@ -1,4 +1,4 @@
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using Bratalor.Lucid.Cloud.Domain.RoleSyncOrchestration.Models;
 using System.ComponentModel.DataAnnotations;
 

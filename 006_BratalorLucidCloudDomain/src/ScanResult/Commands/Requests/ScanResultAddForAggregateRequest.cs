@@ -1,7 +1,7 @@
 using Bratalor.Lucid.Cloud.Domain.Client.Models;
 using Bratalor.Lucid.Cloud.Domain.Scan.Models;
 using Bratalor.Lucid.Cloud.Domain.ScanResult.Models;
-using SyroRix.CloudCore.Domain.Requests;
+using ZettaVision.CloudCore.Domain.Requests;
 using System.ComponentModel.DataAnnotations;
 
 namespace Bratalor.Lucid.Cloud.Domain.ScanResult.Commands.Requests;

@@ -1,0 +1,7 @@
+// Stand-in for the CloudCore framework (ZettaVision.CloudCore.Domain): written from its callers in the six parts.
+namespace ZettaVision.CloudCore.Domain.Models;
+
+public interface IAggregateModel
+{
+    AggregateInfoModel AggregateInfo { get; }
+}
