@@ -1,0 +1,143 @@
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using ZettaVision.CloudCore.Domain;
+
+namespace Backend.Host;
+
+/// <summary>
+/// Finds the handler method behind `{service}/{Area}/{Name}` and calls it: a query class goes to the area's query
+/// handler as it is; a command request class is wrapped in the area's command (identifier, request, user id).
+/// </summary>
+public class Dispatcher
+{
+    public static readonly IReadOnlyDictionary<string, string> ServiceRoots = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+    {
+        ["central"] = "Bratalor.Central.Cloud.Domain",
+        ["insights"] = "Bratalor.Insights.Cloud.Domain",
+        ["lucid"] = "Bratalor.Lucid.Cloud.Domain",
+        ["sessioncounter"] = "Bratalor.SessionCounter.Domain",
+    };
+
+    private readonly IServiceProvider services;
+    private readonly Dictionary<string, List<(Type Handler, MethodInfo Method)>> routes = new(StringComparer.OrdinalIgnoreCase);
+    private readonly Dictionary<Type, (Type Handler, MethodInfo Method)> byCommandType = new();
+
+    public Dispatcher(IServiceProvider services, IEnumerable<Type> handlerInterfaces)
+    {
+        this.services = services;
+        foreach (var handler in handlerInterfaces)
+        {
+            var root = ServiceRoots.FirstOrDefault(r => handler.Namespace?.StartsWith(r.Value + ".") == true);
+            if (root.Key == null)
+                continue;
+            var area = handler.Namespace.Substring(root.Value.Length + 1).Split('.')[0];
+            foreach (var method in handler.GetMethods().Concat(handler.GetInterfaces().SelectMany(i => i.GetMethods())))
+            {
+                var parameter = method.GetParameters().FirstOrDefault();
+                if (method.Name != "HandleAsync" || parameter == null)
+                    continue;
+                var key = $"{root.Key}/{area}/{NameOf(parameter.ParameterType)}";
+                if (!routes.TryGetValue(key, out var list))
+                    routes[key] = list = new();
+                list.Add((handler, method));
+                byCommandType.TryAdd(parameter.ParameterType, (handler, method));
+            }
+        }
+    }
+
+    public IEnumerable<string> Routes => routes.Keys;
+
+    /// <summary>
+    /// A command's name is its request's (the last type argument); a query's is its own.
+    /// </summary>
+    private static string NameOf(Type type)
+    {
+        if (type.IsGenericType)
+            type = type.GetGenericArguments().Last();
+        var name = type.Name;
+        var tick = name.IndexOf('`');
+        return tick < 0 ? name : name.Substring(0, tick);
+    }
+
+    public bool TryFind(string service, string area, string name, out (Type Handler, MethodInfo Method) target)
+    {
+        target = default;
+        if (!routes.TryGetValue($"{service}/{area}/{name}", out var list))
+            return false;
+        target = list.FirstOrDefault(t => services.GetService(t.Handler) != null);
+        if (target.Handler == null)
+            target = list[0];
+        return true;
+    }
+
+    public async Task<(object Result, bool HasResult)> InvokeAsync((Type Handler, MethodInfo Method) target, JObject body, CancellationToken cancellationToken)
+    {
+        var argumentType = target.Method.GetParameters()[0].ParameterType;
+        var argument = argumentType.IsGenericType ? BuildCommand(argumentType, body) : body.ToObject(argumentType, BackendJson.Serializer);
+        return await CallAsync(target, argument, cancellationToken);
+    }
+
+    /// <summary>
+    /// Hands a command already built (from a command enqueuer) to the handler that takes it.
+    /// </summary>
+    public async Task<object> InvokeCommandAsync(object command, CancellationToken cancellationToken)
+    {
+        if (!byCommandType.TryGetValue(command.GetType(), out var target))
+            throw new InvalidOperationException($"No handler takes {command.GetType().Name}.");
+        return (await CallAsync(target, command, cancellationToken)).Result;
+    }
+
+    private async Task<(object Result, bool HasResult)> CallAsync((Type Handler, MethodInfo Method) target, object argument, CancellationToken cancellationToken)
+    {
+        var handler = services.GetService(target.Handler)
+            ?? throw new NotImplementedException($"Nothing implements {target.Handler.FullName}.");
+        var parameters = target.Method.GetParameters();
+        var arguments = new object[parameters.Length];
+        arguments[0] = argument;
+        for (var i = 1; i < parameters.Length; i++)
+            arguments[i] = parameters[i].ParameterType == typeof(CancellationToken) ? cancellationToken
+                : parameters[i].HasDefaultValue ? parameters[i].DefaultValue : null;
+
+        object returned;
+        try
+        {
+            returned = target.Method.Invoke(handler, arguments);
+        }
+        catch (TargetInvocationException e) when (e.InnerException != null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            throw;
+        }
+
+        if (returned is not Task task)
+            return (returned, target.Method.ReturnType != typeof(void));
+        await task;
+        var returnType = target.Method.ReturnType;
+        return returnType.IsGenericType ? (returnType.GetProperty("Result").GetValue(task), true) : (null, false);
+    }
+
+    private static object BuildCommand(Type commandType, JObject body)
+    {
+        var requestType = commandType.GetGenericArguments().Last();
+        var request = (body.GetValue("request", StringComparison.OrdinalIgnoreCase) as JObject ?? new JObject()).ToObject(requestType, BackendJson.Serializer);
+        var identifierJson = body.GetValue("identifier", StringComparison.OrdinalIgnoreCase) as JObject ?? new JObject();
+        var userId = body.GetValue("userId", StringComparison.OrdinalIgnoreCase)?.ToObject<string>();
+
+        var constructor = commandType.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+        var arguments = constructor.GetParameters().Select(p =>
+            p.ParameterType == requestType ? request
+            : p.ParameterType == typeof(string) ? userId
+            : p.ParameterType.IsClass ? identifierJson.ToObject(p.ParameterType, BackendJson.Serializer)
+            : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
+        var command = constructor.Invoke(arguments);
+        if (constructor.GetParameters().Length == 0)
+        {
+            var identifierProperty = commandType.GetProperty("Identifier");
+            identifierProperty?.SetValue(command, identifierJson.ToObject(identifierProperty.PropertyType, BackendJson.Serializer));
+            commandType.GetProperty("Request")?.SetValue(command, request);
+            commandType.GetProperty("CreatedByUserId")?.SetValue(command, userId);
+        }
+
+        return command;
+    }
+}

@@ -1,0 +1,87 @@
+using System.Reflection;
+
+namespace Backend.Host;
+
+/// <summary>
+/// Registration by convention: every interface that the parts, the stubs and Backend declare is bound to the one
+/// class that implements it, and concrete classes that constructors take are registered as themselves.
+/// </summary>
+public static class Registration
+{
+    private static readonly string[] OwnPrefixes = { "Bratalor.", "ZettaVision.", "Backend" };
+
+    public static IReadOnlyList<Assembly> OwnAssemblies()
+    {
+        foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+        {
+            var name = Path.GetFileNameWithoutExtension(file);
+            if (name.StartsWith("Microsoft.") || name.StartsWith("System.") || AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == name))
+                continue;
+            try
+            {
+                Assembly.Load(new AssemblyName(name));
+            }
+            catch (BadImageFormatException)
+            {
+            }
+        }
+
+        return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && Types(a).Any(IsOwn)).ToList();
+    }
+
+    public static IEnumerable<Type> Types(Assembly assembly)
+    {
+        try
+        {
+            return assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+            return e.Types.Where(t => t != null);
+        }
+    }
+
+    public static bool IsOwn(Type type)
+    {
+        var name = (type.IsGenericType ? type.GetGenericTypeDefinition() : type).Namespace ?? string.Empty;
+        return OwnPrefixes.Any(name.StartsWith);
+    }
+
+    public static void AddByConvention(this IServiceCollection services, IEnumerable<Assembly> assemblies)
+    {
+        var classes = assemblies.SelectMany(Types)
+            .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && !t.IsNested && IsOwn(t)
+                && !typeof(Exception).IsAssignableFrom(t) && !typeof(Attribute).IsAssignableFrom(t))
+            .ToList();
+        var implementations = classes
+            .SelectMany(c => c.GetInterfaces().Where(IsOwn).Select(i => (Interface: i, Class: c)))
+            .GroupBy(p => p.Interface)
+            .Where(g => g.Count() == 1)
+            .Select(g => g.Single())
+            .ToList();
+
+        var registered = new HashSet<Type>(services.Select(s => s.ServiceType));
+        var pending = new Queue<Type>();
+        foreach (var (service, implementation) in implementations)
+        {
+            if (registered.Add(service))
+                services.AddSingleton(service, sp => sp.GetRequiredService(implementation));
+            pending.Enqueue(implementation);
+        }
+
+        // Concrete classes that constructors take, as themselves, one instance each.
+        while (pending.Count > 0)
+        {
+            var type = pending.Dequeue();
+            if (!registered.Add(type))
+                continue;
+            services.AddSingleton(type);
+            foreach (var parameter in type.GetConstructors().SelectMany(c => c.GetParameters()))
+            {
+                var needed = parameter.ParameterType;
+                if (needed.IsClass && !needed.IsAbstract && IsOwn(needed) && !registered.Contains(needed))
+                    pending.Enqueue(needed);
+            }
+        }
+    }
+}
