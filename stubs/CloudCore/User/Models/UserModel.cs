@@ -1,8 +1,10 @@
 // Stand-in for the CloudCore framework (ZettaVision.CloudCore.Domain): written from its callers in the six parts.
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace ZettaVision.CloudCore.Domain.User.Models;
 
 /// <summary>A sign-in user as the user store shows it.</summary>
-public class UserModel
+public class UserModel : IAggregateModel
 {
     public string Id { get; set; }
 
@@ -23,4 +25,6 @@ public class UserModel
     public string PictureFromConnection { get; set; }
 
     public IEnumerable<string> Roles { get; set; }
+
+    public AggregateInfoModel AggregateInfo { get; set; }
 }

@@ -10,11 +10,6 @@ public class UserGetByIdQuery
     public string Id { get; set; }
 }
 
-public class UserGetByEmailQuery
-{
-    public string Email { get; set; }
-}
-
 /// <summary>Users filtered by each field that is set (Ids: any of; Email: equal; LastModifiedDateOnOrAfter: at or after).</summary>
 public class UserGetAllQuery
 {
