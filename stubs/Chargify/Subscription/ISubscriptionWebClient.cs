@@ -46,7 +46,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
             Func<SubscriptionModel, DateTime> sortKey = query.SortField is SubscripitonSortFieldEnum.UpdatedAt or SubscripitonSortFieldEnum.Updated_At ? s => s.UpdatedAt : s => s.CreatedAt;
             var text = query.SearchText;
             var items = store.Subscriptions.Where(s => (query.CustomerId == null || s.Customer.Id == query.CustomerId)
-                && (query.ProductId == 0 || s.Product.Id == query.ProductId)
+                && (query.ProductId == null || s.Product.Id == query.ProductId)
                 && (string.IsNullOrEmpty(query.State) || s.State == query.State)
                 && (query.StartDateTime == null || date(s) >= query.StartDateTime) && (query.EndDateTime == null || date(s) <= query.EndDateTime)
                 && (query.Metafields == null || query.Metafields.All(m => store.Metadata.Any(x => x.ResourceType == "subscriptions" && x.ResourceId == s.Id && x.Name == m.Key && x.Value == m.Value)))
@@ -182,7 +182,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         var product = store.Find(store.Products, p => r.ProductId is long id ? p.Id == id : p.Handle == r.ProductHandle, "Product " + (r.ProductHandle ?? r.ProductId?.ToString()));
         var pricePoint = store.ProductPricePoints.FirstOrDefault(p => p.ProductId == product.Id && (r.ProductPricePointId == null || p.Id == r.ProductPricePointId));
         var currencyPrice = pricePoint?.CurrencyPrices?.FirstOrDefault(c => c.Currency == r.Currency && c.Role == "baseline");
-        var productPrice = currencyPrice != null ? (long)(currencyPrice.Price * 100) : pricePoint?.PriceInCents ?? 0;
+        var productPrice = currencyPrice != null ? (long)(currencyPrice.Price.GetValueOrDefault() * 100) : pricePoint?.PriceInCents ?? 0;
         var lines = new List<LineItemModel> { new() { Uid = "li_" + store.NewId(), Title = product.Handle, ProductId = product.Id, PricePointId = pricePoint?.Id ?? 0, Quantity = 1, UnitPrice = productPrice / 100M, SubtotalAmount = productPrice / 100M } };
         lines.AddRange((r.Components ?? new()).Where(c => c.AllocatedQuantity > 0).Select(c => ComponentLine(c.ComponentId, c.PricePointId, c.AllocatedQuantity, r.Currency)));
         var subtotal = (long)(lines.Sum(l => l.SubtotalAmount) * 100);

@@ -17,7 +17,7 @@ public class ComponentModel
 public class ComponentPriceModel
 {
     public long PricePointId { get; set; }
-    public decimal? UnitPrice { get; set; }
+    public decimal UnitPrice { get; set; }
 }
 
 public class ComponentPricePointModel

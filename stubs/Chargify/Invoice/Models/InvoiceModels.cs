@@ -50,8 +50,8 @@ public class LineItemModel
 {
     public string Uid { get; set; }
     public string Title { get; set; }
-    public long ProductId { get; set; }
-    public long ComponentId { get; set; }
+    public long? ProductId { get; set; }
+    public long? ComponentId { get; set; }
     public long PricePointId { get; set; }
     public decimal Quantity { get; set; }
     public decimal UnitPrice { get; set; }
@@ -74,6 +74,7 @@ public class InvoicePaymentModel
     public decimal OriginalAmount { get; set; }
     public decimal AppliedAmount { get; set; }
     public bool Prepayment { get; set; }
+    public string Memo { get; set; }
     public string GatewayTransactionId { get; set; }
     public InvoicePaymentMethodModel PaymentMethod { get; set; }
 }

@@ -8,10 +8,10 @@ namespace Bratalor.Chargify.Domain.Invoice.Queries;
 public class InvoiceGetAllQuery
 {
     public long SubscriptionId { get; set; }
-    public InvoiceDateFieldEnum DateField { get; set; }
+    public InvoiceDateFieldEnum? DateField { get; set; }
     public DateTime? StartDate { get; set; }
     public DateTime? EndDate { get; set; }
-    public SortEnum Sort { get; set; }
+    public SortEnum? Sort { get; set; }
     public PageParametersModel PageParameters { get; set; }
 }
 

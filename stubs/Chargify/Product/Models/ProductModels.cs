@@ -23,5 +23,5 @@ public class ProductPricePointCurrencyPriceModel
 {
     public string Currency { get; set; }
     public string Role { get; set; }
-    public decimal Price { get; set; }
+    public decimal? Price { get; set; }
 }

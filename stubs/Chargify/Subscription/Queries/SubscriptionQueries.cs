@@ -10,7 +10,7 @@ public enum SubscripitonSortFieldEnum { CreatedAt, Created_At, UpdatedAt, Update
 public class SubscriptionGetAllQuery
 {
     public long? CustomerId { get; set; }
-    public long ProductId { get; set; }
+    public long? ProductId { get; set; }
     public string State { get; set; }
     public Dictionary<string, string> Metafields { get; set; }
     public string SearchText { get; set; }
