@@ -48,9 +48,21 @@ public class Dispatcher
     public IEnumerable<string> Routes => routes.Keys;
 
     /// <summary>
+    /// The command-handler methods of the area whose orchestration identifier names this collection.
+    /// </summary>
+    public IEnumerable<(Type Handler, MethodInfo Method)> CommandMethods(string service, string collection) =>
+        routes.Where(r => r.Key.StartsWith(service + "/", StringComparison.OrdinalIgnoreCase))
+            .SelectMany(r => r.Value)
+            .Where(t => t.Method.GetParameters()[0].ParameterType is { IsGenericType: true } p
+                && p.GetProperty("Identifier")?.PropertyType is { } identifier
+                && ZettaVision.CloudCore.Domain.Storage.IdentifierPath.CollectionOf(identifier) == collection)
+            .Distinct()
+            .OrderBy(t => t.Method.MetadataToken);
+
+    /// <summary>
     /// A command's name is its request's (the last type argument); a query's is its own.
     /// </summary>
-    private static string NameOf(Type type)
+    public static string NameOf(Type type)
     {
         if (type.IsGenericType)
             type = type.GetGenericArguments().Last();
