@@ -8,7 +8,7 @@ namespace Backend.Host;
 /// </summary>
 public static class Registration
 {
-    private static readonly string[] OwnPrefixes = { "Bratalor.", "ZettaVision.", "Backend" };
+    private static readonly string[] OwnPrefixes = { "Bratalor.", "ZettaVision.", "Backend", "Stubs." };
 
     public static IReadOnlyList<Assembly> OwnAssemblies()
     {
@@ -70,18 +70,25 @@ public static class Registration
         }
 
         // Concrete classes that constructors take, as themselves, one instance each.
-        while (pending.Count > 0)
+        void Walk(Type type)
         {
-            var type = pending.Dequeue();
-            if (!registered.Add(type))
-                continue;
-            services.AddSingleton(type);
             foreach (var parameter in type.GetConstructors().SelectMany(c => c.GetParameters()))
             {
                 var needed = parameter.ParameterType;
                 if (needed.IsClass && !needed.IsAbstract && IsOwn(needed) && !registered.Contains(needed))
                     pending.Enqueue(needed);
             }
+        }
+
+        foreach (var given in services.Where(s => s.ImplementationType != null && IsOwn(s.ImplementationType)).ToList())
+            Walk(given.ImplementationType);
+        while (pending.Count > 0)
+        {
+            var type = pending.Dequeue();
+            if (!registered.Add(type))
+                continue;
+            services.AddSingleton(type);
+            Walk(type);
         }
     }
 }
