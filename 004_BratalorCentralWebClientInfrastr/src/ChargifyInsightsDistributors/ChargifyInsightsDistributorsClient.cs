@@ -39,7 +39,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.ChargifyInsightsDistributors
         public Task<SwaggerResponse<MetafieldModel>> UpdateChargifyMetafieldAsync(CancellationToken cancellationToken = default) =>
             PostAsync<MetafieldModel>("central/ChargifyInsightsDistributor/ChargifyInsightsDistributorUpdateChargifyMetafieldRequest", Command(null, null), cancellationToken);
 
-        public Task<SwaggerResponse<ICollection<DistributorModel>>> GetAllInsightsDistributorsAsync(bool onlyUnmapped, string continuationToken, string continuationToken, CancellationToken cancellationToken = default) =>
+        public Task<SwaggerResponse<ICollection<DistributorModel>>> GetAllInsightsDistributorsAsync(bool onlyUnmapped, string argument2, string argument3, CancellationToken cancellationToken = default) =>
             PostAsync<ICollection<DistributorModel>>("central/ChargifyInsightsDistributor/ChargifyInsightsDistributorGetAllInsightsDistributors", new { OnlyUnmapped = onlyUnmapped }, cancellationToken);
     }
 }

@@ -39,7 +39,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.ChargifyLucidDistributors
         public Task<SwaggerResponse<MetafieldModel>> UpdateChargifyMetafieldAsync(CancellationToken cancellationToken = default) =>
             PostAsync<MetafieldModel>("central/ChargifyLucidDistributor/ChargifyLucidDistributorUpdateChargifyMetafieldRequest", Command(null, null), cancellationToken);
 
-        public Task<SwaggerResponse<ICollection<DistributorModel>>> GetAllLucidDistributorsAsync(bool onlyUnmapped, string continuationToken, string continuationToken, CancellationToken cancellationToken = default) =>
+        public Task<SwaggerResponse<ICollection<DistributorModel>>> GetAllLucidDistributorsAsync(bool onlyUnmapped, string argument2, string argument3, CancellationToken cancellationToken = default) =>
             PostAsync<ICollection<DistributorModel>>("central/ChargifyLucidDistributor/ChargifyLucidDistributorGetAllLucidDistributors", new { OnlyUnmapped = onlyUnmapped }, cancellationToken);
     }
 }

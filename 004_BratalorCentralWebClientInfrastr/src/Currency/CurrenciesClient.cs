@@ -19,7 +19,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.Currency
         {
         }
 
-        public Task<SwaggerResponse<IEnumerable<CurrencyModel>>> GetAllFromCacheAsync(int? maxItemCount, string continuationToken, CancellationToken cancellationToken = default) =>
+        public Task<SwaggerResponse<IEnumerable<CurrencyModel>>> GetAllFromCacheAsync(int? argument1, string argument2, CancellationToken cancellationToken = default) =>
             PostAsync<IEnumerable<CurrencyModel>>("central/Currency/CurrencyGetAllFromCacheQuery", new { }, cancellationToken);
 
         public Task<SwaggerResponse<IEnumerable<CurrencyModel>>> GetAllAsync(CancellationToken cancellationToken = default) =>

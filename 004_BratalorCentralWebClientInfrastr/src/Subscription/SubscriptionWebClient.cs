@@ -6,6 +6,8 @@ using Bratalor.Central.WebClient.Domain.Subscription;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using ZettaVision.CloudCore.Domain;
 using Bratalor.Chargify.Domain.Subscription.Commands.Requests;
+using SubscriptionChangePaymentProfileRequest = Bratalor.Central.Cloud.Domain.Subscription.Commands.Requests.SubscriptionChangePaymentProfileRequest;
+using SubscriptionReactivateRequest = Bratalor.Central.Cloud.Domain.Subscription.Commands.Requests.SubscriptionReactivateRequest;
 using System.Net.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;

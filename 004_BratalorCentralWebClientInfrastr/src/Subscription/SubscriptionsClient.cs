@@ -9,6 +9,8 @@ using System.Net.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
+using SubscriptionChangePaymentProfileRequest = Bratalor.Central.Cloud.Domain.Subscription.Commands.Requests.SubscriptionChangePaymentProfileRequest;
+using SubscriptionReactivateRequest = Bratalor.Central.Cloud.Domain.Subscription.Commands.Requests.SubscriptionReactivateRequest;
 
 namespace Bratalor.Central.WebClient.Infrastructure.Subscription
 {
