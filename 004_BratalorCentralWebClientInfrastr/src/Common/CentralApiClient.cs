@@ -36,6 +36,13 @@ namespace Bratalor.Central.WebClient.Infrastructure.Common
             }
         }
 
+        protected async Task PostAsync(string route, object body, CancellationToken cancellationToken)
+        {
+            using (await SendAsync(route, body, cancellationToken).ConfigureAwait(false))
+            {
+            }
+        }
+
         protected async Task<FileResponse> PostFileAsync(string route, object body, CancellationToken cancellationToken)
         {
             var response = await SendAsync(route, body, cancellationToken).ConfigureAwait(false);

@@ -82,7 +82,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.Customer
         public Task<SwaggerResponse<IEnumerable<ClientGroupSummaryModel>>> GetLucidClientGroupsAsync(string? id, CancellationToken cancellationToken = default) =>
             PostAsync<IEnumerable<ClientGroupSummaryModel>>("central/Customer/CustomerGetLucidClientGroupsQuery", new { Id = id }, cancellationToken);
 
-        public Task<FileResponse> UploadClientsAsync(string id, string targetSystemId, FileParameter file, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/Customer/CustomerUploadClientsRequest", Command(new { Id = id }, new { TargetSystemId = targetSystemId, File = File(file) }), cancellationToken);
+        public Task<SwaggerResponse<CustomerClientImportResultModel>> UploadClientsAsync(string id, string targetSystemId, FileParameter file, CancellationToken cancellationToken = default) =>
+            PostAsync<CustomerClientImportResultModel>("central/Customer/CustomerUploadClientsRequest", Command(new { Id = id }, new { TargetSystemId = targetSystemId, File = File(file) }), cancellationToken);
     }
 }

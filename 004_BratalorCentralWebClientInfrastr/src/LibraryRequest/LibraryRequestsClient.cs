@@ -32,13 +32,13 @@ namespace Bratalor.Central.WebClient.Infrastructure.LibraryRequest
         public Task<SwaggerResponse<IEnumerable<string>>> GetAllGendersAsync(int? maxItemCount, string continuationToken, CancellationToken cancellationToken = default) =>
             PostAsync<IEnumerable<string>>("central/LibraryRequest/LibraryRequestGenderGetAllQuery", new { PageParameters = new { MaxItemCount = maxItemCount, ContinuationToken = continuationToken } }, cancellationToken);
 
-        public Task<FileResponse> CreateItemAsync(LibraryRequestItemModel item, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/LibraryRequest/LibraryRequestItemCreateRequest", Command(null, new { Item = item }), cancellationToken);
+        public Task CreateItemAsync(LibraryRequestItemModel item, CancellationToken cancellationToken = default) =>
+            PostAsync("central/LibraryRequest/LibraryRequestItemCreateRequest", Command(null, new { Item = item }), cancellationToken);
 
-        public Task<FileResponse> CreateServiceAsync(LibraryRequestServiceModel item, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/LibraryRequest/LibraryRequestServiceCreateRequest", Command(null, new { Item = item }), cancellationToken);
+        public Task CreateServiceAsync(LibraryRequestServiceModel item, CancellationToken cancellationToken = default) =>
+            PostAsync("central/LibraryRequest/LibraryRequestServiceCreateRequest", Command(null, new { Item = item }), cancellationToken);
 
-        public Task<FileResponse> UploadItemImageAsync(FileParameter file, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/LibraryRequest/LibraryRequestItemUploadImageRequest", Command(null, new { File = File(file) }), cancellationToken);
+        public Task<SwaggerResponse<LibraryRequestItemUploadImageResponseModel>> UploadItemImageAsync(FileParameter file, CancellationToken cancellationToken = default) =>
+            PostAsync<LibraryRequestItemUploadImageResponseModel>("central/LibraryRequest/LibraryRequestItemUploadImageRequest", Command(null, new { File = File(file) }), cancellationToken);
     }
 }

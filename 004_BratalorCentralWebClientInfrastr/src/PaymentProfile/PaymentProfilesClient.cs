@@ -34,7 +34,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.PaymentProfile
         public Task<SwaggerResponse<ICollection<PaymentProfileWithDetailsModel>>> GetAllWithDetailsAsync(bool? paged, string customerId, int? maxItemCount, string continuationToken, CancellationToken cancellationToken = default) =>
             PostAsync<ICollection<PaymentProfileWithDetailsModel>>("central/PaymentProfile/PaymentProfileGetAllWithDetailsQuery", new { Query = new { Paged = paged, CustomerId = customerId, PageParameters = new { MaxItemCount = maxItemCount, ContinuationToken = continuationToken } } }, cancellationToken);
 
-        public Task<FileResponse> RemoveAsync(string id, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/PaymentProfile/PaymentProfileRemoveRequest", Command(new { Id = id }, null), cancellationToken);
+        public Task RemoveAsync(string id, CancellationToken cancellationToken = default) =>
+            PostAsync("central/PaymentProfile/PaymentProfileRemoveRequest", Command(new { Id = id }, null), cancellationToken);
     }
 }

@@ -50,11 +50,11 @@ namespace Bratalor.Central.WebClient.Infrastructure.PhysicalProduct
         public Task<SwaggerResponse<PhysicalProductModel>> ChangeAsync(string id, string eTag, PhysicalProductChangeRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<PhysicalProductModel>("central/PhysicalProduct/PhysicalProductChangeRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);
 
-        public Task<FileResponse> UploadImageAsync(string id, string eTag, FileParameter file, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/PhysicalProduct/PhysicalProductUploadImageRequest", Command(new { Id = id, ETag = eTag }, new { File = File(file) }), cancellationToken);
+        public Task<SwaggerResponse<PhysicalProductModel>> UploadImageAsync(string id, string eTag, FileParameter file, CancellationToken cancellationToken = default) =>
+            PostAsync<PhysicalProductModel>("central/PhysicalProduct/PhysicalProductUploadImageRequest", Command(new { Id = id, ETag = eTag }, new { File = File(file) }), cancellationToken);
 
-        public Task<FileResponse> UploadAdditionalImageAsync(string id, string eTag, FileParameter file, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/PhysicalProduct/PhysicalProductUploadAdditionalImageRequest", Command(new { Id = id, ETag = eTag }, new { File = File(file) }), cancellationToken);
+        public Task<SwaggerResponse<PhysicalProductModel>> UploadAdditionalImageAsync(string id, string eTag, FileParameter file, CancellationToken cancellationToken = default) =>
+            PostAsync<PhysicalProductModel>("central/PhysicalProduct/PhysicalProductUploadAdditionalImageRequest", Command(new { Id = id, ETag = eTag }, new { File = File(file) }), cancellationToken);
 
         public Task<SwaggerResponse<PhysicalProductModel>> RemoveImageAsync(string id, string eTag, CancellationToken cancellationToken = default) =>
             PostAsync<PhysicalProductModel>("central/PhysicalProduct/PhysicalProductRemoveImageRequest", Command(new { Id = id, ETag = eTag }, null), cancellationToken);
@@ -62,7 +62,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.PhysicalProduct
         public Task<SwaggerResponse<PhysicalProductModel>> RemoveAdditionalImageAsync(string id, int additionalImageIndex, string eTag, CancellationToken cancellationToken = default) =>
             PostAsync<PhysicalProductModel>("central/PhysicalProduct/PhysicalProductRemoveAdditionalImageRequest", Command(new { Id = id, ETag = eTag }, new { AdditionalImageIndex = additionalImageIndex }), cancellationToken);
 
-        public Task<FileResponse> RefreshCacheForGetAllWithDetailsAsync(CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/PhysicalProduct/PhysicalProductRefreshCacheForGetAllWithDetailsRequest", Command(null, null), cancellationToken);
+        public Task RefreshCacheForGetAllWithDetailsAsync(CancellationToken cancellationToken = default) =>
+            PostAsync("central/PhysicalProduct/PhysicalProductRefreshCacheForGetAllWithDetailsRequest", Command(null, null), cancellationToken);
     }
 }

@@ -37,8 +37,8 @@ namespace Bratalor.Central.WebClient.Infrastructure.ProClinicEmployee
         public Task<SwaggerResponse<ProClinicEmployeeModel>> ChangeRightsAsync(string? clinicId, string id, ProClinicEmployeeChangeRightsRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<ProClinicEmployeeModel>("central/ProClinicEmployee/ProClinicEmployeeChangeRightsRequest", Command(new { ClinicId = clinicId, Id = id }, request), cancellationToken);
 
-        public Task<FileResponse> RemoveAsync(string? clinicId, string id, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/ProClinicEmployee/ProClinicEmployeeRemoveRequest", Command(new { ClinicId = clinicId, Id = id }, null), cancellationToken);
+        public Task RemoveAsync(string? clinicId, string id, CancellationToken cancellationToken = default) =>
+            PostAsync("central/ProClinicEmployee/ProClinicEmployeeRemoveRequest", Command(new { ClinicId = clinicId, Id = id }, null), cancellationToken);
 
         public Task<SwaggerResponse<ProClinicEmployeeWithDetailsModel>> GetByIdWithDetailsAsync(string clinicId, string id, CancellationToken cancellationToken = default) =>
             PostAsync<ProClinicEmployeeWithDetailsModel>("central/ProClinicEmployee/ProClinicEmployeeGetByIdWithDetailsQuery", new { ClinicId = clinicId, Id = id }, cancellationToken);

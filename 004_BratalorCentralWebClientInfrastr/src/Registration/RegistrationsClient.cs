@@ -89,8 +89,8 @@ namespace Bratalor.Central.WebClient.Infrastructure.Registration
         public Task<SwaggerResponse<RegistrationModel>> ChangeReferralWithReferralCodeAsync(string id, string eTag, RegistrationChangeReferralWithReferralCodeRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<RegistrationModel>("central/Registration/RegistrationChangeReferralWithReferralCodeRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);
 
-        public Task<FileResponse> CopyReferralToSubscriptionAsync(string id, RegistrationCopyReferralToSubscriptionRequest request, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/Registration/RegistrationCopyReferralToSubscriptionRequest", Command(new { Id = id }, request), cancellationToken);
+        public Task CopyReferralToSubscriptionAsync(string id, RegistrationCopyReferralToSubscriptionRequest request, CancellationToken cancellationToken = default) =>
+            PostAsync("central/Registration/RegistrationCopyReferralToSubscriptionRequest", Command(new { Id = id }, request), cancellationToken);
 
         public Task<SwaggerResponse<RegistrationModel>> ChangePaymentTokenErrorAsync(string id, string eTag, RegistrationChangePaymentTokenErrorRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<RegistrationModel>("central/Registration/RegistrationChangePaymentTokenErrorRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);

@@ -72,13 +72,13 @@ namespace Bratalor.Central.WebClient.Infrastructure.Subscription
         public Task<SwaggerResponse<SubscriptionModel>> ChangePaymentNextBillingDateAsync(string id, SubscriptionChangePaymentNextBillingDateRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<SubscriptionModel>("central/Subscription/SubscriptionChangePaymentNextBillingDateRequest", Command(new { Id = id }, request), cancellationToken);
 
-        public Task<FileResponse> ChangeInsightsLibraryAsync(string id, SubscriptionChangeInsightsLibraryRequest request, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/Subscription/SubscriptionChangeInsightsLibraryRequest", Command(new { Id = id }, request), cancellationToken);
+        public Task ChangeInsightsLibraryAsync(string id, SubscriptionChangeInsightsLibraryRequest request, CancellationToken cancellationToken = default) =>
+            PostAsync("central/Subscription/SubscriptionChangeInsightsLibraryRequest", Command(new { Id = id }, request), cancellationToken);
 
-        public Task<FileResponse> ChangeSplitComboAsync(string id, SubscriptionChangeSplitComboRequest request, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/Subscription/SubscriptionChangeSplitComboRequest", Command(new { Id = id }, request), cancellationToken);
+        public Task ChangeSplitComboAsync(string id, SubscriptionChangeSplitComboRequest request, CancellationToken cancellationToken = default) =>
+            PostAsync("central/Subscription/SubscriptionChangeSplitComboRequest", Command(new { Id = id }, request), cancellationToken);
 
-        public Task<FileResponse> ChangeReferralAsync(string id, SubscriptionChangeReferralRequest request, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/Subscription/SubscriptionChangeReferralRequest", Command(new { Id = id }, request), cancellationToken);
+        public Task ChangeReferralAsync(string id, SubscriptionChangeReferralRequest request, CancellationToken cancellationToken = default) =>
+            PostAsync("central/Subscription/SubscriptionChangeReferralRequest", Command(new { Id = id }, request), cancellationToken);
     }
 }

@@ -58,8 +58,8 @@ namespace Bratalor.Central.WebClient.Infrastructure.User
         public Task<SwaggerResponse<UserModel>> ChangePinAsync(string id, UserChangePinRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<UserModel>("central/User/UserChangePinRequest", Command(new { Id = id }, request), cancellationToken);
 
-        public Task<FileResponse> UploadPictureFromUserAsync(string id, string file, CancellationToken cancellationToken = default) =>
-            PostFileAsync("central/User/UserUploadPictureFromUserRequest", Command(new { Id = id }, new { File = file }), cancellationToken);
+        public Task<SwaggerResponse<UserModel>> UploadPictureFromUserAsync(string id, FileParameter file, CancellationToken cancellationToken = default) =>
+            PostAsync<UserModel>("central/User/UserUploadPictureFromUserRequest", Command(new { Id = id }, new { File = File(file) }), cancellationToken);
 
         public Task<SwaggerResponse<UserModel>> RemovePictureFromUserAsync(string id, CancellationToken cancellationToken = default) =>
             PostAsync<UserModel>("central/User/UserRemovePictureFromUserRequest", Command(new { Id = id }, null), cancellationToken);
