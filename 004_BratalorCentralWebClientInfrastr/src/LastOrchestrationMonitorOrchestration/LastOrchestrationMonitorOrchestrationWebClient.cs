@@ -17,7 +17,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.LastOrchestrationMonitorOrch
     /// One class serves as web client, query handler and command handler for the monitor
     /// orchestration.
     /// </summary>
-    public class LastOrchestrationMonitorOrchestrationWebClient : BaseWebClient, ILastOrchestrationMonitorOrchestrationWebClient, ILastOrchestrationMonitorOrchestrationQueryHandler, IOrchestrationQueryHandler<LastOrchestrationMonitorOrchestrationModel>, ILastOrchestrationMonitorOrchestrationCommandHandler
+    public class LastOrchestrationMonitorOrchestrationWebClient : BaseWebClient, ILastOrchestrationMonitorOrchestrationWebClient, ILastOrchestrationMonitorOrchestrationQueryHandler, IOrchestrationQueryHandler<LastOrchestrationMonitorOrchestrationModel>
     {
         private LastOrchestrationMonitorOrchestrationsClient autoWebClient;
 
