@@ -26,7 +26,10 @@ public static class Registration
             }
         }
 
-        return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && Types(a).Any(IsOwn)).ToList();
+        // The web clients (004) call Central over HTTP: they are its callers, not its handlers.
+        return AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => !a.IsDynamic && a.GetName().Name != "Bratalor.Central.WebClient.Infrastructure" && Types(a).Any(IsOwn))
+            .ToList();
     }
 
     public static IEnumerable<Type> Types(Assembly assembly)
