@@ -1,6 +1,6 @@
 namespace Bratalor.Lucid.Cloud.Domain.AccountMetric.Queries
 {
-    using System.ComponentModel.DataAnnotations;
+    using global::System.ComponentModel.DataAnnotations;
     using Bratalor.Lucid.Cloud.Domain.Common.Models;
 
     /// <summary>

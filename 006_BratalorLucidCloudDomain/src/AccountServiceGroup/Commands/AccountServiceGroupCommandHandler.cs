@@ -80,7 +80,7 @@ namespace Bratalor.Lucid.Cloud.Domain.AccountServiceGroup.Commands
 
             // The uniqueness check runs only if the name changes beyond letter case. Without this
             // guard, keeping the current name would clash with the group itself.
-            if (!string.Equals(loaded.Aggregate.Name, command.Request.Name, System.StringComparison.InvariantCultureIgnoreCase))
+            if (!string.Equals(loaded.Aggregate.Name, command.Request.Name, global::System.StringComparison.InvariantCultureIgnoreCase))
                 await ValidateNameIsNotInUseAsync(loaded.Aggregate.AccountId, command.Request.Name, cancellationToken).ConfigureAwait(false);
 
             // Service ids are checked again only when the list differs from the stored one.

@@ -44,14 +44,14 @@ namespace Bratalor.Lucid.Cloud.Domain.AppTranslationImportOrchestration.Commands
 
         public async Task<AppTranslationImportOrchestrationModel> HandleAsync(AppTranslationImportOrchestrationCommand<OrchestrationCreateRequest<AppTranslationImportOrchestrationCreateInputModel>> command, CancellationToken cancellationToken = default)
         {
-            _ = command.Request?.Input ?? throw new System.ArgumentNullException(nameof(command.Request.Input));
-            _ = command.Request.Input.File ?? throw new System.ArgumentNullException("File");
+            _ = command.Request?.Input ?? throw new global::System.ArgumentNullException(nameof(command.Request.Input));
+            _ = command.Request.Input.File ?? throw new global::System.ArgumentNullException("File");
 
             // Only the extension is checked, without regard to case, and a null file name skips
             // the check.
             if (command.Request.Input.File.FileName != null && !command.Request.Input.File.FileName.ToLowerInvariant().EndsWith(".resx"))
 			{
-                throw new System.AggregateException("File Name must end in .resx");
+                throw new global::System.AggregateException("File Name must end in .resx");
 			}
 
             // The upload gets a fresh id, and the stream is stored under it before the

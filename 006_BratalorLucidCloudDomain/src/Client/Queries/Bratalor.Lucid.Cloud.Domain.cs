@@ -36,7 +36,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 #region main/Bratalor.Lucid.Cloud.Domain/Client/Queries/ClientGetAllEventsWithDetailsQuery.cs
 namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 {
-    using System.ComponentModel.DataAnnotations;
+    using global::System.ComponentModel.DataAnnotations;
 
     public class ClientGetAllEventsWithDetailsQuery
     {
@@ -51,7 +51,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 #region main/Bratalor.Lucid.Cloud.Domain/Client/Queries/ClientGetAllFavoriteSummariesQuery.cs
 namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 {
-    using System.ComponentModel.DataAnnotations;
+    using global::System.ComponentModel.DataAnnotations;
     using ZettaVision.CloudCore.Domain;
 
     [Identifier(nameof(Clients))]
@@ -70,8 +70,8 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 {
     using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.DataAnnotations;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel.DataAnnotations;
     using ZettaVision.CloudCore.Domain;
     using ZettaVision.CloudCore.Domain.Models;
 
@@ -133,7 +133,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 #region main/Bratalor.Lucid.Cloud.Domain/Client/Queries/ClientGetByEmailQuery.cs
 namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 {
-    using System.ComponentModel.DataAnnotations;
+    using global::System.ComponentModel.DataAnnotations;
 
     public class ClientGetByEmailQuery
     {
@@ -176,7 +176,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 #region main/Bratalor.Lucid.Cloud.Domain/Client/Queries/ClientGetByUserIdQuery.cs
 namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 {
-    using System.ComponentModel.DataAnnotations;
+    using global::System.ComponentModel.DataAnnotations;
 
     public class ClientGetByUserIdQuery
     {
@@ -205,7 +205,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 #region main/Bratalor.Lucid.Cloud.Domain/Client/Queries/ClientGetRemoteCreateOptionsQuery.cs
 namespace Bratalor.Lucid.Cloud.Domain.Client.Queries
 {
-    using System.ComponentModel.DataAnnotations;
+    using global::System.ComponentModel.DataAnnotations;
 
     public class ClientGetRemoteCreateOptionsQuery
     {

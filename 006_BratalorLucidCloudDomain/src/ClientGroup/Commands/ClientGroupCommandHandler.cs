@@ -134,7 +134,7 @@ namespace Bratalor.Lucid.Cloud.Domain.ClientGroup.Commands
         /// Member ids must be non-empty, distinct and belong to existing clients of the account; a
         /// null or empty list passes here.
         /// </summary>
-        private async Task ValidateClientIdsAsync(string accountId, System.Collections.Generic.IEnumerable<string> clientIds, CancellationToken cancellationToken = default)
+        private async Task ValidateClientIdsAsync(string accountId, global::System.Collections.Generic.IEnumerable<string> clientIds, CancellationToken cancellationToken = default)
         {
             RequiredStringValidator.Validate(accountId, nameof(accountId));
             
@@ -158,7 +158,7 @@ namespace Bratalor.Lucid.Cloud.Domain.ClientGroup.Commands
             
             // The lookup does not filter on Archived, so archived clients still count as existing.
             var reply = await clientQueryHandler.HandleAsync(new ClientGetAllQuery{Paged = false, Ids = clientIds, AccountId = accountId}, cancellationToken).ConfigureAwait(false);
-            var clientLookup = reply.Items?.ToDictionary(p => p.Id) ?? new System.Collections.Generic.Dictionary<string, Client.Models.ClientModel>();
+            var clientLookup = reply.Items?.ToDictionary(p => p.Id) ?? new global::System.Collections.Generic.Dictionary<string, Client.Models.ClientModel>();
 
             // Reports the first requested id with no matching client in the account.
             foreach (var clientId in clientIds)

@@ -1,6 +1,6 @@
 namespace Bratalor.Lucid.Cloud.Domain.DeviceUser.Models;
 
-using System.ComponentModel.DataAnnotations;
+using global::System.ComponentModel.DataAnnotations;
 using ZettaVision.CloudCore.Domain.Models;
 
 /// <summary>

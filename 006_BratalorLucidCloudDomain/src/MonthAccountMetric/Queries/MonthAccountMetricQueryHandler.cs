@@ -1,4 +1,3 @@
-using Bratalor.Lucid.Cloud.Domain.Client.Models.Requests;
 using Bratalor.Lucid.Cloud.Domain.Client.Queries;
 using Bratalor.Lucid.Cloud.Domain.MonthAccountMetric.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.MonthAccountMetric.Models;

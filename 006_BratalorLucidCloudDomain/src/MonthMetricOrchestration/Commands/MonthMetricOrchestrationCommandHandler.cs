@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using Bratalor.Lucid.Cloud.Domain.AccountMetric.Commands.Requests;
-using Bratalor.Lucid.Cloud.Domain.AccountMetric.Queries.Requests;
 using Bratalor.Lucid.Cloud.Domain.AccountMonthMetric.Commands;
 using Bratalor.Lucid.Cloud.Domain.AccountMonthMetric.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.AccountMonthMetric.Queries;

@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.ScanResult.Models;
 
-using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
+using global::System.Collections.Generic;
+using global::System.ComponentModel.DataAnnotations;
 using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Lucid.Cloud.Domain.Client.Models;
 using Bratalor.Lucid.Cloud.Domain.Scan.Models;

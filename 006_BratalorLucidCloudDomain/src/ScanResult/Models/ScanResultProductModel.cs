@@ -1,6 +1,6 @@
 namespace Bratalor.Lucid.Cloud.Domain.ScanResult.Models;
 
-using System.Collections.Generic;
+using global::System.Collections.Generic;
 
 
 /// <summary>

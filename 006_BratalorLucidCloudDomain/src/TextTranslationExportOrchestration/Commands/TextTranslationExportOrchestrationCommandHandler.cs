@@ -127,7 +127,7 @@ public class TextTranslationExportOrchestrationCommandHandler :
             // Without input there is no language or filter to export.
             if (input == null)
             {
-                throw new System.ArgumentNullException("Input");
+                throw new global::System.ArgumentNullException("Input");
             }
 
             var translationModel = new XliffFileModel()
@@ -227,7 +227,7 @@ public class TextTranslationExportOrchestrationCommandHandler :
                 // translations with the wrong texts; the run fails instead of storing them.
                 if (translatedTexts.Count() != chunk.Count())
                 {
-                    throw new System.InvalidOperationException("Translations count does not match english text count");
+                    throw new global::System.InvalidOperationException("Translations count does not match english text count");
                 }
                 var  translatedTextsAsArray = translatedTexts.ToArray<string>();
                 var englishTextIndex = 0;

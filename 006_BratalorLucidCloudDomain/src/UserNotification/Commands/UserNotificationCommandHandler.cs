@@ -259,7 +259,7 @@ namespace Bratalor.Lucid.Cloud.Domain.UserNotification.Commands
         {
             if (command.Request == null)
             {
-                throw new System.ArgumentNullException(nameof(command.Request));
+                throw new global::System.ArgumentNullException(nameof(command.Request));
             }
             
             // Clearing the ETag means the load and update are not checked against a version the
@@ -280,7 +280,7 @@ namespace Bratalor.Lucid.Cloud.Domain.UserNotification.Commands
         {
             if (command.Request == null)
             {
-                throw new System.ArgumentNullException(nameof(command.Request));
+                throw new global::System.ArgumentNullException(nameof(command.Request));
             }
 
             // Clearing the ETag means the load and update are not checked against a version the

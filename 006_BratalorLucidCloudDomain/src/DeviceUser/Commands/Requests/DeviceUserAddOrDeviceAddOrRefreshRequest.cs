@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.DeviceUser.Commands.Requests;
 
 using ZettaVision.CloudCore.Domain.Requests;
-using System.ComponentModel.DataAnnotations;
+using global::System.ComponentModel.DataAnnotations;
 
 /// <summary>
 /// Caller input that either creates the user or adds or refreshes one device.

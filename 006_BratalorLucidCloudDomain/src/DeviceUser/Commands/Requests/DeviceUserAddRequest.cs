@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.DeviceUser.Commands.Requests;
 
 using ZettaVision.CloudCore.Domain.Requests;
-using System.ComponentModel.DataAnnotations;
+using global::System.ComponentModel.DataAnnotations;
 
 /// <summary>
 /// Carries the first device for a newly created user.

@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.DeviceUser.Commands.Requests;
 
 using ZettaVision.CloudCore.Domain.Requests;
-using System.ComponentModel.DataAnnotations;
+using global::System.ComponentModel.DataAnnotations;
 
 /// <summary>
 /// Aggregate-level request to add a device or refresh its timestamp.

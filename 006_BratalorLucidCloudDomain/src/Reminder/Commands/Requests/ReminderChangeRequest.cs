@@ -7,6 +7,6 @@ namespace Bratalor.Lucid.Cloud.Domain.Reminder.Commands.Requests;
 /// </summary>
 public class ReminderChangeRequest : IReminderRequest, IAggregateRequest
 {
-    [System.ComponentModel.DataAnnotations.Required()]
+    [global::System.ComponentModel.DataAnnotations.Required()]
     public IEnumerable<DateTime> Dates { get; set; }
 }

@@ -8,12 +8,12 @@ namespace Bratalor.Lucid.Cloud.Domain.Reminder.Commands.Requests;
 /// </summary>
 public class ReminderCreateOrChangeRequest : IReminderRequest, IAggregateRequest
 {
-    [System.ComponentModel.DataAnnotations.Required()]
+    [global::System.ComponentModel.DataAnnotations.Required()]
     public Models.ReminderTargetModel Target { get; set; }
 
-    [System.ComponentModel.DataAnnotations.Required()]
+    [global::System.ComponentModel.DataAnnotations.Required()]
     public Models.ReminderTypeEnum Type { get; set; }
 
-    [System.ComponentModel.DataAnnotations.Required()]
+    [global::System.ComponentModel.DataAnnotations.Required()]
     public IEnumerable<DateTime> Dates { get; set; }
 }

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Biomarker.Commands.Requests;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class BiomarkerCreateRequest : IBiomarkerRequest
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Biomarker.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class BiomarkerSummaryModel
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Distributor.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class DistributorSummaryModel
+{
+}

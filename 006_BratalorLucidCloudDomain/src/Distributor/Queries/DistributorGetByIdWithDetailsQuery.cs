@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Distributor.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class DistributorGetByIdWithDetailsQuery
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Commands.Requests;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class DistributorProductChangeRequest : IDistributorProductRequest
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class DistributorProductSummaryModel
+{
+}

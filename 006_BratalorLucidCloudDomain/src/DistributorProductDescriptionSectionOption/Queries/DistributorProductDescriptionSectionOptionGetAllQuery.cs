@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.DistributorProductDescriptionSectionOption.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class DistributorProductDescriptionSectionOptionGetAllQuery
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Commands.Requests;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class EmotionalIndicationChangePublishedRequest : IEmotionalIndicationRequest
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class EmotionalIndicationSummaryModel
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class EmotionalIndicationGetAllSummariesQuery
+{
+}

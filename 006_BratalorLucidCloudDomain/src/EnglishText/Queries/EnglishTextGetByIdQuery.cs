@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.EnglishText.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class EnglishTextGetByIdQuery
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Indication.Commands.Requests;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class IndicationChangePublishedRequest : IIndicationRequest
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Indication.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class IndicationGetByIdQuery
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Language.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class LanguageGetByIdQuery
+{
+}

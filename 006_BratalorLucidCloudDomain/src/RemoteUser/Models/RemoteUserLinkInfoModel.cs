@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.RemoteUser.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class RemoteUserLinkInfoModel
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.RemoteUser.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class RemoteUserGetByIdWithDetailsQuery
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Scan.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class ScanGetAllQuery
+{
+}

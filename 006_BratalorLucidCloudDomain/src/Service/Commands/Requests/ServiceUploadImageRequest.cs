@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Service.Commands.Requests;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class ServiceUploadImageRequest : IServiceRequest
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.Service.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class ServiceSummaryModel
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.System.Commands.Requests;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class SystemChangePublishedRequest : ISystemRequest
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.System.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class SystemSummaryModel
+{
+}

@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.TextTranslationExportOrchestration.Models;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class TextTranslationExportOrchestrationProgressModel
+{
+}

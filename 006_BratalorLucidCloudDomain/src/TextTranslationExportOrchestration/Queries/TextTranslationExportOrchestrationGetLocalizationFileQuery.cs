@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.TextTranslationExportOrchestration.Queries;
+
+/// <summary>
+/// SHELL
+/// </summary>
+public class TextTranslationExportOrchestrationGetLocalizationFileQuery
+{
+}
