@@ -8,6 +8,7 @@ using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Lucid.Cloud.Domain.AccountMonthMetric.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.AccountMonthMetric.Queries;
 using Bratalor.Lucid.Cloud.Domain.Client.Queries;
+using Bratalor.Lucid.Cloud.Domain.Common;
 using Bratalor.Lucid.Cloud.Domain.Common.Models;
 using Bratalor.Lucid.Cloud.Domain.Scan.Queries;
 

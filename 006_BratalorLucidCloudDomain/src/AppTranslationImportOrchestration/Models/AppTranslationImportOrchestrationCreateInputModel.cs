@@ -1,8 +1,11 @@
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.AppTranslationImportOrchestration.Models;
 
 /// <summary>
-/// SHELL
+/// The .resx file to import.
 /// </summary>
 public class AppTranslationImportOrchestrationCreateInputModel
 {
+    public FileStreamModel File { get; set; }
 }

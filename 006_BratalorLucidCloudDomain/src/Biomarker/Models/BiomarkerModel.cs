@@ -3,7 +3,7 @@ using ZettaVision.CloudCore.Domain.Models;
 namespace Bratalor.Lucid.Cloud.Domain.Biomarker.Models;
 
 /// <summary>
-/// SHELL
+/// Read model of a biomarker.
 /// </summary>
 public class BiomarkerModel : IAggregateModel
 {
@@ -12,4 +12,14 @@ public class BiomarkerModel : IAggregateModel
     public string ETag { get; set; }
 
     public AggregateInfoModel AggregateInfo { get; set; }
+
+    public string Name { get; set; }
+
+    public string Description { get; set; }
+
+    public string Signature { get; set; }
+
+    public bool Archived { get; set; }
+
+    public bool Published { get; set; }
 }

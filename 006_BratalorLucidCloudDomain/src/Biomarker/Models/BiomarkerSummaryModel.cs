@@ -1,8 +1,13 @@
 namespace Bratalor.Lucid.Cloud.Domain.Biomarker.Models;
 
 /// <summary>
-/// SHELL
+/// The short form of a biomarker.
 /// </summary>
 public class BiomarkerSummaryModel
 {
+    public string Id { get; set; }
+
+    public string Name { get; set; }
+
+    public string Description { get; set; }
 }

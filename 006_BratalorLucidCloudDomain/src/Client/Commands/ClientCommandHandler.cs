@@ -880,7 +880,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Commands
 
             // Delivered as a user notification to the linked remote user by push and by email,
             // with the email forced to the adult client's current contact address.
-            ConfiguredTaskAwaitable sendRemotePendingScanTask = userNotificationCommandHandler.HandleAsync(new UserNotificationCommand<UserNotificationCreateRequest>(new UserNotificationIdentifier
+            var sendRemotePendingScanTask = userNotificationCommandHandler.HandleAsync(new UserNotificationCommand<UserNotificationCreateRequest>(new UserNotificationIdentifier
             {
                 UserId = adultClient.RemoteClient.UserId
             },

@@ -1,11 +1,11 @@
 namespace Bratalor.Lucid.Cloud.Domain.Common.Models;
 
 /// <summary>
-/// How many of the devices a push message reached.
+/// The devices a push message reached and those it did not.
 /// </summary>
 public class FirebaseCloudMessagingSenderResultModel
 {
-    public int SuccessCount { get; set; }
+    public IEnumerable<string> SuccessIds { get; set; }
 
-    public int FailureCount { get; set; }
+    public IEnumerable<string> FailureIds { get; set; }
 }

@@ -9,5 +9,5 @@ public class XliffFileModel
 
     public string TargetLanguage { get; set; }
 
-    public List<XliffFileTranslationModel> Translations { get; set; }
+    public IEnumerable<XliffFileTranslationModel> Translations { get; set; }
 }

@@ -1,8 +1,17 @@
 namespace Bratalor.Lucid.Cloud.Domain.Distributor.Models;
 
 /// <summary>
-/// SHELL
+/// The short form of a distributor.
 /// </summary>
 public class DistributorSummaryModel
 {
+    public string Id { get; set; }
+
+    public string Name { get; set; }
+
+    public string Abbreviation { get; set; }
+
+    public bool Archived { get; set; }
+
+    public bool Published { get; set; }
 }

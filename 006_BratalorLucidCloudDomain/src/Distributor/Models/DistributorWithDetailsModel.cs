@@ -1,8 +1,11 @@
 namespace Bratalor.Lucid.Cloud.Domain.Distributor.Models;
 
 /// <summary>
-/// SHELL
+/// A distributor with its products.
 /// </summary>
 public class DistributorWithDetailsModel
 {
+    public DistributorModel Distributor { get; set; }
+
+    public IEnumerable<Bratalor.Lucid.Cloud.Domain.DistributorProduct.Models.DistributorProductSummaryModel> Products { get; set; }
 }

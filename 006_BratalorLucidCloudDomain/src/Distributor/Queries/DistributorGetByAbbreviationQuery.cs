@@ -1,8 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Distributor.Queries;
 
 /// <summary>
-/// SHELL
+/// One distributor by its abbreviation.
 /// </summary>
 public class DistributorGetByAbbreviationQuery
 {
+    [Required]
+    public string Abbreviation { get; set; }
 }

@@ -1,8 +1,13 @@
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Distributor.Queries;
 
 /// <summary>
-/// SHELL
+/// One distributor by id, with its products.
 /// </summary>
 public class DistributorGetByIdWithDetailsQuery
 {
+    [Identifier("Distributors")]
+    public string Id { get; set; }
 }

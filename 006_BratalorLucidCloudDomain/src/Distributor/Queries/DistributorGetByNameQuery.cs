@@ -1,8 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Distributor.Queries;
 
 /// <summary>
-/// SHELL
+/// One distributor by its name.
 /// </summary>
 public class DistributorGetByNameQuery
 {
+    [Required]
+    public string Name { get; set; }
 }

@@ -1,8 +1,11 @@
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Models;
 
 /// <summary>
-/// SHELL
+/// One section of a product description; the id is that of its section option.
 /// </summary>
 public class DistributorProductDescriptionSectionModel
 {
+    public string Id { get; set; }
+
+    public string Text { get; set; }
 }

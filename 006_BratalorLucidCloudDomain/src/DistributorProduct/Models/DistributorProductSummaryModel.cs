@@ -1,8 +1,19 @@
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Models;
 
 /// <summary>
-/// SHELL
+/// The short form of a product.
 /// </summary>
 public class DistributorProductSummaryModel
 {
+    public string DistributorId { get; set; }
+
+    public string Id { get; set; }
+
+    public string Name { get; set; }
+
+    public string Description { get; set; }
+
+    public ImageReferenceModel Image { get; set; }
 }

@@ -1,8 +1,11 @@
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Models;
 
 /// <summary>
-/// SHELL
+/// A product with its distributor.
 /// </summary>
 public class DistributorProductWithDetailsModel
 {
+    public DistributorProductModel DistributorProduct { get; set; }
+
+    public Bratalor.Lucid.Cloud.Domain.Distributor.Models.DistributorSummaryModel Distributor { get; set; }
 }

@@ -3,7 +3,7 @@ using ZettaVision.CloudCore.Domain.Models;
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProductDescriptionSectionOption.Models;
 
 /// <summary>
-/// SHELL
+/// An option that a product description section can be.
 /// </summary>
 public class DistributorProductDescriptionSectionOptionModel : IAggregateModel
 {
@@ -12,4 +12,8 @@ public class DistributorProductDescriptionSectionOptionModel : IAggregateModel
     public string ETag { get; set; }
 
     public AggregateInfoModel AggregateInfo { get; set; }
+
+    public string Name { get; set; }
+
+    public bool Archived { get; set; }
 }

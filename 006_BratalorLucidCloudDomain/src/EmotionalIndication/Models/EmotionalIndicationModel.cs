@@ -3,7 +3,7 @@ using ZettaVision.CloudCore.Domain.Models;
 namespace Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Models;
 
 /// <summary>
-/// SHELL
+/// Read model of a emotionalindication.
 /// </summary>
 public class EmotionalIndicationModel : IAggregateModel
 {
@@ -12,4 +12,12 @@ public class EmotionalIndicationModel : IAggregateModel
     public string ETag { get; set; }
 
     public AggregateInfoModel AggregateInfo { get; set; }
+
+    public string Name { get; set; }
+
+    public string Description { get; set; }
+
+    public bool Archived { get; set; }
+
+    public bool Published { get; set; }
 }

@@ -1,8 +1,15 @@
-namespace Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Queries;
+using ZettaVision.CloudCore.Domain;
 
-/// <summary>
-/// SHELL
-/// </summary>
-public class EmotionalIndicationGetByIdQuery
+namespace Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Queries
 {
+    /// <summary>
+    /// One emotional indication by id, with an optional language.
+    /// </summary>
+    public class EmotionalIndicationGetByIdQuery
+    {
+        [Identifier("EmotionalIndications")]
+        public string Id { get; set; }
+        
+        public string Language { get; set; }
+    }
 }

@@ -10,7 +10,7 @@ namespace Bratalor.Lucid.Cloud.Domain.EnglishText.Commands
     public class EnglishTextCommand<T> : AggregateCommand<EnglishTextIdentifier, T>
         where T : IEnglishTextRequest
     {
-        public EnglishTextCommand(EnglishTextIdentifier identifier, T request, string userId)
+        public EnglishTextCommand(EnglishTextIdentifier identifier, T request, string userId = null)
             : base(identifier, request, userId)
         {
         }

@@ -3,7 +3,7 @@ using ZettaVision.CloudCore.Domain.Models;
 namespace Bratalor.Lucid.Cloud.Domain.Indication.Models;
 
 /// <summary>
-/// SHELL
+/// Read model of a indication.
 /// </summary>
 public class IndicationModel : IAggregateModel
 {
@@ -12,4 +12,12 @@ public class IndicationModel : IAggregateModel
     public string ETag { get; set; }
 
     public AggregateInfoModel AggregateInfo { get; set; }
+
+    public string Name { get; set; }
+
+    public string Description { get; set; }
+
+    public bool Archived { get; set; }
+
+    public bool Published { get; set; }
 }

@@ -1,8 +1,13 @@
 namespace Bratalor.Lucid.Cloud.Domain.Indication.Models;
 
 /// <summary>
-/// SHELL
+/// The short form of a indication.
 /// </summary>
 public class IndicationSummaryModel
 {
+    public string Id { get; set; }
+
+    public string Name { get; set; }
+
+    public string Description { get; set; }
 }

@@ -1,8 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace Bratalor.Lucid.Cloud.Domain.Indication.Queries;
 
 /// <summary>
-/// SHELL
+/// Event list query wrapped for callers that also want details.
 /// </summary>
 public class IndicationGetAllEventsWithDetailsQuery
 {
+    [Required]
+    public IndicationGetAllEventsQuery Query { get; set; }
 }

@@ -1,8 +1,12 @@
+using ZettaVision.CloudCore.Domain;
+
 namespace Bratalor.Lucid.Cloud.Domain.Indication.Queries;
 
 /// <summary>
-/// SHELL
+/// Summary form of the indication list, sharing its filters.
 /// </summary>
+[Identifier("Indications")]
 public class IndicationGetAllSummariesQuery
 {
+    public IndicationGetAllQuery Query { get; set; }
 }

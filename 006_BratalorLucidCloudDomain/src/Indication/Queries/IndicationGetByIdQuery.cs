@@ -1,8 +1,15 @@
-namespace Bratalor.Lucid.Cloud.Domain.Indication.Queries;
+using ZettaVision.CloudCore.Domain;
 
-/// <summary>
-/// SHELL
-/// </summary>
-public class IndicationGetByIdQuery
+namespace Bratalor.Lucid.Cloud.Domain.Indication.Queries
 {
+    /// <summary>
+    /// One indication by id, with an optional language.
+    /// </summary>
+    public class IndicationGetByIdQuery
+    {
+        [Identifier("Indications")]
+        public string Id { get; set; }
+        
+        public string Language { get; set; }
+    }
 }

@@ -1,8 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace Bratalor.Lucid.Cloud.Domain.Indication.Queries;
 
 /// <summary>
-/// SHELL
+/// One indication by its required name.
 /// </summary>
 public class IndicationGetByNameQuery
 {
+    [Required]
+    public string Name { get; set; }
 }

@@ -1,15 +1,13 @@
-using ZettaVision.CloudCore.Domain.Models;
-
 namespace Bratalor.Lucid.Cloud.Domain.Language.Models;
 
 /// <summary>
-/// SHELL
+/// A language the app is translated into; the id is its code, such as "es".
 /// </summary>
-public class LanguageModel : IAggregateModel
+public class LanguageModel
 {
     public string Id { get; set; }
 
-    public string ETag { get; set; }
+    public string Name { get; set; }
 
-    public AggregateInfoModel AggregateInfo { get; set; }
+    public bool Published { get; set; }
 }

@@ -1,8 +1,13 @@
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Language.Queries;
 
 /// <summary>
-/// SHELL
+/// Every language the app is translated into.
 /// </summary>
+[Identifier("Languages")]
 public class LanguageGetAllQuery
 {
+
 }

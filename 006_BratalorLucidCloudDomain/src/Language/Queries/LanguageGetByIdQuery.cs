@@ -1,8 +1,13 @@
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Language.Queries;
 
 /// <summary>
-/// SHELL
+/// One language the app is translated into.
 /// </summary>
 public class LanguageGetByIdQuery
 {
+    [Identifier("Languages")]
+    public string Id { get; set; }
 }

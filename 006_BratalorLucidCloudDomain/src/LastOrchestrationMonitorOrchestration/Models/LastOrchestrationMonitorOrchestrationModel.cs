@@ -3,8 +3,9 @@ using ZettaVision.CloudCore.Domain.Orchestration.Models;
 namespace Bratalor.Lucid.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models;
 
 /// <summary>
-/// SHELL
+/// A run that reports background jobs past their warning time.
 /// </summary>
 public class LastOrchestrationMonitorOrchestrationModel : OrchestrationModel
 {
+    public LastOrchestrationMonitorOrchestrationProgressModel Progress { get; set; }
 }

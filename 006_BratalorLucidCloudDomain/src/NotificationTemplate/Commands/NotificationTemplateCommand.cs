@@ -10,7 +10,7 @@ namespace Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Commands
     public class NotificationTemplateCommand<T> : AggregateCommand<NotificationTemplateIdentifier, T>
         where T : INotificationTemplateRequest
     {
-        public NotificationTemplateCommand(NotificationTemplateIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public NotificationTemplateCommand(NotificationTemplateIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

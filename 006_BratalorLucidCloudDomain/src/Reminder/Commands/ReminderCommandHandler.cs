@@ -148,7 +148,7 @@ public class ReminderCommandHandler : IReminderCommandHandler
     {
         switch (type)
         {
-            case Models.ReminderTypeEnum.RemoteClientPendingScanRemote:
+            case Models.ReminderTypeEnum.RemotePendingScanForRemoteUser:
                 await this.SendRemotePendingScanForRemoteUserAsync(target.AccountId, target.ClientId).ConfigureAwait(false);
                 break;
 

@@ -3,7 +3,7 @@ using ZettaVision.CloudCore.Domain.Models;
 namespace Bratalor.Lucid.Cloud.Domain.RemoteUser.Models;
 
 /// <summary>
-/// SHELL
+/// Read model of a remote user: a user who scans from home, linked to clients in one or more accounts.
 /// </summary>
 public class RemoteUserModel : IAggregateModel
 {
@@ -12,4 +12,10 @@ public class RemoteUserModel : IAggregateModel
     public string ETag { get; set; }
 
     public AggregateInfoModel AggregateInfo { get; set; }
+
+    public string PrimaryAccountId { get; set; }
+
+    public IEnumerable<RemoteUserAccountModel> Accounts { get; set; }
+
+    public RemoteUserSettingsModel Settings { get; set; }
 }

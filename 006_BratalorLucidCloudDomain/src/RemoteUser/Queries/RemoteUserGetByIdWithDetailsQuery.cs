@@ -1,8 +1,13 @@
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.RemoteUser.Queries;
 
 /// <summary>
-/// SHELL
+/// One remote user by id, with its user.
 /// </summary>
 public class RemoteUserGetByIdWithDetailsQuery
 {
+    [Identifier("RemoteUsers")]
+    public string Id { get; set; }
 }

@@ -1,4 +1,5 @@
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Orchestration.Models;
 using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Lucid.Cloud.Domain.RoleSyncOrchestration.Infrastructure;

@@ -1,8 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Scan.Queries;
 
 /// <summary>
-/// SHELL
+/// Summary form of the scan list, sharing its filters.
 /// </summary>
+[Identifier("Scans")]
 public class ScanGetAllSummariesQuery
 {
+    [Required]
+    public ScanGetAllQuery Query { get; set; }
 }

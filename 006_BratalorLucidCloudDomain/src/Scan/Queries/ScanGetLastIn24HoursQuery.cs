@@ -1,8 +1,17 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Scan.Queries;
 
 /// <summary>
-/// SHELL
+/// A client's latest scan, if it was made within the last 24 hours.
 /// </summary>
 public class ScanGetLastIn24HoursQuery
 {
+    [Identifier("Accounts")]
+    public string AccountId { get; set; }
+
+    [Required]
+    public string ClientId { get; set; }
 }

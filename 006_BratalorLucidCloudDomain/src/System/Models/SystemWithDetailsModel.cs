@@ -1,8 +1,11 @@
 namespace Bratalor.Lucid.Cloud.Domain.System.Models;
 
 /// <summary>
-/// SHELL
+/// A body system with its biomarkers.
 /// </summary>
 public class SystemWithDetailsModel
 {
+    public SystemModel System { get; set; }
+
+    public IEnumerable<Bratalor.Lucid.Cloud.Domain.Biomarker.Models.BiomarkerSummaryModel> Biomarkers { get; set; }
 }

@@ -8,7 +8,7 @@ namespace Bratalor.Lucid.Cloud.Domain.TextTranslation.Commands
     /// </summary>
     public class TextTranslationCommand<T> : AggregateCommand<TextTranslationIdentifier, T> where T: ITextTranslationRequest
     {
-        public TextTranslationCommand(TextTranslationIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public TextTranslationCommand(TextTranslationIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

@@ -1,8 +1,13 @@
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.TextTranslationExportOrchestration.Queries;
 
 /// <summary>
-/// SHELL
+/// The file an export run wrote.
 /// </summary>
 public class TextTranslationExportOrchestrationGetLocalizationFileQuery
 {
+    [Identifier("TextTranslationExportOrchestrations")]
+    public string Id { get; set; }
 }

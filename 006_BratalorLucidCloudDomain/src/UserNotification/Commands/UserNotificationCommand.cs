@@ -9,7 +9,7 @@ namespace Bratalor.Lucid.Cloud.Domain.UserNotification.Commands
     public class UserNotificationCommand<T> : AggregateCommand<UserNotificationIdentifier, T>
         where T : IUserNotificationRequest
     {
-        public UserNotificationCommand(UserNotificationIdentifier identifier, T request, string userId) : base(
+        public UserNotificationCommand(UserNotificationIdentifier identifier, T request, string userId = null) : base(
             identifier, request, userId)
         {
         }

@@ -1,10 +1,14 @@
 using ZettaVision.CloudCore.Domain.Requests;
+using Bratalor.Lucid.Cloud.Domain.AccountMetricOrchestration.Models;
 
 namespace Bratalor.Lucid.Cloud.Domain.AccountMetricOrchestration.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Recomputes one batch of account metric totals, from ContinuationToken on.
 /// </summary>
 public class AccountMetricOrchestrationProcessBatchRequest : IAggregateRequest
 {
+    public AccountMetricOrchestrationCreateInputModel Input { get; set; }
+
+    public string ContinuationToken { get; set; }
 }

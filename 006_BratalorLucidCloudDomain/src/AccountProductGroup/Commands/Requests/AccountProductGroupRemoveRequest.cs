@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Removes a group.
 /// </summary>
 public class AccountProductGroupRemoveRequest : IAccountProductGroupRequest
 {

@@ -1,8 +1,9 @@
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Replaces the categories a product is listed under.
 /// </summary>
 public class DistributorProductChangeCategoryIdsRequest : IDistributorProductRequest
 {
+    public IEnumerable<string> CategoryIds { get; set; }
 }

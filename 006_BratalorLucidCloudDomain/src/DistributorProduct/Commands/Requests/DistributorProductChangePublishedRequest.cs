@@ -1,8 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Publishes or unpublishes a product; an archived one cannot be published.
 /// </summary>
 public class DistributorProductChangePublishedRequest : IDistributorProductRequest
 {
+    [Required]
+    public bool Published { get; set; }
 }

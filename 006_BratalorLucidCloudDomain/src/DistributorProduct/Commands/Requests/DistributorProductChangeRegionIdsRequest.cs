@@ -1,8 +1,9 @@
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Replaces the regions a product is sold in.
 /// </summary>
 public class DistributorProductChangeRegionIdsRequest : IDistributorProductRequest
 {
+    public IEnumerable<string> RegionIds { get; set; }
 }

@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Removes the product image.
 /// </summary>
 public class DistributorProductRemoveImageRequest : IDistributorProductRequest
 {

@@ -1,8 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace Bratalor.Lucid.Cloud.Domain.Indication.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Publishes or unpublishes a indication; an archived one cannot be published.
 /// </summary>
 public class IndicationChangePublishedRequest : IIndicationRequest
 {
+    [Required]
+    public bool Published { get; set; }
 }

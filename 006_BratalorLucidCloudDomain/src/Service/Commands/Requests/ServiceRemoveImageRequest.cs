@@ -1,7 +1,7 @@
 namespace Bratalor.Lucid.Cloud.Domain.Service.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// Removes the service image.
 /// </summary>
 public class ServiceRemoveImageRequest : IServiceRequest
 {

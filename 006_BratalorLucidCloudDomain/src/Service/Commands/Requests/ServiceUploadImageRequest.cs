@@ -1,8 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+using ZettaVision.CloudCore.Domain.Models;
+
 namespace Bratalor.Lucid.Cloud.Domain.Service.Commands.Requests;
 
 /// <summary>
-/// SHELL
+/// An image file to store as the service image.
 /// </summary>
 public class ServiceUploadImageRequest : IServiceRequest
 {
+    [Required]
+    public FileStreamModel File { get; set; }
 }
