@@ -1,0 +1,17 @@
+using Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Infrastructure;
+using Backend.Host;
+using ZettaVision.CloudCore.Domain.Storage;
+
+namespace Backend.Lucid.AccountProductGroup;
+
+public class AccountProductGroupIdGenerator : IAccountProductGroupIdGenerator
+{
+    private readonly IdSequence ids;
+
+    public AccountProductGroupIdGenerator(IdSequence ids)
+    {
+        this.ids = ids;
+    }
+
+    public Task<string> GetNextIdAsync(string accountId, CancellationToken cancellationToken = default) => ids.NextAsync($"Accounts/{accountId}/AccountProductGroups");
+}

@@ -1,0 +1,17 @@
+using Bratalor.Lucid.Cloud.Domain.EmotionalIndication.Infrastructure;
+using Backend.Host;
+using ZettaVision.CloudCore.Domain.Storage;
+
+namespace Backend.Lucid.EmotionalIndication;
+
+public class EmotionalIndicationIdGenerator : IEmotionalIndicationIdGenerator
+{
+    private readonly IdSequence ids;
+
+    public EmotionalIndicationIdGenerator(IdSequence ids)
+    {
+        this.ids = ids;
+    }
+
+    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"EmotionalIndications");
+}

@@ -1,0 +1,17 @@
+using Bratalor.Lucid.Cloud.Domain.Indication.Infrastructure;
+using Backend.Host;
+using ZettaVision.CloudCore.Domain.Storage;
+
+namespace Backend.Lucid.Indication;
+
+public class IndicationIdGenerator : IIndicationIdGenerator
+{
+    private readonly IdSequence ids;
+
+    public IndicationIdGenerator(IdSequence ids)
+    {
+        this.ids = ids;
+    }
+
+    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"Indications");
+}

@@ -1,0 +1,17 @@
+using Bratalor.Lucid.Cloud.Domain.System.Infrastructure;
+using Backend.Host;
+using ZettaVision.CloudCore.Domain.Storage;
+
+namespace Backend.Lucid.System;
+
+public class SystemIdGenerator : ISystemIdGenerator
+{
+    private readonly IdSequence ids;
+
+    public SystemIdGenerator(IdSequence ids)
+    {
+        this.ids = ids;
+    }
+
+    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"Systems");
+}
