@@ -12,7 +12,7 @@ public class AccountMonthlyScanCountCommand<T> : AggregateCommand<AccountMonthly
     public AccountMonthlyScanCountCommand(
         AccountMonthlyScanCountIdentifier identifier,
         T request,
-        string userId)
+        string userId = null)
         : base(identifier, request, userId)
     {
     }

@@ -11,7 +11,7 @@ public class MonthlyScanCountCommand<T> : AggregateCommand<MonthlyScanCountIdent
     public MonthlyScanCountCommand(
         MonthlyScanCountIdentifier identifier,
         T request,
-        string userId)
+        string userId = null)
         : base(identifier, request, userId)
     {
     }

@@ -11,5 +11,6 @@ namespace Bratalor.SessionCounter.Domain.ScanCountRun.Queries
     {
         Task<ScanCountRunModel> HandleAsync(ScanCountRunGetByIdQuery query);
         Task<PagedResult<ScanCountRunModel>> HandleAsync(ScanCountRunGetAllQuery query);
+        Task<ScanCountRunModel> HandleAsync(ScanCountRunGetLastQuery query);
     }
 }
