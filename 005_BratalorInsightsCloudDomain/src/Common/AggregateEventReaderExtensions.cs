@@ -41,7 +41,7 @@ return await GetAllOrderNormallyAsync(aggregateEventReader, query, pageParameter
 }
 
 public static async Task<PagedResult<AggregateEventWithDetailsModel>> GetAllWithDetailsAsync(
-IAccountReader accountReader,
+this IAccountReader accountReader,
 IAdministratorReader administratorReader,
 PagedResult<AggregateEventModel> baseResult,
 CancellationToken cancellationToken = default)

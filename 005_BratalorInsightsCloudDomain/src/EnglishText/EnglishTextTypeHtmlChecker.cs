@@ -8,6 +8,6 @@ namespace Bratalor.Insights.Cloud.Domain.EnglishText
     /// </summary>
     public static class EnglishTextTypeHtmlChecker
     {
-        public static bool IsTypeHtml(EnglishTextTypeEnum type) => type == EnglishTextTypeEnum.DistributorProductLongDescription || type == EnglishTextTypeEnum.VirtualItemLongDescription || type == EnglishTextTypeEnum.EmailTemplateBody;
+        public static bool IsTypeHtml(this EnglishTextTypeEnum type) => type == EnglishTextTypeEnum.DistributorProductLongDescription || type == EnglishTextTypeEnum.VirtualItemLongDescription || type == EnglishTextTypeEnum.EmailTemplateBody;
     }
 }

@@ -11,7 +11,7 @@ namespace Bratalor.Insights.Cloud.Domain.Account.Commands
         /// Binds an account request to its target account and the id of the user issuing it;
         /// everything else is handled by the base class.
         /// </summary>
-        public AccountCommand(AccountIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public AccountCommand(AccountIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

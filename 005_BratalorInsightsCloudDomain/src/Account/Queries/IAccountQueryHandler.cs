@@ -78,12 +78,6 @@ namespace Bratalor.Insights.Cloud.Domain.Account.Queries
         Task<byte[]> HandleAsync(AccountGetExcelFileQuery query,
             CancellationToken cancellationToken = default);
 
-        /// <summary>
-        /// Also an Excel file as bytes, listing charges across all accounts.
-        /// </summary>
-        Task<byte[]> HandleAsync(AccountGetAllChargesExcelFileQuery query,
-            CancellationToken cancellationToken = default);
-
         Task<PagedResult<AccountLoginEntryModel>> HandleAsync(AccountGetAllAccountLoginQuery query,
             CancellationToken cancellationToken = default);
 

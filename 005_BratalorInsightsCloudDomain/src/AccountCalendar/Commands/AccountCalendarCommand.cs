@@ -10,7 +10,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountCalendar.Commands
     public class AccountCalendarCommand<T> : AggregateCommand<AccountCalendarIdentifier, T>
         where T : IAccountCalendarRequest
     {
-        public AccountCalendarCommand(AccountCalendarIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public AccountCalendarCommand(AccountCalendarIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

@@ -10,7 +10,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountEmail.Commands
 	public class AccountEmailCommand<T>: AggregateCommand<AccountEmailIdentifier, T>
 		where T : IAccountEmailRequest
 	{
-		public AccountEmailCommand(AccountEmailIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+		public AccountEmailCommand(AccountEmailIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
 		{
 		}
 	}

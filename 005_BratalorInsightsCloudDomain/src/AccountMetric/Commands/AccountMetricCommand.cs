@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountMetric.Commands
     public class AccountMetricCommand<T> : AggregateCommand<AccountMetricIdentifier, T>
         where T : IAccountMetricRequest
     {
-        public AccountMetricCommand(AccountMetricIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public AccountMetricCommand(AccountMetricIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

@@ -16,6 +16,7 @@ using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.User.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.User.Commands.Request;
+using UserCreateRequest = ZettaVision.CloudCore.Domain.User.Commands.Requests.UserCreateRequest;
 
 namespace Bratalor.Insights.Cloud.Domain.Administrator.Commands
 {

@@ -88,14 +88,14 @@ namespace Bratalor.Insights.Cloud.Domain.Administrator.Queries
         public async Task<PagedResult<AggregateEventModel>> HandleAsync(AdministratorGetAllEventsQuery query, CancellationToken cancellationToken = default)
         {
             return await aggregateEventReader.GetAllAsync(
-                aggregateFunction: async () =>
+                getAggregateModelAsync: async () =>
                 {
                     // The aggregate is loaded lazily by id; its lookup shares the caller's
                     // cancellation token.
                     return await administratorReader.HandleAsync(new AdministratorGetByIdQuery { Id = query.Id }, cancellationToken);
                 },
                 query: query,
-                reversed: query.OrderReversed,
+                orderReversed: query.OrderReversed,
                 pageParameters: query.PageParameters,
                 cancellationToken: cancellationToken)
                 .ConfigureAwait(false);
@@ -105,7 +105,7 @@ namespace Bratalor.Insights.Cloud.Domain.Administrator.Queries
         {
             // The events page is fetched first, then user and account details are attached to it.
             var baseResult = await this.HandleAsync(query.Query, cancellationToken).ConfigureAwait(false);
-            return await aggregateEventReader.GetAllWithDetailsAsync(accountReader, administratorReader, baseResult, cancellationToken).ConfigureAwait(false);
+            return await AggregateEventReaderExtensions.GetAllWithDetailsAsync(accountReader, administratorReader, baseResult, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<AdministratorWithDetailsModel> HandleAsync(AdministratorGetByIdWithDetailsQuery query, CancellationToken cancellationToken = default)

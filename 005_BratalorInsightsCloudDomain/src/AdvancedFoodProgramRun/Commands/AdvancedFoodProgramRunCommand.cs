@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.AdvancedFoodProgramRun.Commands
     /// </summary>
     public class AdvancedFoodProgramRunCommand<T> : AggregateCommand<AdvancedFoodProgramRunIdentifier, T> where T : IAdvancedFoodProgramRunRequest
     {
-        public AdvancedFoodProgramRunCommand(AdvancedFoodProgramRunIdentifier identifier, T request, string userId)
+        public AdvancedFoodProgramRunCommand(AdvancedFoodProgramRunIdentifier identifier, T request, string userId = null)
             : base(identifier, request, userId)
         {
         }

@@ -10,7 +10,7 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Commands
     public class AppointmentCommand<T> : AggregateCommand<AppointmentIdentifier, T>
         where T : IAppointmentRequest
     {
-        public AppointmentCommand(AppointmentIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public AppointmentCommand(AppointmentIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

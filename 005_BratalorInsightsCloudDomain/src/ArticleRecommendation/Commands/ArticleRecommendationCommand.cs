@@ -14,7 +14,7 @@ namespace Bratalor.Insights.Cloud.Domain.ArticleRecommendation.Commands
         /// <param name="identifier">The identifier for the command.</param>
         /// <param name="request">The request for the command.</param>
         /// <param name="userId">The user id of the user executing the command (if applicable).</param>
-        public ArticleRecommendationCommand(ArticleRecommendationIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public ArticleRecommendationCommand(ArticleRecommendationIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

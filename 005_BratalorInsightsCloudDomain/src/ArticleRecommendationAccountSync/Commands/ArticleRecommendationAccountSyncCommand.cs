@@ -12,6 +12,6 @@ namespace Bratalor.Insights.Cloud.Domain.ArticleRecommendationAccountSync.Comman
         /// <summary>
         /// The userId is passed to the base command and reaches the handlers as CreatedByUserId.
         /// </summary>
-        public ArticleRecommendationAccountSyncCommand(ArticleRecommendationAccountSyncIdentifier identifier, T request, string userId) : base(identifier, request, userId) { }
+        public ArticleRecommendationAccountSyncCommand(ArticleRecommendationAccountSyncIdentifier identifier, T request, string userId = null) : base(identifier, request, userId) { }
     }
 }

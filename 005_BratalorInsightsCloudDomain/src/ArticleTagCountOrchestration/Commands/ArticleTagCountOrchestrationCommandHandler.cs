@@ -10,6 +10,7 @@ using Bratalor.Insights.Cloud.Domain.Article.Queries;
 using Bratalor.Insights.Cloud.Domain.ArticleTag.Commands;
 using Bratalor.Insights.Cloud.Domain.ArticleTag.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.ArticleTag.Queries;
+using Bratalor.Insights.Cloud.Domain.ArticleTag.Models;
 using Bratalor.Insights.Cloud.Domain.ArticleTagCountOrchestration.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.ArticleTagCountOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.ArticleTagCountOrchestration.Models;

@@ -26,6 +26,7 @@ using Bratalor.Insights.Cloud.Domain.AccountCalendar.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Common.Validators;
 using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 using ZettaVision.CloudCore.Domain.User.Commands;
+using UserCreateRequest = ZettaVision.CloudCore.Domain.User.Commands.Requests.UserCreateRequest;
 using Bratalor.Insights.Cloud.Domain.EmailTemplate.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.Associate.Commands

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Models;
 using ZettaVision.CloudCore.Domain.User.Infrastructure;

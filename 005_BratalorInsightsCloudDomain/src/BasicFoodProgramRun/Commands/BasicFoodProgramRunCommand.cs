@@ -10,7 +10,7 @@ namespace Bratalor.Insights.Cloud.Domain.BasicFoodProgramRun.Commands
         : AggregateCommand<BasicFoodProgramRunIdentifier, T>
         where T : IBasicFoodProgramRunRequest
     {
-        public BasicFoodProgramRunCommand(BasicFoodProgramRunIdentifier identifier, T request, string userId)
+        public BasicFoodProgramRunCommand(BasicFoodProgramRunIdentifier identifier, T request, string userId = null)
             : base(identifier, request, userId)
         {
         }

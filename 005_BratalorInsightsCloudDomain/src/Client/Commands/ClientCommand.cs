@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.Client.Commands
     public class ClientCommand<T> : AggregateCommand<ClientIdentifier, T>
         where T : IClientRequest
     {
-        public ClientCommand(ClientIdentifier identifier, T request, string userId)
+        public ClientCommand(ClientIdentifier identifier, T request, string userId = null)
             :  base(identifier, request, userId)
         {
         }

@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.ClientArticle.Commands
     /// </summary>
     public class ClientArticleCommand<T> : AggregateCommand<ClientArticleIdentifier, T> where T: IClientArticleRequest
     {
-        public ClientArticleCommand(ClientArticleIdentifier identifier, T request, string userId) : base(identifier, request, userId) 
+        public ClientArticleCommand(ClientArticleIdentifier identifier, T request, string userId = null) : base(identifier, request, userId) 
         { }
     }
 }

@@ -21,7 +21,7 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Validators
             return value.ToLowerInvariant();
         }
 
-        public static string NormalizeAndValidate(string value, string paramName)
+        public static string NormalizeAndValidate(this string value, string paramName)
         {
             string normalizedValue = Normalize(value);
 

@@ -11,7 +11,7 @@ namespace Bratalor.Insights.Cloud.Domain.CompassProgramRun.Commands
     public class CompassProgramRunCommand<T> : AggregateCommand<CompassProgramRunIdentifier, T>
         where T : ICompassProgramRunRequest
     {
-        public CompassProgramRunCommand(CompassProgramRunIdentifier identifier, T request, string userId)
+        public CompassProgramRunCommand(CompassProgramRunIdentifier identifier, T request, string userId = null)
             : base(identifier, request, userId)
         { }
     }

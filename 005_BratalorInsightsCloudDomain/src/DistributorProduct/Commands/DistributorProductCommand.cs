@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Commands
 	/// </summary>
 	public class DistributorProductCommand<T> : AggregateCommand<DistributorProductIdentifier, T> where T : IDistributorProductRequest
 	{
-		public DistributorProductCommand(DistributorProductIdentifier identifier, T request, string userId) : base(identifier, request,
+		public DistributorProductCommand(DistributorProductIdentifier identifier, T request, string userId = null) : base(identifier, request,
 			userId)
 		{
 		}

@@ -9,7 +9,7 @@ namespace Bratalor.Insights.Cloud.Domain.EmailTemplate.Commands
   public class EmailTemplateCommand<T> : AggregateCommand<EmailTemplateIdentifier, T>
     where T : IEmailTemplateRequest
   {
-    public EmailTemplateCommand(EmailTemplateIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+    public EmailTemplateCommand(EmailTemplateIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
     {
     }
   }

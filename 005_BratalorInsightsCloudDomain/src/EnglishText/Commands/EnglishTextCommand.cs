@@ -7,6 +7,6 @@ namespace Bratalor.Insights.Cloud.Domain.EnglishText.Commands
     /// </summary>
     public class EnglishTextCommand<T> : AggregateCommand<EnglishTextIdentifier, T> where T : Requests.IEnglishTextRequest
     {
-        public EnglishTextCommand(EnglishTextIdentifier identifier, T request, string userId) : base(identifier, request, userId) { }
+        public EnglishTextCommand(EnglishTextIdentifier identifier, T request, string userId = null) : base(identifier, request, userId) { }
     }
 }

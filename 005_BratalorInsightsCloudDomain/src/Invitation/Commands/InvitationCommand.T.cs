@@ -8,7 +8,7 @@ namespace Bratalor.Insights.Cloud.Domain.Invitation.Commands
   /// </summary>
   public class InvitationCommand<T> : AggregateCommand<InvitationIdentifier, T> where T : IInvitationRequest
   {
-    public InvitationCommand(InvitationIdentifier identifier, T request, string userId)
+    public InvitationCommand(InvitationIdentifier identifier, T request, string userId = null)
       : base(identifier, request, userId)
     {
     }

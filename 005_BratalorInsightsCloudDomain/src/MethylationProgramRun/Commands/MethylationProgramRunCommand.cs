@@ -14,7 +14,7 @@ namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Commands
         /// The user id is passed through to the base aggregate command along with the identifier
         /// and request.
         /// </summary>
-        public MethylationProgramRunCommand(MethylationProgramRunIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public MethylationProgramRunCommand(MethylationProgramRunIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

@@ -195,9 +195,9 @@ namespace Bratalor.Insights.Cloud.Domain.Migration.Commands
         private async Task MarkErrorAsync(MigrationCommand<MigrationMigrateRequest> command, Exception ex, CancellationToken cancellationToken = default(CancellationToken))
         {
             var migration = await migrationRepository.LoadAsync(command.Identifier, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
-            // The error is applied only from NotStarted, Running or Canceling. A migration already
+            // The error is applied only from Waiting, Running or Canceling. A migration already
             // Completed, Error or Canceled is left as it is.
-            if (migration.Aggregate.State != MigrationStateEnum.Running && migration.Aggregate.State != MigrationStateEnum.NotStarted &&
+            if (migration.Aggregate.State != MigrationStateEnum.Running && migration.Aggregate.State != MigrationStateEnum.Waiting &&
                 migration.Aggregate.State != MigrationStateEnum.Canceling)
                 return;
 
@@ -213,7 +213,7 @@ namespace Bratalor.Insights.Cloud.Domain.Migration.Commands
             var migration = await migrationRepository.LoadAsync(command.Identifier, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
             // The cancel is applied only from the same three active states, so a finished
             // migration is never relabelled Canceled.
-            if (migration.Aggregate.State != MigrationStateEnum.NotStarted && migration.Aggregate.State != MigrationStateEnum.Running &&
+            if (migration.Aggregate.State != MigrationStateEnum.Waiting && migration.Aggregate.State != MigrationStateEnum.Running &&
                 migration.Aggregate.State != MigrationStateEnum.Canceling)
                 return;
 

@@ -16,6 +16,6 @@ namespace Bratalor.Insights.Cloud.Domain.Orchestration.Infrastructure
         /// <summary>
         /// Input is an untyped object, so each orchestration must accept the shape it is given.
         /// </summary>
-        Task<T2> CreateAsync(object input, CancellationToken cancellationToken = default);
+        Task<T2> CreateAsync(object input = null, CancellationToken cancellationToken = default);
     }
 }

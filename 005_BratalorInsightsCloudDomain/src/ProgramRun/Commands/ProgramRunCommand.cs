@@ -10,7 +10,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Commands
     /// </summary>
     public class ProgramRunCommand<T> : AggregateCommand<ProgramRunIdentifier, T> where T : IProgramRunRequest
     {
-        public ProgramRunCommand(ProgramRunIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public ProgramRunCommand(ProgramRunIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

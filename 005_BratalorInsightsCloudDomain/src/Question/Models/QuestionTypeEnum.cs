@@ -17,6 +17,8 @@ namespace Bratalor.Insights.Cloud.Domain.Question.Models
         [Display(Name = "Multi Select")]
         MultiSelect,
         [Display(Name = "Text")]
-        Text
+        Text,
+        [Display(Name = "None")]
+        None
     }
 }

@@ -1,4 +1,3 @@
-using Bratalor.Insights.Cloud.Domain.Address.Models;
 using Bratalor.Insights.Cloud.Domain.Client.Models;
 using Bratalor.Insights.Cloud.Domain.Common.Extensions;
 

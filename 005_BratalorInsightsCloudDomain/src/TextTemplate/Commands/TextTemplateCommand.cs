@@ -8,7 +8,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextTemplate.Commands
     /// </summary>
     public class TextTemplateCommand<T> : AggregateCommand<TextTemplateIdentifier, T> where T : ITextTemplateRequest
     {
-        public TextTemplateCommand(TextTemplateIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public TextTemplateCommand(TextTemplateIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

@@ -8,7 +8,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslation.Commands
     {
 
         public TextTranslationCommand(TextTranslationIdentifier identifier,
-            T request, string userId) : base(identifier, request, userId) {
+            T request, string userId = null) : base(identifier, request, userId) {
 
         }
     

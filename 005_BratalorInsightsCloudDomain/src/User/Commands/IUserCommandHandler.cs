@@ -4,6 +4,10 @@ using ZettaVision.CloudCore.Domain.User.Commands;
 using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 using ZettaVision.CloudCore.Domain.User.Models;
 using Bratalor.Insights.Cloud.Domain.User.Commands.Request;
+using UserCreateTokenRequest = Bratalor.Insights.Cloud.Domain.User.Commands.Request.UserCreateTokenRequest;
+using UserChangePasswordRequest = ZettaVision.CloudCore.Domain.User.Commands.Requests.UserChangePasswordRequest;
+using UserCreateRequest = ZettaVision.CloudCore.Domain.User.Commands.Requests.UserCreateRequest;
+using UserLoginRequest = ZettaVision.CloudCore.Domain.User.Commands.Requests.UserLoginRequest;
 
 namespace Bratalor.Insights.Cloud.Domain.User.Commands
 {

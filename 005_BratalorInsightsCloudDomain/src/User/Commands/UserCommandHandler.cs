@@ -22,6 +22,7 @@ namespace Bratalor.Insights.Cloud.Domain.User.Commands
     using Bratalor.Insights.Cloud.Domain.Client.Models;
     using Bratalor.Insights.Cloud.Domain.Common.Validators;
     using Bratalor.Insights.Cloud.Domain.User.Commands.Request;
+    using UserCreateTokenRequest = Bratalor.Insights.Cloud.Domain.User.Commands.Request.UserCreateTokenRequest;
     using Bratalor.Insights.Cloud.Domain.User.Models;
 
     using ZettaVision.CloudCore.Domain;

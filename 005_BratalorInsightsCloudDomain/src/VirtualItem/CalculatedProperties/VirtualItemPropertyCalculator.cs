@@ -30,7 +30,7 @@ namespace Bratalor.Insights.Cloud.Domain.VirtualItem.CalculatedProperties
         /// Fills in section names and ordering for the given language; the model is changed in
         /// place.
         /// </summary>
-        public async Task AddPropertiesAsync(VirtualItemModel model, string language, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task AddPropertiesAsync(VirtualItemModel model, string language = null, CancellationToken cancellationToken = default(CancellationToken))
         {
             await AddAndOrderDescriptionSectionNamesAsync(model, language, cancellationToken).ConfigureAwait(false);
         }

@@ -12,7 +12,7 @@ namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Commands
         /// <summary>
         /// Passes the identifier, request and user id unchanged to the AggregateCommand base.
         /// </summary>
-        public VirtualItemCommand(VirtualItemIdentifier identifier, T request, string userId)
+        public VirtualItemCommand(VirtualItemIdentifier identifier, T request, string userId = null)
             : base(identifier, request, userId)
         {
         }

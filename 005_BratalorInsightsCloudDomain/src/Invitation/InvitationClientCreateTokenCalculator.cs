@@ -1,0 +1,18 @@
+using System;
+using Bratalor.Insights.Cloud.Domain.Common;
+
+namespace Bratalor.Insights.Cloud.Domain.Invitation
+{
+    /// <summary>
+    /// The token in an account's schedule link, with which new clients ask for an appointment.
+    /// </summary>
+    public static class InvitationClientCreateTokenCalculator
+    {
+        public static string Calculate(string accountId)
+        {
+            if (accountId == null) throw new ArgumentNullException(nameof(accountId));
+            const string salt = "YOUR_CLIENT_CREATE_TOKEN_SALT";
+            return Md5Hasher.GetHash($"{accountId}.{salt}").ToLowerInvariant();
+        }
+    }
+}

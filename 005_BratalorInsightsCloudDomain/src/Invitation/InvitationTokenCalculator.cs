@@ -1,0 +1,19 @@
+using System;
+using Bratalor.Insights.Cloud.Domain.Common;
+
+namespace Bratalor.Insights.Cloud.Domain.Invitation
+{
+    /// <summary>
+    /// The token in an invitation link, tied to one invitation of one account.
+    /// </summary>
+    public static class InvitationTokenCalculator
+    {
+        public static string Calculate(string accountId, string invitationId)
+        {
+            if (accountId == null) throw new ArgumentNullException(nameof(accountId));
+            if (invitationId == null) throw new ArgumentNullException(nameof(invitationId));
+            const string salt = "YOUR_INVITATION_TOKEN_SALT";
+            return Md5Hasher.GetHash($"{accountId}.{invitationId}.{salt}").ToLowerInvariant();
+        }
+    }
+}

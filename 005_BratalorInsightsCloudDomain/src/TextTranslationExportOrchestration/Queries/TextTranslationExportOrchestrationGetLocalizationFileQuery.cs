@@ -1,0 +1,10 @@
+using ZettaVision.CloudCore.Domain;
+
+namespace Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Queries
+{
+    public class TextTranslationExportOrchestrationGetLocalizationFileQuery
+    {
+        [Identifier("TextTranslationExportOrchestrations")]
+        public string Id { get; set; }
+    }
+}
