@@ -1,4 +1,3 @@
-using System.ComponentModel.DataAnnotations;
 using Bratalor.Insights.Cloud.Domain.Orchestration.Models;
 
 namespace Bratalor.Insights.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models
