@@ -1,0 +1,8 @@
+namespace Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Commands.Requests;
+
+/// <summary>
+/// Removes a group.
+/// </summary>
+public class AccountProductGroupRemoveRequest : IAccountProductGroupRequest
+{
+}
