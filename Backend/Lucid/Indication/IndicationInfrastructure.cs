@@ -1,3 +1,7 @@
+using Bratalor.Lucid.Cloud.Domain.Indication.Aggregate;
+using Bratalor.Lucid.Cloud.Domain.Indication.Commands;
+using Bratalor.Lucid.Cloud.Domain.Indication.Commands.Requests;
+using Bratalor.Lucid.Cloud.Domain.Indication.Models;
 using Bratalor.Lucid.Cloud.Domain.Indication.Infrastructure;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
@@ -14,4 +18,12 @@ public class IndicationIdGenerator : IIndicationIdGenerator
     }
 
     public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"Indications");
+}
+
+public class IndicationRepository : AggregateRepository<IndicationIdentifier, IndicationAggregate, IndicationModel, IIndicationRequest>, IIndicationRepository
+{
+    public IndicationRepository(LucidStore store)
+        : base(store)
+    {
+    }
 }
