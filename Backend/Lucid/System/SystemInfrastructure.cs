@@ -1,3 +1,7 @@
+using Bratalor.Lucid.Cloud.Domain.System.Aggregate;
+using Bratalor.Lucid.Cloud.Domain.System.Commands;
+using Bratalor.Lucid.Cloud.Domain.System.Commands.Requests;
+using Bratalor.Lucid.Cloud.Domain.System.Models;
 using Bratalor.Lucid.Cloud.Domain.System.Infrastructure;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
@@ -14,4 +18,12 @@ public class SystemIdGenerator : ISystemIdGenerator
     }
 
     public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"Systems");
+}
+
+public class SystemRepository : AggregateRepository<SystemIdentifier, SystemAggregate, SystemModel, ISystemRequest>, ISystemRepository
+{
+    public SystemRepository(LucidStore store)
+        : base(store)
+    {
+    }
 }
