@@ -1,0 +1,33 @@
+namespace Backend.Tests;
+
+[Collection("host")]
+public class LucidTextTests
+{
+    private readonly HostFixture host;
+
+    public LucidTextTests(HostFixture host)
+    {
+        this.host = host;
+    }
+
+    [Fact]
+    public async Task AnEnglishTextIsAddedAndReadBack()
+    {
+        await host.CommandAsync("EnglishText/EnglishTextAddRequest", new { Id = "appresources.Welcome" }, new { Text = "Welcome", Type = "App" });
+        var text = await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = "appresources.Welcome" });
+        Assert.Equal(("Welcome", "App"), ((string)text["Text"], (string)text["Type"]));
+    }
+
+    /// <summary>A distributor's or product's texts are found by their ids: distributors.10 is not distributors.1.</summary>
+    [Theory]
+    [InlineData("1", null, 0)]
+    [InlineData("10", null, 2)]
+    [InlineData("10", "3", 1)]
+    public async Task TextsOfADistributorOrProduct(string distributorId, string productId, int count)
+    {
+        foreach (var product in new[] { "3", "4" })
+            await host.PostAsync("/lucid/EnglishText/EnglishTextAddRequest", new { identifier = new { Id = $"distributors.10.distributorproducts.{product}.name" }, request = new { Text = "Name " + product, Type = "DistributorProductName" }, userId = "u1" });
+        var texts = await host.LucidAsync("EnglishText/EnglishTextGetAllQuery", new { DistributorId = distributorId, DistributorProductId = productId, Types = new[] { "DistributorProductName" } });
+        Assert.Equal(count, texts.Count());
+    }
+}
