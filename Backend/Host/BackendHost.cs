@@ -23,7 +23,7 @@ public static class BackendHost
 
         var assemblies = Registration.OwnAssemblies();
         builder.Services.AddSingleton(sp => new Dispatcher(sp, assemblies.SelectMany(Registration.Types)
-            .Where(t => t.IsInterface && !t.IsGenericTypeDefinition && t.Name.EndsWith("Handler") && Registration.IsOwn(t))));
+            .Where(t => !t.IsGenericTypeDefinition && Registration.IsOwn(t) && (t.IsInterface && t.Name.EndsWith("Handler") || t.IsClass && !t.IsAbstract))));
         builder.Services.AddSingleton<CommandQueue>();
         builder.Services.AddSingleton<OrchestrationRunner>();
         configure?.Invoke(builder.Services);

@@ -22,16 +22,21 @@ public class Dispatcher
     private readonly Dictionary<string, List<(Type Handler, MethodInfo Method)>> routes = new(StringComparer.OrdinalIgnoreCase);
     private readonly Dictionary<Type, (Type Handler, MethodInfo Method)> byCommandType = new();
 
-    public Dispatcher(IServiceProvider services, IEnumerable<Type> handlerInterfaces)
+    public Dispatcher(IServiceProvider services, IEnumerable<Type> handlerTypes)
     {
         this.services = services;
-        foreach (var handler in handlerInterfaces)
+        foreach (var handler in handlerTypes)
         {
             var root = ServiceRoots.FirstOrDefault(r => handler.Namespace?.StartsWith(r.Value + ".") == true);
             if (root.Key == null)
                 continue;
             var area = handler.Namespace.Substring(root.Value.Length + 1).Split('.')[0];
-            foreach (var method in handler.GetMethods().Concat(handler.GetInterfaces().SelectMany(i => i.GetMethods())))
+            // A handler class of the service that implements a framework handler interface (CloudCore's
+            // ILastOrchestrationQueryHandler, ...) serves that interface's queries in its area.
+            var methods = handler.IsInterface
+                ? handler.GetMethods().Concat(handler.GetInterfaces().SelectMany(i => i.GetMethods()))
+                : handler.GetInterfaces().Where(i => i.Name.EndsWith("Handler") && !i.Namespace.StartsWith(root.Value)).SelectMany(i => i.GetMethods());
+            foreach (var method in methods)
             {
                 var parameter = method.GetParameters().FirstOrDefault();
                 if (method.Name != "HandleAsync" || parameter == null)
@@ -48,6 +53,13 @@ public class Dispatcher
     public IEnumerable<string> Routes => routes.Keys;
 
     /// <summary>
+    /// The interface of this name that the service declares (ISetup, ...).
+    /// </summary>
+    public Type ServiceInterface(string service, string name) =>
+        Registration.OwnAssemblies().SelectMany(Registration.Types)
+            .FirstOrDefault(t => t.IsInterface && t.Name == name && t.Namespace?.StartsWith(ServiceRoots[service] + ".") == true);
+
+    /// <summary>
     /// The command-handler methods of the area whose orchestration identifier names this collection.
     /// </summary>
     public IEnumerable<(Type Handler, MethodInfo Method)> CommandMethods(string service, string collection) =>
@@ -56,7 +68,7 @@ public class Dispatcher
             .Where(t => t.Method.GetParameters()[0].ParameterType is { IsGenericType: true } p
                 && p.GetProperty("Identifier")?.PropertyType is { } identifier
                 && ZettaVision.CloudCore.Domain.Storage.IdentifierPath.CollectionOf(identifier) == collection)
-            .Distinct()
+            .GroupBy(t => t.Method).Select(g => g.First())
             .OrderBy(t => t.Method.MetadataToken);
 
     /// <summary>
@@ -102,6 +114,7 @@ public class Dispatcher
     private async Task<(object Result, bool HasResult)> CallAsync((Type Handler, MethodInfo Method) target, object argument, CancellationToken cancellationToken)
     {
         var handler = services.GetService(target.Handler)
+            ?? (target.Handler.IsClass ? ActivatorUtilities.GetServiceOrCreateInstance(services, target.Handler) : null)
             ?? throw new NotImplementedException($"Nothing implements {target.Handler.FullName}.");
         var parameters = target.Method.GetParameters();
         var arguments = new object[parameters.Length];

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Storage;
 
@@ -9,19 +10,21 @@ namespace Backend.Host;
 /// Does what the durable-function host did: takes each Pending or Running orchestration record and sends the
 /// orchestration's own step requests (every request of its command handler but create, rewind and terminate) to
 /// its command handler again and again, with the input and what the last step returned, saving progress, until
-/// the result says there is no more (HasMore); then marks it Completed, or Failed on an exception.
+/// the result says there is no more (HasMore, unfinished ids); then marks it Completed, or Failed on an exception.
 /// </summary>
 public class OrchestrationRunner : BackgroundService
 {
     private static readonly string[] OwnRequests = { "OrchestrationCreateRequest", "OrchestrationCreateWithoutInputRequest", "OrchestrationRewindRequest", "OrchestrationTerminateRequest" };
     private readonly Dispatcher dispatcher;
+    private readonly IServiceProvider services;
     private readonly ILogger<OrchestrationRunner> logger;
     private readonly Dictionary<string, DocumentStore> stores;
     private readonly ConcurrentDictionary<string, bool> running = new();
 
-    public OrchestrationRunner(Dispatcher dispatcher, ILogger<OrchestrationRunner> logger, CentralStore central, InsightsStore insights, LucidStore lucid, SessionCounterStore sessionCounter)
+    public OrchestrationRunner(Dispatcher dispatcher, IServiceProvider services, ILogger<OrchestrationRunner> logger, CentralStore central, InsightsStore insights, LucidStore lucid, SessionCounterStore sessionCounter)
     {
         this.dispatcher = dispatcher;
+        this.services = services;
         this.logger = logger;
         stores = new() { ["central"] = central, ["insights"] = insights, ["lucid"] = lucid, ["sessioncounter"] = sessionCounter };
     }
@@ -49,17 +52,27 @@ public class OrchestrationRunner : BackgroundService
             object last = null;
             foreach (var step in steps)
             {
-                for (var pass = 0; pass < 1000; pass++)
+                // A step that takes a batch of ids (AccountIds, ...) that neither the input nor the last step
+                // gives is sent every id of that collection, a hundred at a time, as the orchestrator paged them.
+                var batches = IdBatches(step.Method, store, record, last) ?? new List<List<string>> { null };
+                foreach (var batch in batches)
                 {
-                    if (store.Get(record.Path)?.Content.Value<string>("Status") != OrchestrationRecords.Running)
-                        return;
-                    last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last), cancellationToken);
-                    store.SaveOrchestrationProgress(record.Path, last);
-                    if (!HasMore(last))
-                        break;
+                    var ids = batch;
+                    for (var pass = 0; pass < 1000; pass++)
+                    {
+                        if (store.Get(record.Path)?.Content.Value<string>("Status") != OrchestrationRecords.Running)
+                            return;
+                        last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last, ids), cancellationToken);
+                        store.SaveOrchestrationProgress(record.Path, last);
+                        ids = Unfinished(last);
+                        if (!HasMore(last) && ids == null)
+                            break;
+                    }
                 }
             }
 
+            if (record.Collection == "SetupOrchestrations")
+                await SetupAsync(service, store.Get(record.Path), cancellationToken);
             store.CompleteOrchestration(record.Path);
         }
         catch (Exception e)
@@ -76,22 +89,61 @@ public class OrchestrationRunner : BackgroundService
     private static bool HasMore(object result) =>
         result?.GetType().GetProperties().Any(p => p.PropertyType == typeof(bool) && (p.Name == "HasMore" || p.Name.StartsWith("IsMore")) && (bool)p.GetValue(result)) == true;
 
+    private static List<string> Unfinished(object result) =>
+        result?.GetType().GetProperties().Where(p => p.Name.StartsWith("Unfinished") && p.PropertyType == typeof(IEnumerable<string>))
+            .Select(p => ((IEnumerable<string>)p.GetValue(result))?.ToList()).FirstOrDefault(ids => ids?.Count > 0);
+
+    private static List<List<string>> IdBatches(MethodInfo method, DocumentStore store, StoredDocument record, object last)
+    {
+        var requestType = method.GetParameters()[0].ParameterType.GetGenericArguments().Last();
+        var idsProperty = requestType.GetProperties().FirstOrDefault(p => p.Name.EndsWith("Ids") && p.PropertyType == typeof(IEnumerable<string>));
+        if (idsProperty == null || record.Content["Input"]?[idsProperty.Name] != null || last?.GetType().GetProperty(idsProperty.Name) != null)
+            return null;
+        var collection = idsProperty.Name.Substring(0, idsProperty.Name.Length - 3) + "s";
+        return store.Collection(collection).Select(d => d.Id).Chunk(100).Select(c => c.ToList()).ToList();
+    }
+
+    /// <summary>
+    /// The setup orchestration's input turns on steps of the service's ISetup: each true flag calls the method of
+    /// that name (SetupRootAdministrators → SetupRootAdministratorsAsync; AddAzureBlobContainers → SetupAzureBlobContainersAsync).
+    /// </summary>
+    private async Task SetupAsync(string service, StoredDocument record, CancellationToken cancellationToken)
+    {
+        var setupType = dispatcher.ServiceInterface(service, "ISetup");
+        var setup = setupType == null ? null : services.GetService(setupType);
+        if (setup == null || record.Content["Input"] is not JObject input)
+            return;
+        static string Noun(string name) => name.Replace("Async", string.Empty) is var n && n.StartsWith("Setup") ? n[5..] : n.StartsWith("Add") ? n[3..] : n;
+        foreach (var flag in input.Properties().Where(p => p.Value.Type == JTokenType.Boolean && (bool)p.Value))
+        {
+            var method = setupType.GetMethods().FirstOrDefault(m => m.Name == flag.Name + "Async")
+                ?? setupType.GetMethods().FirstOrDefault(m => Noun(m.Name) == Noun(flag.Name));
+            if (method != null)
+                await (Task)method.Invoke(setup, new object[] { cancellationToken });
+        }
+    }
+
     /// <summary>
     /// The step's command for this record: its identifier, and a request filled from the record's input and from
     /// what the last step returned (continuation tokens, unfinished ids, ...).
     /// </summary>
-    private static object StepCommand(MethodInfo method, StoredDocument record, object last)
+    private static object StepCommand(MethodInfo method, StoredDocument record, object last, List<string> ids)
     {
         var commandType = method.GetParameters()[0].ParameterType;
         var requestType = commandType.GetGenericArguments().Last();
         var request = Activator.CreateInstance(requestType);
+        var input = record.Content["Input"] as JObject;
         foreach (var property in requestType.GetProperties().Where(p => p.CanWrite))
         {
             var source = last?.GetType().GetProperty(property.Name);
-            if (property.Name == "Input" && record.Content["Input"] != null)
-                property.SetValue(request, record.Content["Input"].ToObject(property.PropertyType, StoreJson.Serializer));
+            if (property.Name == "Input" && input != null)
+                property.SetValue(request, input.ToObject(property.PropertyType, StoreJson.Serializer));
+            else if (ids != null && property.Name.EndsWith("Ids") && property.PropertyType == typeof(IEnumerable<string>))
+                property.SetValue(request, ids);
             else if (source != null && property.PropertyType.IsAssignableFrom(source.PropertyType))
                 property.SetValue(request, source.GetValue(last));
+            else if (input?[property.Name] != null)
+                property.SetValue(request, input[property.Name].ToObject(property.PropertyType, StoreJson.Serializer));
         }
 
         var constructor = commandType.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
