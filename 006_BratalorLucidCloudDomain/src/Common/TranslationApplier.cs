@@ -15,7 +15,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Common
             IEnumerable<T> items,
             string language,
             CancellationToken cancellationToken,
-            params (Func<T, string> Key, Action<T, string> Set)[] texts)
+            Func<T, IEnumerable<(string Key, Action<string> Set)>> texts)
         {
             // English is the source language, so nothing is looked up for it.
             if (items == null || !items.Any() || string.IsNullOrEmpty(language) || language == "en")
@@ -26,18 +26,16 @@ namespace Bratalor.Lucid.Cloud.Domain.Common
             // An unknown language fails here rather than quietly returning English.
             await languageQueryHandler.HandleAsync(new LanguageGetByIdQuery { Id = language }, cancellationToken).ConfigureAwait(false);
 
-            var keys = items.SelectMany(i => texts.Select(t => t.Key(i))).Distinct().ToList();
+            var textsByItem = items.Select(texts).SelectMany(t => t).ToList();
+            var keys = textsByItem.Select(t => t.Key).Distinct().ToList();
             var translations = (await textTranslationQueryHandler.GetTranslationsAsync(keys, language, cancellationToken).ConfigureAwait(false))
                 ?.ToDictionary(t => t.Id, t => t.Text) ?? new Dictionary<string, string>();
 
-            foreach (var item in items)
+            foreach (var text in textsByItem)
             {
-                foreach (var text in texts)
+                if (translations.TryGetValue(text.Key, out var translated))
                 {
-                    if (translations.TryGetValue(text.Key(item), out var translated))
-                    {
-                        text.Set(item, translated);
-                    }
+                    text.Set(translated);
                 }
             }
         }

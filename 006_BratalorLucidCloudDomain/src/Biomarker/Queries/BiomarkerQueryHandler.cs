@@ -100,6 +100,9 @@ public class BiomarkerQueryHandler : IBiomarkerQueryHandler
 
     private Task TranslateAsync(IEnumerable<BiomarkerModel> items, string language, CancellationToken cancellationToken) =>
         TranslationApplier.ApplyAsync(languageQueryHandler, textTranslationQueryHandler, items, language, cancellationToken,
-            (EnglishTextIdCalculator.GetBiomarkerNameId, (m, t) => m.Name = t),
-            (EnglishTextIdCalculator.GetBiomarkerDescriptionId, (m, t) => m.Description = t));
+            m => new (string, Action<string>)[]
+            {
+                (EnglishTextIdCalculator.GetBiomarkerNameId(m), t => m.Name = t),
+                (EnglishTextIdCalculator.GetBiomarkerDescriptionId(m), t => m.Description = t)
+            });
 }

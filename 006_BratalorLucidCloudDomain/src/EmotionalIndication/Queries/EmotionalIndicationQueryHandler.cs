@@ -100,6 +100,9 @@ public class EmotionalIndicationQueryHandler : IEmotionalIndicationQueryHandler
 
     private Task TranslateAsync(IEnumerable<EmotionalIndicationModel> items, string language, CancellationToken cancellationToken) =>
         TranslationApplier.ApplyAsync(languageQueryHandler, textTranslationQueryHandler, items, language, cancellationToken,
-            (EnglishTextIdCalculator.GetEmotionalIndicationNameId, (m, t) => m.Name = t),
-            (EnglishTextIdCalculator.GetEmotionalIndicationDescriptionId, (m, t) => m.Description = t));
+            m => new (string, Action<string>)[]
+            {
+                (EnglishTextIdCalculator.GetEmotionalIndicationNameId(m), t => m.Name = t),
+                (EnglishTextIdCalculator.GetEmotionalIndicationDescriptionId(m), t => m.Description = t)
+            });
 }

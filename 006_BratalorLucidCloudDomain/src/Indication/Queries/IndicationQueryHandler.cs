@@ -100,6 +100,9 @@ public class IndicationQueryHandler : IIndicationQueryHandler
 
     private Task TranslateAsync(IEnumerable<IndicationModel> items, string language, CancellationToken cancellationToken) =>
         TranslationApplier.ApplyAsync(languageQueryHandler, textTranslationQueryHandler, items, language, cancellationToken,
-            (EnglishTextIdCalculator.GetIndicationNameId, (m, t) => m.Name = t),
-            (EnglishTextIdCalculator.GetIndicationDescriptionId, (m, t) => m.Description = t));
+            m => new (string, Action<string>)[]
+            {
+                (EnglishTextIdCalculator.GetIndicationNameId(m), t => m.Name = t),
+                (EnglishTextIdCalculator.GetIndicationDescriptionId(m), t => m.Description = t)
+            });
 }

@@ -132,6 +132,9 @@ public class ServiceQueryHandler : IServiceQueryHandler
 
     private Task TranslateAsync(IEnumerable<ServiceModel> items, string language, CancellationToken cancellationToken) =>
         TranslationApplier.ApplyAsync(languageQueryHandler, textTranslationQueryHandler, items, language, cancellationToken,
-            (EnglishTextIdCalculator.GetServiceNameId, (m, t) => m.Name = t),
-            (EnglishTextIdCalculator.GetServiceDescriptionId, (m, t) => m.Description = t));
+            m => new (string, Action<string>)[]
+            {
+                (EnglishTextIdCalculator.GetServiceNameId(m), t => m.Name = t),
+                (EnglishTextIdCalculator.GetServiceDescriptionId(m), t => m.Description = t)
+            });
 }

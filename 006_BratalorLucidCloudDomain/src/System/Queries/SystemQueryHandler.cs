@@ -124,6 +124,9 @@ public class SystemQueryHandler : ISystemQueryHandler
 
     private Task TranslateAsync(IEnumerable<SystemModel> items, string language, CancellationToken cancellationToken) =>
         TranslationApplier.ApplyAsync(languageQueryHandler, textTranslationQueryHandler, items, language, cancellationToken,
-            (EnglishTextIdCalculator.GetSystemNameId, (m, t) => m.Name = t),
-            (EnglishTextIdCalculator.GetSystemDescriptionId, (m, t) => m.Description = t));
+            m => new (string, Action<string>)[]
+            {
+                (EnglishTextIdCalculator.GetSystemNameId(m), t => m.Name = t),
+                (EnglishTextIdCalculator.GetSystemDescriptionId(m), t => m.Description = t)
+            });
 }
