@@ -10,6 +10,7 @@ using Bratalor.Lucid.Cloud.Domain.EnglishText;
 using Bratalor.Lucid.Cloud.Domain.Language.Queries;
 using Bratalor.Lucid.Cloud.Domain.TextTranslation.Queries;
 
+using Bratalor.Lucid.Cloud.Domain.Distributor.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.Distributor.Queries;
 
 namespace Bratalor.Lucid.Cloud.Domain.DistributorProduct.Queries;
@@ -25,11 +26,11 @@ public class DistributorProductQueryHandler : IDistributorProductQueryHandler
     private readonly IAdministratorReader administratorReader;
     private readonly ILanguageQueryHandler languageQueryHandler;
     private readonly ITextTranslationQueryHandler textTranslationQueryHandler;
-    private readonly IDistributorQueryHandler distributorQueryHandler;
+    private readonly IDistributorReader distributorReader;
 
     public DistributorProductQueryHandler(IDistributorProductReader distributorProductReader, IAggregateEventReader aggregateEventReader, IAccountReader accountReader,
         IAdministratorReader administratorReader, ILanguageQueryHandler languageQueryHandler, ITextTranslationQueryHandler textTranslationQueryHandler,
-        IDistributorQueryHandler distributorQueryHandler)
+        IDistributorReader distributorReader)
     {
         this.distributorProductReader = distributorProductReader;
         this.aggregateEventReader = aggregateEventReader;
@@ -37,7 +38,7 @@ public class DistributorProductQueryHandler : IDistributorProductQueryHandler
         this.administratorReader = administratorReader;
         this.languageQueryHandler = languageQueryHandler;
         this.textTranslationQueryHandler = textTranslationQueryHandler;
-        this.distributorQueryHandler = distributorQueryHandler;
+        this.distributorReader = distributorReader;
     }
 
     public async Task<PagedResult<DistributorProductModel>> HandleAsync(DistributorProductGetAllQuery query, CancellationToken cancellationToken = default)
@@ -98,7 +99,7 @@ public class DistributorProductQueryHandler : IDistributorProductQueryHandler
     public async Task<DistributorProductWithDetailsModel> HandleAsync(DistributorProductGetByIdWithDetailsQuery query, CancellationToken cancellationToken = default)
     {
         var product = await HandleAsync(new DistributorProductGetByIdQuery { DistributorId = query.DistributorId, Id = query.Id, Language = query.Language }, cancellationToken).ConfigureAwait(false);
-        var distributor = await distributorQueryHandler.HandleAsync(new DistributorGetByIdQuery { Id = product.DistributorId }, cancellationToken).ConfigureAwait(false);
+        var distributor = await distributorReader.HandleAsync(new DistributorGetByIdQuery { Id = product.DistributorId }, cancellationToken).ConfigureAwait(false);
 
         return new DistributorProductWithDetailsModel
         {
