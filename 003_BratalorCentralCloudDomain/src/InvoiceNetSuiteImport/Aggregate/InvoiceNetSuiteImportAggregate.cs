@@ -1,3 +1,4 @@
+using ZettaVision.CloudCore.Domain;
 using Bratalor.Central.Cloud.Domain.Common.Aggregate.Entities;
 using Bratalor.Central.Cloud.Domain.Common.Aggregate.ValueObjects;
 using Bratalor.Central.Cloud.Domain.Common.Commands.Requests;

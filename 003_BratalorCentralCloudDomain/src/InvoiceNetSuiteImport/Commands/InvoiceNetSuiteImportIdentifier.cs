@@ -1,3 +1,4 @@
+using ZettaVision.CloudCore.Domain;
 namespace Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Commands;
 
 /// <summary>

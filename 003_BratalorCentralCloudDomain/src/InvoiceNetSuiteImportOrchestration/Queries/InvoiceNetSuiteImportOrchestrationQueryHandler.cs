@@ -1,3 +1,5 @@
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Models;
 

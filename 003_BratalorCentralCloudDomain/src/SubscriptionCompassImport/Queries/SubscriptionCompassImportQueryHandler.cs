@@ -18,10 +18,12 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Queries
     public class SubscriptionCompassImportQueryHandler : ISubscriptionCompassImportQueryHandler
     {
         private readonly ISubscriptionCompassImportReader reader;
+        private readonly ISubscriptionCompassImportRepository repository;
 
-        public SubscriptionCompassImportQueryHandler(ISubscriptionCompassImportReader reader)
+        public SubscriptionCompassImportQueryHandler(ISubscriptionCompassImportReader reader, ISubscriptionCompassImportRepository repository)
         {
             this.reader = reader;
+            this.repository = repository;
         }
 
         public async Task<SubscriptionCompassImportModel> HandleAsync(SubscriptionCompassImportGetByIdQuery query, CancellationToken cancellationToken = default)
@@ -52,5 +54,21 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionCompassImport.Queries
             return queryResult;
         }
 
+        /// <inheritdoc/>
+        public async Task<IEnumerable<SubscriptionCompassImportModel>> HandleAsync(
+            SubscriptionCompassImportGetBySubscriptionIdQuery query,
+            CancellationToken cancellationToken = default)
+        {
+            if (query == null)
+            {
+                throw new ArgumentNullException(nameof(query));
+            }
+
+            // The query's SubscriptionId is passed to GetByCustomerIdAsync, so the result set is
+            // whatever the repository matches for that id.
+            return await repository.GetByCustomerIdAsync(
+                    query.SubscriptionId, cancellationToken)
+                .ConfigureAwait(false);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Commands.Requests;
 
 /// <summary>

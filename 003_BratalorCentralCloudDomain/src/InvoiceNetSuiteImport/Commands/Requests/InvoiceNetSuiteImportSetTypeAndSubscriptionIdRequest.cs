@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Models;
 
 namespace Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Commands.Requests;
