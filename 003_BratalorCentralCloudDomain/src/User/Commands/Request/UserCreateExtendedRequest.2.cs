@@ -9,7 +9,7 @@ namespace Bratalor.Central.Cloud.Domain.User.Commands.Request;
 /// <summary>
 ///     Extended Request to add a new model of User
 /// </summary>
-public class UserCreateExtendedRequest
+public partial class UserCreateExtendedRequest
 {
     /// <summary>
     ///     The password for the user
@@ -19,7 +19,7 @@ public class UserCreateExtendedRequest
     [DataType(DataType.Password)]
     [MinLength(8)]
     [MaxLength(64)]
-    public required string Password { get; init; }
+    public string Password { get; init; }
 
     /// <summary>
     ///     The email of the user
@@ -28,7 +28,7 @@ public class UserCreateExtendedRequest
     [ValidateEmailAddress]
     [EmailAddress]
     [MaxLength(64)]
-    public required string Email { get; init; }
+    public string Email { get; init; }
 
     /// <summary>
     ///     The roles for the user role
@@ -39,7 +39,7 @@ public class UserCreateExtendedRequest
     ///     The PIN for the user
     /// </summary>
     [Required]
-    public required int Pin { get; init; }
+    public int Pin { get; init; }
 
     /// <summary>
     ///     The first name of the user

@@ -6,7 +6,7 @@ namespace Bratalor.Central.Cloud.Domain.User.Commands.Request;
 /// Wraps a base create request plus contact details so one command creates the user and sets
 /// contact info together.
 /// </summary>
-public class UserCreateExtendedRequest : IUserRequest
+public partial class UserCreateExtendedRequest : IUserRequest
 {
     public UserCreateRequest Request { get; set; }
     public UserChangeContactInfoRequest ContactInfo { get; set; }

@@ -8,7 +8,7 @@ namespace Bratalor.Central.Cloud.Domain.User.Commands.Request;
 /// <summary>
 ///     Request to upload a Picture from the User
 /// </summary>
-public class UserUploadPictureFromUserRequest
+public partial class UserUploadPictureFromUserRequest
 {
     /// <summary>
     ///     The file Stream model that represents the request with all the info of the file needs to be uploaded to AWS
@@ -16,5 +16,5 @@ public class UserUploadPictureFromUserRequest
     [Required]
     [ValidateFileToUploadModel(EnumFileSizeAndExtensionValidationMode.AllowImageWithSpecificResolution,
         EnumFileSizeAndExtensionValidationMode.AllowImage)]
-    public required UploadedFileModel Avatar { get; init; }
+    public UploadedFileModel Avatar { get; init; }
 }

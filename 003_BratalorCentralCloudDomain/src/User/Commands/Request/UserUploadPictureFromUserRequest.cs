@@ -4,7 +4,7 @@ using ZettaVision.CloudCore.Domain.Models;
 
 namespace Bratalor.Central.Cloud.Domain.User.Commands.Request;
 
-public class UserUploadPictureFromUserRequest : IUserRequest
+public partial class UserUploadPictureFromUserRequest : IUserRequest
 {
     /// <summary>
     /// Holds the uploaded picture; it stays null until a caller assigns it.
