@@ -9,7 +9,6 @@ using Bratalor.Lucid.Cloud.Domain.Client.Queries;
 using Bratalor.Lucid.Cloud.Domain.Common;
 using Bratalor.Lucid.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.Common.Validators;
-using Bratalor.Lucid.Cloud.Domain.Common.Validators.Aggregates;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Commands;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Queries;
 using Bratalor.Lucid.Cloud.Domain.Reminder.Commands;
@@ -27,14 +26,11 @@ using ZettaVision.CloudCore.Domain.User.Aggregate;
 using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 using ZettaVision.CloudCore.Domain.User.Infrastructure;
 
-using Bratalor.Lucid.Cloud.Domain.Account.Exceptions;
 using Bratalor.Lucid.Cloud.Domain.Client.Exceptions;
-using Bratalor.Lucid.Cloud.Domain.Common.Exceptions;
 using Bratalor.Lucid.Cloud.Domain.Common.Models;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Commands.Requests;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Models;
 using Bratalor.Lucid.Cloud.Domain.RemoteUser.Commands.Requests;
-using Bratalor.Lucid.Cloud.Domain.RemoteUser.Exceptions;
 using ZettaVision.CloudCore.Domain.Repository.Infrastructure;
 using ZettaVision.CloudCore.Domain.User.Exceptions;
 using ZettaVision.CloudCore.Domain.User.Models;
@@ -884,7 +880,7 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Commands
 
             // Delivered as a user notification to the linked remote user by push and by email,
             // with the email forced to the adult client's current contact address.
-            ConfiguredTaskAwaitable sendRemotePendingScanTask = userNotificationCommandHandler.HandleAsync(new UserNotificationCommand<UserNotificationCreateRequest>(new UserNotificationIdentifier
+            var sendRemotePendingScanTask = userNotificationCommandHandler.HandleAsync(new UserNotificationCommand<UserNotificationCreateRequest>(new UserNotificationIdentifier
             {
                 UserId = adultClient.RemoteClient.UserId
             },
