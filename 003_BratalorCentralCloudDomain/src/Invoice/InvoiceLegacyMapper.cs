@@ -17,6 +17,7 @@ namespace Bratalor.Central.Cloud.Domain.Invoice
     using Bratalor.Chargify.Domain.Product;
     using Bratalor.Chargify.Domain.Product.Queries;
     using Bratalor.LegacyNetSuiteCache.Domain.CachedCashSale.Models;
+    using InvoiceModel = Bratalor.Central.Cloud.Domain.Invoice.Models.InvoiceModel;
 
     /// <summary>
     /// Maps cached NetSuite cash sales into invoice and invoice-summary models. A cash sale always

@@ -30,6 +30,7 @@ using Bratalor.Chargify.Domain.Subscription.Queries;
 using Bratalor.Lucid.Cloud.Domain.Account.Queries;
 using Bratalor.Lucid.WebClient.Domain.Account;
 using Bratalor.Central.Cloud.Domain.ReferralBonus.Queries;
+using SubscriptionModel = Bratalor.Central.Cloud.Domain.Subscription.Models.SubscriptionModel;
 
 namespace Bratalor.Central.Cloud.Domain.Subscription
 {

@@ -283,7 +283,7 @@ public class InsightsAccountImportOrchestrationCommandHandler : IInsightsAccount
 			insightsAccountImport = null;
 		}
 
-		if (insightsAccountImport != null && insightsAccountImport.Status == ProcessStatusEnum.Processing)
+		if (insightsAccountImport != null && insightsAccountImport.Status == ProcessStatusEnum.Running)
 		{
 			processResult.SkippedCount++;
 

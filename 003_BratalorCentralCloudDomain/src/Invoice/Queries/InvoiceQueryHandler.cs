@@ -33,6 +33,7 @@ using CachedCashSaleModel = Bratalor.LegacyNetSuiteCache.Domain.CachedCashSale.M
 using CachedSubscriptionModel = Bratalor.LegacyNetSuiteCache.Domain.CachedSubscription.Models.CachedSubscriptionModel;
 using InvoiceModel = Bratalor.Central.Cloud.Domain.Invoice.Models.InvoiceModel;
 using SubscriptionModel = Bratalor.Chargify.Domain.Subscription.Models.SubscriptionModel;
+using SubscriptionGetAllQuery = Bratalor.Chargify.Domain.Subscription.Queries.SubscriptionGetAllQuery;
 
 namespace Bratalor.Central.Cloud.Domain.Invoice.Queries
 {

@@ -1,4 +1,6 @@
 // Stand-in for the Chargify billing service: keeps in memory what the back end creates.
+using ZettaVision.CloudCore.Domain.Requests;
+
 namespace Bratalor.Chargify.Domain.Subscription.Commands.Requests;
 
 public class SubscriptionCreateRequest
@@ -57,14 +59,16 @@ public class SubscriptionPreviewRenewalRequest
 {
 }
 
-public class SubscriptionCancelRequest
+/// <summary>Central also takes it as its own subscription request.</summary>
+public class SubscriptionCancelRequest : IAggregateRequest
 {
     public bool CancelAtEndOfPeriod { get; set; }
     public string CancellationMessage { get; set; }
     public string ReasonCode { get; set; }
 }
 
-public class SubscriptionCancelDelayedCancellationRequest
+/// <summary>Central also takes it as its own subscription request.</summary>
+public class SubscriptionCancelDelayedCancellationRequest : IAggregateRequest
 {
 }
 

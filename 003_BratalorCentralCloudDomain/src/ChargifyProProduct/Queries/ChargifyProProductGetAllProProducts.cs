@@ -1,0 +1,9 @@
+namespace Bratalor.Central.Cloud.Domain.ChargifyProProduct.Queries
+{
+    /// <summary>
+    /// Query for the products of the pro catalogue.
+    /// </summary>
+    public class ChargifyProProductGetAllProProducts
+    {
+    }
+}
