@@ -26,7 +26,6 @@ using Bratalor.Chargify.Domain.Metadata.Models;
 using Bratalor.Chargify.Domain.Subscription;
 using Bratalor.Chargify.Domain.Subscription.Models;
 using ZettaVision.CloudCore.Domain.Models;
-using CustomerAddressModel = Bratalor.Central.Cloud.Domain.Common.Models.CustomerAddressModel;
 
 namespace Bratalor.Central.Cloud.Domain.PaymentPlan
 {

@@ -12,7 +12,7 @@ namespace Bratalor.Central.Cloud.Domain.Subscription.Models
     /// Only Subscription, Metadata and CustomerMetadata are checked by validation; the others may
     /// be null.
     /// </summary>
-    public class SubscriptionWithDetailsModel
+    public partial class SubscriptionWithDetailsModel
     {
         [Required]
         public SubscriptionModel Subscription { get; set; }

@@ -15,7 +15,7 @@ namespace Bratalor.Central.Cloud.Domain.Subscription.Models
     /// Extends the base subscription with metadata flags, bundled subscriptions, payment detail,
     /// billing line items and components.
     /// </summary>
-    public class SubscriptionWithDetailsModel : SubscriptionModel
+    public partial class SubscriptionWithDetailsModel : SubscriptionModel
     {
         /// <summary>
         /// The flags use CustomBooleanConverter, so their JSON form is set by that converter rather

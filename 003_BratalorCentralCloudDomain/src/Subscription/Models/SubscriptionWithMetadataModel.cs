@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace Bratalor.Central.Cloud.Domain.Subscription.Models
 {
     /// <summary>
@@ -6,7 +8,9 @@ namespace Bratalor.Central.Cloud.Domain.Subscription.Models
     /// </summary>
     public class SubscriptionWithMetadataModel
     {
+        [Required]
         public SubscriptionModel Subscription { get; set; }
+        [Required]
         public SubscriptionMetadataModel Metadata { get; set; }
     }
 }

@@ -158,30 +158,6 @@ namespace Bratalor.Central.Cloud.Domain.Subscription.Queries
     }
 
     /// <summary>
-    /// One HandleAsync overload per query type, resolved by the query's static type.
-    /// </summary>
-    public interface ISubscriptionQueryHandler
-    {
-        /// <summary>
-        /// Handles a query to obtain a subscription by its ID.
-        /// </summary>
-        /// <param name="query">The query to obtain a subscription by its ID.</param>
-        /// <returns>The subscription with the specified ID, if it exists; otherwise, null.</returns>
-        Task<SubscriptionModel> HandleAsync(SubscriptionGetByIdQuery query, CancellationToken cancellationToken = default(CancellationToken));
-        Task<SubscriptionWithDetailsModel> HandleAsync(SubscriptionGetByIdWithDetailsQuery query, CancellationToken cancellationToken = default(CancellationToken));
-        Task<SubscriptionMetadataModel> HandleAsync(SubscriptionGetMetadataByIdQuery query, CancellationToken cancellationToken = default(CancellationToken));
-        Task<SubscriptionWithMetadataModel> HandleAsync(SubscriptionGetByIdWithMetadataQuery query, CancellationToken cancellationToken = default(CancellationToken));
-        /// <summary>
-        /// Handles a query to obtain all subscriptions.
-        /// </summary>
-        /// <param name="query">The query to obtain all subscriptions.</param>
-        /// <returns>A list of subscriptions.</returns>
-        Task<PagedResult<SubscriptionModel>> HandleAsync(SubscriptionGetAllQuery query, CancellationToken cancellationToken = default(CancellationToken));
-        Task<IEnumerable<SubscriptionWithMetadataModel>> HandleAsync(SubscriptionGetAllWithMetadataQuery query, CancellationToken cancellationToken = default(CancellationToken));
-        Task<string> HandleAsync(SubscriptionGetFirstIdIncludingNonProductQuery query, CancellationToken cancellationToken = default(CancellationToken));
-    }
-
-    /// <summary>
     /// Answers the subscription queries by calling the billing web client and mapping its results
     /// to domain models.
     /// </summary>

@@ -5,7 +5,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
     /// <summary>
     /// Carries no data; the request type alone selects the action.
     /// </summary>
-    public class SubscriptionServiceCreditNetSuiteImportAddRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest 
+    public partial class SubscriptionServiceCreditNetSuiteImportAddRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest 
     {
     }
 }

@@ -6,13 +6,13 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
 /// <summary>
 ///     Request to add a new model of SubscriptionServiceCreditNetSuiteImport
 /// </summary>
-public class SubscriptionServiceCreditNetSuiteImportAddRequest
+public partial class SubscriptionServiceCreditNetSuiteImportAddRequest
 {
     /// <summary>
     ///     The enum status of the process or job that is occurring
     /// </summary>
     [Required]
-    public required SubscriptionServiceCreditNetSuiteImportStatusEnum Status { get; init; }
+    public SubscriptionServiceCreditNetSuiteImportStatusEnum Status { get; init; }
 
     /// <summary>
     ///     The userId for the request

@@ -4,7 +4,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
     /// <summary>
     /// Lets a user close a run that ended in error.
     /// </summary>
-    public class SubscriptionServiceCreditNetSuiteImportCompletedForUserRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest
+    public partial class SubscriptionServiceCreditNetSuiteImportCompletedForUserRequest : ISubscriptionServiceCreditNetSuiteImportRequest, IAggregateRequest
     {
     }
 }

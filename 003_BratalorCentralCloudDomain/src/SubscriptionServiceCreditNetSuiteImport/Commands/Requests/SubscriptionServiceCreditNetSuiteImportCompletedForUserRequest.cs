@@ -5,12 +5,12 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
 /// <summary>
 ///     Request to handle completed user request
 /// </summary>
-public class SubscriptionServiceCreditNetSuiteImportCompletedForUserRequest
+public partial class SubscriptionServiceCreditNetSuiteImportCompletedForUserRequest
 {
     /// <summary>
     ///     The userId of the user with a completed job
     /// </summary>
     [Required]
     [MaxLength(64)]
-    public required string CompletedUserId { get; init; }
+    public string CompletedUserId { get; init; }
 }
