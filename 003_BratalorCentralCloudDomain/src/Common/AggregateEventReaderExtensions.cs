@@ -54,7 +54,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
         /// token.
         /// </summary>
         public static async Task<PagedResult<AggregateEventWithDetailsModel>> GetAllWithDetailsAsync(
-            IAdministratorReader administratorReader,
+            this IAdministratorReader administratorReader,
             PagedResult<AggregateEventModel> baseResult,
             CancellationToken cancellationToken = default
             )

@@ -162,7 +162,7 @@ namespace Bratalor.Central.Cloud.Domain.Common
         /// Accepts "true"/"false" in any case, then "yes"/"no". Anything else, or a missing value,
         /// gives defaultValue.
         /// </summary>
-        public bool GetBoolFromMetadata(string name, IEnumerable<Bratalor.Chargify.Domain.Metadata.Models.MetadataModel> metadatas, bool defaultValue)
+        public bool GetBoolFromMetadata(string name, IEnumerable<Bratalor.Chargify.Domain.Metadata.Models.MetadataModel> metadatas, bool defaultValue = false)
         {
             var metadataValue = GetStringFromMetadata(name, metadatas);
             if (string.IsNullOrEmpty(metadataValue))

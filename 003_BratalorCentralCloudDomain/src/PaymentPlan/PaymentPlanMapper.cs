@@ -204,7 +204,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlan
 
         public async Task<PaymentPlanModel> MapAsync(
             SubscriptionModel chargifySubscription,
-            PaymentPlanMetadataModel metadata
+            PaymentPlanMetadataModel metadata = null
         )
         {
             var customer = await this.customerMapper.MapAsync(chargifySubscription.Customer).ConfigureAwait(false);

@@ -26,7 +26,7 @@ public class InMemoryInvoiceWebClient : IInvoiceWebClient
     // The stand-in has only the creation date, so every date field filters and sorts on it.
     public Task<PagedResult<InvoiceModel>> HandleAsync(InvoiceGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(store.Read(() => ChargifyStore.Page(ChargifyStore.Sort(store.Invoices.Where(i =>
-            (query.SubscriptionId == 0 || i.SubscriptionId == query.SubscriptionId)
+            (query.SubscriptionId == null || i.SubscriptionId == query.SubscriptionId)
             && (query.StartDate == null || i.CreatedAt >= query.StartDate) && (query.EndDate == null || i.CreatedAt <= query.EndDate)),
             i => i.CreatedAt, query.Sort), query.PageParameters)));
 

@@ -191,7 +191,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         return new QuoteResult(product, pricePoint, productPrice, lines, subtotal, Math.Min(discount, subtotal));
     }
 
-    private LineItemModel ComponentLine(long componentId, long pricePointId, int quantity, string currency)
+    private LineItemModel ComponentLine(long componentId, long pricePointId, decimal quantity, string currency)
     {
         var component = store.Find(store.Components, c => c.Id == componentId, "Component " + componentId);
         var id = pricePointId != 0 ? pricePointId : component.DefaultPricePointId;

@@ -12,6 +12,7 @@ using Bratalor.Central.Cloud.Domain.Common.Models;
 
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 
 using Bratalor.Pro.WebClient.Domain.Product;
 using Bratalor.Pro.WebClient.Domain.Product.Commands;

@@ -120,7 +120,7 @@ public class CustomerQueryHandler : ICustomerQueryHandler
     public static DateModel? Map(Bratalor.Lucid.Cloud.Domain.Common.Models.DateModel? dateOfBirth)
     {
         if (dateOfBirth == null) return null;
-        return new DateModel(dateOfBirth.ConvertToDateTime());
+        return new DateModel(new DateTime(dateOfBirth.Year, dateOfBirth.Month, dateOfBirth.Day));
     }
 
     /// <summary>
@@ -806,7 +806,7 @@ public class CustomerQueryHandler : ICustomerQueryHandler
 			async (p) => {
                 query.PageParameters = p;
 				return await HandleAsync(query, cancellationToken).ConfigureAwait(false);
-			}, maxItemsPerPage: 200).ConfigureAwait(false);
+			}, maxItemCount: 200).ConfigureAwait(false);
 
 		results	= results.OrderBy(i => i.AggregateInfo.LastModifiedDate).ToList();
 

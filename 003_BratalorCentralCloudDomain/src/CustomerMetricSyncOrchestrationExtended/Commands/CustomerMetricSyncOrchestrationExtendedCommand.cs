@@ -8,7 +8,7 @@ namespace Bratalor.Central.Cloud.Domain.CustomerMetricSyncOrchestrationExtended.
     /// </summary>
     public class CustomerMetricSyncOrchestrationExtendedCommand<T> : AggregateCommand<CustomerMetricSyncOrchestrationExtendedIdentifier, T> where T : ICustomerMetricSyncOrchestrationExtendedRequest
     {
-        public CustomerMetricSyncOrchestrationExtendedCommand(CustomerMetricSyncOrchestrationExtendedIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public CustomerMetricSyncOrchestrationExtendedCommand(CustomerMetricSyncOrchestrationExtendedIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

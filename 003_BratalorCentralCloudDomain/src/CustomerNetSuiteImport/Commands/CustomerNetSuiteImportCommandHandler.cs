@@ -142,8 +142,8 @@ namespace Bratalor.Central.Cloud.Domain.CustomerNetSuiteImport.Commands
             // meantime surfaces as a conflict here.
             var customerNetSuiteImport = await customerNetSuiteImportRepository.LoadAsync(new CustomerNetSuiteImportIdentifier(model.Id, model.ETag), cancellationToken).ConfigureAwait(false);
 
-            // Only Queued is accepted here, whatever the message text says.
-            if (customerNetSuiteImport.Aggregate.Status != CustomerNetSuiteImportStatus.Queued)
+            // Only Running is accepted here, as the message text says.
+            if (customerNetSuiteImport.Aggregate.Status != Common.Models.ProcessStatusEnum.Running)
             {
                 throw new InvalidOperationException("Status must be running to process");
             }

@@ -8,7 +8,7 @@ namespace Bratalor.Central.Cloud.Domain.EmailTemplate.Commands
     /// </summary>
     public class EmailTemplateCommand<T> : AggregateCommand<EmailTemplateIdentifier, T> where T : IEmailTemplateRequest
     {
-        public EmailTemplateCommand(EmailTemplateIdentifier identifier, T request, string userId) : base(identifier, request, userId)
+        public EmailTemplateCommand(EmailTemplateIdentifier identifier, T request, string userId = null) : base(identifier, request, userId)
         {
         }
     }

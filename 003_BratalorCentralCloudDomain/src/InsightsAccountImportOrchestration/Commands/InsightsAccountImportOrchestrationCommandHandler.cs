@@ -193,7 +193,7 @@ public class InsightsAccountImportOrchestrationCommandHandler : IInsightsAccount
 					HasSubscriptionId = input.HasStripeSubscriptionOnly ? true : null,
 					LicenseStatus = input.ActiveOnly ? AccountLicenseStatusEnum.Active : null,
 					CreatedOnOrAfter = createdDateOnOrAfter,
-					Sort = AccountGetAllSortEnum.CreatedDateAscending,
+					Sort = AccountGetAllSortEnum.CreatedDateAsc,
 					PageParameters = new PageParametersModel
 					{
 						ContinuationToken = accountContinuationToken,

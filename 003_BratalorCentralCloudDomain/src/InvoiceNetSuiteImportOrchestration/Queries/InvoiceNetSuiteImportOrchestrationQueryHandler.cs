@@ -1,5 +1,6 @@
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Orchestration.Queries;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Models;
 

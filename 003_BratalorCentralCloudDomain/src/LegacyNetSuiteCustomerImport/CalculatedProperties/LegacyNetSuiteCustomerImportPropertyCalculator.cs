@@ -77,8 +77,8 @@ namespace Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.CalculatedP
                 return TimeSpan.Zero;
             }
 
-            // Dormant gives zero even when a StartDate is left over from an earlier run.
-            if (model.Status == LegacyNetSuiteCustomerImportProcessStatusEnum.Dormant)
+            // Pending gives zero even when a StartDate is left over from an earlier run.
+            if (model.Status == LegacyNetSuiteCustomerImportProcessStatusEnum.Pending)
             {
                 return TimeSpan.Zero;
             }

@@ -233,7 +233,7 @@ public class PaymentPlanCreatorOrchestrationCommandHandler : IPaymentPlanCreator
         }
 
         //skip successful imports
-        if (paymentPlanImport != null && paymentPlanImport.Status == ProcessStatusEnum.Successful)
+        if (paymentPlanImport != null && paymentPlanImport.Status == ProcessStatusEnum.Completed)
         {
             processResult.SkippedCount++;
             return;

@@ -416,7 +416,7 @@ public class ReferralBonusImportCommandHandler : IReferralBonusImportCommandHand
 				                                    PlaceholderDictionary = placeholdersDictionary
 			                                    };
 
-		await userNotificationWebClient.HandleAsync(new UserNotificationCommand<UserNotificationCreateRequest>(new UserNotificationIdentifier(userId),
+		await userNotificationWebClient.HandleAsync(new UserNotificationCommand<UserNotificationCreateRequest>(new UserNotificationIdentifier(userId, null),
 				                                    userNotificationCreateRequest,
 				                                    userId),
 				                                    CancellationToken.None)

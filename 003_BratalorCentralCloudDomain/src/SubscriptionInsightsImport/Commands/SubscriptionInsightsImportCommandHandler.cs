@@ -40,6 +40,7 @@ using ZettaVision.CloudCore.Domain.User.Commands;
 using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 using ZettaVision.CloudCore.Domain.User.Models;
 using ZettaVision.CloudCore.Domain.User.Queries;
+using EmailSendRequestModel = Bratalor.Central.Cloud.Domain.Common.Models.EmailSendRequestModel;
 
 namespace Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Commands
 {
@@ -137,7 +138,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Commands
         {
             var aggregateWithMetadata = await subscriptionInsightsImportRepository.LoadAsync(new SubscriptionInsightsImportIdentifier(model.Id, model.ETag), cancellationToken).ConfigureAwait(false);
 
-            if (aggregateWithMetadata.Aggregate.Status != SubscriptionInsightsImportStatus.Running)
+            if (aggregateWithMetadata.Aggregate.Status != ProcessStatusEnum.Running)
             {
                 throw new InvalidOperationException("Status must be running to process");
             }

@@ -437,7 +437,7 @@ public class SubscriptionLucidImportCommandHandler : ISubscriptionLucidImportCom
         // Throws unless the run is Running. The error is thrown before the try, so it is not
         // recorded on the run.
         if (subscriptionLucidImportAggregate.Aggregate.Status !=
-            Models.SubscriptionLucidImportProcessingStatusEnum.Running)
+            Common.Models.ProcessStatusEnum.Running)
             throw new InvalidOperationException("Status must be running to process");
 
         try

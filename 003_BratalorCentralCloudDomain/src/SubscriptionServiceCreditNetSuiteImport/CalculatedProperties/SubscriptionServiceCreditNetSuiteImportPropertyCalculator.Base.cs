@@ -8,7 +8,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
     /// </summary>
     public static class SubscriptionServiceCreditNetSuiteImportPropertyCalculator
     {
-        public static void AddProperties(SubscriptionServiceCreditNetSuiteImportModel model, DateTime? utcNow = default)
+        public static void AddProperties(this SubscriptionServiceCreditNetSuiteImportModel model, DateTime? utcNow = default)
         {
             // An optional clock lets tests fix the time; by default it uses the current UTC time.
             utcNow ??= DateTime.UtcNow;
@@ -21,7 +21,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImport.
         {
             return GetLocked(model.LockExpiration, utcNow);
         }
-        public static bool GetLocked(ProcessStatusEnum status, DateTime lastModifiedDate, DateTime utcNow)
+        public static bool GetLocked(this ProcessStatusEnum status, DateTime lastModifiedDate, DateTime utcNow)
         {
             return GetLocked(GetLockExpiration(status, lastModifiedDate), utcNow);
         }

@@ -128,7 +128,7 @@ public class SubscriptionServiceCreditNetSuiteImportCommandHandler(
 
     private async Task<SubscriptionServiceCreditNetSuiteImportModel> ProcessAsync(SubscriptionServiceCreditNetSuiteImportModel model, SubscriptionModel subscription, CancellationToken cancellationToken = default)
     {
-        if (model.Status != CreditNetSuiteImportStatusEnum.Running)
+        if (model.Status != Common.Models.ProcessStatusEnum.Running)
         {
             throw new InvalidOperationException("Status must be running to process");
         }

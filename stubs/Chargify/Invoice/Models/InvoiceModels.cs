@@ -20,6 +20,8 @@ public class InvoiceModel
     public decimal TotalAmount { get; set; }
     public decimal CreditAmount { get; set; }
     public decimal RefundAmount { get; set; }
+    /// <summary>What is still to pay: the total less credits and applied payments.</summary>
+    public decimal DueAmount => TotalAmount - CreditAmount - (Payments?.Sum(p => p.AppliedAmount) ?? 0);
     public List<LineItemModel> LineItems { get; set; } = new();
     public AddressModel BillingAddress { get; set; }
     public AddressModel ShippingAddress { get; set; }

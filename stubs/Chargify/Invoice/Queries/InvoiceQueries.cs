@@ -7,7 +7,7 @@ namespace Bratalor.Chargify.Domain.Invoice.Queries;
 
 public class InvoiceGetAllQuery
 {
-    public long SubscriptionId { get; set; }
+    public long? SubscriptionId { get; set; }
     public InvoiceDateFieldEnum? DateField { get; set; }
     public DateTime? StartDate { get; set; }
     public DateTime? EndDate { get; set; }

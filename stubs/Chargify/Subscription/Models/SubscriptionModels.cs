@@ -60,7 +60,7 @@ public class SubscriptionComponentModel
     public long SubscriptionId { get; set; }
     public long ComponentId { get; set; }
     public long PricePointId { get; set; }
-    public int AllocatedQuantity { get; set; }
+    public decimal AllocatedQuantity { get; set; }
     public bool Enabled { get; set; }
 }
 

@@ -116,9 +116,9 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.Entities
         /// </summary>
         public void Apply(RegistrationProcessInfoCompletedRequest request)
         {
-            if (Status != ProcessStatusEnum.Processing)
+            if (Status != ProcessStatusEnum.Running)
             {
-                throw new InvalidOperationException($"{nameof(Status)} must be {ProcessStatusEnum.Processing} mark it as completed.");
+                throw new InvalidOperationException($"{nameof(Status)} must be {ProcessStatusEnum.Running} mark it as completed.");
             }
 
             if (string.IsNullOrEmpty(UserId))
@@ -152,9 +152,9 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.Entities
         /// </summary>
         public void Apply(RegistrationProcessInfoSavedUserRequest request)
         {
-            if (Status != ProcessStatusEnum.Processing)
+            if (Status != ProcessStatusEnum.Running)
             {
-                throw new InvalidOperationException($"{nameof(Status)} must be {ProcessStatusEnum.Processing} to mark user as saved.");
+                throw new InvalidOperationException($"{nameof(Status)} must be {ProcessStatusEnum.Running} to mark user as saved.");
             }
 
             if (!string.IsNullOrEmpty(UserId))
@@ -171,9 +171,9 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.Entities
         /// </summary>
         public void Apply(RegistrationProcessInfoSavedCustomerRequest request)
         {
-            if (Status != ProcessStatusEnum.Processing)
+            if (Status != ProcessStatusEnum.Running)
             {
-                throw new InvalidOperationException($"{nameof(Status)} must be {ProcessStatusEnum.Processing} to mark customer as saved.");
+                throw new InvalidOperationException($"{nameof(Status)} must be {ProcessStatusEnum.Running} to mark customer as saved.");
             }
 
             if (string.IsNullOrEmpty(UserId))
@@ -195,9 +195,9 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.Entities
         /// </summary>
         public void Apply(RegistrationProcessInfoErrorRequest request)
         {
-            if (Status != ProcessStatusEnum.Processing)
+            if (Status != ProcessStatusEnum.Running)
             {
-                throw new InvalidOperationException($"Must be {ProcessStatusEnum.Processing} to log an error.");
+                throw new InvalidOperationException($"Must be {ProcessStatusEnum.Running} to log an error.");
             }
 
             Error = request.Error ?? throw new ArgumentNullException(nameof(request.Error));

@@ -95,7 +95,7 @@ namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate.Entities
         {
             // Only a Processing run can complete; Running must first be moved to Processing
             // elsewhere, since no method here sets that status.
-            if (Status != ProcessStatusEnum.Processing)
+            if (Status != ProcessStatusEnum.Running)
             {
                 throw new InvalidOperationException("Status must be Processing mark it as completed.");
             }
@@ -124,7 +124,7 @@ namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Aggregate.Entities
         {
             // Errors are only recorded while Processing, which gives the cycle Running,
             // Processing, then Completed or Error.
-            if (Status != ProcessStatusEnum.Processing)
+            if (Status != ProcessStatusEnum.Running)
             {
                 throw new InvalidOperationException("Must be Processing to log an error.");
             }

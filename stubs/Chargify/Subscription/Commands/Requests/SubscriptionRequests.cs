@@ -13,7 +13,7 @@ public class SubscriptionCreateRequest
     public long? PaymentProfileId { get; set; }
     public SubscriptionCreditCardCreateRequest CreditCardAttributes { get; set; }
     public List<SubscriptionComponentCreateRequest> Components { get; set; }
-    public List<string> CouponCodes { get; set; }
+    public IEnumerable<string> CouponCodes { get; set; }
     public Dictionary<string, string> Metafields { get; set; }
     public string Currency { get; set; }
     public string PaymentCollectionMethod { get; set; }
@@ -47,7 +47,7 @@ public class SubscriptionComponentCreateRequest
 {
     public long ComponentId { get; set; }
     public long PricePointId { get; set; }
-    public int AllocatedQuantity { get; set; }
+    public decimal AllocatedQuantity { get; set; }
 }
 
 public class SubscriptionCreatePreviewRequest

@@ -3,10 +3,10 @@ using System.Linq;
 using System.Text;
 using Bratalor.Central.Cloud.Domain.Common.Models;
 
-namespace Bratalor.Central.Cloud.Domain.Common.Validators
+namespace Bratalor.Central.Cloud.Domain.Common
 {
     /// <summary>
-    /// Normalizes strings for storage or comparison, as far as the level asks.
+    /// Normalizes strings for storage or comparison, as far as the level asks; also an extension on string.
     /// </summary>
     public static class StringNormalizer
     {
@@ -15,7 +15,7 @@ namespace Bratalor.Central.Cloud.Domain.Common.Validators
         /// TrimAndEmptyString: trimmed, empty as null. EmptyString: empty as null.
         /// TrimAndEmptyStringAndRemoveDiacritics: as TrimAndEmptyString, without diacritics.
         /// </summary>
-        public static string Normalize(string value, StringNormalizerLevelEnum level = StringNormalizerLevelEnum.TrimAndEmptyString)
+        public static string Normalize(this string value, StringNormalizerLevelEnum level = StringNormalizerLevelEnum.TrimAndEmptyString)
         {
             if (string.IsNullOrEmpty(value))
             {
