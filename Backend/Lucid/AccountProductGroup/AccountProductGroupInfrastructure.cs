@@ -1,3 +1,6 @@
+using Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Aggregate;
+using Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Commands;
+using Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Models;
 using Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Infrastructure;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
@@ -14,4 +17,12 @@ public class AccountProductGroupIdGenerator : IAccountProductGroupIdGenerator
     }
 
     public Task<string> GetNextIdAsync(string accountId, CancellationToken cancellationToken = default) => ids.NextAsync($"Accounts/{accountId}/AccountProductGroups");
+}
+
+public class AccountProductGroupRepository : AggregateRepository<AccountProductGroupIdentifier, AccountProductGroupAggregate, AccountProductGroupModel>, IAccountProductGroupRepository
+{
+    public AccountProductGroupRepository(LucidStore store)
+        : base(store)
+    {
+    }
 }
