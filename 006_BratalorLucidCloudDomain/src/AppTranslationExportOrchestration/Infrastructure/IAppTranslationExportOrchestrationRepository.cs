@@ -1,0 +1,9 @@
+using ZettaVision.CloudCore.Domain.Storage;
+using Bratalor.Lucid.Cloud.Domain.AppTranslationExportOrchestration.Commands;
+using Bratalor.Lucid.Cloud.Domain.AppTranslationExportOrchestration.Models;
+
+namespace Bratalor.Lucid.Cloud.Domain.AppTranslationExportOrchestration.Infrastructure;
+
+public interface IAppTranslationExportOrchestrationRepository : IOrchestrationRepository<AppTranslationExportOrchestrationIdentifier, AppTranslationExportOrchestrationModel>
+{
+}

@@ -1,0 +1,9 @@
+using ZettaVision.CloudCore.Domain.Storage;
+using Bratalor.Lucid.Cloud.Domain.LastOrchestrationMonitorOrchestration.Commands;
+using Bratalor.Lucid.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models;
+
+namespace Bratalor.Lucid.Cloud.Domain.LastOrchestrationMonitorOrchestration.Infrastructure;
+
+public interface ILastOrchestrationMonitorOrchestrationRepository : IOrchestrationRepository<LastOrchestrationMonitorOrchestrationIdentifier, LastOrchestrationMonitorOrchestrationModel>
+{
+}

@@ -1,0 +1,9 @@
+using ZettaVision.CloudCore.Domain.Storage;
+using Bratalor.Lucid.Cloud.Domain.TextTranslationImportOrchestration.Commands;
+using Bratalor.Lucid.Cloud.Domain.TextTranslationImportOrchestration.Models;
+
+namespace Bratalor.Lucid.Cloud.Domain.TextTranslationImportOrchestration.Infrastructure;
+
+public interface ITextTranslationImportOrchestrationRepository : IOrchestrationRepository<TextTranslationImportOrchestrationIdentifier, TextTranslationImportOrchestrationModel>
+{
+}
