@@ -1,0 +1,36 @@
+using Backend.Host;
+using Backend.Insights.Orchestration;
+using Bratalor.Insights.Cloud.Domain.Invitation.Aggregate;
+using Bratalor.Insights.Cloud.Domain.Invitation.Commands;
+using Bratalor.Insights.Cloud.Domain.Invitation.Commands.Requests;
+using Bratalor.Insights.Cloud.Domain.Invitation.Infrastructure;
+using Bratalor.Insights.Cloud.Domain.Invitation.Models;
+using Bratalor.Insights.Cloud.Domain.Invitation.Queries;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Storage;
+
+namespace Backend.Insights.Invitation;
+
+public class InvitationReader : IInvitationReader
+{
+    private readonly InsightsStore store;
+
+    public InvitationReader(InsightsStore store)
+    {
+        this.store = store;
+    }
+
+    public Task<InvitationModel> HandleAsync(InvitationGetByIdQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult(QueryFilter.GetById<InvitationModel>(store, query));
+
+    public Task<PagedResult<InvitationModel>> HandleAsync(InvitationGetAllQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult(InsightsRead.Find<InvitationModel>(store, query));
+}
+
+public class InvitationRepository : AggregateRepository<InvitationIdentifier, InvitationAggregate, InvitationModel>, IInvitationRepository
+{
+    public InvitationRepository(InsightsStore store)
+        : base(store)
+    {
+    }
+}

@@ -1,0 +1,175 @@
+using System.Collections;
+using Backend.Host;
+using Bratalor.Insights.Cloud.Domain.Orchestration.Models;
+using Bratalor.Insights.Cloud.Domain.Orchestration.Queries;
+using Newtonsoft.Json.Linq;
+using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
+using ZettaVision.CloudCore.Domain.Storage;
+
+namespace Backend.Insights.Orchestration;
+
+/// <summary>
+/// Reads the records of one kind of Insights orchestration (005's sequential reader), kept by the CloudCore
+/// orchestration repository in the collection that TIdentifier names.
+/// </summary>
+public abstract class InsightsOrchestrationReader<TIdentifier, TModel>
+    where TModel : OrchestrationModel
+{
+    private readonly DocumentStore store;
+    private readonly string collection = IdentifierPath.CollectionOf(typeof(TIdentifier));
+
+    protected InsightsOrchestrationReader(InsightsStore store)
+    {
+        this.store = store;
+    }
+
+    public Task<TModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
+    {
+        var path = $"{collection}/{query.Id}";
+        var model = (store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.")).ToModel<TModel>();
+        if (!query.IncludeHistory)
+            model.History = null;
+        return Task.FromResult(model);
+    }
+
+    public Task<PagedResult<TModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult(QueryFilter.Find<TModel>(store, query, collection));
+
+    public Task<TModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult((store.Collection(collection).LastOrDefault() ?? throw new ObjectNotFoundException($"No {collection} yet.")).ToModel<TModel>());
+}
+
+/// <summary>
+/// An aggregate repository that also keeps each written version at `{path}/Versions/{version}`, for the
+/// GetByIdAndVersion queries.
+/// </summary>
+public class VersionedRepository<TIdentifier, TAggregate, TModel> : AggregateRepository<TIdentifier, TAggregate, TModel>
+{
+    public VersionedRepository(InsightsStore store)
+        : base(store)
+    {
+    }
+
+    public override async Task<TModel> InsertAsync(TAggregate aggregate, string createdByUserId = null, DateTime? _OccurredOn = null,
+        string eventId = null, DateTime? eventDate = null, CancellationToken cancellationToken = default)
+    {
+        var model = await base.InsertAsync(aggregate, createdByUserId, _OccurredOn, eventId, eventDate, cancellationToken);
+        KeepVersion(IdentifierPath.Of(aggregate));
+        return model;
+    }
+
+    public override async Task<TModel> UpdateAsync(AggregateWithMetadata<TAggregate> aggregateWithMetadata, string userId = null,
+        DateTime? _OccurredOn = null, CancellationToken cancellationToken = default)
+    {
+        var model = await base.UpdateAsync(aggregateWithMetadata, userId, _OccurredOn, cancellationToken);
+        KeepVersion(aggregateWithMetadata.Path ?? IdentifierPath.Of(aggregateWithMetadata.Aggregate));
+        return model;
+    }
+
+    private void KeepVersion(string path)
+    {
+        var document = Store.Get(path);
+        Store.Insert($"{path}/Versions/{document.AggregateInfo.Version}", document.ToModelJson(), document.AggregateInfo.LastModifiedByUserId);
+    }
+}
+
+/// <summary>Reading helpers shared by the Insights readers.</summary>
+public static class InsightsRead
+{
+    /// <summary>A version kept by <see cref="VersionedRepository{TIdentifier, TAggregate, TModel}"/>.</summary>
+    public static TModel GetVersion<TModel>(DocumentStore store, object query)
+    {
+        var path = IdentifierPath.Of(query);
+        return StoreJson.ToObject<TModel>((store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.")).Content);
+    }
+
+    /// <summary>QueryFilter.Find, with every match on one page when the query says Paged = false.</summary>
+    public static PagedResult<TModel> Find<TModel>(DocumentStore store, object query, string collectionName = null)
+    {
+        var type = query.GetType();
+        if (type.GetProperty("Paged")?.GetValue(query) is false && type.GetProperty("PageParameters") is { CanWrite: true } page)
+            page.SetValue(query, new PageParametersModel { MaxItemCount = int.MaxValue / 2 });
+        return QueryFilter.Find<TModel>(store, query, collectionName);
+    }
+
+    /// <summary>
+    /// Summaries (parent ids from the path, Id, ETag, BlobLastModifiedDate) of the documents whose path starts with
+    /// the prefix (and lie in the collection, when given), modified on or after the date.
+    /// </summary>
+    public static PagedResult<TSummary> Summaries<TSummary>(DocumentStore store, string prefix, DateTime? modifiedOnOrAfter,
+        PageParametersModel page, string collection = null)
+    {
+        var documents = store.Collection(collection ?? prefix.TrimEnd('/').Split('/')[^1])
+            .Where(d => d.Path.StartsWith(prefix) && (modifiedOnOrAfter == null || d.AggregateInfo.LastModifiedDate >= modifiedOnOrAfter))
+            .Select(d =>
+            {
+                var summary = new JObject { ["Id"] = d.Id, ["ETag"] = d.ETag, ["BlobLastModifiedDate"] = d.AggregateInfo.LastModifiedDate };
+                var segments = d.Path.Split('/');
+                for (var i = 0; i + 3 < segments.Length; i += 2)
+                    summary[segments[i].TrimEnd('s') + "Id"] = segments[i + 1];
+                return summary;
+            }).ToList();
+        return Page<TSummary>(documents, page);
+    }
+
+    private static PagedResult<T> Page<T>(IReadOnlyList<JObject> items, PageParametersModel page)
+    {
+        var offset = int.TryParse(page?.ContinuationToken, out var start) ? start : 0;
+        var max = page?.MaxItemCount ?? 100;
+        return new PagedResult<T>
+        {
+            Items = items.Skip(offset).Take(max).Select(StoreJson.ToObject<T>).ToList(),
+            ContinuationToken = offset + max < items.Count ? (offset + max).ToString() : null,
+            Count = items.Count,
+        };
+    }
+
+    /// <summary>The models of a collection (under any parent) whose fields match the given JSON values.</summary>
+    public static IEnumerable<TModel> Where<TModel>(DocumentStore store, string collection, Func<JObject, bool> test) =>
+        store.Collection(collection).Select(d => d.ToModelJson()).Where(test).Select(StoreJson.ToObject<TModel>).ToList();
+}
+
+/// <summary>Files (what blob storage held) as documents `Files/{container}/{id}` with their bytes in base64.</summary>
+public class InsightsFiles
+{
+    private readonly InsightsStore store;
+
+    public InsightsFiles(InsightsStore store)
+    {
+        this.store = store;
+    }
+
+    public void Put(string container, string id, byte[] bytes)
+    {
+        var path = $"{container}Files/{id}";
+        var content = new JObject { ["Base64"] = Convert.ToBase64String(bytes), ["Length"] = bytes.Length };
+        if (store.Get(path) == null)
+            store.Insert(path, content, null);
+        else
+            store.Replace(path, content, null, null);
+    }
+
+    public async Task PutAsync(string container, string id, Stream stream)
+    {
+        using var memory = new MemoryStream();
+        await stream.CopyToAsync(memory);
+        Put(container, id, memory.ToArray());
+    }
+
+    public byte[] Get(string container, string id)
+    {
+        var path = $"{container}Files/{id}";
+        var document = store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.");
+        return Convert.FromBase64String(document.Content.Value<string>("Base64"));
+    }
+
+    public bool Exists(string container, string id) => store.Get($"{container}Files/{id}") != null;
+
+    public void Delete(string container, string id)
+    {
+        if (Exists(container, id))
+            store.Delete($"{container}Files/{id}");
+    }
+}
