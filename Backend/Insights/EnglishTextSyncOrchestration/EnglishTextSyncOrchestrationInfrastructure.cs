@@ -1,4 +1,6 @@
+using System.Text;
 using Backend.Host;
+using Newtonsoft.Json;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Infrastructure;
@@ -23,3 +25,24 @@ public class EnglishTextSyncOrchestrationReader : InsightsOrchestrationReader<En
     }
 }
 
+/// <summary>The sync's files: a JSON object of id → English text.</summary>
+public class EnglishTextSyncOrchestrationFileRepository : IEnglishTextSyncOrchestrationFileRepository, IEnglishTextSyncOrchestrationFileReader
+{
+    private readonly InsightsFiles files;
+
+    public EnglishTextSyncOrchestrationFileRepository(InsightsFiles files)
+    {
+        this.files = files;
+    }
+
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("EnglishTextSyncOrchestration", id, stream);
+
+    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
+    {
+        files.Put("EnglishTextSyncOrchestration", id, bytes);
+        return Task.CompletedTask;
+    }
+
+    public Task<Dictionary<string, string>> GetAsync(string id, CancellationToken cancellationToken = default) =>
+        Task.FromResult(JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(files.Get("EnglishTextSyncOrchestration", id))));
+}

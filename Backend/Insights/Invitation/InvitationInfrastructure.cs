@@ -34,3 +34,16 @@ public class InvitationRepository : AggregateRepository<InvitationIdentifier, In
     {
     }
 }
+
+public class InvitationCommandEnqueuer : IInvitationCommandEnqueuer
+{
+    private readonly CommandQueue queue;
+
+    public InvitationCommandEnqueuer(CommandQueue queue)
+    {
+        this.queue = queue;
+    }
+
+    public Task EnqueueAsync(InvitationCommand<InvitationRunProcessRequest> command, CancellationToken cancellationToken = default) =>
+        queue.EnqueueAsync(command);
+}

@@ -35,3 +35,16 @@ public class MethylationProgramRunRepository : AggregateRepository<MethylationPr
     {
     }
 }
+
+public class MethylationProgramRunCommandEnqueuer : IMethylationProgramRunCommandEnqueuer
+{
+    private readonly CommandQueue queue;
+
+    public MethylationProgramRunCommandEnqueuer(CommandQueue queue)
+    {
+        this.queue = queue;
+    }
+
+    public Task EnqueueAsync(MethylationProgramRunCommand<MethylationProgramRunResultsRunRunRequest> command, CancellationToken cancellationToken = default) =>
+        queue.EnqueueAsync(command);
+}

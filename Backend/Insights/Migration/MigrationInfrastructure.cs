@@ -43,3 +43,16 @@ public class MigrationRepository : AggregateRepository<MigrationIdentifier, Migr
     {
     }
 }
+
+public class MigrationCommandEnqueuer : IMigrationCommandEnqueuer
+{
+    private readonly CommandQueue queue;
+
+    public MigrationCommandEnqueuer(CommandQueue queue)
+    {
+        this.queue = queue;
+    }
+
+    public Task EnqueueAsync(MigrationCommand<MigrationMigrateRequest> command, CancellationToken cancellationToken = default) =>
+        queue.EnqueueAsync(command);
+}

@@ -131,7 +131,7 @@ public static class InsightsRead
         store.Collection(collection).Select(d => d.ToModelJson()).Where(test).Select(StoreJson.ToObject<TModel>).ToList();
 }
 
-/// <summary>Files (what blob storage held) as documents `Files/{container}/{id}` with their bytes in base64.</summary>
+/// <summary>Files (what blob storage held) as documents `{container}Files/{id}` with their bytes in base64.</summary>
 public class InsightsFiles
 {
     private readonly InsightsStore store;
@@ -143,7 +143,7 @@ public class InsightsFiles
 
     public void Put(string container, string id, byte[] bytes)
     {
-        var path = $"{container}Files/{id}";
+        var path = Path(container, id);
         var content = new JObject { ["Base64"] = Convert.ToBase64String(bytes), ["Length"] = bytes.Length };
         if (store.Get(path) == null)
             store.Insert(path, content, null);
@@ -160,16 +160,19 @@ public class InsightsFiles
 
     public byte[] Get(string container, string id)
     {
-        var path = $"{container}Files/{id}";
+        var path = Path(container, id);
         var document = store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.");
         return Convert.FromBase64String(document.Content.Value<string>("Base64"));
     }
 
-    public bool Exists(string container, string id) => store.Get($"{container}Files/{id}") != null;
+    public bool Exists(string container, string id) => store.Get(Path(container, id)) != null;
 
     public void Delete(string container, string id)
     {
         if (Exists(container, id))
-            store.Delete($"{container}Files/{id}");
+            store.Delete(Path(container, id));
     }
+
+    // An id may be a path itself (Accounts/1/...): it is kept as one segment.
+    private static string Path(string container, string id) => $"{container}Files/{id.Replace('/', '|')}";
 }

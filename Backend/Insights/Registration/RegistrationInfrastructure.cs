@@ -34,3 +34,16 @@ public class RegistrationRepository : AggregateRepository<RegistrationIdentifier
     {
     }
 }
+
+public class RegistrationCommandEnqueuer : IRegistrationCommandEnqueuer
+{
+    private readonly CommandQueue queue;
+
+    public RegistrationCommandEnqueuer(CommandQueue queue)
+    {
+        this.queue = queue;
+    }
+
+    public Task EnqueueAsync(RegistrationCommand<RegistrationRunProcessRequest> command, CancellationToken cancellationToken = default) =>
+        queue.EnqueueAsync(command);
+}

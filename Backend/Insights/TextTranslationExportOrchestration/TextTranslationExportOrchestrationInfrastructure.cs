@@ -23,3 +23,22 @@ public class TextTranslationExportOrchestrationReader : InsightsOrchestrationRea
     }
 }
 
+public class TextTranslationExportOrchestrationLocalizationFileRepository : ITextTranslationExportOrchestrationLocalizationFileRepository, ITextTranslationExportOrchestrationLocalizationFileReader
+{
+    private readonly InsightsFiles files;
+
+    public TextTranslationExportOrchestrationLocalizationFileRepository(InsightsFiles files)
+    {
+        this.files = files;
+    }
+
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("TextTranslationExportOrchestrationLocalization", id, stream);
+
+    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
+    {
+        files.Put("TextTranslationExportOrchestrationLocalization", id, bytes);
+        return Task.CompletedTask;
+    }
+
+    public Task<byte[]> GetAsByteArrayAsync(string id, CancellationToken cancellationToken = default) => Task.FromResult(files.Get("TextTranslationExportOrchestrationLocalization", id));
+}

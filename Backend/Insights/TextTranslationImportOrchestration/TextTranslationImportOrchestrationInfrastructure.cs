@@ -23,3 +23,22 @@ public class TextTranslationImportOrchestrationReader : InsightsOrchestrationRea
     }
 }
 
+public class TextTranslationImportOrchestrationLocalizationFileRepository : ITextTranslationImportOrchestrationLocalizationFileRepository, ITextTranslationImportOrchestrationLocalizationFileReader
+{
+    private readonly InsightsFiles files;
+
+    public TextTranslationImportOrchestrationLocalizationFileRepository(InsightsFiles files)
+    {
+        this.files = files;
+    }
+
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("TextTranslationImportOrchestrationLocalization", id, stream);
+
+    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
+    {
+        files.Put("TextTranslationImportOrchestrationLocalization", id, bytes);
+        return Task.CompletedTask;
+    }
+
+    public Task<byte[]> GetAsByteArrayAsync(string id, CancellationToken cancellationToken = default) => Task.FromResult(files.Get("TextTranslationImportOrchestrationLocalization", id));
+}
