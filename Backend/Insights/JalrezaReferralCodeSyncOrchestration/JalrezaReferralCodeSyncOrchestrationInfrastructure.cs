@@ -23,3 +23,19 @@ public class JalrezaReferralCodeSyncOrchestrationReader : InsightsOrchestrationR
     }
 }
 
+/// <summary>The referral-code file the sync writes (one file, replaced on each run).</summary>
+public class JalrezaReferralCodeFileRepository : IJalrezaReferralCodeFileRepository
+{
+    private readonly InsightsFiles files;
+
+    public JalrezaReferralCodeFileRepository(InsightsFiles files)
+    {
+        this.files = files;
+    }
+
+    public Task InsertAsync(byte[] bytes, CancellationToken cancellationToken = default)
+    {
+        files.Put("JalrezaReferralCode", "referralcodes.json", bytes);
+        return Task.CompletedTask;
+    }
+}
