@@ -1,4 +1,6 @@
 using Backend.Host;
+using ClosedXML.Excel;
+using ZettaVision.CloudCore.Domain.Models;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.EmailTemplate.Aggregate;
 using Bratalor.Insights.Cloud.Domain.EmailTemplate.Commands;
@@ -35,5 +37,49 @@ public class EmailTemplateRepository : VersionedRepository<EmailTemplateIdentifi
     public EmailTemplateRepository(InsightsStore store)
         : base(store)
     {
+    }
+}
+
+/// <summary>The email template spreadsheet: a header row (Id, Subject, Body, Archived), then one template per row.</summary>
+public class EmailTemplateExcelWriter : IEmailTemplateExcelWriter, IEmailTemplateExcelReader
+{
+    private static readonly string[] Columns = { "Id", "Subject", "Body", "Archived" };
+
+    public byte[] GetFileAsBytes(IEnumerable<EmailTemplateExcelRowModel> rowModels)
+    {
+        using var workbook = new XLWorkbook();
+        var sheet = workbook.Worksheets.Add("EmailTemplates");
+        for (var column = 0; column < Columns.Length; column++)
+            sheet.Cell(1, column + 1).Value = Columns[column];
+        var row = 2;
+        foreach (var model in rowModels)
+        {
+            sheet.Cell(row, 1).Value = model.Id;
+            sheet.Cell(row, 2).Value = model.Subject;
+            sheet.Cell(row, 3).Value = model.Body;
+            sheet.Cell(row, 4).Value = model.Archived;
+            row++;
+        }
+
+        using var output = new MemoryStream();
+        workbook.SaveAs(output);
+        return output.ToArray();
+    }
+
+    public IEnumerable<EmailTemplateExcelRowModel> GetExcelModel(FileStreamModel fileStream)
+    {
+        using var workbook = new XLWorkbook(fileStream.Stream);
+        var sheet = workbook.Worksheets.First();
+        var columns = sheet.Row(1).CellsUsed().ToDictionary(c => c.GetString().Trim(), c => c.Address.ColumnNumber, StringComparer.OrdinalIgnoreCase);
+        if (!columns.ContainsKey("Id"))
+            throw new ArgumentException("The spreadsheet has no Id column.");
+        string Text(IXLRow row, string name) => columns.TryGetValue(name, out var column) ? row.Cell(column).GetString() : null;
+        return sheet.RowsUsed().Skip(1).Where(r => !string.IsNullOrWhiteSpace(Text(r, "Id"))).Select(r => new EmailTemplateExcelRowModel
+        {
+            Id = Text(r, "Id").Trim(),
+            Subject = Text(r, "Subject"),
+            Body = Text(r, "Body"),
+            Archived = bool.TryParse(Text(r, "Archived"), out var archived) && archived,
+        }).ToList();
     }
 }

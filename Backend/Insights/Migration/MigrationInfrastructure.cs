@@ -1,4 +1,5 @@
 using Backend.Host;
+using Newtonsoft.Json;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.Migration.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Migration.Commands;
@@ -55,4 +56,37 @@ public class MigrationCommandEnqueuer : IMigrationCommandEnqueuer
 
     public Task EnqueueAsync(MigrationCommand<MigrationMigrateRequest> command, CancellationToken cancellationToken = default) =>
         queue.EnqueueAsync(command);
+}
+
+/// <summary>
+/// Stand-in for the legacy library service: the libraries of the data file that the setting
+/// Insights:LegacyLibrariesFile names ([{ "Id", "Items": [...] }]). An item that a collection library also holds
+/// gets that library's id among its CollectionIds.
+/// </summary>
+public class LegacyLibraryReader : ILegacyLibraryReader
+{
+    private readonly Dictionary<string, LegacyLibraryModel> libraries;
+
+    public LegacyLibraryReader(IConfiguration configuration)
+    {
+        var file = configuration["Insights:LegacyLibrariesFile"];
+        libraries = (string.IsNullOrEmpty(file) ? new List<LegacyLibraryModel>()
+                : JsonConvert.DeserializeObject<List<LegacyLibraryModel>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, file))))
+            .ToDictionary(l => l.Id);
+    }
+
+    public Task<LegacyLibraryModel> GetLibraryByIdAsync(string id, IEnumerable<string> collectionLibraryIds = null, CancellationToken cancellationToken = default)
+    {
+        if (!libraries.TryGetValue(id ?? string.Empty, out var library))
+            throw new ObjectNotFoundException($"Legacy library {id} was not found.");
+        var copy = JsonConvert.DeserializeObject<LegacyLibraryModel>(JsonConvert.SerializeObject(library));
+        foreach (var item in copy.Items ?? Enumerable.Empty<LegacyLibraryItemModel>())
+        {
+            item.CollectionIds = (item.CollectionIds ?? Enumerable.Empty<string>())
+                .Concat((collectionLibraryIds ?? Enumerable.Empty<string>()).Where(c => libraries.TryGetValue(c, out var collection) && collection.Items?.Any(i => i.Id == item.Id) == true))
+                .Distinct().ToList();
+        }
+
+        return Task.FromResult(copy);
+    }
 }

@@ -34,3 +34,20 @@ public class ProgramRepository : AggregateRepository<ProgramIdentifier, ProgramA
     {
     }
 }
+
+/// <summary>The store is in memory, so the cached reads read it directly.</summary>
+public class ProgramCacheReader : IProgramCacheReader
+{
+    private readonly InsightsStore store;
+
+    public ProgramCacheReader(InsightsStore store)
+    {
+        this.store = store;
+    }
+
+    public Task<ProgramModel> HandleAsync(ProgramGetByIdWithCacheQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult(QueryFilter.GetById<ProgramModel>(store, query));
+
+    public Task<IEnumerable<ProgramModel>> HandleAsync(ProgramGetAllWithCacheQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult<IEnumerable<ProgramModel>>(QueryFilter.All<ProgramModel>(store, "Programs").Where(p => query.Ids == null || query.Ids.Contains(p.Id)).ToList());
+}

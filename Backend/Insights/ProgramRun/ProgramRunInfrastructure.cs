@@ -1,4 +1,5 @@
 using Backend.Host;
+using ClosedXML.Excel;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Aggregate;
@@ -36,5 +37,39 @@ public class ProgramRunRepository : AggregateRepository<ProgramRunIdentifier, Pr
     public ProgramRunRepository(InsightsStore store)
         : base(store)
     {
+    }
+}
+
+/// <summary>The program runs spreadsheet: one run per row, with its client and program names.</summary>
+public class ProgramRunExcelWriter : IProgramRunExcelWriter
+{
+    public byte[] GetFileAsBytes(IEnumerable<ProgramRunWithDetailsModel> programRuns)
+    {
+        using var workbook = new XLWorkbook();
+        var sheet = workbook.Worksheets.Add("ProgramRuns");
+        var headers = new[] { "Id", "Client", "Client Id", "Program", "Program Id", "Created", "Started", "Completed", "Remote", "Archived" };
+        for (var column = 0; column < headers.Length; column++)
+            sheet.Cell(1, column + 1).Value = headers[column];
+        var row = 2;
+        foreach (var details in programRuns)
+        {
+            var run = details.ProgramRun;
+            sheet.Cell(row, 1).Value = run?.Id;
+            sheet.Cell(row, 2).Value = details.ClientName;
+            sheet.Cell(row, 3).Value = run?.ClientId;
+            sheet.Cell(row, 4).Value = details.ProgramName;
+            sheet.Cell(row, 5).Value = run?.ProgramId;
+            sheet.Cell(row, 6).Value = run?.AggregateInfo?.CreatedDate;
+            sheet.Cell(row, 7).Value = run?.StartDate;
+            sheet.Cell(row, 8).Value = run?.CompletedDate;
+            sheet.Cell(row, 9).Value = run?.Remote == true;
+            sheet.Cell(row, 10).Value = run?.Archived == true;
+            row++;
+        }
+
+        sheet.Columns().AdjustToContents();
+        using var output = new MemoryStream();
+        workbook.SaveAs(output);
+        return output.ToArray();
     }
 }

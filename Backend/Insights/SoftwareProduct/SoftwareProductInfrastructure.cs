@@ -34,3 +34,34 @@ public class SoftwareProductRepository : AggregateRepository<SoftwareProductIden
     {
     }
 }
+
+/// <summary>The store is in memory, so the cached reads read it directly.</summary>
+public class SoftwareProductCacheReader : ISoftwareProductCacheReader
+{
+    private readonly InsightsStore store;
+
+    public SoftwareProductCacheReader(InsightsStore store)
+    {
+        this.store = store;
+    }
+
+    public Task<SoftwareProductModel> HandleAsync(SoftwareProductGetByIdWithCacheQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult(QueryFilter.GetById<SoftwareProductModel>(store, query));
+
+    public Task<IEnumerable<SoftwareProductModel>> HandleAsync(SoftwareProductGetAllWithCacheQuery query, CancellationToken cancellationToken = default) =>
+        Task.FromResult<IEnumerable<SoftwareProductModel>>(QueryFilter.All<SoftwareProductModel>(store, "SoftwareProducts")
+            .Where(p => (query.Ids == null || query.Ids.Contains(p.Id)) && (query.Archived == null || p.Archived == query.Archived)).ToList());
+}
+
+/// <summary>The features a software product may name (setting Insights:SoftwareProductFeatureIds).</summary>
+public class SoftwareProductFeatureIdReader : ISoftwareProductFeatureIdReader
+{
+    private readonly List<string> ids;
+
+    public SoftwareProductFeatureIdReader(IConfiguration configuration)
+    {
+        ids = configuration.GetSection("Insights:SoftwareProductFeatureIds").Get<List<string>>() ?? new List<string>();
+    }
+
+    public IEnumerable<string> GetAll() => ids.ToList();
+}

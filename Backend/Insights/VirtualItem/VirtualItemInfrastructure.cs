@@ -1,4 +1,11 @@
+using System.Security.Cryptography;
+using System.Text;
 using Backend.Host;
+using Bratalor.Insights.Cloud.Domain.Common.Models;
+using Bratalor.Insights.Cloud.Domain.Migration.Models;
+using ClosedXML.Excel;
+using Newtonsoft.Json;
+using ZettaVision.CloudCore.Domain.Models;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Aggregate;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Commands;
@@ -32,5 +39,128 @@ public class VirtualItemRepository : AggregateRepository<VirtualItemIdentifier, 
     public VirtualItemRepository(InsightsStore store)
         : base(store)
     {
+    }
+}
+
+public class VirtualItemIdGenerator : IVirtualItemIdGenerator
+{
+    private readonly IdSequence ids;
+
+    public VirtualItemIdGenerator(IdSequence ids)
+    {
+        this.ids = ids;
+    }
+
+    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync("VirtualItems");
+}
+
+/// <summary>The images of virtual items, kept as files; a legacy graphic is referred to where it lies.</summary>
+public class VirtualItemImageRepository : IVirtualItemImageRepository
+{
+    private readonly InsightsFiles files;
+    private readonly string baseUrl;
+
+    public VirtualItemImageRepository(InsightsFiles files, IConfiguration configuration)
+    {
+        this.files = files;
+        baseUrl = configuration["Insights:ImageBaseUrl"] ?? "/images/";
+    }
+
+    public async Task<MasterAndHtmlImageModel> InsertAsync(VirtualItemIdentifier identifier, FileStreamModel fileStream, CancellationToken cancellationToken = default)
+    {
+        using var memory = new MemoryStream();
+        await fileStream.Stream.CopyToAsync(memory, cancellationToken);
+        var bytes = memory.ToArray();
+        var id = $"virtualitems-{identifier.Id}-{GuidId.GetNewId()}";
+        files.Put("VirtualItemImage", id, bytes);
+        var info = SixLabors.ImageSharp.Image.Identify(bytes);
+        var reference = new ImageReferenceModel
+        {
+            Url = baseUrl + id, Length = bytes.Length, ContentType = fileStream.ContentType, Width = info?.Width ?? 0, Height = info?.Height ?? 0,
+            Md5Hash = Convert.ToBase64String(MD5.HashData(bytes)),
+        };
+        return new MasterAndHtmlImageModel { Master = reference, Html = reference };
+    }
+
+    public Task<MasterAndHtmlImageModel> InsertAsync(VirtualItemIdentifier identifier, LegacyDistributorProductGraphicModel Image, CancellationToken cancellationToken = default)
+    {
+        var reference = new ImageReferenceModel { Url = Image.FilePath, Length = Image.Length, ContentType = Image.MimeType, Md5Hash = Image.Md5Hash };
+        return Task.FromResult(new MasterAndHtmlImageModel { Master = reference, Html = reference });
+    }
+}
+
+public class VirtualItemCollectionItemsCustomOrderRepository : IVirtualItemCollectionItemsCustomOrderRepository
+{
+    private readonly InsightsFiles files;
+
+    public VirtualItemCollectionItemsCustomOrderRepository(InsightsFiles files)
+    {
+        this.files = files;
+    }
+
+    public Task UpsertAsync(VirtualItemIdentifier identifier, IEnumerable<string> collectionItemIds, CancellationToken cancellationToken = default)
+    {
+        files.Put("VirtualItemCollectionItemsCustomOrder", identifier.Id, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(collectionItemIds ?? Enumerable.Empty<string>())));
+        return Task.CompletedTask;
+    }
+
+    public Task<IEnumerable<string>> GetAsync(VirtualItemIdentifier identifier, CancellationToken cancellationToken = default) =>
+        Task.FromResult<IEnumerable<string>>(files.Exists("VirtualItemCollectionItemsCustomOrder", identifier.Id)
+            ? JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(files.Get("VirtualItemCollectionItemsCustomOrder", identifier.Id)))
+            : new List<string>());
+}
+
+/// <summary>The virtual items that stand for the special collections (setting Insights:VirtualItemSpecialCollections).</summary>
+public class VirtualItemSpecialCollectionReader : IVirtualItemSpecialCollectionReader
+{
+    private readonly List<VirtualItemSpecialCollectionModel> collections;
+
+    public VirtualItemSpecialCollectionReader(IConfiguration configuration)
+    {
+        collections = configuration.GetSection("Insights:VirtualItemSpecialCollections").Get<List<VirtualItemSpecialCollectionModel>>() ?? new();
+    }
+
+    public Task<IEnumerable<VirtualItemSpecialCollectionModel>> GetAllAsync(CancellationToken cancellationToken = default) =>
+        Task.FromResult<IEnumerable<VirtualItemSpecialCollectionModel>>(collections.ToList());
+}
+
+/// <summary>The virtual items spreadsheet: the items, and a second sheet with the export's metadata.</summary>
+public class VirtualItemExcelWriter : IVirtualItemExcelWriter
+{
+    public byte[] GetFileAsBytes(IEnumerable<VirtualItemModel> virtualItems, IEnumerable<MetadataItemModel> metadata)
+    {
+        using var workbook = new XLWorkbook();
+        var sheet = workbook.Worksheets.Add("VirtualItems");
+        var headers = new[] { "Id", "Name", "Description", "Signature", "LegacyId", "Tags", "CollectionIds", "IsCollection", "Linked", "Archived" };
+        for (var column = 0; column < headers.Length; column++)
+            sheet.Cell(1, column + 1).Value = headers[column];
+        var row = 2;
+        foreach (var item in virtualItems)
+        {
+            sheet.Cell(row, 1).Value = item.Id;
+            sheet.Cell(row, 2).Value = item.Name;
+            sheet.Cell(row, 3).Value = item.Description;
+            sheet.Cell(row, 4).Value = item.Signature;
+            sheet.Cell(row, 5).Value = item.LegacyId;
+            sheet.Cell(row, 6).Value = string.Join(", ", item.Tags ?? Enumerable.Empty<string>());
+            sheet.Cell(row, 7).Value = string.Join(", ", item.CollectionIds ?? Enumerable.Empty<string>());
+            sheet.Cell(row, 8).Value = item.IsCollection;
+            sheet.Cell(row, 9).Value = item.Linked;
+            sheet.Cell(row, 10).Value = item.Archived;
+            row++;
+        }
+
+        var meta = workbook.Worksheets.Add("Metadata");
+        row = 1;
+        foreach (var item in metadata ?? Enumerable.Empty<MetadataItemModel>())
+        {
+            meta.Cell(row, 1).Value = item.Name;
+            meta.Cell(row, 2).Value = item.Value?.ToString();
+            row++;
+        }
+
+        using var output = new MemoryStream();
+        workbook.SaveAs(output);
+        return output.ToArray();
     }
 }
