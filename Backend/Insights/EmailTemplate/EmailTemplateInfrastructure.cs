@@ -83,3 +83,16 @@ public class EmailTemplateExcelWriter : IEmailTemplateExcelWriter, IEmailTemplat
         }).ToList();
     }
 }
+
+/// <summary>The HTML frame every email body is set in (setting Insights:BaseEmailTemplate; "{{Content}}" marks the body).</summary>
+public class BaseEmailTemplateReader : Bratalor.Insights.Cloud.Domain.Common.Infrastructure.IBaseEmailTemplateReader
+{
+    private readonly string template;
+
+    public BaseEmailTemplateReader(IConfiguration configuration)
+    {
+        template = configuration["Insights:BaseEmailTemplate"];
+    }
+
+    public Task<string> GetAsStringAsync(CancellationToken cancellationToken = default) => Task.FromResult(template);
+}
