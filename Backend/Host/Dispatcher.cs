@@ -103,6 +103,9 @@ public class Dispatcher
     {
         var handler = services.GetService(target.Handler)
             ?? throw new NotImplementedException($"Nothing implements {target.Handler.FullName}.");
+        var service = ServiceRoots.FirstOrDefault(r => target.Handler.Namespace?.StartsWith(r.Value + ".") == true).Key;
+        if (service != null)
+            AggregateEventReader.Service.Value = service;
         var parameters = target.Method.GetParameters();
         var arguments = new object[parameters.Length];
         arguments[0] = argument;
