@@ -43,3 +43,11 @@ public class DistributorProductReader : IDistributorProductReader
     public Task<PagedResult<DistributorProductModel>> HandleAsync(DistributorProductGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<DistributorProductModel>(store, query));
 }
+
+public class DistributorProductRepository : AggregateRepository<DistributorProductIdentifier, DistributorProductAggregate, DistributorProductModel, IDistributorProductRequest>, IDistributorProductRepository
+{
+    public DistributorProductRepository(InsightsStore store)
+        : base(store)
+    {
+    }
+}
