@@ -179,35 +179,3 @@ public class InsightsFiles
     // An id may be a path itself (Accounts/1/...): it is kept as one segment.
     private static string Path(string container, string id) => $"{container}Files/{id.Replace('/', '|')}";
 }
-
-/// <summary>
-/// The change events the stores keep per document. The query's Identifier is the document's path and "/Events"
-/// (`SoftwareProducts/pro/Events`); the path is looked up in every service's store, so this serves all services.
-/// </summary>
-public class StoreAggregateEventReader : ZettaVision.CloudCore.Domain.AggreateEvent.Infrastructure.IAggregateEventReader
-{
-    private readonly DocumentStore[] stores;
-
-    public StoreAggregateEventReader(InsightsStore insights, CentralStore central, LucidStore lucid, SessionCounterStore sessionCounter)
-    {
-        stores = new DocumentStore[] { insights, central, lucid, sessionCounter };
-    }
-
-    public Task<PagedResult<ZettaVision.CloudCore.Domain.AggreateEvent.Models.AggregateEventModel>> HandleAsync(
-        ZettaVision.CloudCore.Domain.AggreateEvent.Queries.AggregateEventGetAllQuery query, CancellationToken cancellationToken = default)
-    {
-        var path = query.Identifier?.EndsWith("/Events") == true ? query.Identifier[..^"/Events".Length] : query.Identifier;
-        var events = stores.Select(s => s.Events(path)).FirstOrDefault(e => e.Count > 0) ?? new List<ZettaVision.CloudCore.Domain.AggreateEvent.Models.AggregateEventModel>();
-        var list = events.Where(e => query.IdLessThanOrEqual == null || long.Parse(e.Id) <= long.Parse(query.IdLessThanOrEqual)).ToList();
-        if (query.OrderReversed)
-            list.Reverse();
-        var offset = int.TryParse(query.PageParameters?.ContinuationToken, out var start) ? start : 0;
-        var max = query.PageParameters?.MaxItemCount ?? 100;
-        return Task.FromResult(new PagedResult<ZettaVision.CloudCore.Domain.AggreateEvent.Models.AggregateEventModel>
-        {
-            Items = list.Skip(offset).Take(max).ToList(),
-            ContinuationToken = offset + max < list.Count ? (offset + max).ToString() : null,
-            Count = list.Count,
-        });
-    }
-}
