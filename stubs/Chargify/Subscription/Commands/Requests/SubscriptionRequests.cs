@@ -1,4 +1,6 @@
 // Stand-in for the Chargify billing service: keeps in memory what the back end creates.
+using ZettaVision.CloudCore.Domain.Requests;
+
 namespace Bratalor.Chargify.Domain.Subscription.Commands.Requests;
 
 public class SubscriptionCreateRequest
@@ -11,7 +13,7 @@ public class SubscriptionCreateRequest
     public long? PaymentProfileId { get; set; }
     public SubscriptionCreditCardCreateRequest CreditCardAttributes { get; set; }
     public List<SubscriptionComponentCreateRequest> Components { get; set; }
-    public List<string> CouponCodes { get; set; }
+    public IEnumerable<string> CouponCodes { get; set; }
     public Dictionary<string, string> Metafields { get; set; }
     public string Currency { get; set; }
     public string PaymentCollectionMethod { get; set; }
@@ -45,7 +47,7 @@ public class SubscriptionComponentCreateRequest
 {
     public long ComponentId { get; set; }
     public long PricePointId { get; set; }
-    public int AllocatedQuantity { get; set; }
+    public decimal AllocatedQuantity { get; set; }
 }
 
 public class SubscriptionCreatePreviewRequest
@@ -57,14 +59,16 @@ public class SubscriptionPreviewRenewalRequest
 {
 }
 
-public class SubscriptionCancelRequest
+/// <summary>Central also takes it as its own subscription request.</summary>
+public class SubscriptionCancelRequest : IAggregateRequest
 {
     public bool CancelAtEndOfPeriod { get; set; }
     public string CancellationMessage { get; set; }
     public string ReasonCode { get; set; }
 }
 
-public class SubscriptionCancelDelayedCancellationRequest
+/// <summary>Central also takes it as its own subscription request.</summary>
+public class SubscriptionCancelDelayedCancellationRequest : IAggregateRequest
 {
 }
 
