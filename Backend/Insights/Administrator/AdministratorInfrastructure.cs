@@ -37,7 +37,8 @@ public class AdministratorReader : IAdministratorReader
         Task.FromResult(QueryFilter.GetById<AdministratorModel>(store, query));
 
     public Task<PagedResult<AdministratorModel>> HandleAsync(AdministratorGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<AdministratorModel>(store, query));
+        Task.FromResult(query.Email == null ? InsightsReading.Find<AdministratorModel>(store, query)
+            : InsightsReading.Find<AdministratorModel>(store, query, all => all.Where(a => string.Equals(a.ContactInfo?.Email, query.Email, StringComparison.OrdinalIgnoreCase))));
 }
 
 public class AdministratorRepository : AggregateRepository<AdministratorIdentifier, AdministratorAggregate, AdministratorModel, IAdministratorRequest>, IAdministratorRepository
