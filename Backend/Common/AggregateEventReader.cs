@@ -10,24 +10,26 @@ using ZettaVision.CloudCore.Domain.Storage;
 namespace Backend.Common;
 
 /// <summary>
-/// The events of the aggregate whose path the query's Identifier names ("ShoppingCarts/5/Events" names
-/// ShoppingCarts/5), from whichever service's store holds it; oldest first unless OrderReversed; IdLessThanOrEqual
+/// The events of the aggregate whose path the query's Identifier names ("Bratalor.Central.Cloud.Domain....:ShoppingCarts/5/Events"
+/// names ShoppingCarts/5 in Central's store); oldest first unless OrderReversed; IdLessThanOrEqual
 /// keeps the events up to that version.
 /// </summary>
 public class AggregateEventReader : IAggregateEventReader
 {
-    private readonly DocumentStore[] stores;
+    private readonly Dictionary<string, DocumentStore> stores;
 
     public AggregateEventReader(CentralStore central, InsightsStore insights, LucidStore lucid, SessionCounterStore sessionCounter)
     {
-        stores = new DocumentStore[] { central, insights, lucid, sessionCounter };
+        stores = new() { ["central"] = central, ["insights"] = insights, ["lucid"] = lucid, ["sessioncounter"] = sessionCounter };
     }
 
     public Task<PagedResult<AggregateEventModel>> HandleAsync(AggregateEventGetAllQuery query, CancellationToken cancellationToken = default)
     {
-        var segments = (query.Identifier ?? string.Empty).Split('/', StringSplitOptions.RemoveEmptyEntries);
+        var qualified = (query.Identifier ?? string.Empty).Split(':');
+        var segments = qualified.Last().Split('/', StringSplitOptions.RemoveEmptyEntries);
         var path = string.Join("/", segments.Take(segments.Length - segments.Length % 2));
-        IEnumerable<AggregateEventModel> events = stores.Select(s => s.Events(path)).FirstOrDefault(e => e.Count > 0) ?? new List<AggregateEventModel>();
+        var service = Dispatcher.ServiceRoots.FirstOrDefault(r => qualified[0].StartsWith(r.Value + ".")).Key;
+        IEnumerable<AggregateEventModel> events = service == null ? new List<AggregateEventModel>() : stores[service].Events(path);
         if (int.TryParse(query.IdLessThanOrEqual, out var version))
             events = events.Where(e => e.AggregateInfo.Version <= version);
         if (query.OrderReversed)

@@ -7,7 +7,8 @@ namespace ZettaVision.CloudCore.Domain;
 /// Builds the storage path of an identifier or query from its [Identifier] attributes: each marked property
 /// gives "Collection/value" (parent keys in declaration order, `Id` last), and a marked class adds its own
 /// collection at the end. E.g. AccountId=1 [Accounts], Id=2 [Scans] gives "Accounts/1/Scans/2"; a query class
-/// marked [Identifier("Events")] with Id=2 [Scans] gives "Scans/2/Events".
+/// marked [Identifier("Events")] with Id=2 [Scans] gives "Scans/2/Events". The path is qualified by the query's
+/// namespace: "Bratalor.Lucid.Cloud.Domain.Scan.Queries:Scans/2/Events".
 /// </summary>
 public static class FullyQualifiedIdentifier
 {
@@ -37,6 +38,7 @@ public static class FullyQualifiedIdentifier
         if (classAttribute != null)
             segments.Add(classAttribute.CollectionName);
 
-        return string.Join("/", segments);
+        // Qualified by the query's domain (its namespace), as one event store serves every service.
+        return $"{type.Namespace}:{string.Join("/", segments)}";
     }
 }
