@@ -2,6 +2,7 @@ using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
 using System.Collections.Concurrent;
 using System.Text;
 using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Infrastructure;
 
 namespace Backend.Central.Common;
 
@@ -11,6 +12,12 @@ public class CentralFiles
     private readonly ConcurrentDictionary<string, byte[]> files = new();
 
     public void Put(string name, byte[] bytes) => files[name] = bytes;
+
+    public void Add(string name, byte[] bytes)
+    {
+        if (!files.TryAdd(name, bytes))
+            throw new ObjectAlreadyExistsException($"File {name} already exists.");
+    }
 
     public byte[] Get(string name) =>
         files.TryGetValue(name, out var bytes) ? bytes : throw new ObjectNotFoundException($"File {name} was not found.");
@@ -33,4 +40,21 @@ public class ResourceReader : IResourceReader
     public Task<byte[]> GetAsByteArrayAsync(string blobName, CancellationToken cancellationToken = default) => Task.FromResult(files.Get(blobName));
 
     public string GetUrl(string blobName) => $"{configuration["Central:ResourceBaseUrl"]?.TrimEnd('/')}/{blobName}";
+}
+
+/// <summary>Central's resource blobs, never overwritten; the resource reader reads them back.</summary>
+public class ResourceRepository : INondestructiveBlobRepository
+{
+    private readonly CentralFiles files;
+
+    public ResourceRepository(CentralFiles files)
+    {
+        this.files = files;
+    }
+
+    public Task InsertAsync(string path, byte[] content, CancellationToken cancellationToken = default)
+    {
+        files.Add(path, content);
+        return Task.CompletedTask;
+    }
 }
