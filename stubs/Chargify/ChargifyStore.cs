@@ -43,6 +43,7 @@ public class ChargifyStore
     public List<CreditNoteModel> CreditNotes { get; } = new();
     public List<MetadataModel> Metadata { get; } = new();
     public List<MetafieldModel> Metafields { get; } = new();
+    public List<ReasonCode.ReasonCodeModel> ReasonCodes { get; } = new();
     public SiteModel Site { get; } = new() { Currency = "USD" };
 
     public long NewId() => Interlocked.Increment(ref lastId);

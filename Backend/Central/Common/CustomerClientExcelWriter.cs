@@ -34,3 +34,42 @@ public class CustomerClientExcelWriter : ICustomerClientExcelWriter
         return stream.ToArray();
     }
 }
+
+/// <summary>
+/// Reads the client list in the same layout (first sheet, header row, then a row per client). An unknown gender
+/// or a date of birth that is no date is flagged on its row.
+/// </summary>
+public class CustomerClientExcelReader : ICustomerClientExcelReader
+{
+    public IEnumerable<CustomerClientExcelRowModel> GetClientsWithLucidFile(ZettaVision.CloudCore.Domain.Models.FileStreamModel fileStream)
+    {
+        using var workbook = new XLWorkbook(fileStream.Stream);
+        var rows = new List<CustomerClientExcelRowModel>();
+        foreach (var row in workbook.Worksheet(1).RowsUsed().Skip(1))
+        {
+            string Text(int column) => row.Cell(column).GetString().Trim() is var text && text.Length > 0 ? text : null;
+            var result = new CustomerClientExcelRowModel
+            {
+                Row = row.RowNumber(),
+                Client = new CustomerClientModel { FirstName = Text(1), LastName = Text(2), Email = Text(3), Phone = Text(4), ParentEmail = Text(5) },
+            };
+            if (Text(6) is { } gender)
+            {
+                if (Enum.TryParse<Bratalor.Central.Cloud.Domain.Common.Models.GenderEnum>(gender, true, out var parsed)) result.Client.Gender = parsed;
+                else result.InvalidGender = true;
+            }
+
+            var birth = row.Cell(7);
+            if (!birth.IsEmpty())
+            {
+                if (birth.TryGetValue(out DateTime date) || DateTime.TryParse(birth.GetString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+                    result.Client.DateOfBirth = new Bratalor.Central.Cloud.Domain.Common.Models.DateModel(date);
+                else result.InvalidDateOfBirth = true;
+            }
+
+            rows.Add(result);
+        }
+
+        return rows;
+    }
+}

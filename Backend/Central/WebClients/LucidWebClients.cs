@@ -56,6 +56,10 @@ public class LucidClientWebClient : Bratalor.Lucid.WebClient.Domain.Client.IClie
     public Task<PagedResult<ClientModel>> HandleAsync(ClientGetAllQuery query, CancellationToken cancellationToken = default) => queries.HandleAsync(query, cancellationToken);
 
     public Task<ClientUpdateEmailWithUserIdResponseModel> HandleAsync(ClientCommand<ClientUpdateEmailWithUserIdRequest> command, CancellationToken cancellationToken = default) => commands.HandleAsync(command, cancellationToken);
+
+    public Task<ClientModel> HandleAsync(ClientCommand<ClientCreateRequest> command, CancellationToken cancellationToken = default) => commands.HandleAsync(command, cancellationToken);
+
+    public Task<ClientModel> HandleAsync(ClientCommand<ClientCreateChildRequest> command, CancellationToken cancellationToken = default) => commands.HandleAsync(command, cancellationToken);
 }
 
 public class LucidClientGroupWebClient : Bratalor.Lucid.WebClient.Domain.ClientGroup.IClientGroupWebClient

@@ -15,6 +15,7 @@ public interface ICustomerWebClient
     Task<CustomerModel> HandleAsync(CustomerGetByEmailQuery query, CancellationToken cancellationToken = default);
     Task<PagedResult<CustomerModel>> HandleAsync(CustomerGetAllQuery query, CancellationToken cancellationToken = default);
     Task<CustomerModel> HandleAsync(CustomerCommand<CustomerChangeRequest> command, CancellationToken cancellationToken = default);
+    Task<CustomerModel> HandleAsync(CustomerCommand<CustomerCreateRequest> command, CancellationToken cancellationToken = default);
 }
 
 public class InMemoryCustomerWebClient : ICustomerWebClient
@@ -52,6 +53,17 @@ public class InMemoryCustomerWebClient : ICustomerWebClient
             (c.Reference, c.FirstName, c.LastName, c.Email, c.CcEmails, c.Phone, c.Organization) = (r.Reference, r.FirstName, r.LastName, r.Email, r.CcEmails, r.Phone, r.Organization);
             (c.Address, c.Address2, c.City, c.State, c.Zip, c.Country) = (r.Address, r.Address2, r.City, r.State, r.Zip, r.Country);
             (c.Locale, c.VatNumber, c.TaxExempt, c.UpdatedAt) = (r.Locale, r.VatNumber, r.TaxExempt, DateTime.UtcNow);
+            return c;
+        }));
+
+    public Task<CustomerModel> HandleAsync(CustomerCommand<CustomerCreateRequest> command, CancellationToken cancellationToken = default) =>
+        Task.FromResult(store.Read(() =>
+        {
+            var r = command.Request;
+            var c = new CustomerModel { Id = store.NewId(), CreatedAt = DateTime.UtcNow, UpdatedAt = DateTime.UtcNow };
+            (c.Reference, c.FirstName, c.LastName, c.Email, c.CcEmails, c.Phone, c.Organization) = (r.Reference, r.FirstName, r.LastName, r.Email, r.CcEmails, r.Phone, r.Organization);
+            (c.Address, c.Address2, c.City, c.State, c.Zip, c.Country, c.Locale, c.VatNumber, c.TaxExempt) = (r.Address, r.Address2, r.City, r.State, r.Zip, r.Country, r.Locale, r.VatNumber, r.TaxExempt);
+            store.Customers.Add(c);
             return c;
         }));
 }

@@ -16,4 +16,6 @@ public interface IPartnerWebClient
     Task<PagedResult<PartnerSummaryWithAccountSummaryModel>> HandleAsync(PartnerGetAllWithChargifyCustomerIdQuery query, CancellationToken cancellationToken = default);
 
     Task HandleAsync(PartnerCommand<PartnerChangeSyncedToChargifyRequest> command, CancellationToken cancellationToken = default);
+
+    Task HandleAsync(PartnerCommand<PartnerChangePaymentRequest> command, CancellationToken cancellationToken = default);
 }

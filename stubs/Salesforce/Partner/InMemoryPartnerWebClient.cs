@@ -70,6 +70,18 @@ public class InMemoryPartnerWebClient : IPartnerWebClient
         return Task.CompletedTask;
     }
 
+    public Task HandleAsync(PartnerCommand<PartnerChangePaymentRequest> command, CancellationToken cancellationToken = default)
+    {
+        var r = command.Request;
+        lock (store.Lock)
+        {
+            var p = Find(command.Identifier?.Id);
+            (p.PaymentMethod, p.TaxIdNumber, p.PaymentEmail, p.AchBankName, p.AchAccountNumber, p.AchRoutingNumber) =
+                (r.PaymentMethod, r.TaxIdNumber, r.PaymentEmail, r.AchBankName, r.AchAccountNumber, r.AchRoutingNumber);
+        }
+        return Task.CompletedTask;
+    }
+
     private SalesforcePartner Find(string id) =>
         store.Partners.FirstOrDefault(p => p.Id == id) ?? throw new ObjectNotFoundException($"Salesforce partner {id} not found");
 }

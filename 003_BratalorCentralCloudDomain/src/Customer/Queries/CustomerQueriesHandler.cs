@@ -33,7 +33,7 @@ namespace Bratalor.Central.Cloud.Domain.Customer.Queries
         public CustomerGetAllQuery()
         {
             SortDirection = SortDirectionEnum.Desc;
-            OrderBy = DateFieldEnum.Updated;
+            OrderBy = DateFieldEnum.CreatedAt;
         }
 
         public ZettaVision.CloudCore.Domain.Models.PageParametersModel? PageParameters { get; set; }

@@ -14,5 +14,9 @@ namespace Bratalor.Lucid.WebClient.Domain.Client
         Task<PagedResult<ClientModel>> HandleAsync(ClientGetAllQuery query, CancellationToken cancellationToken = default);
 
         Task<ClientUpdateEmailWithUserIdResponseModel> HandleAsync(ClientCommand<ClientUpdateEmailWithUserIdRequest> command, CancellationToken cancellationToken = default);
+
+        Task<ClientModel> HandleAsync(ClientCommand<ClientCreateRequest> command, CancellationToken cancellationToken = default);
+
+        Task<ClientModel> HandleAsync(ClientCommand<ClientCreateChildRequest> command, CancellationToken cancellationToken = default);
     }
 }

@@ -20,3 +20,8 @@ public class CustomerChangeRequest
     public string VatNumber { get; set; }
     public bool TaxExempt { get; set; }
 }
+
+/// <summary>A new customer: the same fields as a change.</summary>
+public class CustomerCreateRequest : CustomerChangeRequest
+{
+}

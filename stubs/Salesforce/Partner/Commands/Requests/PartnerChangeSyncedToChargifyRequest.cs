@@ -5,3 +5,14 @@ public class PartnerChangeSyncedToChargifyRequest
 {
     public bool SyncedToChargify { get; set; }
 }
+
+/// <summary>How the partner is paid: the method (ACH, PayPal), tax id and the method's details.</summary>
+public class PartnerChangePaymentRequest
+{
+    public string PaymentMethod { get; set; }
+    public string TaxIdNumber { get; set; }
+    public string PaymentEmail { get; set; }
+    public string AchBankName { get; set; }
+    public string AchAccountNumber { get; set; }
+    public string AchRoutingNumber { get; set; }
+}
