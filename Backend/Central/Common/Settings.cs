@@ -60,21 +60,3 @@ public class LegacyCustomerMappingReader : ILegacyCustomerMappingReader
         Task.FromResult<IEnumerable<string>>(configuration.GetSection("Central:LegacyCustomerMappings").Get<List<List<string>>>()?
             .Where(g => g.Contains(legacyCustomerId)).SelectMany(g => g).Where(id => id != legacyCustomerId).Distinct().ToList() ?? new List<string>());
 }
-
-/// <summary>Time zones by IANA (or Windows) id, from the platform's time zone data.</summary>
-public class IANATimeZones : IIANATimeZones
-{
-    public TimeZoneInfo GetWindowsTimeZone(string timeZoneId)
-    {
-        try
-        {
-            return TimeZoneInfo.FindSystemTimeZoneById(timeZoneId ?? throw new ArgumentNullException(nameof(timeZoneId)));
-        }
-        catch (TimeZoneNotFoundException e)
-        {
-            throw new ArgumentException($"{timeZoneId} is not a known time zone id.", nameof(timeZoneId), e);
-        }
-    }
-
-    public void ValidateId(string timeZoneId) => GetWindowsTimeZone(timeZoneId);
-}
