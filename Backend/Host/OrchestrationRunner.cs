@@ -53,7 +53,8 @@ public class OrchestrationRunner : BackgroundService
             foreach (var step in steps)
             {
                 // A step that takes a batch of ids (AccountIds, ...) that neither the input nor the last step
-                // gives is sent every id of that collection, a hundred at a time, as the orchestrator paged them.
+                // gives is sent every id of that collection, a hundred at a time, as the orchestrator paged them
+                // (unless it pages its ids itself through a ContinuationToken).
                 var batches = IdBatches(step.Method, store, record, last) ?? new List<List<string>> { null };
                 foreach (var batch in batches)
                 {
@@ -97,7 +98,7 @@ public class OrchestrationRunner : BackgroundService
     {
         var requestType = method.GetParameters()[0].ParameterType.GetGenericArguments().Last();
         var idsProperty = requestType.GetProperties().FirstOrDefault(p => p.Name.EndsWith("Ids") && p.PropertyType == typeof(IEnumerable<string>));
-        if (idsProperty == null || record.Content["Input"]?[idsProperty.Name] != null || last?.GetType().GetProperty(idsProperty.Name) != null)
+        if (idsProperty == null || requestType.GetProperty("ContinuationToken") != null || record.Content["Input"]?[idsProperty.Name] != null || last?.GetType().GetProperty(idsProperty.Name) != null)
             return null;
         var collection = idsProperty.Name.Substring(0, idsProperty.Name.Length - 3) + "s";
         return store.Collection(collection).Select(d => d.Id).Chunk(100).Select(c => c.ToList()).ToList();
