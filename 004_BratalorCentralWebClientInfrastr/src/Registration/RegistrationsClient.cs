@@ -9,6 +9,7 @@ using Bratalor.Central.Cloud.Domain.Registration.Commands;
 using Bratalor.Central.Cloud.Domain.Registration.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Registration.Models;
 using Bratalor.Central.Cloud.Domain.Registration.Queries;
+using Bratalor.Central.WebClient.Domain.Registration.Commands.Requests;
 using Bratalor.Central.WebClient.Infrastructure.Common;
 using ZettaVision.CloudCore.Domain;
 using System.Runtime.Serialization.Json;
@@ -78,7 +79,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.Registration
             PostAsync<RegistrationModel>("central/Registration/RegistrationChangePasswordRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);
 
         public Task<SwaggerResponse<RegistrationModel>> AgreeToAgreementAsync(string id, string eTag, RegistrationAgreeToAgreementForControllerRequest request, CancellationToken cancellationToken = default) =>
-            PostAsync<RegistrationModel>("central/Registration/RegistrationAgreeToAgreementForControllerRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);
+            PostAsync<RegistrationModel>("central/Registration/RegistrationAgreeToAgreementRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);
 
         public Task<SwaggerResponse<RegistrationModel>> ChangeReferralAsync(string id, string eTag, RegistrationChangeReferralRequest request, CancellationToken cancellationToken = default) =>
             PostAsync<RegistrationModel>("central/Registration/RegistrationChangeReferralRequest", Command(new { Id = id, ETag = eTag }, request), cancellationToken);

@@ -5,5 +5,6 @@ namespace Bratalor.Central.Cloud.Domain.ChargifyProProduct.Queries
     /// </summary>
     public class ChargifyProProductGetAllProProducts
     {
+        public bool OnlyUnmapped { get; set; }
     }
 }

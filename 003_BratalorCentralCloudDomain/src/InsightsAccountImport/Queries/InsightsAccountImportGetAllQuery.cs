@@ -12,10 +12,13 @@ namespace Bratalor.Central.Cloud.Domain.InsightsAccountImport.Queries
     public class InsightsAccountImportGetAllQuery
     {
         public PageParametersModel PageParameters { get; set; }
+        public string CustomerId { get; set; }
+        public string SubscriptionId { get; set; }
         public DateTime? CreatedOnOrAfter { get; set; }
         public DateTime? CreatedBefore { get; set; }
         public DateTime? ModifiedOnOrAfter { get; set; }
         public DateTime? ModifiedBefore { get; set; }
         public ProcessStatusEnum? Status { get; set; }
+        public string SearchText { get; set; }
     }
 }

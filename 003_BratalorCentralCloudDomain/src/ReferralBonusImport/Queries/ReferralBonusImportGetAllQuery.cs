@@ -1,5 +1,6 @@
 using System;
 using Bratalor.Central.Cloud.Domain.Common.Models;
+using Bratalor.Central.Cloud.Domain.ReferralBonus.Models;
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Models;
 
@@ -13,6 +14,9 @@ namespace Bratalor.Central.Cloud.Domain.ReferralBonusImport.Queries
     {
         public PageParametersModel PageParameters { get; set; }
         public string CustomerId { get; set; }
+        public string ReferralCustomerId { get; set; }
+        public string ReferralRegistrationId { get; set; }
+        public ReferralBonusTypeEnum? Type { get; set; }
         public DateTime? CreatedOnOrAfter { get; set; }
         public DateTime? CreatedBefore { get; set; }
         public DateTime? ModifiedOnOrAfter { get; set; }
