@@ -26,10 +26,10 @@ namespace Bratalor.Central.WebClient.Infrastructure.Customer
         }
 
         public Task<SwaggerResponse<CachedCustomerWithMetadataModel>> GetByIdWithMetadataFromCacheAsync(string? id, CancellationToken cancellationToken = default) =>
-            PostAsync<CachedCustomerWithMetadataModel>("central/CachedCustomerWithMetadata/CachedCustomerWithMetadataGetByIdQuery", new { Id = id }, cancellationToken);
+            PostAsync<CachedCustomerWithMetadataModel>("central/Customer/CachedCustomerWithMetadataGetByIdQuery", new { Id = id }, cancellationToken);
 
         public Task<SwaggerResponse<ICollection<CachedCustomerWithMetadataModel>>> GetAllWithMetadataFromCacheAsync(bool? paged, DateTime? cacheModifiedOnOrAfter, string ids, string? compassAccountId, string compassAccountIds, string? proClinicId, string proClinicIds, string? linkAccountId, string linkAccountIds, string? insightsAccountId, string insightsAccountIds, string argument12, int? maxItemCount, string continuationToken, CancellationToken cancellationToken = default) =>
-            PostAsync<ICollection<CachedCustomerWithMetadataModel>>("central/CachedCustomerWithMetadata/CachedCustomerWithMetadataGetAllQuery", new { Paged = paged, CacheModifiedOnOrAfter = cacheModifiedOnOrAfter, Ids = ids, CompassAccountId = compassAccountId, CompassAccountIds = compassAccountIds, ProClinicId = proClinicId, ProClinicIds = proClinicIds, LinkAccountId = linkAccountId, LinkAccountIds = linkAccountIds, InsightsAccountId = insightsAccountId, InsightsAccountIds = insightsAccountIds, PageParameters = new { MaxItemCount = maxItemCount, ContinuationToken = continuationToken } }, cancellationToken);
+            PostAsync<ICollection<CachedCustomerWithMetadataModel>>("central/Customer/CachedCustomerWithMetadataGetAllQuery", new { Paged = paged, CacheModifiedOnOrAfter = cacheModifiedOnOrAfter, Ids = ids, CompassAccountId = compassAccountId, CompassAccountIds = compassAccountIds, ProClinicId = proClinicId, ProClinicIds = proClinicIds, LinkAccountId = linkAccountId, LinkAccountIds = linkAccountIds, InsightsAccountId = insightsAccountId, InsightsAccountIds = insightsAccountIds, PageParameters = new { MaxItemCount = maxItemCount, ContinuationToken = continuationToken } }, cancellationToken);
 
         public Task<SwaggerResponse<CustomerModel>> GetByIdAsync(string? id, CancellationToken cancellationToken = default) =>
             PostAsync<CustomerModel>("central/Customer/CustomerGetByIdQuery", new { Id = id }, cancellationToken);

@@ -28,7 +28,7 @@ namespace Bratalor.Central.WebClient.Infrastructure.SalesforcePartnerSyncOrchest
             PostAsync<ICollection<SalesforcePartnerSyncOrchestrationModel>>("central/SalesforcePartnerSyncOrchestration/OrchestrationSequentialGetAllQuery", new { CreatedAfter = createdAfter, CreatedBefore = createdBefore, Statuses = Split(statuses), PageParameters = new { MaxItemCount = maxItemCount, ContinuationToken = continuationToken } }, cancellationToken);
 
         public Task<SwaggerResponse<SalesforcePartnerSyncOrchestrationModel>> CreateAsync(CancellationToken cancellationToken = default) =>
-            PostAsync<SalesforcePartnerSyncOrchestrationModel>("central/SalesforcePartnerSyncOrchestration/OrchestrationCreateWithoutInputRequest", Command(null, null), cancellationToken);
+            PostAsync<SalesforcePartnerSyncOrchestrationModel>("central/SalesforcePartnerSyncOrchestration/OrchestrationCreateRequest", Command(null, null), cancellationToken);
 
         public Task<SwaggerResponse<SalesforcePartnerSyncOrchestrationModel>> TerminateAsync(string id, CancellationToken cancellationToken = default) =>
             PostAsync<SalesforcePartnerSyncOrchestrationModel>("central/SalesforcePartnerSyncOrchestration/OrchestrationTerminateRequest", Command(new { Id = id }, null), cancellationToken);

@@ -22,9 +22,9 @@ namespace Bratalor.Central.WebClient.Infrastructure.Subdivision
         }
 
         public Task<SwaggerResponse<SubdivisionModel>> GetByIdAsync(string countryId, string id, CancellationToken cancellationToken = default) =>
-            PostAsync<SubdivisionModel>("central/Subdivision/SubdivisionGetByIdQuery", new { CountryId = countryId, Id = id }, cancellationToken);
+            PostAsync<SubdivisionModel>("central/Registration/SubdivisionGetByIdQuery", new { CountryId = countryId, Id = id }, cancellationToken);
 
         public Task<SwaggerResponse<IEnumerable<SubdivisionModel>>> GetAllAsync(string countryId, string name, CancellationToken cancellationToken = default) =>
-            PostAsync<IEnumerable<SubdivisionModel>>("central/Subdivision/SubdivisionGetAllQuery", new { CountryId = countryId, Name = name }, cancellationToken);
+            PostAsync<IEnumerable<SubdivisionModel>>("central/Registration/SubdivisionGetAllQuery", new { CountryId = countryId, Name = name }, cancellationToken);
     }
 }
