@@ -10,7 +10,7 @@ var address = args.Length > 0 ? args[0] : "http://127.0.0.1:5080/";
 using var http = new HttpClient { BaseAddress = new Uri(address) };
 var agreements = new AgreementWebClient(http, new[] { "Bratalor.Central.Cloud.Domain" });
 
-var id = "terms-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+var id = "terms" + Guid.NewGuid().ToString("N").Substring(0, 8);
 var request = new AgreementAddRequest { Name = "Terms of use", DocumentVersion = "1.0", Body = "The terms." };
 var created = await agreements.HandleAsync(new AgreementCommand<AgreementAddRequest>(new AgreementIdentifier(id), request, null), default);
 Console.WriteLine($"created:   {created.Id} \"{created.Name}\" version {created.DocumentVersion}, ETag {created.ETag}");
@@ -20,7 +20,7 @@ Console.WriteLine($"read back: {read.Id} \"{read.Name}\" version {read.DocumentV
 
 try
 {
-    await agreements.HandleAsync(new AgreementGetByIdQuery { Id = "no-such-agreement" }, default);
+    await agreements.HandleAsync(new AgreementGetByIdQuery { Id = "nosuchagreement" }, default);
     Console.WriteLine("not found: no error came back");
 }
 catch (ObjectNotFoundException exception)

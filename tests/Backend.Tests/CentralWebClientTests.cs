@@ -1,14 +1,29 @@
+using Bratalor.Address.Domain.Subdivision.Queries;
+using Bratalor.Central.Cloud.Domain.Agreement.Commands;
+using Bratalor.Central.Cloud.Domain.Agreement.Commands.Requests;
+using Bratalor.Central.Cloud.Domain.Agreement.Queries;
 using Bratalor.Central.Cloud.Domain.Currency.Queries;
+using Bratalor.Central.Cloud.Domain.CustomerMetric.Commands;
+using Bratalor.Central.Cloud.Domain.CustomerMetric.Commands.Requests;
+using Bratalor.Central.Cloud.Domain.CustomerMetric.Models;
+using Bratalor.Central.Cloud.Domain.CustomerMetric.Queries;
+using Bratalor.Central.Cloud.Domain.EmailTemplate.Commands;
+using Bratalor.Central.Cloud.Domain.EmailTemplate.Commands.Requests;
+using Bratalor.Central.WebClient.Infrastructure.Agreement;
 using Bratalor.Central.WebClient.Infrastructure.Currency;
+using Bratalor.Central.WebClient.Infrastructure.CustomerMetric;
+using Bratalor.Central.WebClient.Infrastructure.EmailTemplate;
 using Bratalor.Central.WebClient.Infrastructure.SessionCounterAccountMonthlyScanCount;
 using Bratalor.Central.WebClient.Infrastructure.SessionCounterMonthlyScanCount;
 using Bratalor.Central.WebClient.Infrastructure.SessionCounterScanCountRun;
+using Bratalor.Central.WebClient.Infrastructure.Subdivision;
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Queries;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Queries;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Commands;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Commands.Requests;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Queries;
 using ZettaVision.CloudCore.Domain.Exceptions;
+using ZettaVision.CloudCore.Domain.Models;
 using ZettaVision.CloudCore.Domain.Run.Commands.Requests;
 using ZettaVision.CloudCore.Domain.Run.Models;
 
@@ -27,6 +42,61 @@ public class CentralWebClientTests
     public CentralWebClientTests(HostFixture host)
     {
         http = host.Client;
+    }
+
+    private static AgreementCommand<T> Agreement<T>(string id, T request, string eTag = null) where T : IAgreementRequest =>
+        new(new AgreementIdentifier(id, eTag), request, null);
+
+    private static AgreementAddRequest Terms(string name = "Terms") => new() { Name = name, DocumentVersion = "1", Body = "b" };
+
+    [Fact]
+    public async Task CreatesChangesAndReadsBackAnAgreement()
+    {
+        var agreements = new AgreementWebClient(http, Assemblies);
+        var created = await agreements.HandleAsync(Agreement("wc1", Terms()), default);
+        await agreements.HandleAsync(Agreement("wc1", new AgreementChangeRequest { Name = "Terms 2", DocumentVersion = "2", Body = "c" }, created.ETag), default);
+
+        var read = await agreements.HandleAsync(new AgreementGetByIdQuery { Id = "wc1" }, default);
+
+        Assert.Equal(("Terms 2", "2"), (read.Name, read.DocumentVersion));
+    }
+
+    [Fact]
+    public async Task ListsPageByPageWithTheContinuationToken()
+    {
+        var agreements = new AgreementWebClient(http, Assemblies);
+        await agreements.HandleAsync(Agreement("wcp1", Terms()), default);
+        await agreements.HandleAsync(Agreement("wcp2", Terms()), default);
+
+        var first = await agreements.HandleAsync(new AgreementGetAllQuery { Ids = new[] { "wcp1", "wcp2" }, PageParameters = new PageParametersModel { MaxItemCount = 1 } }, default);
+        var second = await agreements.HandleAsync(new AgreementGetAllQuery { Ids = new[] { "wcp1", "wcp2" }, PageParameters = new PageParametersModel { MaxItemCount = 1, ContinuationToken = first.ContinuationToken } }, default);
+
+        Assert.NotNull(first.ContinuationToken);
+        Assert.Equal(new[] { "wcp1", "wcp2" }, first.Items.Concat(second.Items).Select(a => a.Id).OrderBy(i => i));
+    }
+
+    [Fact]
+    public async Task FillsAnEmailTemplateAndKeepsCustomerMetrics()
+    {
+        var templates = new EmailTemplateWebClient(http, Assemblies);
+        await templates.HandleAsync(new EmailTemplateCommand<EmailTemplateAddRequest>(new EmailTemplateIdentifier("wcwelcome"), new EmailTemplateAddRequest { Subject = "Hi {{Name}}", Body = "Dear {{Name}}" }), default);
+        var filled = await templates.HandleAsync(new EmailTemplateCommand<EmailTemplateCreatePopulatedEmailTemplateRequest>(new EmailTemplateIdentifier("wcwelcome"), new EmailTemplateCreatePopulatedEmailTemplateRequest { PlaceholderDictionary = new() { ["Name"] = "Ann" } }), default);
+        Assert.Equal(("Hi Ann", "<html><body>Dear Ann</body></html>"), (filled.Subject, filled.Body));
+
+        var metrics = new CustomerMetricWebClient(http, Assemblies);
+        var lucid = new CustomerMetricSoftwareProductMetricsModel { ScanCount = 4, FirstScanDate = new DateTime(2024, 1, 5), LastScanDate = new DateTime(2024, 2, 1) };
+        var added = await metrics.HandleAsync(new CustomerMetricCommand<CustomerMetricAddRequest>(new CustomerMetricIdentifier("wcmetric"), new CustomerMetricAddRequest(), null));
+        await metrics.HandleAsync(new CustomerMetricCommand<CustomerMetricChangeLucidMetricsRequest>(new CustomerMetricIdentifier("wcmetric", added.ETag), new CustomerMetricChangeLucidMetricsRequest { LucidMetrics = lucid }, null));
+        Assert.Equal(4, (await metrics.HandleAsync(new CustomerMetricGetByIdQuery { Id = "wcmetric" })).LucidMetrics.ScanCount);
+    }
+
+    [Fact]
+    public async Task ReadsTheSubdivisionsOfACountry()
+    {
+        var subdivisions = new SubdivisionWebClient(http, Assemblies);
+
+        Assert.Contains(await subdivisions.HandleAsync(new SubdivisionGetAllQuery { CountryId = "CA" }), s => s.Id == "BC");
+        Assert.Equal("British Columbia", (await subdivisions.HandleAsync(new SubdivisionGetByIdQuery { CountryId = "CA", Id = "BC" })).Name);
     }
 
     [Fact]
@@ -69,11 +139,14 @@ public class CentralWebClientTests
     [Fact]
     public async Task ErrorsComeBackAsTheDomainExceptions()
     {
-        var runs = new SessionCounterScanCountRunWebClient(http, Assemblies);
-        var monthly = new SessionCounterMonthlyScanCountWebClient(http, Assemblies);
+        var agreements = new AgreementWebClient(http, Assemblies);
+        await agreements.HandleAsync(Agreement("wce", Terms()), default);
 
-        await Assert.ThrowsAsync<ObjectNotFoundException>(() => runs.HandleAsync(new ScanCountRunGetByIdQuery { Id = "999" }));
-        await Assert.ThrowsAsync<ObjectNotFoundException>(() => runs.HandleAsync(new ScanCountRunCommand<RunCancelRequest>(new ScanCountRunIdentifier("999"), new RunCancelRequest(), null)));
-        await Assert.ThrowsAnyAsync<ArgumentException>(() => monthly.HandleAsync(new MonthlyScanCountGetByIdQuery { Id = "193" }));
+        await Assert.ThrowsAsync<ObjectNotFoundException>(() => agreements.HandleAsync(new AgreementGetByIdQuery { Id = "wcmissing" }, default));
+        await Assert.ThrowsAsync<ObjectAlreadyExistsException>(() => agreements.HandleAsync(Agreement("wce", Terms()), default));
+        await Assert.ThrowsAsync<OptimisticConcurrencyException>(() => agreements.HandleAsync(Agreement("wce", new AgreementChangeRequest { Name = "n", DocumentVersion = "1", Body = "b" }, "\"stale\""), default));
+        await Assert.ThrowsAnyAsync<ArgumentException>(() => agreements.HandleAsync(Agreement("wcbad", Terms(name: "")), default));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => agreements.HandleAsync(Agreement("wc-bad", Terms()), default));
+        await Assert.ThrowsAsync<ObjectNotFoundException>(() => new SessionCounterScanCountRunWebClient(http, Assemblies).HandleAsync(new ScanCountRunGetByIdQuery { Id = "999" }));
     }
 }
