@@ -49,7 +49,7 @@ public class EmailTemplateReader : IEmailTemplateReader
     /// <summary>The template as it stood at that version (its AggregateInfo that of the version).</summary>
     public Task<EmailTemplateModel?> HandleAsync(EmailTemplateGetByIdAndVersionQuery query, CancellationToken cancellationToken = default)
     {
-        var model = CentralPage.GetOrNull<EmailTemplateModel>(store, query);
+        var model = store.Get($"EmailTemplates/{query.Id}/Versions/{query.Version}")?.ToModel<EmailTemplateModel>();
         if (model != null) model.Id = query.Id;
         return Task.FromResult(model);
     }
