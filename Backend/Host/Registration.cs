@@ -68,7 +68,7 @@ public static class Registration
         foreach (var (service, implementation) in implementations)
         {
             if (registered.Add(service))
-                services.AddSingleton(service, sp => sp.GetRequiredService(implementation));
+                services.AddSingleton(service, sp => LazyProxy.Create(service, () => sp.GetRequiredService(implementation)));
             pending.Enqueue(implementation);
         }
 
@@ -92,6 +92,38 @@ public static class Registration
                 continue;
             services.AddSingleton(type);
             Walk(type);
+        }
+    }
+}
+
+/// <summary>
+/// Hands out an interface whose implementation is built on its first call, so that handlers that take each other
+/// (UserCommandHandler and CustomerCommandHandler, ...) can both be built, as the framework's container allowed.
+/// </summary>
+public class LazyProxy : DispatchProxy
+{
+    private Lazy<object> target;
+
+    public static object Create(Type service, Func<object> factory)
+    {
+        if (!service.IsPublic && !service.IsNestedPublic)
+            return factory();
+        var proxy = (LazyProxy)typeof(DispatchProxy).GetMethod(nameof(DispatchProxy.Create), 2, Type.EmptyTypes)
+            .MakeGenericMethod(service, typeof(LazyProxy)).Invoke(null, null);
+        proxy.target = new Lazy<object>(factory);
+        return proxy;
+    }
+
+    protected override object Invoke(MethodInfo targetMethod, object[] args)
+    {
+        try
+        {
+            return targetMethod.Invoke(target.Value, args);
+        }
+        catch (TargetInvocationException e) when (e.InnerException != null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            throw;
         }
     }
 }
