@@ -20,4 +20,17 @@ public class LucidLanguageTests
         var options = await host.LucidAsync("DistributorProductDescriptionSectionOption/DistributorProductDescriptionSectionOptionGetAllQuery", new { Ids = new[] { "2" } });
         Assert.Equal("2", (string)Assert.Single(options)["Id"]);
     }
+
+    [Fact]
+    public async Task ListsTheTourAndTheSystemCategoriesInTheAskedLanguage()
+    {
+        Assert.NotEmpty((await host.LucidAsync("Tour/TourGetQuery", new { }))["Images"]);
+        await host.PostAsync("/lucid/EnglishText/EnglishTextAddRequest", new { identifier = new { Id = "systemcategoryoptions.2.name" }, request = new { Text = "Mind", Type = "SystemCategoryOptionName" } }); // unless the text sync added it
+        await host.CommandAsync("TextTranslation/TextTranslationAddRequest", new { Language = "de", Id = "systemcategoryoptions.2.name" }, new { Text = "Geest", Translate = true });
+
+        Assert.Equal("Geest", (string)(await host.LucidAsync("SystemCategoryOption/SystemCategoryOptionGetByIdQuery", new { Id = "2", Language = "de" }))["Name"]);
+        var all = await host.LucidAsync("SystemCategoryOption/SystemCategoryOptionGetAllQuery", new { Ids = new[] { "1", "2" } });
+        Assert.Equal(new[] { "Body", "Mind" }, all.Select(o => (string)o["Name"]));
+        await host.LucidAsync("SystemCategoryOption/SystemCategoryOptionGetByIdQuery", new { Id = "9" }, 404);
+    }
 }

@@ -51,4 +51,40 @@ public class LucidTranslationOrchestrationTests
         Assert.Equal("Bonjour", (string)translation["Text"]);
         Assert.False((bool)translation["NeedsReview"]);
     }
+
+    /// <summary>The uploaded resx is the whole set of app texts: its entries are added or changed, other app texts removed.</summary>
+    [Fact]
+    public async Task AnAppTranslationImportMakesTheAppTextsThoseOfTheFile()
+    {
+        await host.CommandAsync("EnglishText/EnglishTextAddRequest", new { Id = "appresources.ImportStale" }, new { Text = "Old", Type = "App" });
+        await host.CommandAsync("EnglishText/EnglishTextAddRequest", new { Id = "appresources.ImportKept" }, new { Text = "Kept", Type = "App" });
+        var resx = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><data name=\"ImportKept\" xml:space=\"preserve\"><value>Kept anew</value></data>"
+            + "<data name=\"ImportNew\" xml:space=\"preserve\"><value>New</value></data></root>";
+        var file = new { Stream = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(resx)), FileName = "AppResources.resx" };
+
+        var record = await host.RunAsync("AppTranslationImportOrchestration", "OrchestrationCreateRequest", new { Input = new { File = file } });
+        Assert.Equal("Completed", (string)record["Status"]);
+        Assert.Equal((1, 1), ((int)record["Progress"]["Added"], (int)record["Progress"]["Updated"]));
+        Assert.True((int)record["Progress"]["Removed"] >= 1);
+        Assert.Equal("Kept anew", (string)(await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = "appresources.ImportKept" }))["Text"]);
+        Assert.Equal("New", (string)(await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = "appresources.ImportNew" }))["Text"]);
+        await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = "appresources.ImportStale" }, 404);
+    }
+
+    [Fact]
+    public async Task ATextTranslationExportWritesTheTextsOfTheAskedTypesWithTheirTranslations()
+    {
+        await host.CommandAsync("EnglishText/EnglishTextAddRequest", new { Id = "services.9001.name" }, new { Text = "Sauna X", Type = "ServiceName" });
+        await host.CommandAsync("TextTranslation/TextTranslationAddRequest", new { Language = "fr", Id = "services.9001.name" }, new { Text = "Sauna française", Translate = true });
+
+        var record = await host.RunAsync("TextTranslationExportOrchestration", "OrchestrationCreateRequest", new { Input = new { Language = "fr", Types = new[] { "ServiceName" } } });
+        Assert.Equal("Completed", (string)record["Status"]);
+        Assert.True((int)record["Progress"]["Total"] >= 1);
+
+        var (_, _, response) = await host.PostAsync("/lucid/TextTranslationExportOrchestration/TextTranslationExportOrchestrationGetLocalizationFileQuery", new { Id = (string)record["Id"] });
+        var xliff = System.Xml.Linq.XDocument.Parse(await response.Content.ReadAsStringAsync());
+        var unit = xliff.Descendants().Single(e => e.Name.LocalName == "trans-unit" && (string)e.Attribute("id") == "services.9001.name");
+        Assert.Equal(new[] { "Sauna X", "Sauna française" }, unit.Elements().Select(e => e.Value));
+        Assert.Equal("fr", (string)xliff.Descendants().First(e => e.Name.LocalName == "file").Attribute("target-language"));
+    }
 }
