@@ -32,11 +32,18 @@ public class LucidMonitorOrchestrationTests
     }
 
     [Fact]
-    public async Task AnAccountMetricRunCompletes()
+    public async Task AnAccountMetricRunRefreshesTheDirtyMetrics()
     {
-        var record = await RunAsync("AccountMetricOrchestration", "AccountMetricOrchestrations", "OrchestrationCreateRequest", new { Input = new { IncludeClean = true } });
+        var (accountId, _, _) = await host.AccountAsync("amr1");
+        await host.ClientAsync(accountId, "amr1@client.example.com");
+        await host.CommandAsync("AccountMetric/AccountMetricUpdateRequest", new { Id = accountId }, new { });
+        await host.ClientAsync(accountId, "amr1-second@client.example.com");
+
+        var record = await RunAsync("AccountMetricOrchestration", "AccountMetricOrchestrations", "OrchestrationCreateRequest", new { Input = new { IncludeClean = false } });
         Assert.Equal("Completed", (string)record["Status"]);
         Assert.False((bool)record["Progress"]["HasMore"]);
+        var metric = await host.LucidAsync("AccountMetric/AccountMetricGetByIdQuery", new { Id = accountId });
+        Assert.Equal((false, 2), ((bool)metric["Dirty"], (int)metric["TotalMetrics"]["ClientCreateCount"]));
     }
 
     [Fact]
