@@ -12,8 +12,6 @@ using Bratalor.Central.Cloud.Domain.Customer.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Customer.Infrastructure;
 using Bratalor.Central.Cloud.Domain.Customer.Models;
 using Bratalor.Central.Cloud.Domain.Customer.Queries;
-using Bratalor.Central.Cloud.Domain.User.Commands;
-using Bratalor.Central.Cloud.Domain.User.Commands.Request;
 using Bratalor.Central.Cloud.Domain.User.Queries;
 using Bratalor.Chargify.Domain.Customer;
 using Bratalor.Chargify.Domain.Metadata;
@@ -24,8 +22,6 @@ using Bratalor.Salesforce.Domain.Partner.Commands;
 using Bratalor.Salesforce.Domain.Partner.Commands.Requests;
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Exceptions;
-using ZettaVision.CloudCore.Domain.User.Commands;
-using ZettaVision.CloudCore.Domain.User.Commands.Requests;
 using ZettaVision.CloudCore.Domain.User.Queries;
 using LucidClientCommands = Bratalor.Lucid.Cloud.Domain.Client.Commands;
 using LucidRequests = Bratalor.Lucid.Cloud.Domain.Client.Commands.Requests;
@@ -50,7 +46,6 @@ public class CustomerCommandHandler : ICustomerCommandHandler
     private readonly StreetAddressValidator streetAddressValidator;
     private readonly CustomerMedicalCredentialsValidator medicalCredentialsValidator;
     private readonly IUserQueryHandler userQueryHandler;
-    private readonly IUserCommandHandler userCommandHandler;
     private readonly IPartnerWebClient salesforcePartnerWebClient;
     private readonly ICustomerClientExcelReader customerClientExcelReader;
     private readonly Bratalor.Lucid.WebClient.Domain.Client.IClientWebClient lucidClientWebClient;
@@ -58,7 +53,7 @@ public class CustomerCommandHandler : ICustomerCommandHandler
     public CustomerCommandHandler(ICustomerWebClient customerWebClient, IMetadataWebClient metadataWebClient, CustomerMapper customerMapper,
         ICustomerQueryHandler customerQueryHandler, ICachedCustomerWithMetadataCommandHandler cachedCustomerWithMetadataCommandHandler,
         IPhoneValidator phoneValidator, StreetAddressValidator streetAddressValidator, CustomerMedicalCredentialsValidator medicalCredentialsValidator,
-        IUserQueryHandler userQueryHandler, IUserCommandHandler userCommandHandler, IPartnerWebClient salesforcePartnerWebClient,
+        IUserQueryHandler userQueryHandler, IPartnerWebClient salesforcePartnerWebClient,
         ICustomerClientExcelReader customerClientExcelReader, Bratalor.Lucid.WebClient.Domain.Client.IClientWebClient lucidClientWebClient)
     {
         this.customerWebClient = customerWebClient;
@@ -70,7 +65,6 @@ public class CustomerCommandHandler : ICustomerCommandHandler
         this.streetAddressValidator = streetAddressValidator;
         this.medicalCredentialsValidator = medicalCredentialsValidator;
         this.userQueryHandler = userQueryHandler;
-        this.userCommandHandler = userCommandHandler;
         this.salesforcePartnerWebClient = salesforcePartnerWebClient;
         this.customerClientExcelReader = customerClientExcelReader;
         this.lucidClientWebClient = lucidClientWebClient;
@@ -189,7 +183,7 @@ public class CustomerCommandHandler : ICustomerCommandHandler
         return await this.ChangeAsync(current.Id, request, cancellationToken).ConfigureAwait(false);
     }
 
-    /// <summary>A customer without a user gets the user with its e-mail, or a new one.</summary>
+    /// <summary>A customer without a user is linked to the user with its e-mail, when there is one.</summary>
     public async Task<CustomerModel> HandleAsync(CustomerCommand<CustomerAddUserIdIfNeededRequest> command, CancellationToken cancellationToken = default)
     {
         var current = await this.GetChargifyCustomerAsync(command.Identifier.Id, cancellationToken).ConfigureAwait(false);
@@ -206,11 +200,7 @@ public class CustomerCommandHandler : ICustomerCommandHandler
         }
         catch (ObjectNotFoundException)
         {
-            user = await this.userCommandHandler.HandleAsync(new UserCommand<UserCreateExtendedRequest>(new UserIdentifier(), new UserCreateExtendedRequest
-            {
-                Request = new UserCreateRequest { Email = current.Email },
-                ContactInfo = new UserChangeContactInfoRequest { GivenName = current.FirstName, FamilyName = current.LastName, Phone = current.Phone },
-            }), cancellationToken).ConfigureAwait(false);
+            return await this.customerMapper.MapAsync(current).ConfigureAwait(false);
         }
 
         return await this.HandleAsync(new CustomerCommand<CustomerChangeUserIdRequest>(command.Identifier, new CustomerChangeUserIdRequest { UserId = user.Id }, command.CreatedByUserId), cancellationToken).ConfigureAwait(false);
