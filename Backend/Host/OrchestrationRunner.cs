@@ -56,14 +56,14 @@ public class OrchestrationRunner : BackgroundService
                 // gives is sent every id of that collection, a hundred at a time, as the orchestrator paged them
                 // (unless it pages its ids itself through a ContinuationToken).
                 var batches = IdBatches(step.Method, store, record, last) ?? new List<List<string>> { null };
-                foreach (var batch in batches)
+                foreach (var (batch, entity) in batches.SelectMany(b => Entities(step.Method, store.Get(record.Path)).Select(e => (b, e))))
                 {
                     var ids = batch;
                     for (var pass = 0; pass < 1000; pass++)
                     {
                         if (store.Get(record.Path)?.Content.Value<string>("Status") != OrchestrationRecords.Running)
                             return;
-                        last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last, ids), cancellationToken);
+                        last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last, ids, entity), cancellationToken);
                         store.SaveOrchestrationProgress(record.Path, last);
                         ids = Unfinished(last);
                         if (!HasMore(last) && ids == null)
@@ -128,16 +128,22 @@ public class OrchestrationRunner : BackgroundService
     /// The step's command for this record: its identifier, and a request filled from the record's input and from
     /// what the last step returned (continuation tokens, unfinished ids, ...).
     /// </summary>
-    private static object StepCommand(MethodInfo method, StoredDocument record, object last, List<string> ids)
+    private static object StepCommand(MethodInfo method, StoredDocument record, object last, List<string> ids, string entity = null)
     {
         var commandType = method.GetParameters()[0].ParameterType;
         var requestType = commandType.GetGenericArguments().Last();
         var request = Activator.CreateInstance(requestType);
-        var input = record.Content["Input"] as JObject;
+        var input = entity == null ? record.Content["Input"] as JObject : record.Content["Input"]?[entity] as JObject;
         foreach (var property in requestType.GetProperties().Where(p => p.CanWrite))
         {
-            var source = last?.GetType().GetProperty(property.Name);
-            if (property.Name == "Input" && input != null)
+            // A window moves on: what the last step checked all of is where the next one starts.
+            var source = last?.GetType().GetProperty(property.Name)
+                ?? (property.Name == "CheckOnOrAfter" ? last?.GetType().GetProperty("CheckedAllOnOrBefore") : null);
+            if (property.Name == "Entity" && entity != null)
+                property.SetValue(request, entity);
+            else if (source != null && source.Name != property.Name && source.GetValue(last) is { } moved && property.PropertyType.IsInstanceOfType(moved))
+                property.SetValue(request, moved);
+            else if (property.Name == "Input" && input != null)
                 property.SetValue(request, input.ToObject(property.PropertyType, StoreJson.Serializer));
             else if (ids != null && property.Name.EndsWith("Ids") && property.PropertyType == typeof(IEnumerable<string>))
                 property.SetValue(request, ids);
@@ -154,6 +160,19 @@ public class OrchestrationRunner : BackgroundService
             : p.ParameterType.IsClass ? Identifier(p.ParameterType, record.Id)
             : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
         return constructor.Invoke(arguments);
+    }
+
+    /// <summary>
+    /// A step whose request names an Entity runs once per entity of the input (each object in it, e.g. the cache
+    /// orchestration's CustomerWithMetadata), with that entity's window; any other step runs once.
+    /// </summary>
+    private static IEnumerable<string> Entities(MethodInfo method, StoredDocument record)
+    {
+        var requestType = method.GetParameters()[0].ParameterType.GetGenericArguments().Last();
+        var entities = requestType.GetProperty("Entity")?.PropertyType == typeof(string) && record.Content["Input"] is JObject input
+            ? input.Properties().Where(p => p.Value is JObject).Select(p => p.Name).ToList()
+            : new List<string>();
+        return entities.Count > 0 ? entities : new string[] { null };
     }
 
     private static object Identifier(Type type, string id)
