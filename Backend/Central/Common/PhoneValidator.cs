@@ -9,7 +9,20 @@ public class PhoneValidator : IPhoneValidator
 {
     private static readonly PhoneNumberUtil Util = PhoneNumberUtil.GetInstance();
 
-    public string Normalize(string e164PhoneNumber) => Util.Format(Parse(e164PhoneNumber), PhoneNumberFormat.E164);
+    /// <summary>A blank or unreadable number is left as it is.</summary>
+    public string Normalize(string e164PhoneNumber)
+    {
+        if (string.IsNullOrWhiteSpace(e164PhoneNumber))
+            return e164PhoneNumber;
+        try
+        {
+            return Util.Format(Util.Parse(e164PhoneNumber, null), PhoneNumberFormat.E164);
+        }
+        catch (NumberParseException)
+        {
+            return e164PhoneNumber;
+        }
+    }
 
     public string NormalizeAndValidateE164(string e164PhoneNumber)
     {

@@ -23,7 +23,8 @@ public static class Versions
 
     public static TModel Get<TModel>(DocumentStore store, object query)
     {
-        var path = IdentifierPath.Of(query);
+        var pairs = IdentifierPath.Of(query).Split('/').Chunk(2).ToList();
+        var path = string.Join("/", pairs.Where(p => p[0] != "Versions").Concat(pairs.Where(p => p[0] == "Versions")).SelectMany(p => p));
         var document = store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.");
         var content = (JObject)document.Content.DeepClone();
         content["Id"] = path.Split('/')[^3];
