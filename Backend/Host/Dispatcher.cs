@@ -39,7 +39,10 @@ public class Dispatcher
             foreach (var method in methods)
             {
                 var parameter = method.GetParameters().FirstOrDefault();
-                if (method.Name != "HandleAsync" || parameter == null)
+                // Besides HandleAsync, a handler's other ...Async method that takes a request class of its
+                // service (Insights' IBratalorLegacyCommandHandler.SendEmailAsync) answers under that class's name.
+                if (parameter == null || method.Name != "HandleAsync"
+                    && !(method.Name.EndsWith("Async") && parameter.ParameterType.Namespace?.StartsWith(root.Value + ".") == true))
                     continue;
                 var key = $"{root.Key}/{area}/{NameOf(parameter.ParameterType)}";
                 if (!routes.TryGetValue(key, out var list))
