@@ -115,11 +115,11 @@ public class OrchestrationRunner : BackgroundService
         if (setup == null || record.Content["Input"] is not JObject input)
             return;
         static string Noun(string name) => name.Replace("Async", string.Empty) is var n && n.StartsWith("Setup") ? n[5..] : n.StartsWith("Add") ? n[3..] : n;
-        foreach (var flag in input.Properties().Where(p => p.Value.Type == JTokenType.Boolean && (bool)p.Value))
+        // In the order ISetup declares its steps (programs before the software products that name them, ...).
+        var flags = input.Properties().Where(p => p.Value.Type == JTokenType.Boolean && (bool)p.Value).Select(p => p.Name).ToList();
+        foreach (var method in setupType.GetMethods().OrderBy(m => m.MetadataToken))
         {
-            var method = setupType.GetMethods().FirstOrDefault(m => m.Name == flag.Name + "Async")
-                ?? setupType.GetMethods().FirstOrDefault(m => Noun(m.Name) == Noun(flag.Name));
-            if (method != null)
+            if (flags.Any(f => method.Name == f + "Async" || Noun(method.Name) == Noun(f)))
                 await (Task)method.Invoke(setup, new object[] { cancellationToken });
         }
     }
