@@ -50,7 +50,28 @@ public class AccountReader : IAccountReader
         Task.FromResult(QueryFilter.GetById<AccountModel>(store, query));
 
     public Task<PagedResult<AccountModel>> HandleAsync(AccountGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<AccountModel>(store, query));
+        Task.FromResult(InsightsReading.Find<AccountModel>(store, query, all => Sorted(all.Where(a => Matches(a, query)), query.Sort)));
+
+    /// <summary>The filters on the license and the pro referral, which the models carry one level down.</summary>
+    private static bool Matches(AccountModel a, AccountGetAllQuery q) =>
+        (q.StripeCustomerId == null || a.License?.StripeCustomerId == q.StripeCustomerId)
+        && (q.SubscriptionId == null || a.License?.SubscriptionId == q.SubscriptionId)
+        && (q.HasSubscriptionId == null || !string.IsNullOrEmpty(a.License?.SubscriptionId) == q.HasSubscriptionId)
+        && (q.LicenseStatus == null || a.License?.Status == q.LicenseStatus)
+        && (q.LicenseStatuses == null || (a.License != null && q.LicenseStatuses.Contains(a.License.Status)))
+        && (q.HasPaidAddon == null || (a.License?.Addons?.Any(x => x.Id != "free") == true) == q.HasPaidAddon)
+        && (q.IsProfessional == null || (a.License?.IsProfessional == true) == q.IsProfessional)
+        && (q.HasProReferredBy == null || (a.ProReferredBy != null) == q.HasProReferredBy)
+        && (q.ProReferredByDateOnOrAfter == null || a.ProReferredBy?.Date >= q.ProReferredByDateOnOrAfter)
+        && (q.ProReferredByDateBefore == null || a.ProReferredBy?.Date < q.ProReferredByDateBefore);
+
+    private static IEnumerable<AccountModel> Sorted(IEnumerable<AccountModel> accounts, AccountGetAllSortEnum? sort) => sort switch
+    {
+        AccountGetAllSortEnum.NameAsc => accounts.OrderBy(a => a.Name),
+        AccountGetAllSortEnum.CreatedDateDesc => accounts.OrderByDescending(a => a.AggregateInfo.CreatedDate),
+        AccountGetAllSortEnum.CreatedDateAsc => accounts.OrderBy(a => a.AggregateInfo.CreatedDate),
+        _ => accounts,
+    };
 
     public Task<PagedResult<string>> HandleAsync(AccountGetAllIdsQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<AccountModel>(store, query.Query ?? new AccountGetAllQuery()) is var page

@@ -74,7 +74,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountAppointmentSetting.Commands
           cancellationToken)
         .ConfigureAwait(false);
 
-      var hasAppointmentFeature = false;
+      var hasAppointmentFeature = account.License?.FeatureIds?.Contains("appointment") == true;
       if (!hasAppointmentFeature)
       {
         throw new InvalidOperationException("Cannot create AccountAppointmentSettings without the 'appointment' feature.");

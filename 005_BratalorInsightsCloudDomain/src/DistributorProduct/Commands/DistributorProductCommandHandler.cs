@@ -227,7 +227,7 @@ namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Commands
             RegionIds = request.RegionIds,
             CategoryIds = request.CategoryIds,
             Linked = request.Linked,
-            Signature = request.Signature,
+            Signature = request.Signature ?? SignatureGenerator.Generate(),
             ClientRestrictions = request.ClientRestrictions,
             DosageOptions = request.DosageOptions,
             PurchaseOptions = request.PurchaseOptions,
