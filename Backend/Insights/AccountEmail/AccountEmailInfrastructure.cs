@@ -23,8 +23,9 @@ public class AccountEmailReader : IAccountEmailReader
         this.ids = ids;
     }
 
+    /// <summary>By the email's own identifier: the query marks only its Id, and the emails are kept under their account.</summary>
     public Task<AccountEmailModel> HandleAsync(AccountEmailGetByIdQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(QueryFilter.GetById<AccountEmailModel>(store, query));
+        Task.FromResult(QueryFilter.GetById<AccountEmailModel>(store, new AccountEmailIdentifier(query.AccountId, query.Id)));
 
     public Task<PagedResult<AccountEmailModel>> HandleAsync(AccountEmailGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<AccountEmailModel>(store, query));

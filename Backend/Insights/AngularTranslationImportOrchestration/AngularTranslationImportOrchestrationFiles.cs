@@ -22,7 +22,10 @@ public class AngularTranslationImportOrchestrationFileRepository : IAngularTrans
     }
 }
 
-/// <summary>An Angular translation file (JSON): each text under its dotted key path ("a.b.c.d").</summary>
+/// <summary>
+/// The uploaded zip (the create step takes only .zip files) of Angular translation files (JSON): each text under its
+/// dotted key path ("a.b.c.d"), from every .json entry.
+/// </summary>
 public class AngularTranslationImportOrchestrationFileReader : IAngularTranslationImportOrchestrationFileReader
 {
     private readonly InsightsBlobs blobs;
@@ -34,17 +37,22 @@ public class AngularTranslationImportOrchestrationFileReader : IAngularTranslati
 
     public Task<Dictionary<string, string>> GetAsync(string fileId, CancellationToken cancellationToken = default)
     {
-        JObject json;
+        var texts = new Dictionary<string, string>();
         try
         {
-            json = JObject.Parse(System.Text.Encoding.UTF8.GetString(blobs.Get($"angulartranslationimports/{fileId}")));
+            using var zip = new System.IO.Compression.ZipArchive(new MemoryStream(blobs.Get($"angulartranslationimports/{fileId}")));
+            foreach (var entry in zip.Entries.Where(e => e.FullName.EndsWith(".json", StringComparison.OrdinalIgnoreCase)))
+            {
+                using var reader = new StreamReader(entry.Open());
+                foreach (var value in JObject.Parse(reader.ReadToEnd()).Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String))
+                    texts[string.Join(".", value.Ancestors().OfType<JProperty>().Reverse().Select(p => p.Name))] = (string)value;
+            }
         }
-        catch (Newtonsoft.Json.JsonReaderException e)
+        catch (Exception e) when (e is InvalidDataException or Newtonsoft.Json.JsonReaderException)
         {
-            throw new ArgumentException("The translation file is not JSON.", e);
+            throw new ArgumentException("The translation file is not a zip of JSON files.", e);
         }
 
-        return Task.FromResult(json.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String)
-            .ToDictionary(v => string.Join(".", v.Ancestors().OfType<JProperty>().Reverse().Select(p => p.Name)), v => (string)v));
+        return Task.FromResult(texts);
     }
 }
