@@ -1,5 +1,6 @@
 using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Infrastructure;
+using Bratalor.Insights.Cloud.Domain.Common;
 using Newtonsoft.Json.Linq;
 
 namespace Backend.Insights.AngularTranslationImportOrchestration;
@@ -23,8 +24,9 @@ public class AngularTranslationImportOrchestrationFileRepository : IAngularTrans
 }
 
 /// <summary>
-/// The uploaded zip (the create step takes only .zip files) of Angular translation files (JSON): each text under its
-/// dotted key path ("a.b.c.d"), from every .json entry.
+/// The uploaded zip (the create step takes only .zip files) of the Angular program's English files, one per directory
+/// ({Directory}/en.json, as the export writes each language): each text keyed "directories.{directory}.keys.{path}",
+/// both parts encoded, the form of the Angular English text ids after "angularprograms.{program}.".
 /// </summary>
 public class AngularTranslationImportOrchestrationFileReader : IAngularTranslationImportOrchestrationFileReader
 {
@@ -41,11 +43,12 @@ public class AngularTranslationImportOrchestrationFileReader : IAngularTranslati
         try
         {
             using var zip = new System.IO.Compression.ZipArchive(new MemoryStream(blobs.Get($"angulartranslationimports/{fileId}")));
-            foreach (var entry in zip.Entries.Where(e => e.FullName.EndsWith(".json", StringComparison.OrdinalIgnoreCase)))
+            foreach (var entry in zip.Entries.Where(e => e.Name.Equals("en.json", StringComparison.OrdinalIgnoreCase)))
             {
+                var directory = IdEncoder.Encode(Path.GetDirectoryName(entry.FullName)?.Replace('\\', '/') ?? string.Empty);
                 using var reader = new StreamReader(entry.Open());
                 foreach (var value in JObject.Parse(reader.ReadToEnd()).Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String))
-                    texts[string.Join(".", value.Ancestors().OfType<JProperty>().Reverse().Select(p => p.Name))] = (string)value;
+                    texts[$"directories.{directory}.keys.{IdEncoder.Encode(string.Join(".", value.Ancestors().OfType<JProperty>().Reverse().Select(p => p.Name)))}"] = (string)value;
             }
         }
         catch (Exception e) when (e is InvalidDataException or Newtonsoft.Json.JsonReaderException)

@@ -24,8 +24,9 @@ public class ArticleProductReader : IArticleProductReader
     public Task<ArticleProductModel> HandleAsync(ArticleProductGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<ArticleProductModel>(store, query));
 
+    /// <summary>The convention's filters, and the distributor product ids ("distributorId.productId").</summary>
     public Task<PagedResult<ArticleProductModel>> HandleAsync(ArticleProductGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<ArticleProductModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ArticleProductModel>(store, query, all => all.Where(m => query.DistributorProductIds == null || query.DistributorProductIds.Contains($"{m.DistributorId}.{m.ProductId}"))));
 }
 
 public class ArticleProductRepository : AggregateRepository<ArticleProductIdentifier, ArticleProductAggregate, ArticleProductModel>, IArticleProductRepository

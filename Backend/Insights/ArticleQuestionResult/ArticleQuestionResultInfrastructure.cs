@@ -24,8 +24,9 @@ public class ArticleQuestionResultReader : IArticleQuestionResultReader
     public Task<ArticleQuestionResultModel> HandleAsync(ArticleQuestionResultGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<ArticleQuestionResultModel>(store, query));
 
+    /// <summary>The convention's filters, and the question id and result pairs ("questionId.result").</summary>
     public Task<PagedResult<ArticleQuestionResultModel>> HandleAsync(ArticleQuestionResultGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<ArticleQuestionResultModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ArticleQuestionResultModel>(store, query, all => all.Where(m => query.QuestionIdAndResults == null || query.QuestionIdAndResults.Contains($"{m.QuestionId}.{m.Result}"))));
 }
 
 public class ArticleQuestionResultRepository : AggregateRepository<ArticleQuestionResultIdentifier, ArticleQuestionResultAggregate, ArticleQuestionResultModel>, IArticleQuestionResultRepository

@@ -24,8 +24,9 @@ public class ContraindicationReader : IContraindicationReader
     public Task<ContraindicationModel> HandleAsync(ContraindicationGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<ContraindicationModel>(store, query));
 
+    /// <summary>The convention's filters, and the question id and result pairs ("questionId.result").</summary>
     public Task<PagedResult<ContraindicationModel>> HandleAsync(ContraindicationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<ContraindicationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ContraindicationModel>(store, query, all => all.Where(m => query.QuestionIdAndResults == null || query.QuestionIdAndResults.Contains($"{m.QuestionId}.{m.Result}"))));
 }
 
 public class ContraindicationRepository : AggregateRepository<ContraindicationIdentifier, ContraindicationAggregate, ContraindicationModel>, IContraindicationRepository
