@@ -87,6 +87,18 @@ public class InsightsAccountTests
         Assert.Equal(422, (await host.PostAsync("/insights/Appointment/AppointmentCreateRequest", booking)).Status);
     }
 
+    [Theory]
+    [InlineData("AccountFood")]
+    [InlineData("AccountService")]
+    public async Task AnItemOutsideTheAreasSpecialCollectionIsRefused(string area)
+    {
+        var id = await InsightsWorld.NewAccountAsync(host, "free");
+        var (_, item, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemGenerateZLUNRequest", new { request = new { Name = "Kale " + Guid.NewGuid() }, userId = "u1" });
+        (_, item, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemCreateRequest", new { request = item, userId = "u1" });
+        var (status, _, _) = await host.PostAsync($"/insights/{area}/{area}CreateRequest", new { identifier = new { AccountId = id, Id = (string)item["Id"] }, request = new { FoodId = (string)item["Id"], ServiceId = (string)item["Id"] }, userId = "u1" });
+        Assert.Equal(422, status);
+    }
+
     [Fact]
     public async Task KeepsAnAccountEmailAndRendersIt()
     {

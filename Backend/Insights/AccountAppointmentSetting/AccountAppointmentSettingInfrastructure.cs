@@ -24,8 +24,11 @@ public class AccountAppointmentSettingReader : IAccountAppointmentSettingReader
     public Task<AccountAppointmentSettingModel> HandleAsync(AccountAppointmentSettingGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<AccountAppointmentSettingModel>(store, query));
 
+    /// <summary>The convention's filters, and the blob dates: a document's last change.</summary>
     public Task<PagedResult<AccountAppointmentSettingModel>> HandleAsync(AccountAppointmentSettingGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<AccountAppointmentSettingModel>(store, query));
+        Task.FromResult(InsightsReading.Find<AccountAppointmentSettingModel>(store, query, all => all.Where(m =>
+            (query.BlobModifiedOnOrAfter == null || m.AggregateInfo.LastModifiedDate >= query.BlobModifiedOnOrAfter)
+            && (query.BlobModifiedBefore == null || m.AggregateInfo.LastModifiedDate < query.BlobModifiedBefore))));
 }
 
 public class AccountAppointmentSettingRepository : AggregateRepository<AccountAppointmentSettingIdentifier, AccountAppointmentSettingAggregate, AccountAppointmentSettingModel>, IAccountAppointmentSettingRepository

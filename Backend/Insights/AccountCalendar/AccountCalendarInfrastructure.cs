@@ -25,7 +25,7 @@ public class AccountCalendarReader : IAccountCalendarReader
         Task.FromResult(QueryFilter.GetById<AccountCalendarModel>(store, query));
 
     public Task<PagedResult<AccountCalendarModel>> HandleAsync(AccountCalendarGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<AccountCalendarModel>(store, query));
+        Task.FromResult(InsightsReading.Find<AccountCalendarModel>(store, query, all => all.Where(c => query.IcsFileDirty == null || c.IcsFile?.Dirty == query.IcsFileDirty)));
 }
 
 public class AccountCalendarRepository : AggregateRepository<AccountCalendarIdentifier, AccountCalendarAggregate, AccountCalendarModel>, IAccountCalendarRepository

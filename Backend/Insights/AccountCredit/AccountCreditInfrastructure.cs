@@ -22,6 +22,9 @@ public class AccountCreditReader : IAccountCreditReader
     public Task<AccountCreditModel> HandleAsync(AccountCreditGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<AccountCreditModel>(store, query));
 
+    /// <summary>The convention's filters, and the blob dates: a document's last change.</summary>
     public Task<PagedResult<AccountCreditModel>> HandleAsync(AccountCreditGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<AccountCreditModel>(store, query));
+        Task.FromResult(InsightsReading.Find<AccountCreditModel>(store, query, all => all.Where(m =>
+            (query.BlobModifiedOnOrAfter == null || m.AggregateInfo.LastModifiedDate >= query.BlobModifiedOnOrAfter)
+            && (query.BlobModifiedBefore == null || m.AggregateInfo.LastModifiedDate < query.BlobModifiedBefore))));
 }

@@ -47,7 +47,7 @@ public class ArticleReader : IArticleReader
     }
 
     public Task<PagedResult<ArticleWithoutBodyModel>> HandleAsync(ArticleGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<ArticleWithoutBodyModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ArticleWithoutBodyModel>(store, query, all => all.Where(a => query.ExcludeIds == null || !query.ExcludeIds.Contains(a.Id))));
 }
 
 public class ArticleRepository : AggregateRepository<ArticleIdentifier, ArticleAggregate, ArticleModel>, IArticleRepository

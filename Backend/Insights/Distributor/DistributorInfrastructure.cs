@@ -39,7 +39,7 @@ public class DistributorReader : IDistributorReader
         Task.FromResult(QueryFilter.GetById<DistributorModel>(store, query));
 
     public Task<PagedResult<DistributorModel>> HandleAsync(DistributorGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<DistributorModel>(store, query));
+        Task.FromResult(InsightsReading.Find<DistributorModel>(store, query, all => all.Where(d => query.HasLegacyId == null || !string.IsNullOrEmpty(d.LegacyId) == query.HasLegacyId)));
 }
 
 public class DistributorRepository : AggregateRepository<DistributorIdentifier, DistributorAggregate, DistributorModel, IDistributorRequest>, IDistributorRepository
