@@ -39,7 +39,10 @@ public class Dispatcher
             foreach (var method in methods)
             {
                 var parameter = method.GetParameters().FirstOrDefault();
-                if (method.Name is not ("HandleAsync" or "Handle") || parameter == null)
+                // Besides HandleAsync (and a synchronous Handle), a handler's other ...Async method that takes a request
+                // class of its service (Insights' IBratalorLegacyCommandHandler.SendEmailAsync) answers under that class's name.
+                if (parameter == null || method.Name is not ("HandleAsync" or "Handle")
+                    && !(method.Name.EndsWith("Async") && parameter.ParameterType.Namespace?.StartsWith(root.Value + ".") == true))
                     continue;
                 var key = $"{root.Key}/{area}/{NameOf(parameter.ParameterType)}";
                 if (!routes.TryGetValue(key, out var list))
