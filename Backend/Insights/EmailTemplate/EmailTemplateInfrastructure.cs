@@ -1,6 +1,7 @@
 using Backend.Host;
 using ClosedXML.Excel;
 using ZettaVision.CloudCore.Domain.Models;
+using Backend.Insights.Common;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.EmailTemplate.Aggregate;
 using Bratalor.Insights.Cloud.Domain.EmailTemplate.Commands;
@@ -29,7 +30,7 @@ public class EmailTemplateReader : IEmailTemplateReader
         Task.FromResult(InsightsRead.GetVersion<EmailTemplateModel>(store, query));
 
     public Task<PagedResult<EmailTemplateModel>> HandleAsync(EmailTemplateGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<EmailTemplateModel>(store, query));
+        Task.FromResult(InsightsReading.Find<EmailTemplateModel>(store, query));
 }
 
 public class EmailTemplateRepository : VersionedRepository<EmailTemplateIdentifier, EmailTemplateAggregate, EmailTemplateModel>, IEmailTemplateRepository

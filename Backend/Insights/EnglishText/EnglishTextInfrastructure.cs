@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.EnglishText.Aggregate;
 using Bratalor.Insights.Cloud.Domain.EnglishText.Commands;
 using Bratalor.Insights.Cloud.Domain.EnglishText.Commands.Requests;
@@ -24,7 +24,7 @@ public class EnglishTextReader : IEnglishTextReader
         Task.FromResult(QueryFilter.GetById<EnglishTextModel>(store, query));
 
     public Task<PagedResult<EnglishTextModel>> HandleAsync(EnglishTextGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<EnglishTextModel>(store, query));
+        Task.FromResult(InsightsReading.Find<EnglishTextModel>(store, query));
 }
 
 public class EnglishTextRepository : AggregateRepository<EnglishTextIdentifier, EnglishTextAggregate, EnglishTextModel>, IEnglishTextRepository

@@ -1,7 +1,7 @@
 using System.Text;
 using Backend.Host;
 using Newtonsoft.Json;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Models;
@@ -28,21 +28,24 @@ public class EnglishTextSyncOrchestrationReader : InsightsOrchestrationReader<En
 /// <summary>The sync's files: a JSON object of id → English text.</summary>
 public class EnglishTextSyncOrchestrationFileRepository : IEnglishTextSyncOrchestrationFileRepository, IEnglishTextSyncOrchestrationFileReader
 {
-    private readonly InsightsFiles files;
+    private readonly InsightsBlobs files;
 
-    public EnglishTextSyncOrchestrationFileRepository(InsightsFiles files)
+    public EnglishTextSyncOrchestrationFileRepository(InsightsBlobs files)
     {
         this.files = files;
     }
 
-    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("EnglishTextSyncOrchestration", id, stream);
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) {
+        files.Put($"EnglishTextSyncOrchestration/{id}", InsightsBlobs.Read(stream));
+        return Task.CompletedTask;
+    }
 
     public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
     {
-        files.Put("EnglishTextSyncOrchestration", id, bytes);
+        files.Put($"EnglishTextSyncOrchestration/{id}", bytes);
         return Task.CompletedTask;
     }
 
     public Task<Dictionary<string, string>> GetAsync(string id, CancellationToken cancellationToken = default) =>
-        Task.FromResult(JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(files.Get("EnglishTextSyncOrchestration", id))));
+        Task.FromResult(JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(files.Get($"EnglishTextSyncOrchestration/{id}"))));
 }

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.InventoryProduct.Aggregate;
 using Bratalor.Insights.Cloud.Domain.InventoryProduct.Commands;
 using Bratalor.Insights.Cloud.Domain.InventoryProduct.Commands.Requests;
@@ -24,7 +24,7 @@ public class InventoryProductReader : IInventoryProductReader
         Task.FromResult(QueryFilter.GetById<InventoryProductModel>(store, query));
 
     public Task<PagedResult<InventoryProductModel>> HandleAsync(InventoryProductGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<InventoryProductModel>(store, query));
+        Task.FromResult(InsightsReading.Find<InventoryProductModel>(store, query));
 }
 
 public class InventoryProductRepository : AggregateRepository<InventoryProductIdentifier, InventoryProductAggregate, InventoryProductModel>, IInventoryProductRepository

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Invitation.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Invitation.Commands;
 using Bratalor.Insights.Cloud.Domain.Invitation.Commands.Requests;
@@ -24,7 +24,7 @@ public class InvitationReader : IInvitationReader
         Task.FromResult(QueryFilter.GetById<InvitationModel>(store, query));
 
     public Task<PagedResult<InvitationModel>> HandleAsync(InvitationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<InvitationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<InvitationModel>(store, query));
 }
 
 public class InvitationRepository : AggregateRepository<InvitationIdentifier, InvitationAggregate, InvitationModel>, IInvitationRepository

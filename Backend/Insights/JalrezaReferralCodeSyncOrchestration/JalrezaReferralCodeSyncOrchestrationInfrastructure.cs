@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Models;
@@ -26,16 +26,16 @@ public class JalrezaReferralCodeSyncOrchestrationReader : InsightsOrchestrationR
 /// <summary>The referral-code file the sync writes (one file, replaced on each run).</summary>
 public class JalrezaReferralCodeFileRepository : IJalrezaReferralCodeFileRepository
 {
-    private readonly InsightsFiles files;
+    private readonly InsightsBlobs files;
 
-    public JalrezaReferralCodeFileRepository(InsightsFiles files)
+    public JalrezaReferralCodeFileRepository(InsightsBlobs files)
     {
         this.files = files;
     }
 
     public Task InsertAsync(byte[] bytes, CancellationToken cancellationToken = default)
     {
-        files.Put("JalrezaReferralCode", "referralcodes.json", bytes);
+        files.Put("JalrezaReferralCode/referralcodes.json", bytes);
         return Task.CompletedTask;
     }
 }

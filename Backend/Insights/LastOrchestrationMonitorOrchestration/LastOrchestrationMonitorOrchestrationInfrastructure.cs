@@ -1,5 +1,4 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.LastOrchestrationMonitorOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.LastOrchestrationMonitorOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models;

@@ -1,6 +1,6 @@
 using Backend.Host;
 using Newtonsoft.Json;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Migration.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Migration.Commands;
 using Bratalor.Insights.Cloud.Domain.Migration.Commands.Requests;
@@ -28,7 +28,7 @@ public class MigrationReader : IMigrationReader
         Task.FromResult(QueryFilter.GetById<MigrationModel>(store, query));
 
     public Task<PagedResult<MigrationModel>> HandleAsync(MigrationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<MigrationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<MigrationModel>(store, query));
 
     public Task<string> HandleAsync(MigrationGetNextIdQuery query, CancellationToken cancellationToken = default) =>
         ids.NextAsync("Migrations");

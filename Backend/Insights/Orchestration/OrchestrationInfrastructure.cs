@@ -11,37 +11,6 @@ using ZettaVision.CloudCore.Domain.Storage;
 namespace Backend.Insights.Orchestration;
 
 /// <summary>
-/// Reads the records of one kind of Insights orchestration (005's sequential reader), kept by the CloudCore
-/// orchestration repository in the collection that TIdentifier names.
-/// </summary>
-public abstract class InsightsOrchestrationReader<TIdentifier, TModel>
-    where TModel : OrchestrationModel
-{
-    private readonly DocumentStore store;
-    private readonly string collection = IdentifierPath.CollectionOf(typeof(TIdentifier));
-
-    protected InsightsOrchestrationReader(InsightsStore store)
-    {
-        this.store = store;
-    }
-
-    public Task<TModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
-    {
-        var path = $"{collection}/{query.Id}";
-        var model = (store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.")).ToModel<TModel>();
-        if (!query.IncludeHistory)
-            model.History = null;
-        return Task.FromResult(model);
-    }
-
-    public Task<PagedResult<TModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(QueryFilter.Find<TModel>(store, query, collection));
-
-    public Task<TModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult((store.Collection(collection).LastOrDefault() ?? throw new ObjectNotFoundException($"No {collection} yet.")).ToModel<TModel>());
-}
-
-/// <summary>
 /// An aggregate repository that also keeps each written version at `{path}/Versions/{version}`, for the
 /// GetByIdAndVersion queries.
 /// </summary>
@@ -88,15 +57,6 @@ public static class InsightsRead
         return StoreJson.ToObject<TModel>((store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.")).Content);
     }
 
-    /// <summary>QueryFilter.Find, with every match on one page when the query says Paged = false.</summary>
-    public static PagedResult<TModel> Find<TModel>(DocumentStore store, object query, string collectionName = null)
-    {
-        var type = query.GetType();
-        if (type.GetProperty("Paged")?.GetValue(query) is false && type.GetProperty("PageParameters") is { CanWrite: true } page)
-            page.SetValue(query, new PageParametersModel { MaxItemCount = int.MaxValue / 2 });
-        return QueryFilter.Find<TModel>(store, query, collectionName);
-    }
-
     /// <summary>
     /// Summaries (parent ids from the path, Id, ETag, BlobLastModifiedDate) of the documents whose path starts with
     /// the prefix (and lie in the collection, when given), modified on or after the date.
@@ -132,50 +92,4 @@ public static class InsightsRead
     /// <summary>The models of a collection (under any parent) whose fields match the given JSON values.</summary>
     public static IEnumerable<TModel> Where<TModel>(DocumentStore store, string collection, Func<JObject, bool> test) =>
         store.Collection(collection).Select(d => d.ToModelJson()).Where(test).Select(StoreJson.ToObject<TModel>).ToList();
-}
-
-/// <summary>Files (what blob storage held) as documents `{container}Files/{id}` with their bytes in base64.</summary>
-public class InsightsFiles
-{
-    private readonly InsightsStore store;
-
-    public InsightsFiles(InsightsStore store)
-    {
-        this.store = store;
-    }
-
-    public void Put(string container, string id, byte[] bytes)
-    {
-        var path = Path(container, id);
-        var content = new JObject { ["Base64"] = Convert.ToBase64String(bytes), ["Length"] = bytes.Length };
-        if (store.Get(path) == null)
-            store.Insert(path, content, null);
-        else
-            store.Replace(path, content, null, null);
-    }
-
-    public async Task PutAsync(string container, string id, Stream stream)
-    {
-        using var memory = new MemoryStream();
-        await stream.CopyToAsync(memory);
-        Put(container, id, memory.ToArray());
-    }
-
-    public byte[] Get(string container, string id)
-    {
-        var path = Path(container, id);
-        var document = store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.");
-        return Convert.FromBase64String(document.Content.Value<string>("Base64"));
-    }
-
-    public bool Exists(string container, string id) => store.Get(Path(container, id)) != null;
-
-    public void Delete(string container, string id)
-    {
-        if (Exists(container, id))
-            store.Delete(Path(container, id));
-    }
-
-    // An id may be a path itself (Accounts/1/...): it is kept as one segment.
-    private static string Path(string container, string id) => $"{container}Files/{id.Replace('/', '|')}";
 }

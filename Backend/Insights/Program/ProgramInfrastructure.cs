@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Program.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Program.Commands;
 using Bratalor.Insights.Cloud.Domain.Program.Commands.Requests;
@@ -24,7 +24,7 @@ public class ProgramReader : IProgramReader
         Task.FromResult(QueryFilter.GetById<ProgramModel>(store, query));
 
     public Task<PagedResult<ProgramModel>> HandleAsync(ProgramGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<ProgramModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ProgramModel>(store, query));
 }
 
 public class ProgramRepository : AggregateRepository<ProgramIdentifier, ProgramAggregate, ProgramModel, IProgramRequest>, IProgramRepository

@@ -1,6 +1,6 @@
 using Backend.Host;
 using ClosedXML.Excel;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Aggregate;
 using Bratalor.Insights.Cloud.Domain.ProgramRun.Commands;
@@ -26,10 +26,10 @@ public class ProgramRunReader : IProgramRunReader
         Task.FromResult(QueryFilter.GetById<ProgramRunModel>(store, query));
 
     public Task<PagedResult<ProgramRunModel>> HandleAsync(ProgramRunGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<ProgramRunModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ProgramRunModel>(store, query));
 
     public Task<CountResultModel> HandleAsync(ProgramRunGetCountQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(new CountResultModel { Count = InsightsRead.Find<ProgramRunModel>(store, query.Query).Count });
+        Task.FromResult(new CountResultModel { Count = InsightsReading.Find<ProgramRunModel>(store, query.Query).Count });
 }
 
 public class ProgramRunRepository : AggregateRepository<ProgramRunIdentifier, ProgramRunAggregate, ProgramRunModel>, IProgramRunRepository

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Question.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Question.Commands;
 using Bratalor.Insights.Cloud.Domain.Question.Commands.Requests;
@@ -24,7 +24,7 @@ public class QuestionReader : IQuestionReader
         Task.FromResult(QueryFilter.GetById<QuestionModel>(store, query));
 
     public Task<PagedResult<QuestionModel>> HandleAsync(QuestionGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<QuestionModel>(store, query));
+        Task.FromResult(InsightsReading.Find<QuestionModel>(store, query));
 }
 
 public class QuestionRepository : AggregateRepository<QuestionIdentifier, QuestionAggregate, QuestionModel, IQuestionRequest>, IQuestionRepository

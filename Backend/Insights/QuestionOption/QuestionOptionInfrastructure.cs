@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.QuestionOption.Aggregate;
 using Bratalor.Insights.Cloud.Domain.QuestionOption.Commands;
 using Bratalor.Insights.Cloud.Domain.QuestionOption.Commands.Requests;
@@ -24,7 +24,7 @@ public class QuestionOptionReader : IQuestionOptionReader
         Task.FromResult(QueryFilter.GetById<QuestionOptionModel>(store, query));
 
     public Task<PagedResult<QuestionOptionModel>> HandleAsync(QuestionOptionGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<QuestionOptionModel>(store, query));
+        Task.FromResult(InsightsReading.Find<QuestionOptionModel>(store, query));
 }
 
 public class QuestionOptionRepository : AggregateRepository<QuestionOptionIdentifier, QuestionOptionAggregate, QuestionOptionModel, IQuestionOptionRequest>, IQuestionOptionRepository

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.QuestionOptionGroup.Aggregate;
 using Bratalor.Insights.Cloud.Domain.QuestionOptionGroup.Commands;
 using Bratalor.Insights.Cloud.Domain.QuestionOptionGroup.Commands.Requests;
@@ -24,7 +24,7 @@ public class QuestionOptionGroupReader : IQuestionOptionGroupReader
         Task.FromResult(QueryFilter.GetById<QuestionOptionGroupModel>(store, query));
 
     public Task<PagedResult<QuestionOptionGroupModel>> HandleAsync(QuestionOptionGroupGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<QuestionOptionGroupModel>(store, query));
+        Task.FromResult(InsightsReading.Find<QuestionOptionGroupModel>(store, query));
 }
 
 public class QuestionOptionGroupRepository : AggregateRepository<QuestionOptionGroupIdentifier, QuestionOptionGroupAggregate, QuestionOptionGroupModel, IQuestionOptionGroupRequest>, IQuestionOptionGroupRepository

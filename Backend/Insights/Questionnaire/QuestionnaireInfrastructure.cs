@@ -1,4 +1,5 @@
 using Backend.Host;
+using Backend.Insights.Common;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.Questionnaire.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Questionnaire.Commands;
@@ -24,7 +25,7 @@ public class QuestionnaireReader : IQuestionnaireReader
         Task.FromResult(QueryFilter.GetById<QuestionnaireModel>(store, query));
 
     public Task<PagedResult<QuestionnaireModel>> HandleAsync(QuestionnaireGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<QuestionnaireModel>(store, query));
+        Task.FromResult(InsightsReading.Find<QuestionnaireModel>(store, query));
 
     public Task<QuestionnaireModel> HandleAsync(QuestionnaireGetByIdAndVersionQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsRead.GetVersion<QuestionnaireModel>(store, query));

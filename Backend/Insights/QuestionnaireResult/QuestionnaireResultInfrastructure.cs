@@ -1,4 +1,5 @@
 using Backend.Host;
+using Backend.Insights.Common;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.QuestionnaireResult.Aggregate;
 using Bratalor.Insights.Cloud.Domain.QuestionnaireResult.Commands;
@@ -27,7 +28,7 @@ public class QuestionnaireResultReader : IQuestionnaireResultReader
         Task.FromResult(InsightsRead.GetVersion<QuestionnaireResultModel>(store, query));
 
     public Task<PagedResult<QuestionnaireResultModel>> HandleAsync(QuestionnaireResultGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<QuestionnaireResultModel>(store, query));
+        Task.FromResult(InsightsReading.Find<QuestionnaireResultModel>(store, query));
 
     public Task<PagedResult<QuestionnaireResultBlobSummaryModel>> HandleAsync(QuestionnaireResultGetAllSummariesFromAccountQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsRead.Summaries<QuestionnaireResultBlobSummaryModel>(store, $"Accounts/{query.AccountId}/", query.BlobModifiedOnOrAfter, query.PageParameters, "QuestionnaireResults"));

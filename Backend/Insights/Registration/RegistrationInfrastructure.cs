@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Registration.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Registration.Commands;
 using Bratalor.Insights.Cloud.Domain.Registration.Commands.Requests;
@@ -24,7 +24,7 @@ public class RegistrationReader : IRegistrationReader
         Task.FromResult(QueryFilter.GetById<RegistrationModel>(store, query));
 
     public Task<PagedResult<RegistrationModel>> HandleAsync(RegistrationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<RegistrationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<RegistrationModel>(store, query));
 }
 
 public class RegistrationRepository : AggregateRepository<RegistrationIdentifier, RegistrationAggregate, RegistrationModel, IRegistrationRequest>, IRegistrationRepository

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.SetupOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.SetupOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.SetupOrchestration.Models;

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.SoftwareProduct.Aggregate;
 using Bratalor.Insights.Cloud.Domain.SoftwareProduct.Commands;
 using Bratalor.Insights.Cloud.Domain.SoftwareProduct.Commands.Requests;
@@ -24,7 +24,7 @@ public class SoftwareProductReader : ISoftwareProductReader
         Task.FromResult(QueryFilter.GetById<SoftwareProductModel>(store, query));
 
     public Task<PagedResult<SoftwareProductModel>> HandleAsync(SoftwareProductGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<SoftwareProductModel>(store, query));
+        Task.FromResult(InsightsReading.Find<SoftwareProductModel>(store, query));
 }
 
 public class SoftwareProductRepository : AggregateRepository<SoftwareProductIdentifier, SoftwareProductAggregate, SoftwareProductModel, ISoftwareProductRequest>, ISoftwareProductRepository

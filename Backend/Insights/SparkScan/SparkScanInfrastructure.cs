@@ -1,9 +1,10 @@
+using System.Collections.Concurrent;
 using System.Numerics;
 using Backend.Host;
 using MathNet.Numerics.IntegralTransforms;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Aggregate;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Commands;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Commands.Requests;
@@ -11,6 +12,7 @@ using Bratalor.Insights.Cloud.Domain.SparkScan.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Models;
 using Bratalor.Insights.Cloud.Domain.SparkScan.Queries;
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Insights.SparkScan;
@@ -30,7 +32,7 @@ public class SparkScanReader : ISparkScanReader
         Task.FromResult(QueryFilter.GetById<SparkScanModel>(store, query));
 
     public Task<PagedResult<SparkScanModel>> HandleAsync(SparkScanGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<SparkScanModel>(store, query));
+        Task.FromResult(InsightsReading.Find<SparkScanModel>(store, query));
 
     public Task<string> HandleAsync(SparkScanGetNextIdQuery query, CancellationToken cancellationToken = default) =>
         ids.NextAsync($"Accounts/{query.AccountId}/Clients/{query.ClientId}/SparkScans");
@@ -44,30 +46,25 @@ public class SparkScanRepository : AggregateRepository<SparkScanIdentifier, Spar
     }
 }
 
+/// <summary>The uploaded voice recordings, until their processing deletes them (in memory).</summary>
 public class SparkScanVoiceWaveRepository : ISparkScanVoiceWaveRepository
 {
-    private const string Container = "SparkScanVoiceWave";
-    private readonly InsightsFiles files;
-
-    public SparkScanVoiceWaveRepository(InsightsFiles files)
-    {
-        this.files = files;
-    }
+    private readonly ConcurrentDictionary<string, byte[]> waves = new();
 
     public Task InsertAsync(SparkScanIdentifier identifier, byte[] bytes, CancellationToken cancellationToken = default)
     {
-        files.Put(Container, IdentifierPath.Of(identifier), bytes);
+        waves[IdentifierPath.Of(identifier)] = bytes;
         return Task.CompletedTask;
     }
 
     public Task DeleteIfExistsAsync(SparkScanIdentifier identifier, CancellationToken cancellationToken = default)
     {
-        files.Delete(Container, IdentifierPath.Of(identifier));
+        waves.TryRemove(IdentifierPath.Of(identifier), out _);
         return Task.CompletedTask;
     }
 
     public Task<byte[]> GetAsync(SparkScanIdentifier identifier, CancellationToken cancellationToken = default) =>
-        Task.FromResult(files.Get(Container, IdentifierPath.Of(identifier)));
+        Task.FromResult(waves.TryGetValue(IdentifierPath.Of(identifier), out var wave) ? wave : throw new ObjectNotFoundException($"No voice for {IdentifierPath.Of(identifier)}."));
 }
 
 public class SparkScanCommandEnqueuer : ISparkScanCommandEnqueuer

@@ -1,4 +1,5 @@
 using Backend.Host;
+using Backend.Insights.Common;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.TermsAndConditionsAgreement.Aggregate;
 using Bratalor.Insights.Cloud.Domain.TermsAndConditionsAgreement.Commands;
@@ -30,7 +31,7 @@ public class TermsAndConditionsAgreementReader : ITermsAndConditionsAgreementRea
         Task.FromResult(InsightsRead.GetVersion<TermsAndConditionsAgreementModel>(store, query));
 
     public Task<PagedResult<TermsAndConditionsAgreementModel>> HandleAsync(TermsAndConditionsAgreementGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<TermsAndConditionsAgreementModel>(store, query));
+        Task.FromResult(InsightsReading.Find<TermsAndConditionsAgreementModel>(store, query));
 }
 
 public class TermsAndConditionsAgreementRepository : VersionedRepository<TermsAndConditionsAgreementIdentifier, TermsAndConditionsAgreementAggregate, TermsAndConditionsAgreementModel>, ITermsAndConditionsAgreementRepository

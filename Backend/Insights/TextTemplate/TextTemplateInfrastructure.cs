@@ -1,4 +1,5 @@
 using Backend.Host;
+using Backend.Insights.Common;
 using Backend.Insights.Orchestration;
 using Bratalor.Insights.Cloud.Domain.TextTemplate.Aggregate;
 using Bratalor.Insights.Cloud.Domain.TextTemplate.Commands;
@@ -27,7 +28,7 @@ public class TextTemplateReader : ITextTemplateReader
         Task.FromResult(InsightsRead.GetVersion<TextTemplateModel>(store, query));
 
     public Task<PagedResult<TextTemplateModel>> HandleAsync(TextTemplateGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<TextTemplateModel>(store, query));
+        Task.FromResult(InsightsReading.Find<TextTemplateModel>(store, query));
 }
 
 public class TextTemplateRepository : VersionedRepository<TextTemplateIdentifier, TextTemplateAggregate, TextTemplateModel>, ITextTemplateRepository

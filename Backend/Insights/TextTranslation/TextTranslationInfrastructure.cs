@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.TextTranslation.Aggregate;
 using Bratalor.Insights.Cloud.Domain.TextTranslation.Commands;
 using Bratalor.Insights.Cloud.Domain.TextTranslation.Commands.Requests;
@@ -24,7 +24,7 @@ public class TextTranslationReader : ITextTranslationReader
         Task.FromResult(QueryFilter.GetById<TextTranslationModel>(store, query));
 
     public Task<PagedResult<TextTranslationModel>> HandleAsync(TextTranslationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<TextTranslationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<TextTranslationModel>(store, query));
 }
 
 public class TextTranslationRepository : AggregateRepository<TextTranslationIdentifier, TextTranslationAggregate, TextTranslationModel, ITextTranslationRequest>, ITextTranslationRepository

@@ -5,7 +5,7 @@ using Backend.Host;
 using Bratalor.Insights.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
 using Stubs.Outbox;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Models;
@@ -31,22 +31,25 @@ public class TextTranslationExportOrchestrationReader : InsightsOrchestrationRea
 
 public class TextTranslationExportOrchestrationLocalizationFileRepository : ITextTranslationExportOrchestrationLocalizationFileRepository, ITextTranslationExportOrchestrationLocalizationFileReader
 {
-    private readonly InsightsFiles files;
+    private readonly InsightsBlobs files;
 
-    public TextTranslationExportOrchestrationLocalizationFileRepository(InsightsFiles files)
+    public TextTranslationExportOrchestrationLocalizationFileRepository(InsightsBlobs files)
     {
         this.files = files;
     }
 
-    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("TextTranslationExportOrchestrationLocalization", id, stream);
-
-    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
-    {
-        files.Put("TextTranslationExportOrchestrationLocalization", id, bytes);
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) {
+        files.Put($"TextTranslationExportOrchestrationLocalization/{id}", InsightsBlobs.Read(stream));
         return Task.CompletedTask;
     }
 
-    public Task<byte[]> GetAsByteArrayAsync(string id, CancellationToken cancellationToken = default) => Task.FromResult(files.Get("TextTranslationExportOrchestrationLocalization", id));
+    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
+    {
+        files.Put($"TextTranslationExportOrchestrationLocalization/{id}", bytes);
+        return Task.CompletedTask;
+    }
+
+    public Task<byte[]> GetAsByteArrayAsync(string id, CancellationToken cancellationToken = default) => Task.FromResult(files.Get($"TextTranslationExportOrchestrationLocalization/{id}"));
 }
 
 /// <summary>Writes an XLIFF 1.2 document: one trans-unit per translation, with its source, target, state and note.</summary>

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.TextTranslationImportOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.TextTranslationImportOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.TextTranslationImportOrchestration.Models;
@@ -25,20 +25,23 @@ public class TextTranslationImportOrchestrationReader : InsightsOrchestrationRea
 
 public class TextTranslationImportOrchestrationLocalizationFileRepository : ITextTranslationImportOrchestrationLocalizationFileRepository, ITextTranslationImportOrchestrationLocalizationFileReader
 {
-    private readonly InsightsFiles files;
+    private readonly InsightsBlobs files;
 
-    public TextTranslationImportOrchestrationLocalizationFileRepository(InsightsFiles files)
+    public TextTranslationImportOrchestrationLocalizationFileRepository(InsightsBlobs files)
     {
         this.files = files;
     }
 
-    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("TextTranslationImportOrchestrationLocalization", id, stream);
-
-    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
-    {
-        files.Put("TextTranslationImportOrchestrationLocalization", id, bytes);
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) {
+        files.Put($"TextTranslationImportOrchestrationLocalization/{id}", InsightsBlobs.Read(stream));
         return Task.CompletedTask;
     }
 
-    public Task<byte[]> GetAsByteArrayAsync(string id, CancellationToken cancellationToken = default) => Task.FromResult(files.Get("TextTranslationImportOrchestrationLocalization", id));
+    public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
+    {
+        files.Put($"TextTranslationImportOrchestrationLocalization/{id}", bytes);
+        return Task.CompletedTask;
+    }
+
+    public Task<byte[]> GetAsByteArrayAsync(string id, CancellationToken cancellationToken = default) => Task.FromResult(files.Get($"TextTranslationImportOrchestrationLocalization/{id}"));
 }

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.Vector.Aggregate;
 using Bratalor.Insights.Cloud.Domain.Vector.Commands;
 using Bratalor.Insights.Cloud.Domain.Vector.Commands.Requests;
@@ -24,7 +24,7 @@ public class VectorReader : IVectorReader
         Task.FromResult(QueryFilter.GetById<VectorModel>(store, query));
 
     public Task<PagedResult<VectorModel>> HandleAsync(VectorGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<VectorModel>(store, query));
+        Task.FromResult(InsightsReading.Find<VectorModel>(store, query));
 }
 
 public class VectorRepository : AggregateRepository<VectorIdentifier, VectorAggregate, VectorModel>, IVectorRepository

@@ -6,7 +6,7 @@ using Bratalor.Insights.Cloud.Domain.Migration.Models;
 using ClosedXML.Excel;
 using Newtonsoft.Json;
 using ZettaVision.CloudCore.Domain.Models;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Aggregate;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Commands;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Commands.Requests;
@@ -14,6 +14,7 @@ using Bratalor.Insights.Cloud.Domain.VirtualItem.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Models;
 using Bratalor.Insights.Cloud.Domain.VirtualItem.Queries;
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Insights.VirtualItem;
@@ -31,7 +32,7 @@ public class VirtualItemReader : IVirtualItemReader
         Task.FromResult(QueryFilter.GetById<VirtualItemModel>(store, query));
 
     public Task<PagedResult<VirtualItemModel>> HandleAsync(VirtualItemGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<VirtualItemModel>(store, query));
+        Task.FromResult(InsightsReading.Find<VirtualItemModel>(store, query));
 }
 
 public class VirtualItemRepository : AggregateRepository<VirtualItemIdentifier, VirtualItemAggregate, VirtualItemModel, IVirtualItemRequest>, IVirtualItemRepository
@@ -54,32 +55,23 @@ public class VirtualItemIdGenerator : IVirtualItemIdGenerator
     public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync("VirtualItems");
 }
 
-/// <summary>The images of virtual items, kept as files; a legacy graphic is referred to where it lies.</summary>
+/// <summary>The images of virtual items, kept in the Insights blobs (served under the CDN base URL); a legacy graphic is referred to where it lies.</summary>
 public class VirtualItemImageRepository : IVirtualItemImageRepository
 {
-    private readonly InsightsFiles files;
-    private readonly string baseUrl;
+    private readonly InsightsBlobs files;
 
-    public VirtualItemImageRepository(InsightsFiles files, IConfiguration configuration)
+    public VirtualItemImageRepository(InsightsBlobs files)
     {
         this.files = files;
-        baseUrl = configuration["Insights:ImageBaseUrl"] ?? "/images/";
     }
 
-    public async Task<MasterAndHtmlImageModel> InsertAsync(VirtualItemIdentifier identifier, FileStreamModel fileStream, CancellationToken cancellationToken = default)
+    public Task<MasterAndHtmlImageModel> InsertAsync(VirtualItemIdentifier identifier, FileStreamModel fileStream, CancellationToken cancellationToken = default)
     {
-        using var memory = new MemoryStream();
-        await fileStream.Stream.CopyToAsync(memory, cancellationToken);
-        var bytes = memory.ToArray();
-        var id = $"virtualitems-{identifier.Id}-{GuidId.GetNewId()}";
-        files.Put("VirtualItemImage", id, bytes);
+        var bytes = InsightsBlobs.Read(fileStream.Stream);
+        var image = files.PutImage($"virtualitems/{identifier.Id}/{GuidId.GetNewId()}", bytes, fileStream.ContentType);
         var info = SixLabors.ImageSharp.Image.Identify(bytes);
-        var reference = new ImageReferenceModel
-        {
-            Url = baseUrl + id, Length = bytes.Length, ContentType = fileStream.ContentType, Width = info?.Width ?? 0, Height = info?.Height ?? 0,
-            Md5Hash = Convert.ToBase64String(MD5.HashData(bytes)),
-        };
-        return new MasterAndHtmlImageModel { Master = reference, Html = reference };
+        (image.Master.Width, image.Master.Height) = (info?.Width ?? 0, info?.Height ?? 0);
+        return Task.FromResult(image);
     }
 
     public Task<MasterAndHtmlImageModel> InsertAsync(VirtualItemIdentifier identifier, LegacyDistributorProductGraphicModel Image, CancellationToken cancellationToken = default)
@@ -91,23 +83,30 @@ public class VirtualItemImageRepository : IVirtualItemImageRepository
 
 public class VirtualItemCollectionItemsCustomOrderRepository : IVirtualItemCollectionItemsCustomOrderRepository
 {
-    private readonly InsightsFiles files;
+    private readonly InsightsBlobs files;
 
-    public VirtualItemCollectionItemsCustomOrderRepository(InsightsFiles files)
+    public VirtualItemCollectionItemsCustomOrderRepository(InsightsBlobs files)
     {
         this.files = files;
     }
 
     public Task UpsertAsync(VirtualItemIdentifier identifier, IEnumerable<string> collectionItemIds, CancellationToken cancellationToken = default)
     {
-        files.Put("VirtualItemCollectionItemsCustomOrder", identifier.Id, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(collectionItemIds ?? Enumerable.Empty<string>())));
+        files.Put($"VirtualItemCollectionItemsCustomOrder/{identifier.Id}", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(collectionItemIds ?? Enumerable.Empty<string>())));
         return Task.CompletedTask;
     }
 
-    public Task<IEnumerable<string>> GetAsync(VirtualItemIdentifier identifier, CancellationToken cancellationToken = default) =>
-        Task.FromResult<IEnumerable<string>>(files.Exists("VirtualItemCollectionItemsCustomOrder", identifier.Id)
-            ? JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(files.Get("VirtualItemCollectionItemsCustomOrder", identifier.Id)))
-            : new List<string>());
+    public Task<IEnumerable<string>> GetAsync(VirtualItemIdentifier identifier, CancellationToken cancellationToken = default)
+    {
+        try
+        {
+            return Task.FromResult<IEnumerable<string>>(JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(files.Get($"VirtualItemCollectionItemsCustomOrder/{identifier.Id}"))));
+        }
+        catch (ObjectNotFoundException)
+        {
+            return Task.FromResult<IEnumerable<string>>(new List<string>());
+        }
+    }
 }
 
 /// <summary>The virtual items that stand for the special collections (setting Insights:VirtualItemSpecialCollections).</summary>

@@ -1,5 +1,5 @@
 using Backend.Host;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.VirtualItemDescriptionSectionOption.Aggregate;
 using Bratalor.Insights.Cloud.Domain.VirtualItemDescriptionSectionOption.Commands;
 using Bratalor.Insights.Cloud.Domain.VirtualItemDescriptionSectionOption.Commands.Requests;
@@ -26,7 +26,7 @@ public class VirtualItemDescriptionSectionOptionReader : IVirtualItemDescription
         Task.FromResult(QueryFilter.GetById<VirtualItemDescriptionSectionOptionModel>(store, query));
 
     public Task<PagedResult<VirtualItemDescriptionSectionOptionModel>> HandleAsync(VirtualItemDescriptionSectionOptionGetAllForReaderQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.Find<VirtualItemDescriptionSectionOptionModel>(store, query));
+        Task.FromResult(InsightsReading.Find<VirtualItemDescriptionSectionOptionModel>(store, query));
 
     public Task<string> HandleAsync(VirtualItemDescriptionSectionOptionGetNextIdQuery query, CancellationToken cancellationToken = default) =>
         ids.NextAsync("VirtualItemDescriptionSectionOptions");

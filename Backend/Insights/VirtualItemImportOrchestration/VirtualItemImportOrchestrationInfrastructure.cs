@@ -2,7 +2,7 @@ using System.Globalization;
 using Backend.Host;
 using ClosedXML.Excel;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
-using Backend.Insights.Orchestration;
+using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.VirtualItemImportOrchestration.Commands;
 using Bratalor.Insights.Cloud.Domain.VirtualItemImportOrchestration.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.VirtualItemImportOrchestration.Models;
@@ -28,23 +28,26 @@ public class VirtualItemImportOrchestrationReader : InsightsOrchestrationReader<
 
 public class VirtualItemImportOrchestrationFileRepository : IVirtualItemImportOrchestrationFileRepository, IVirtualItemImportOrchestrationFileReader
 {
-    private readonly InsightsFiles files;
+    private readonly InsightsBlobs files;
 
-    public VirtualItemImportOrchestrationFileRepository(InsightsFiles files)
+    public VirtualItemImportOrchestrationFileRepository(InsightsBlobs files)
     {
         this.files = files;
     }
 
-    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) => files.PutAsync("VirtualItemImportOrchestration", id, stream);
+    public Task InsertAsync(string id, Stream stream, CancellationToken cancellationToken = default) {
+        files.Put($"VirtualItemImportOrchestration/{id}", InsightsBlobs.Read(stream));
+        return Task.CompletedTask;
+    }
 
     public Task InsertAsync(string id, byte[] bytes, CancellationToken cancellationToken = default)
     {
-        files.Put("VirtualItemImportOrchestration", id, bytes);
+        files.Put($"VirtualItemImportOrchestration/{id}", bytes);
         return Task.CompletedTask;
     }
 
     public Task<MemoryStream> GetAsync(string fileId, CancellationToken cancellationToken = default) =>
-        Task.FromResult(new MemoryStream(files.Get("VirtualItemImportOrchestration", fileId)));
+        Task.FromResult(new MemoryStream(files.Get($"VirtualItemImportOrchestration/{fileId}")));
 }
 
 /// <summary>
