@@ -23,8 +23,11 @@ public class InvitationReader : IInvitationReader
     public Task<InvitationModel> HandleAsync(InvitationGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<InvitationModel>(store, query));
 
+    /// <summary>By the convention, and by the client's id and the prospect's email.</summary>
     public Task<PagedResult<InvitationModel>> HandleAsync(InvitationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<InvitationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<InvitationModel>(store, query, all => all.Where(i =>
+            (query.ClientId == null || i.Client?.Id == query.ClientId)
+            && (query.ProspectiveClientEmail == null || string.Equals(i.Client?.Prospect?.Email, query.ProspectiveClientEmail, StringComparison.OrdinalIgnoreCase)))));
 }
 
 public class InvitationRepository : AggregateRepository<InvitationIdentifier, InvitationAggregate, InvitationModel>, IInvitationRepository

@@ -26,10 +26,31 @@ public class ProgramRunReader : IProgramRunReader
         Task.FromResult(QueryFilter.GetById<ProgramRunModel>(store, query));
 
     public Task<PagedResult<ProgramRunModel>> HandleAsync(ProgramRunGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<ProgramRunModel>(store, query));
+        Task.FromResult(InsightsReading.Find<ProgramRunModel>(store, query, all => Filter(all, query)));
 
     public Task<CountResultModel> HandleAsync(ProgramRunGetCountQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(new CountResultModel { Count = InsightsReading.Find<ProgramRunModel>(store, query.Query).Count });
+        Task.FromResult(new CountResultModel { Count = InsightsReading.Find<ProgramRunModel>(store, query.Query, all => Filter(all, query.Query)).Count });
+
+    /// <summary>
+    /// The fields the convention does not reach: start and completion, the client's parent, the prospect's email; a
+    /// professional client is one that is not the account's own (client "1" or one of its children); newest first
+    /// by the date SortBy names.
+    /// </summary>
+    private static IEnumerable<ProgramRunModel> Filter(IEnumerable<ProgramRunModel> all, ProgramRunGetAllQuery query)
+    {
+        var runs = all.Where(r =>
+            (query.StartedOnOrAfter == null || r.StartDate >= query.StartedOnOrAfter) && (query.StartedBefore == null || r.StartDate < query.StartedBefore)
+            && (query.HasStartDate == null || (r.StartDate != null) == query.HasStartDate) && (query.HasCompletedDate == null || (r.CompletedDate != null) == query.HasCompletedDate)
+            && (query.HasClientParentId == null || (r.ClientParentId != null) == query.HasClientParentId) && (query.HasClientId == null || (r.ClientId != null) == query.HasClientId)
+            && (query.IsProfessionalClient == null || !(r.ClientId == "1" || r.ClientParentId == "1") == query.IsProfessionalClient)
+            && (query.ProspectiveClientEmail == null || string.Equals(r.ProspectiveClient?.Email, query.ProspectiveClientEmail, StringComparison.OrdinalIgnoreCase)));
+        return query.SortBy switch
+        {
+            ProgramRunSortByEnum.CreatedDate => runs.OrderByDescending(r => r.AggregateInfo?.CreatedDate),
+            ProgramRunSortByEnum.StartDate => runs.OrderByDescending(r => r.StartDate),
+            _ => runs,
+        };
+    }
 }
 
 public class ProgramRunRepository : AggregateRepository<ProgramRunIdentifier, ProgramRunAggregate, ProgramRunModel>, IProgramRunRepository

@@ -23,8 +23,14 @@ public class RegistrationReader : IRegistrationReader
     public Task<RegistrationModel> HandleAsync(RegistrationGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<RegistrationModel>(store, query));
 
+    /// <summary>By the convention, and by the fields that lie in the account info and process info.</summary>
     public Task<PagedResult<RegistrationModel>> HandleAsync(RegistrationGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<RegistrationModel>(store, query));
+        Task.FromResult(InsightsReading.Find<RegistrationModel>(store, query, all => all.Where(r =>
+            (query.UserId == null || r.AccountInfo?.UserId == query.UserId)
+            && (query.Email == null || string.Equals(r.AccountInfo?.ContactInfo?.Email, query.Email, StringComparison.OrdinalIgnoreCase))
+            && (query.ProcessInfoStatus == null || r.ProcessInfo?.Status == query.ProcessInfoStatus)
+            && (query.HasAccountInfo == null || (r.AccountInfo != null) == query.HasAccountInfo)
+            && (query.HasAccountId == null || (r.ProcessInfo?.AccountId != null) == query.HasAccountId))));
 }
 
 public class RegistrationRepository : AggregateRepository<RegistrationIdentifier, RegistrationAggregate, RegistrationModel, IRegistrationRequest>, IRegistrationRepository

@@ -1,6 +1,7 @@
 using System.Security.Cryptography;
 using System.Text;
 using Backend.Host;
+using Bratalor.Insights.Cloud.Domain.Common;
 using Bratalor.Insights.Cloud.Domain.Common.Models;
 using Bratalor.Insights.Cloud.Domain.Migration.Models;
 using ClosedXML.Excel;
@@ -31,8 +32,11 @@ public class VirtualItemReader : IVirtualItemReader
     public Task<VirtualItemModel> HandleAsync(VirtualItemGetByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(QueryFilter.GetById<VirtualItemModel>(store, query));
 
+    /// <summary>By the convention, the client restrictions that fit the client context, and whether an image or legacy id is set.</summary>
     public Task<PagedResult<VirtualItemModel>> HandleAsync(VirtualItemGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<VirtualItemModel>(store, query));
+        Task.FromResult(InsightsReading.Find<VirtualItemModel>(store, query, all => all.Where(v =>
+            ClientRestrictionMatcher.MatchesContext(v.ClientRestrictions, query.ClientContext)
+            && (query.HasImage == null || (v.Image != null) == query.HasImage) && (query.HasLegacyId == null || (v.LegacyId != null) == query.HasLegacyId))));
 }
 
 public class VirtualItemRepository : AggregateRepository<VirtualItemIdentifier, VirtualItemAggregate, VirtualItemModel, IVirtualItemRequest>, IVirtualItemRepository
