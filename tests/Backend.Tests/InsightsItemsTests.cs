@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Backend.Tests;
 
-/// <summary>Insights virtual items, questions and queue statistics, through the host.</summary>
+/// <summary>Insights virtual items and their sections, questions and questionnaires with their results, inventory, and queue statistics, through the host.</summary>
 [Collection("host")]
 public class InsightsItemsTests
 {
@@ -14,6 +14,9 @@ public class InsightsItemsTests
         this.host = host;
     }
 
+    private Task<(int Status, JToken Body, HttpResponseMessage Response)> Command(string route, object identifier, object request) =>
+        host.PostAsync("/insights/" + route, new { identifier, request, userId = "u1" });
+
     [Fact]
     public async Task CreatesAQuestionOptionAndReadsItBack()
     {
@@ -21,6 +24,57 @@ public class InsightsItemsTests
         Assert.Equal(200, status);
         var (_, read, _) = await host.PostAsync("/insights/QuestionOption/QuestionOptionGetByIdQuery", new { Id = (string)created["Id"] });
         Assert.Equal("Often", (string)read["Name"]);
+    }
+
+    [Fact]
+    public async Task BuildsAQuestionnaireAndRecordsAClientsAnswers()
+    {
+        var accountId = await InsightsAccounts.CreateAsync(host);
+        var (_, option, _) = await Command("QuestionOption/QuestionOptionCreateRequest", new { }, new { Name = "Rarely" });
+        var (status, group, _) = await Command("QuestionOptionGroup/QuestionOptionGroupCreateRequest", new { }, new { Name = "Frequency", QuestionOptionIds = new[] { (string)option["Id"] } });
+        Assert.True(status == 200, group.ToString());
+        var (_, question, _) = await Command("Question/QuestionCreateRequest", new { }, new { Name = "How often do you sleep well?", Type = "SingleSelect", QuestionOptionGroupId = (string)group["Id"] });
+        var (_, questionnaire, _) = await Command("Questionnaire/QuestionnaireCreateRequest", new { }, new { Name = "Sleep", Sections = new[] { new { Name = "Nights", Questions = new[] { new { Id = (string)question["Id"], Required = true } } } } });
+        var identifier = new { AccountId = accountId, ClientId = "1", Id = (string)questionnaire["Id"] };
+        (status, var result, _) = await Command("QuestionnaireResult/QuestionnaireResultAddRequest", identifier, new { QuestionnaireVersion = 1, QuestionResults = new[] { new { Id = (string)question["Id"], Result = (string)option["Id"] } } });
+        Assert.True(status == 200, result.ToString());
+
+        var (_, readGroup, _) = await host.PostAsync("/insights/QuestionOptionGroup/QuestionOptionGroupGetByIdQuery", new { Id = (string)group["Id"] });
+        var (_, readQuestionnaire, _) = await host.PostAsync("/insights/Questionnaire/QuestionnaireGetByIdQuery", new { Id = (string)questionnaire["Id"] });
+        var (_, readResult, _) = await host.PostAsync("/insights/QuestionnaireResult/QuestionnaireResultGetByIdQuery", identifier);
+        Assert.Equal((string)option["Id"], (string)readGroup["QuestionOptionIds"][0]);
+        Assert.Equal((string)question["Id"], (string)readQuestionnaire["Sections"][0]["Questions"][0]["Id"]);
+        Assert.Equal((string)option["Id"], (string)readResult["QuestionResults"][0]["Result"]);
+    }
+
+    [Fact]
+    public async Task CreatesVirtualItemsAndTheirDescriptionSections()
+    {
+        var name = "Kale " + Guid.NewGuid();
+        var (_, draft, _) = await Command("VirtualItem/VirtualItemGenerateZLUNRequest", new { }, new { Name = name, Description = "Green" });
+        Assert.Equal(422, (await Command("VirtualItem/VirtualItemCreateRequest", new { }, new { Name = name, Description = "Green", ZLUN = "1" })).Status);
+        var (status, item, _) = await Command("VirtualItem/VirtualItemCreateRequest", new { }, new { Name = name, Description = "Green", ZLUN = (string)draft["ZLUN"] });
+        Assert.True(status == 200, item.ToString());
+        var (_, read, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemGetByIdQuery", new { Id = (string)item["Id"] });
+        Assert.Equal("Green", (string)read["Description"]);
+
+        var section = "Benefits " + Guid.NewGuid();
+        var (_, option, _) = await Command("VirtualItemDescriptionSectionOption/VirtualItemDescriptionSectionOptionCreateRequest", new { }, new { Name = section });
+        var (_, readOption, _) = await host.PostAsync("/insights/VirtualItemDescriptionSectionOption/VirtualItemDescriptionSectionOptionGetByIdQuery", new { Id = (string)option["Id"] });
+        Assert.Equal(section, (string)readOption["Name"]);
+        Assert.Equal(409, (await Command("VirtualItemDescriptionSectionOption/VirtualItemDescriptionSectionOptionCreateRequest", new { }, new { Name = section })).Status);
+    }
+
+    [Fact]
+    public async Task StocksADistributorProductInAnAccountsInventory()
+    {
+        var accountId = await InsightsAccounts.CreateAsync(host);
+        var (_, distributor, _) = await Command("Distributor/DistributorCreateRequest", new { }, new { Name = "Acme", Abbreviation = "AC" });
+        var (_, product, _) = await Command("DistributorProduct/DistributorProductCreateRequest", new { DistributorId = (string)distributor["Id"] }, new { Name = "Kale Caps", Signature = Convert.ToBase64String(new byte[16]) });
+        var (status, stocked, _) = await Command("InventoryProduct/InventoryProductCreateRequest", new { AccountId = accountId }, new { DistributorId = (string)distributor["Id"], DistributorProductId = (string)product["Id"] });
+        Assert.True(status == 200, stocked.ToString());
+        var (_, read, _) = await host.PostAsync("/insights/InventoryProduct/InventoryProductGetByIdQuery", new { AccountId = accountId, Id = $"{distributor["Id"]}.{product["Id"]}" });
+        Assert.Equal((string)product["Id"], (string)read["DistributorProductId"]);
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Backend.Tests;
 
-/// <summary>Insights templates, texts, translations and their orchestrations, through the host.</summary>
+/// <summary>Insights templates, texts, translations and their orchestrations, and text verification, through the host.</summary>
 [Collection("host")]
 public class InsightsTextsTests
 {
@@ -63,6 +63,18 @@ public class InsightsTextsTests
     {
         var (status, _, _) = await host.PostAsync("/insights/" + route, JObject.Parse(body));
         Assert.Equal(expected, status);
+    }
+
+    [Fact]
+    public async Task VerifiesAPhoneByTheCodeTextedToIt()
+    {
+        await Command("TextTemplate/TextTemplateAddRequest", new { Id = "textverification" }, new { Body = "Your code is {{code}}" });
+        var (status, generated, _) = await Command("TextVerification/TextVerificationGenerateCodeRequest", new { }, new { Text = "+12025550123" });
+        Assert.Equal(200, status);
+        Assert.Equal(204, (await Command("TextVerification/TextVerificationSendRequest", new { }, new { Text = "+12025550123" })).Status);
+        Assert.Contains(host.App.Services.GetRequiredService<Stubs.Outbox.Outbox>().Sent, m => m.To == "+12025550123" && $"{m.Content}".Contains($"Your code is {generated["Code"]}"));
+        Assert.Equal(204, (await Command("TextVerification/TextVerificationVerifyCodeRequest", new { }, new { Text = "+12025550123", VerificationCode = (string)generated["Code"] })).Status);
+        Assert.Equal(422, (await Command("TextVerification/TextVerificationVerifyCodeRequest", new { }, new { Text = "+12025550124", VerificationCode = (string)generated["Code"] })).Status);
     }
 
     [Fact]

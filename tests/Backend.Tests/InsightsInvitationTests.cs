@@ -1,0 +1,34 @@
+namespace Backend.Tests;
+
+/// <summary>Insights invitations through the host.</summary>
+[Collection("host")]
+public class InsightsInvitationTests
+{
+    private readonly HostFixture host;
+
+    public InsightsInvitationTests(HostFixture host)
+    {
+        this.host = host;
+    }
+
+    private Task<(int Status, Newtonsoft.Json.Linq.JToken Body, HttpResponseMessage Response)> InviteAsync(string accountId, object client) =>
+        host.PostAsync("/insights/Invitation/InvitationCreateRequest", new { identifier = new { AccountId = accountId }, request = new { Client = client, RemoteShowProfessionalProducts = true, AfterProcessLocation = "Client" }, userId = "u1" });
+
+    private static object Prospect(string email) => new { Prospect = new { Email = email, Name = new { FirstName = "Bob", LastName = "Ray" } } };
+
+    [Fact]
+    public async Task InvitesAProspectOnceAndReadsTheInvitationBack()
+    {
+        await host.PostAsync("/insights/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = "invitationconnect" }, request = new { Subject = "{{wpname}} invites you", Body = "<p>{{inviteurl}}</p>" }, userId = "u1" });
+        var accountId = await InsightsAccounts.CreateAsync(host);
+        var (status, created, _) = await InviteAsync(accountId, Prospect("bob@example.com"));
+        Assert.True(status == 200, created.ToString());
+        var (_, read, _) = await host.PostAsync("/insights/Invitation/InvitationGetByIdQuery", new { AccountId = accountId, Id = (string)created["Id"] });
+        Assert.Equal("Pending", (string)read["Status"]);
+        Assert.Equal("bob@example.com", (string)read["Client"]["Prospect"]["Email"]);
+
+        Assert.Equal(409, (await InviteAsync(accountId, Prospect("bob@example.com"))).Status);
+        Assert.Equal(200, (await InviteAsync(accountId, Prospect("carol@example.com"))).Status);
+        Assert.Equal(422, (await InviteAsync(accountId, new { Id = "1" })).Status);
+    }
+}
