@@ -31,4 +31,28 @@ public class InsightsInvitationTests
         Assert.Equal(200, (await InviteAsync(accountId, Prospect("carol@example.com"))).Status);
         Assert.Equal(422, (await InviteAsync(accountId, new { Id = "1" })).Status);
     }
+
+    [Fact]
+    public async Task LinksTheInviteesAccountWhenTheInvitationIsProcessed()
+    {
+        foreach (var template in new[] { "invitationconnect", "clientsignupnotification" })
+            await host.PostAsync("/insights/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = template }, request = new { Subject = "{{wpname}}", Body = "<p>{{clientname}}</p>" }, userId = "u1" });
+        var accountId = await InsightsAccounts.CreateAsync(host);
+        var inviteeAccountId = await InsightsAccounts.CreateAsync(host);
+        var (_, invitation, _) = await InviteAsync(accountId, Prospect("dan@example.com"));
+        var identifier = new { AccountId = accountId, Id = (string)invitation["Id"], ETag = (string)invitation["ETag"] };
+        var (status, _, _) = await host.PostAsync("/insights/Invitation/InvitationProcessRequest", new { identifier, request = new { RemoteAccountId = inviteeAccountId, Enqueue = true }, userId = "u1" });
+        Assert.Equal(200, status);
+
+        Newtonsoft.Json.Linq.JToken read = null;
+        for (var i = 0; i < 50 && (string)read?["Status"] != "Completed"; i++)
+        {
+            await Task.Delay(100);
+            (_, read, _) = await host.PostAsync("/insights/Invitation/InvitationGetByIdQuery", new { AccountId = accountId, Id = (string)invitation["Id"] });
+        }
+
+        Assert.True((bool)read["ProcessInfo"]["Linked"], read.ToString());
+        var (_, client, _) = await host.PostAsync("/insights/Client/ClientGetByIdQuery", new { AccountId = accountId, Id = (string)read["ProcessInfo"]["ClientId"] });
+        Assert.Equal(inviteeAccountId, (string)client["RemoteClient"]["AccountId"]);
+    }
 }
