@@ -88,8 +88,4 @@ public static class InsightsRead
             Count = items.Count,
         };
     }
-
-    /// <summary>The models of a collection (under any parent) whose fields match the given JSON values.</summary>
-    public static IEnumerable<TModel> Where<TModel>(DocumentStore store, string collection, Func<JObject, bool> test) =>
-        store.Collection(collection).Select(d => d.ToModelJson()).Where(test).Select(StoreJson.ToObject<TModel>).ToList();
 }
