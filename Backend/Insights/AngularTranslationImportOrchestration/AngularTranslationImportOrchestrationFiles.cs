@@ -1,5 +1,6 @@
 using Backend.Insights.Common;
 using Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Infrastructure;
+using Bratalor.Insights.Cloud.Domain.Common;
 using Newtonsoft.Json.Linq;
 
 namespace Backend.Insights.AngularTranslationImportOrchestration;
@@ -22,7 +23,11 @@ public class AngularTranslationImportOrchestrationFileRepository : IAngularTrans
     }
 }
 
-/// <summary>An Angular translation file (JSON): each text under its dotted key path ("a.b.c.d").</summary>
+/// <summary>
+/// The uploaded zip (the create step takes only .zip files) of the Angular program's English files, one per directory
+/// ({Directory}/en.json, as the export writes each language): each text keyed "directories.{directory}.keys.{path}",
+/// both parts encoded, the form of the Angular English text ids after "angularprograms.{program}.".
+/// </summary>
 public class AngularTranslationImportOrchestrationFileReader : IAngularTranslationImportOrchestrationFileReader
 {
     private readonly InsightsBlobs blobs;
@@ -34,17 +39,23 @@ public class AngularTranslationImportOrchestrationFileReader : IAngularTranslati
 
     public Task<Dictionary<string, string>> GetAsync(string fileId, CancellationToken cancellationToken = default)
     {
-        JObject json;
+        var texts = new Dictionary<string, string>();
         try
         {
-            json = JObject.Parse(System.Text.Encoding.UTF8.GetString(blobs.Get($"angulartranslationimports/{fileId}")));
+            using var zip = new System.IO.Compression.ZipArchive(new MemoryStream(blobs.Get($"angulartranslationimports/{fileId}")));
+            foreach (var entry in zip.Entries.Where(e => e.Name.Equals("en.json", StringComparison.OrdinalIgnoreCase)))
+            {
+                var directory = IdEncoder.Encode(Path.GetDirectoryName(entry.FullName)?.Replace('\\', '/') ?? string.Empty);
+                using var reader = new StreamReader(entry.Open());
+                foreach (var value in JObject.Parse(reader.ReadToEnd()).Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String))
+                    texts[$"directories.{directory}.keys.{IdEncoder.Encode(string.Join(".", value.Ancestors().OfType<JProperty>().Reverse().Select(p => p.Name)))}"] = (string)value;
+            }
         }
-        catch (Newtonsoft.Json.JsonReaderException e)
+        catch (Exception e) when (e is InvalidDataException or Newtonsoft.Json.JsonReaderException)
         {
-            throw new ArgumentException("The translation file is not JSON.", e);
+            throw new ArgumentException("The translation file is not a zip of JSON files.", e);
         }
 
-        return Task.FromResult(json.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String)
-            .ToDictionary(v => string.Join(".", v.Ancestors().OfType<JProperty>().Reverse().Select(p => p.Name)), v => (string)v));
+        return Task.FromResult(texts);
     }
 }
