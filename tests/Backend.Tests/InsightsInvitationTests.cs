@@ -19,8 +19,7 @@ public class InsightsInvitationTests
     [Fact]
     public async Task InvitesAProspectOnceAndReadsTheInvitationBack()
     {
-        await host.PostAsync("/insights/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = "invitationconnect" }, request = new { Subject = "{{wpname}} invites you", Body = "<p>{{inviteurl}}</p>" }, userId = "u1" });
-        var accountId = await InsightsAccounts.CreateAsync(host);
+        var accountId = await InsightsWorld.NewAccountAsync(host, "free", "professional");
         var (status, created, _) = await InviteAsync(accountId, Prospect("bob@example.com"));
         Assert.True(status == 200, created.ToString());
         var (_, read, _) = await host.PostAsync("/insights/Invitation/InvitationGetByIdQuery", new { AccountId = accountId, Id = (string)created["Id"] });
@@ -35,10 +34,8 @@ public class InsightsInvitationTests
     [Fact]
     public async Task LinksTheInviteesAccountWhenTheInvitationIsProcessed()
     {
-        foreach (var template in new[] { "invitationconnect", "clientsignupnotification" })
-            await host.PostAsync("/insights/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = template }, request = new { Subject = "{{wpname}}", Body = "<p>{{clientname}}</p>" }, userId = "u1" });
-        var accountId = await InsightsAccounts.CreateAsync(host);
-        var inviteeAccountId = await InsightsAccounts.CreateAsync(host);
+        var accountId = await InsightsWorld.NewAccountAsync(host, "free", "professional");
+        var inviteeAccountId = await InsightsWorld.NewAccountAsync(host, "free", "professional");
         var (_, invitation, _) = await InviteAsync(accountId, Prospect("dan@example.com"));
         var identifier = new { AccountId = accountId, Id = (string)invitation["Id"], ETag = (string)invitation["ETag"] };
         var (status, _, _) = await host.PostAsync("/insights/Invitation/InvitationProcessRequest", new { identifier, request = new { RemoteAccountId = inviteeAccountId, Enqueue = true }, userId = "u1" });

@@ -29,7 +29,7 @@ public class InsightsItemsTests
     [Fact]
     public async Task BuildsAQuestionnaireAndRecordsAClientsAnswers()
     {
-        var accountId = await InsightsAccounts.CreateAsync(host);
+        var accountId = await InsightsWorld.NewAccountAsync(host, "free", "professional");
         var (_, option, _) = await Command("QuestionOption/QuestionOptionCreateRequest", new { }, new { Name = "Rarely" });
         var (status, group, _) = await Command("QuestionOptionGroup/QuestionOptionGroupCreateRequest", new { }, new { Name = "Frequency", QuestionOptionIds = new[] { (string)option["Id"] } });
         Assert.True(status == 200, group.ToString());
@@ -68,7 +68,7 @@ public class InsightsItemsTests
     [Fact]
     public async Task StocksADistributorProductInAnAccountsInventory()
     {
-        var accountId = await InsightsAccounts.CreateAsync(host);
+        var accountId = await InsightsWorld.NewAccountAsync(host, "free", "professional");
         var (_, distributor, _) = await Command("Distributor/DistributorCreateRequest", new { }, new { Name = "Acme", Abbreviation = "AC" });
         var (_, product, _) = await Command("DistributorProduct/DistributorProductCreateRequest", new { DistributorId = (string)distributor["Id"] }, new { Name = "Kale Caps", Signature = Convert.ToBase64String(new byte[16]) });
         var (status, stocked, _) = await Command("InventoryProduct/InventoryProductCreateRequest", new { AccountId = accountId }, new { DistributorId = (string)distributor["Id"], DistributorProductId = (string)product["Id"] });

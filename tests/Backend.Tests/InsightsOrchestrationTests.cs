@@ -14,29 +14,17 @@ public class InsightsOrchestrationTests
         this.host = host;
     }
 
-    private async Task<JToken> RunAsync(string area, string name, object request)
-    {
-        var (status, created, _) = await host.PostAsync($"/insights/{area}/{name}", new { identifier = new { }, request, userId = "u1" });
-        Assert.True(status == 200, created.ToString());
-        var store = host.App.Services.GetRequiredService<InsightsStore>();
-        for (var i = 0; i < 100 && store.Get($"{area}s/{created["Id"]}")?.Content.Value<string>("Status") is not ("Completed" or "Failed"); i++)
-            await Task.Delay(100);
-        // An orchestration without a reader of its own (the last orchestration monitor) is read from the store.
-        var (read, run, _) = await host.PostAsync($"/insights/{area}/OrchestrationSequentialGetByIdQuery", new { Id = (string)created["Id"] });
-        return read == 200 ? run : store.Get($"{area}s/{created["Id"]}").Content;
-    }
-
     [Fact]
     public async Task SyncsEnglishTextsAndExportsThemForTranslation()
     {
         var id = "tpl" + Guid.NewGuid().ToString("N");
         await host.PostAsync("/insights/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = id }, request = new { Subject = "Welcome aboard", Body = "<p>Hi</p>" }, userId = "u1" });
-        var sync = await RunAsync("EnglishTextSyncOrchestration", "OrchestrationCreateRequest", new { Input = new { FullScan = true } });
+        var sync = await InsightsWorld.RunAsync(host, "EnglishTextSyncOrchestration", new { Input = new { FullScan = true } });
         Assert.Equal("Completed", (string)sync["Status"]);
         var (_, text, _) = await host.PostAsync("/insights/EnglishText/EnglishTextGetByIdQuery", new { Id = $"emailtemplates.{id}.subject" });
         Assert.Equal("Welcome aboard", (string)text["Text"]);
 
-        var export = await RunAsync("TextTranslationExportOrchestration", "OrchestrationCreateRequest", new { Input = new { Language = "es", Types = new[] { "EmailTemplateSubject" } } });
+        var export = await InsightsWorld.RunAsync(host, "TextTranslationExportOrchestration", new { Input = new { Language = "es", Types = new[] { "EmailTemplateSubject" } } });
         Assert.Equal("Completed", (string)export["Status"]);
         var (_, _, file) = await host.PostAsync("/insights/TextTranslationExportOrchestration/TextTranslationExportOrchestrationGetLocalizationFileQuery", new { Id = (string)export["Id"] });
         Assert.Contains($"<trans-unit id=\"emailtemplates.{id}.subject\">", await file.Content.ReadAsStringAsync());
@@ -45,13 +33,16 @@ public class InsightsOrchestrationTests
         Assert.Contains(last, l => (string)l["Type"] == "TextTranslationExportOrchestration" && (string)l["Id"] == (string)export["Id"]);
     }
 
-    [Theory]
-    [InlineData("SetupOrchestration", "OrchestrationCreateRequest", "{\"Input\":{\"SetupTextTemplates\":true}}")]
-    [InlineData("LastOrchestrationMonitorOrchestration", "OrchestrationCreateWithoutInputRequest", "{}")]
-    public async Task RunsToCompletion(string area, string name, string request)
+    [Fact]
+    public async Task MonitorsTheLastOrchestrations()
     {
-        var run = await RunAsync(area, name, JObject.Parse(request));
-        Assert.True((string)run["Status"] == "Completed", run.ToString());
+        // The monitor has no reader of its own: its record is read from the store.
+        var (status, created, _) = await host.PostAsync("/insights/LastOrchestrationMonitorOrchestration/OrchestrationCreateWithoutInputRequest", new { request = new { }, userId = "u1" });
+        Assert.True(status == 200, created.ToString());
+        var store = host.App.Services.GetRequiredService<InsightsStore>();
+        for (var i = 0; i < 100 && store.Get($"LastOrchestrationMonitorOrchestrations/{created["Id"]}")?.Content.Value<string>("Status") is not ("Completed" or "Failed"); i++)
+            await Task.Delay(100);
+        Assert.Equal("Completed", store.Get($"LastOrchestrationMonitorOrchestrations/{created["Id"]}").Content.Value<string>("Status"));
     }
 
     [Fact]

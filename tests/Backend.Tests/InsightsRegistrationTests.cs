@@ -19,8 +19,7 @@ public class InsightsRegistrationTests
     [Fact]
     public async Task RegistersANewUserIntoAnAccount()
     {
-        await InsightsAccounts.CreateAsync(host);
-        await host.PostAsync("/insights/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = "accounttermsandconditions" }, request = new { Subject = "Terms", Body = "<p>{{url}}</p>" }, userId = "u1" });
+        await InsightsWorld.NewAccountAsync(host, "free", "professional");
         var email = $"cy{Guid.NewGuid():N}@example.com";
         var (status, registration, _) = await Command("RegistrationCreateRequest", null, new { AddonIds = new[] { "free" }, LanguageId = "fr", TimeZoneId = "Europe/Paris" });
         Assert.True(status == 200, registration.ToString());

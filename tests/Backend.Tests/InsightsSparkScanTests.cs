@@ -16,7 +16,7 @@ public class InsightsSparkScanTests
     [Fact]
     public async Task ProcessesAnUploadedVoiceIntoItsSpectrum()
     {
-        var accountId = await InsightsAccounts.CreateAsync(host);
+        var accountId = await InsightsWorld.NewAccountAsync(host, "free", "professional");
         var (status, scan, _) = await host.PostAsync("/insights/SparkScan/SparkScanCreateRequest", new { identifier = new { AccountId = accountId, ClientId = "1" }, request = new { }, userId = "u1" });
         Assert.True(status == 200, scan.ToString());
         Assert.Equal("Voice", (string)scan["Status"]);
