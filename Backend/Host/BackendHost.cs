@@ -24,12 +24,8 @@ public static class BackendHost
         var assemblies = Registration.OwnAssemblies();
         builder.Services.AddSingleton(sp => new Dispatcher(sp, assemblies.SelectMany(Registration.Types)
             .Where(t => !t.IsGenericTypeDefinition && Registration.IsOwn(t) && (t.IsInterface && t.Name.EndsWith("Handler") || t.IsClass && !t.IsAbstract))));
-        builder.Services.AddSingleton<CommandQueue>();
-        builder.Services.AddSingleton<OrchestrationRunner>();
         configure?.Invoke(builder.Services);
         builder.Services.AddByConvention(assemblies);
-        builder.Services.AddHostedService(sp => sp.GetRequiredService<CommandQueue>());
-        builder.Services.AddHostedService(sp => sp.GetRequiredService<OrchestrationRunner>());
 
         var app = builder.Build();
         app.MapPost("/{service}/{area}/{name}", HandleAsync);

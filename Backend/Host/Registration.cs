@@ -83,6 +83,13 @@ public static class Registration
             }
         }
 
+        // A class with work to do at start (the host's queue and runner, a data loader) is started with the host.
+        foreach (var hosted in classes.Where(typeof(IHostedService).IsAssignableFrom))
+        {
+            pending.Enqueue(hosted);
+            services.AddSingleton(sp => (IHostedService)sp.GetRequiredService(hosted));
+        }
+
         foreach (var given in services.Where(s => s.ImplementationType != null && IsOwn(s.ImplementationType)).ToList())
             Walk(given.ImplementationType);
         while (pending.Count > 0)

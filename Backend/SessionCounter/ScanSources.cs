@@ -8,7 +8,7 @@ namespace Backend.SessionCounter;
 /// files that the settings SessionCounter:ProDataFile and SessionCounter:CompassDataFile name (paths relative to the
 /// app base directory; a store stays empty when its setting is unset or something loaded it already).
 /// </summary>
-public class ScanSources
+public class ScanSources : IHostedService
 {
     public ScanSources(ProStore pro, CompassStore compass, IConfiguration configuration)
     {
@@ -21,6 +21,11 @@ public class ScanSources
     }
 
     public ProStore Pro { get; }
+
+    // Started with the host, so that the Pro and Compass records are there for Central too.
+    public Task StartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+
+    public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
 
     public CompassStore Compass { get; }
 
