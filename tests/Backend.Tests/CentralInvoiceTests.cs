@@ -18,6 +18,7 @@ public class CentralInvoiceTests
         Assert.Equal(200, status);
         Assert.Equal("CS-5001", (string)invoice["Number"]);
         Assert.Equal(52.92m, (decimal)invoice["Total"]);
+        Assert.Equal("Jane", (string)invoice["Customer"]["Name"]["FirstName"]);
     }
 
     [Fact]
