@@ -3,6 +3,6 @@ namespace ZettaVision.CloudCore.Domain;
 
 public static class GuidId
 {
-    /// <summary>A new random id: a GUID in its 36-character "D" form.</summary>
-    public static string GetNewId() => Guid.NewGuid().ToString("D");
+    /// <summary>A new random id: a GUID in its 32-character "N" form (lower-case hex digits only; callers cut referral codes from it).</summary>
+    public static string GetNewId() => Guid.NewGuid().ToString("N");
 }
