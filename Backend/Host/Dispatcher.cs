@@ -39,7 +39,7 @@ public class Dispatcher
             foreach (var method in methods)
             {
                 var parameter = method.GetParameters().FirstOrDefault();
-                if (method.Name != "HandleAsync" || parameter == null)
+                if ((method.Name != "HandleAsync" && method.Name != "Handle") || parameter == null)
                     continue;
                 var key = $"{root.Key}/{area}/{NameOf(parameter.ParameterType)}";
                 if (!routes.TryGetValue(key, out var list))

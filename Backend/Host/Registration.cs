@@ -90,7 +90,14 @@ public static class Registration
             var type = pending.Dequeue();
             if (!registered.Add(type))
                 continue;
-            services.AddSingleton(type);
+            // A string that a constructor takes is a setting: "{Service}:{Class}:{parameter}" (Central:LibraryRequestCommandHandler:recieverEmail).
+            var settings = type.GetConstructors().SelectMany(c => c.GetParameters()).Where(p => p.ParameterType == typeof(string))
+                .Select(p => $"{type.Namespace?.Split('.').ElementAtOrDefault(1)}:{type.Name}:{p.Name}").Distinct().ToList();
+            if (settings.Count > 0)
+                services.AddSingleton(type, sp => ActivatorUtilities.CreateInstance(sp, type,
+                    settings.Select(key => (object)(sp.GetRequiredService<IConfiguration>()[key] ?? throw new InvalidOperationException($"Setting {key} is missing."))).ToArray()));
+            else
+                services.AddSingleton(type);
             Walk(type);
         }
     }
