@@ -1,9 +1,12 @@
+using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Aggregate;
+using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Commands;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Models;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImport.Queries;
 using Backend.Central.SetupOrchestration;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Central.InsightsAccountImport;
 
@@ -32,4 +35,12 @@ public class InsightsAccountImportSettings : IInsightsAccountImportSettings
     }
 
     public bool FreeOnly { get; }
+}
+
+public class InsightsAccountImportRepository : AggregateRepository<InsightsAccountImportIdentifier, InsightsAccountImportAggregate, InsightsAccountImportModel>, IInsightsAccountImportRepository
+{
+    public InsightsAccountImportRepository(CentralStore store)
+        : base(store)
+    {
+    }
 }
