@@ -1,6 +1,7 @@
-// Stand-in for the NetSuite service (Bratalor.NetSuite2.Domain client): the records the code creates (customers, credit memos, refunds, credit applied to invoices), kept in memory.
+// Stand-in for the NetSuite service (Bratalor.NetSuite2.Domain client): the records the code creates (customers, invoices, customer payments, credit memos, refunds, credit applied to invoices), kept in memory.
 using Bratalor.NetSuite2.Domain.CreditMemo.Models;
 using Bratalor.NetSuite2.Domain.Customer.Models;
+using Bratalor.NetSuite2.Domain.CustomerPayment.Models;
 using Bratalor.NetSuite2.Domain.CustomerRefund.Models;
 using Bratalor.NetSuite2.Domain.Invoice.Models;
 
@@ -19,6 +20,10 @@ public class NetSuiteStore
     public Dictionary<string, CustomerRefundModel> CustomerRefunds { get; } = new();
 
     public List<InvoiceApplyCreditResponseModel> InvoiceCredits { get; } = new();
+
+    public Dictionary<string, InvoiceRecordModel> Invoices { get; } = new();
+
+    public Dictionary<string, CustomerPaymentModel> CustomerPayments { get; } = new();
 
     public string NewId() => Interlocked.Increment(ref lastId).ToString();
 

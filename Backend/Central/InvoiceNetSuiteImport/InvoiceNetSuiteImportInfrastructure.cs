@@ -1,9 +1,12 @@
+using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Aggregate;
+using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Commands;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Models;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Queries;
 using Backend.Central.SetupOrchestration;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Central.InvoiceNetSuiteImport;
 
@@ -62,4 +65,12 @@ public class InvoiceNetSuiteImportMappings : IInvoiceNetSuiteImportBaseItemMappi
 
     Task<IEnumerable<ChargifyProductComponentMappingModel>> IChargifyProductComponentMappingReader.GetAllAsync(CancellationToken cancellationToken) =>
         Table<ChargifyProductComponentMappingModel>("ProductComponentMappings");
+}
+
+public class InvoiceNetSuiteImportRepository : AggregateRepository<InvoiceNetSuiteImportIdentifier, InvoiceNetSuiteImportAggregate, InvoiceNetSuiteImportModel>, IInvoiceNetSuiteImportRepository
+{
+    public InvoiceNetSuiteImportRepository(CentralStore store)
+        : base(store)
+    {
+    }
 }

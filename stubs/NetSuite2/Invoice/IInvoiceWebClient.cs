@@ -8,4 +8,5 @@ namespace Bratalor.NetSuite2.Domain.Invoice;
 public interface IInvoiceWebClient
 {
     Task<InvoiceApplyCreditResponseModel> HandleAsync(InvoiceCommand<InvoiceApplyCreditRequest> command, CancellationToken cancellationToken = default);
+    Task<InvoiceIdentifier> HandleAsync(InvoiceCommand<InvoiceCreateRequest> command, CancellationToken cancellationToken = default);
 }

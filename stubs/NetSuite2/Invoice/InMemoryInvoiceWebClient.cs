@@ -1,4 +1,4 @@
-// Stand-in for the NetSuite service (Bratalor.NetSuite2.Domain client): applies credit memos of the NetSuiteStore to an invoice, each up to its unused credit.
+// Stand-in for the NetSuite service (Bratalor.NetSuite2.Domain client): creates invoices for customers of the NetSuiteStore and applies its credit memos to an invoice, each up to its unused credit.
 using Bratalor.NetSuite2.Domain.Invoice.Commands;
 using Bratalor.NetSuite2.Domain.Invoice.Commands.Requests;
 using Bratalor.NetSuite2.Domain.Invoice.Models;
@@ -35,6 +35,22 @@ public class InMemoryInvoiceWebClient : IInvoiceWebClient
 
             store.InvoiceCredits.Add(response);
             return Task.FromResult(StoreHelpers.Copy<InvoiceApplyCreditResponseModel>(response));
+        }
+    }
+
+    public Task<InvoiceIdentifier> HandleAsync(InvoiceCommand<InvoiceCreateRequest> command, CancellationToken cancellationToken = default)
+    {
+        lock (store.Lock)
+        {
+            var invoice = StoreHelpers.Copy<InvoiceRecordModel>(command.Request.Invoice);
+            if (invoice?.Entity?.Id == null || !store.Customers.ContainsKey(invoice.Entity.Id))
+                throw new ObjectNotFoundException($"NetSuite customer {invoice?.Entity?.Id} not found");
+            if (invoice.Item == null || invoice.Item.Count == 0 || invoice.Item.Any(i => i.Item?.Id == null))
+                throw new ArgumentException("A NetSuite invoice needs items, each with an item id");
+
+            invoice.Id = store.NewId();
+            store.Invoices[invoice.Id] = invoice;
+            return Task.FromResult(new InvoiceIdentifier { Id = invoice.Id });
         }
     }
 }
