@@ -46,6 +46,12 @@ public class ChargifyStore
     public List<ReasonCode.ReasonCodeModel> ReasonCodes { get; } = new();
     public SiteModel Site { get; } = new() { Currency = "USD" };
 
+    /// <summary>The catalogue comes from whoever sets the site up (a data file of the host), when there is one.</summary>
+    public ChargifyStore(IChargifyCatalogue catalogue = null)
+    {
+        catalogue?.LoadInto(this);
+    }
+
     public long NewId() => Interlocked.Increment(ref lastId);
 
     public T Read<T>(Func<T> read)
@@ -90,4 +96,10 @@ public class ChargifyStore
         }
         return invoice;
     });
+}
+
+/// <summary>Fills a new site's catalogue (families, products, components, price points).</summary>
+public interface IChargifyCatalogue
+{
+    void LoadInto(ChargifyStore store);
 }
