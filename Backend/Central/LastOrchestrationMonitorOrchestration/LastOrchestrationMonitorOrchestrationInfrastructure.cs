@@ -14,3 +14,11 @@ public class LastOrchestrationMonitorOrchestrationRepository : OrchestrationRepo
     {
     }
 }
+
+public class LastOrchestrationMonitorOrchestrationReader : CentralOrchestrationReader<LastOrchestrationMonitorOrchestrationIdentifier, LastOrchestrationMonitorOrchestrationModel>, ILastOrchestrationMonitorOrchestrationReader
+{
+    public LastOrchestrationMonitorOrchestrationReader(CentralStore store)
+        : base(store)
+    {
+    }
+}
