@@ -20,7 +20,8 @@ public class InvoiceNetSuiteImportReader : IInvoiceNetSuiteImportReader
     }
 
     public Task<InvoiceNetSuiteImportModel?> HandleAsync(InvoiceNetSuiteImportGetByIdQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(CentralPage.GetOrNull<InvoiceNetSuiteImportModel>(store, query));
+        // The query handler reads the model without a null check: a missing import is ObjectNotFoundException here.
+        Task.FromResult(QueryFilter.GetById<InvoiceNetSuiteImportModel>(store, query));
 
     public Task<PagedResult<InvoiceNetSuiteImportModel>> HandleAsync(InvoiceNetSuiteImportGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(CentralPage.Find<InvoiceNetSuiteImportModel>(store, query));
