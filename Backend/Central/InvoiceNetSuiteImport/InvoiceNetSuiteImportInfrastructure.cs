@@ -1,9 +1,12 @@
+using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Aggregate;
+using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Commands;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Models;
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImport.Queries;
 using Backend.Central.SetupOrchestration;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Central.InvoiceNetSuiteImport;
 
@@ -17,7 +20,8 @@ public class InvoiceNetSuiteImportReader : IInvoiceNetSuiteImportReader
     }
 
     public Task<InvoiceNetSuiteImportModel?> HandleAsync(InvoiceNetSuiteImportGetByIdQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(CentralPage.GetOrNull<InvoiceNetSuiteImportModel>(store, query));
+        // The query handler reads the model without a null check: a missing import is ObjectNotFoundException here.
+        Task.FromResult(QueryFilter.GetById<InvoiceNetSuiteImportModel>(store, query));
 
     public Task<PagedResult<InvoiceNetSuiteImportModel>> HandleAsync(InvoiceNetSuiteImportGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(CentralPage.Find<InvoiceNetSuiteImportModel>(store, query));
@@ -62,4 +66,12 @@ public class InvoiceNetSuiteImportMappings : IInvoiceNetSuiteImportBaseItemMappi
 
     Task<IEnumerable<ChargifyProductComponentMappingModel>> IChargifyProductComponentMappingReader.GetAllAsync(CancellationToken cancellationToken) =>
         Table<ChargifyProductComponentMappingModel>("ProductComponentMappings");
+}
+
+public class InvoiceNetSuiteImportRepository : AggregateRepository<InvoiceNetSuiteImportIdentifier, InvoiceNetSuiteImportAggregate, InvoiceNetSuiteImportModel>, IInvoiceNetSuiteImportRepository
+{
+    public InvoiceNetSuiteImportRepository(CentralStore store)
+        : base(store)
+    {
+    }
 }
