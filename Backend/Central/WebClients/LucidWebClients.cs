@@ -97,3 +97,16 @@ public class LucidUserNotificationWebClient : Bratalor.Lucid.WebClient.Domain.Us
 
     public Task<UserNotificationModel> HandleAsync(UserNotificationCommand<UserNotificationCreateRequest> command, CancellationToken cancellationToken = default) => commands.HandleAsync(command, cancellationToken);
 }
+
+public class LucidAccountMetricWebClient : Bratalor.Lucid.WebClient.Domain.AccountMetric.IAccountMetricWebClient
+{
+    private readonly Bratalor.Lucid.Cloud.Domain.AccountMetric.Queries.IAccountMetricQueryHandler queries;
+
+    public LucidAccountMetricWebClient(Bratalor.Lucid.Cloud.Domain.AccountMetric.Queries.IAccountMetricQueryHandler queries)
+    {
+        this.queries = queries;
+    }
+
+    public Task<PagedResult<Bratalor.Lucid.Cloud.Domain.AccountMetric.Models.AccountMetricModel>> HandleAsync(Bratalor.Lucid.Cloud.Domain.AccountMetric.Queries.AccountMetricGetAllQuery query, CancellationToken cancellationToken = default) =>
+        queries.HandleAsync(query, cancellationToken);
+}
