@@ -187,7 +187,10 @@ public class CustomerMetricOrchestrationCommandHandler : ICustomerMetricOrchestr
         return result;
     }
 
-    /// <summary>The month's scans move the last scan date on (and set the first one once); the count is the total as of the month.</summary>
+    /// <summary>
+    /// The month's scans move the last scan date on (and set the first one once); the count is the total as of the month,
+    /// kept at zero while no month with scans has given the dates (a metric with a count has both dates).
+    /// </summary>
     private static CustomerMetricSoftwareProductMetricsModel Add(CustomerMetricSoftwareProductMetricsModel metrics, DateTime month, int scanCount, int totalScanCount)
     {
         metrics ??= new CustomerMetricSoftwareProductMetricsModel();
@@ -197,7 +200,7 @@ public class CustomerMetricOrchestrationCommandHandler : ICustomerMetricOrchestr
             metrics.LastScanDate = metrics.LastScanDate > month ? metrics.LastScanDate : month;
         }
 
-        metrics.ScanCount = totalScanCount;
+        metrics.ScanCount = metrics.FirstScanDate == null ? 0 : totalScanCount;
         return metrics;
     }
 
