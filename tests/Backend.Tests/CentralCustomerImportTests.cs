@@ -27,4 +27,20 @@ public class CentralCustomerImportTests
         var customer = await host.CentralAsync("Customer/CustomerGetByIdWithMetadataQuery", new { Id = id });
         Assert.Equal((string)read[outsideId], (string)customer["Metadata"][outsideId]);
     }
+
+    [Fact]
+    public async Task ImportsACustomerIntoItsLucidAccount()
+    {
+        var (accountId, _, _) = await host.AccountAsync("lucidimport");
+        var id = await host.CreateCustomerAsync("lucid.import@example.com");
+        await host.CentralCommandAsync("Customer/CustomerChangeLucidAccountIdRequest", new { Id = id }, new { LucidAccountId = accountId }, 204);
+
+        await host.CentralCommandAsync("CustomerLucidImport/CustomerLucidImportAddRequest", new { Id = id }, new { });
+
+        var read = await host.CentralAsync("CustomerLucidImport/CustomerLucidImportGetByIdQuery", new { Id = id });
+        Assert.True((string)read["Status"] == "Completed", read.ToString());
+        Assert.Equal(accountId, (string)read["LucidAccountId"]);
+        var (_, account, _) = await host.PostAsync("/lucid/Account/AccountGetByIdQuery", new { Id = accountId });
+        Assert.Equal("lucid.import@example.com", (string)account["Customer"]["Email"]);
+    }
 }

@@ -20,9 +20,17 @@ public class CentralCustomerMetricTests
     }
 
     [Fact]
-    public async Task TheOrchestrationCopiesAClinicsMonthlyProCountsToItsCustomer()
+    public async Task TheOrchestrationCopiesProMonthlyCountsAndLucidTotalsToTheCustomer()
     {
         var id = await host.CreateCustomerAsync("metric.clinic@example.com", new { ProClinicId = "metric-clinic" });
+        await host.CentralCommandAsync("Customer/CustomerChangeLucidAccountIdRequest", new { Id = id }, new { LucidAccountId = "metric-account" }, 204);
+        var (lucidStatus, _, _) = await host.PostAsync("/lucid/AccountMetric/AccountMetricAddRequest", new
+        {
+            identifier = new { Id = "metric-account" },
+            request = new { TotalMetrics = new { ScanCount = 6, FirstScanDate = "2024-03-01T00:00:00", LastScanDate = "2024-05-01T00:00:00" } },
+            userId = "u1",
+        });
+        Assert.Equal(200, lucidStatus);
         var (status, _, _) = await host.PostAsync("/sessioncounter/MonthlyAccountScanCount/MonthlyAccountScanCountCreateRequest", new
         {
             identifier = new { ProgramId = "pro", MonthId = "194", Id = "metric-clinic" },
@@ -38,5 +46,6 @@ public class CentralCustomerMetricTests
         Assert.Equal(4, (int)metric["ProMetrics"]["Evox"]["ScanCount"]);
         Assert.Equal(new DateTime(2024, 2, 1), (DateTime)metric["ProMetrics"]["Balance"]["FirstScanDate"]);
         Assert.Null((DateTime?)metric["ProMetrics"]["Select"]["LastScanDate"]);
+        Assert.Equal(6, (int)metric["LucidMetrics"]["ScanCount"]);
     }
 }
