@@ -28,6 +28,8 @@ public interface ISubscriptionWebClient
     Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangePaymentCollectionMethodRequest> command, CancellationToken cancellationToken = default);
     Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionCreatePrepaymentRequest> command, CancellationToken cancellationToken = default);
     Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionIssueServiceCreditRequest> command, CancellationToken cancellationToken = default);
+    Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangeNextBillingDateRequest> command, CancellationToken cancellationToken = default);
+    Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionAllocateComponentRequest> command, CancellationToken cancellationToken = default);
 }
 
 public class InMemorySubscriptionWebClient : ISubscriptionWebClient
@@ -159,6 +161,24 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
 
     public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionIssueServiceCreditRequest> command, CancellationToken cancellationToken = default) =>
         Change(command.Identifier, s => s.CreditBalanceInCents += (long)(command.Request.Amount * 100));
+
+    // The current period ends, and the next charge falls, on the new date, which must lie ahead.
+    public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangeNextBillingDateRequest> command, CancellationToken cancellationToken = default) =>
+        Change(command.Identifier, s => s.CurrentPeriodEndsAt = command.Request.NextBillingAt > DateTime.UtcNow ? command.Request.NextBillingAt
+            : throw new ArgumentException($"The next billing date {command.Request.NextBillingAt:o} is not in the future.", nameof(command.Request.NextBillingAt)));
+
+    // Sets the component's quantity on the subscription (zero turns it off); it is billed from the next renewal on, nothing is charged now.
+    public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionAllocateComponentRequest> command, CancellationToken cancellationToken = default) =>
+        Change(command.Identifier, s =>
+        {
+            var component = store.Find(store.Components, c => c.Id == command.Request.ComponentId, "Component " + command.Request.ComponentId);
+            var allocation = store.SubscriptionComponents.FirstOrDefault(c => c.SubscriptionId == s.Id && c.ComponentId == component.Id);
+            if (allocation == null)
+            {
+                store.SubscriptionComponents.Add(allocation = new SubscriptionComponentModel { SubscriptionId = s.Id, ComponentId = component.Id, PricePointId = component.DefaultPricePointId });
+            }
+            (allocation.AllocatedQuantity, allocation.Enabled) = (command.Request.Quantity, command.Request.Quantity > 0);
+        });
 
     private SubscriptionModel Get(long id) => store.Find(store.Subscriptions, s => s.Id == id, "Subscription " + id);
 

@@ -9,6 +9,8 @@ using Bratalor.Central.Cloud.Domain.ProLicense.Models;
 using Bratalor.Central.Cloud.Domain.Subscription.Commands.Requests;
 using Bratalor.Central.Cloud.Domain.Subscription.Models;
 using Bratalor.Central.Cloud.Domain.Subscription.Queries;
+using Bratalor.Central.Cloud.Domain.SoftwareProduct;
+using Bratalor.Central.Cloud.Domain.SoftwareProduct.Queries;
 using Bratalor.Chargify.Domain.Metadata;
 using Bratalor.Chargify.Domain.Metadata.Commands;
 using Bratalor.Chargify.Domain.Metadata.Commands.Requests;
@@ -21,7 +23,8 @@ namespace Bratalor.Central.Cloud.Domain.Subscription.Commands;
 /// <summary>
 /// Changes a subscription in the billing service: its metadata (license ids, libraries, referral, license error
 /// flags, legacy id, hand cradle serial number), its payment profile, cancellation and reactivation, and the release
-/// of the Pro or Compass license it holds.
+/// of the Pro or Compass license it holds, its next billing date, recurring add-ons (components) and upgrades to
+/// another software product.
 /// </summary>
 public class SubscriptionCommandHandler : ISubscriptionCommandHandler
 {
@@ -31,11 +34,13 @@ public class SubscriptionCommandHandler : ISubscriptionCommandHandler
     private readonly IPaymentProfileCommandHandler paymentProfileCommandHandler;
     private readonly IProLicenseCommandHandler proLicenseCommandHandler;
     private readonly ICompassLicenseCommandHandler compassLicenseCommandHandler;
+    private readonly ISoftwareProductQueryHandler softwareProductQueryHandler;
 
     public SubscriptionCommandHandler(ISubscriptionQueryHandler subscriptionQueryHandler, ChargifySubscription.ISubscriptionWebClient subscriptionWebClient,
         IMetadataWebClient metadataWebClient, IPaymentProfileCommandHandler paymentProfileCommandHandler, IProLicenseCommandHandler proLicenseCommandHandler,
-        ICompassLicenseCommandHandler compassLicenseCommandHandler)
+        ICompassLicenseCommandHandler compassLicenseCommandHandler, ISoftwareProductQueryHandler softwareProductQueryHandler)
     {
+        this.softwareProductQueryHandler = softwareProductQueryHandler;
         this.subscriptionQueryHandler = subscriptionQueryHandler;
         this.subscriptionWebClient = subscriptionWebClient;
         this.metadataWebClient = metadataWebClient;
@@ -66,13 +71,63 @@ public class SubscriptionCommandHandler : ISubscriptionCommandHandler
         return await GetAsync(command, cancellationToken).ConfigureAwait(false);
     }
 
-    /// <summary>The billing stand-in keeps no schedule that this could move: refused.</summary>
-    public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangePaymentNextBillingDateRequest> command, CancellationToken cancellationToken = default) =>
-        throw new InvalidOperationException("Changing the next billing date is not supported by the billing service.");
+    /// <summary>Moves the next charge (the end of the current period) to the given date.</summary>
+    public async Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangePaymentNextBillingDateRequest> command, CancellationToken cancellationToken = default)
+    {
+        await subscriptionWebClient.HandleAsync(new ChargifySubscription.Commands.SubscriptionCommand<ChargifyRequests.SubscriptionChangeNextBillingDateRequest>(
+            await ChargifyIdentifierAsync(command, cancellationToken).ConfigureAwait(false), new ChargifyRequests.SubscriptionChangeNextBillingDateRequest { NextBillingAt = command.Request.NextBillingDate }), cancellationToken).ConfigureAwait(false);
+        return await GetAsync(command, cancellationToken).ConfigureAwait(false);
+    }
 
-    /// <summary>Upgrades go through a new registration of the upgraded product; none is made here.</summary>
-    public Task<SubscriptionUpgradeResponseModel?> HandleAsync(SubscriptionCommand<SubscriptionUpgradeRequest> command, CancellationToken cancellationToken = default) =>
-        throw new InvalidOperationException("Upgrading a subscription is not supported by the billing service.");
+    /// <summary>
+    /// Moves the customer to another software product: a new subscription of that product (same customer, card, currency
+    /// and payment frequency, no setup fee) that bills on the old renewal date or charges its first month now, as the
+    /// method says; the old subscription is canceled at once.
+    /// </summary>
+    public async Task<SubscriptionUpgradeResponseModel?> HandleAsync(SubscriptionCommand<SubscriptionUpgradeRequest> command, CancellationToken cancellationToken = default)
+    {
+        RequiredStringValidator.Validate(command.Request?.SoftwareProductId, "SoftwareProductId");
+        var source = await subscriptionQueryHandler.HandleAsync(new SubscriptionGetByIdWithDetailsQuery { Id = command.Identifier?.Id }, cancellationToken).ConfigureAwait(false);
+        if (source.Subscription.Status == "canceled")
+        {
+            throw new InvalidOperationException($"Subscription {source.Subscription.Id} is canceled.");
+        }
+
+        if (source.Subscription.SoftwareProduct?.Id == command.Request.SoftwareProductId)
+        {
+            throw new InvalidOperationException($"Subscription {source.Subscription.Id} is already of {command.Request.SoftwareProductId}.");
+        }
+
+        var target = await softwareProductQueryHandler.HandleAsync(new SoftwareProductGetByIdQuery { Id = command.Request.SoftwareProductId, Currency = source.Subscription.Payment?.Currency }, cancellationToken).ConfigureAwait(false);
+        var chargifySource = await subscriptionWebClient.HandleAsync(new ChargifySubscription.Queries.SubscriptionGetByIdQuery { Id = long.Parse(source.Subscription.Id) }, cancellationToken).ConfigureAwait(false);
+        var yearly = source.Subscription.Payment?.Frequency == SubscriptionPaymentFrequencyEnum.Year && target.Subscription.YearChargifyPricePointId != null;
+        var metafields = new Dictionary<string, string>();
+        if (!string.IsNullOrEmpty(command.Request.LibraryName) && LibraryMetafield(target.Id) is { } libraryMetafield)
+        {
+            metafields.Add(libraryMetafield, command.Request.LibraryName);
+        }
+
+        var created = await subscriptionWebClient.HandleAsync(new ChargifySubscription.Commands.SubscriptionCommand<ChargifyRequests.SubscriptionCreateRequest>(new ChargifySubscription.Commands.SubscriptionIdentifier(),
+            new ChargifyRequests.SubscriptionCreateRequest
+            {
+                CustomerId = chargifySource.Customer.Id,
+                ProductId = target.Subscription.ChargifyProductId,
+                ProductPricePointId = yearly ? target.Subscription.YearChargifyPricePointId : target.Subscription.MonthChargifyPricePointId,
+                PaymentProfileId = chargifySource.CreditCard?.Id,
+                Currency = chargifySource.Currency,
+                PaymentCollectionMethod = chargifySource.PaymentCollectionMethod,
+                Metafields = metafields,
+                NextBillingAt = command.Request.Method == SubscriptionUpgradeMethodEnum.TerminateAndKeepRenewalDateAndRemoveSetupFee ? chargifySource.CurrentPeriodEndsAt : null,
+            }), cancellationToken).ConfigureAwait(false);
+        await subscriptionWebClient.HandleAsync(new ChargifySubscription.Commands.SubscriptionCommand<ChargifyRequests.SubscriptionCancelRequest>(
+            new ChargifySubscription.Commands.SubscriptionIdentifier { Id = chargifySource.Id },
+            new ChargifyRequests.SubscriptionCancelRequest { CancellationMessage = $"Upgraded to {target.Id} (subscription {created.Id})." }), cancellationToken).ConfigureAwait(false);
+        return new SubscriptionUpgradeResponseModel
+        {
+            SourceSubscription = await GetAsync(command, cancellationToken).ConfigureAwait(false),
+            Subscription = await subscriptionQueryHandler.HandleAsync(new SubscriptionGetByIdQuery { Id = created.Id.ToString() }, cancellationToken).ConfigureAwait(false),
+        };
+    }
 
     public Task HandleAsync(SubscriptionCommand<SubscriptionChangeReferralRequest> command, CancellationToken cancellationToken = default) =>
         ChangeAsync(command, cancellationToken,
@@ -138,15 +193,37 @@ public class SubscriptionCommandHandler : ISubscriptionCommandHandler
             new CompassLicenseIdentifier(details.CustomerMetadata?.CompassAccountId, details.Metadata.Software.LicenseId), new CompassLicenseReleaseRequest()), cancellationToken).ConfigureAwait(false);
     }
 
-    /// <summary>Recurring add-ons are components the billing stand-in cannot price: refused.</summary>
-    public Task<SubscriptionPreviewAddReoccurringAddonResponse> HandleAsync(SubscriptionCommand<SubscriptionPreviewAddReoccurringAddonRequest> command, CancellationToken cancellationToken = default) =>
-        throw new InvalidOperationException("Recurring add-ons are not supported by the billing service.");
+    /// <summary>Checks that the recurring add-on can be added (what adding it would check); nothing is changed.</summary>
+    public async Task<SubscriptionPreviewAddReoccurringAddonResponse> HandleAsync(SubscriptionCommand<SubscriptionPreviewAddReoccurringAddonRequest> command, CancellationToken cancellationToken = default)
+    {
+        await AddonToAddAsync(command, command.Request?.ReoccurringAddonId, cancellationToken).ConfigureAwait(false);
+        return new SubscriptionPreviewAddReoccurringAddonResponse();
+    }
 
-    public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionAddReoccurringAddonRequest> command, CancellationToken cancellationToken = default) =>
-        throw new InvalidOperationException("Recurring add-ons are not supported by the billing service.");
+    /// <summary>Turns the add-on's component on for the subscription; it is billed from the next renewal.</summary>
+    public async Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionAddReoccurringAddonRequest> command, CancellationToken cancellationToken = default)
+    {
+        var addon = await AddonToAddAsync(command, command.Request?.ReoccurringAddonId, cancellationToken).ConfigureAwait(false);
+        await AllocateAsync(command, addon.ChargifyComponentId, 1, cancellationToken).ConfigureAwait(false);
+        return await GetAsync(command, cancellationToken).ConfigureAwait(false);
+    }
 
-    public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionRemoveReoccurringAddonRequest> command, CancellationToken cancellationToken = default) =>
-        throw new InvalidOperationException("Recurring add-ons are not supported by the billing service.");
+    /// <summary>Turns off a recurring add-on the subscription has, unless another add-on it has needs it.</summary>
+    public async Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionRemoveReoccurringAddonRequest> command, CancellationToken cancellationToken = default)
+    {
+        RequiredStringValidator.Validate(command.Request?.ReoccurringAddonId, "ReoccurringAddonId");
+        var details = await subscriptionQueryHandler.HandleAsync(new SubscriptionGetByIdWithDetailsQuery { Id = command.Identifier?.Id }, cancellationToken).ConfigureAwait(false);
+        var current = details.ReoccurringAddons?.Select(a => a.Id).ToList() ?? new List<string>();
+        if (!current.Contains(command.Request.ReoccurringAddonId))
+        {
+            throw new InvalidOperationException($"Subscription {command.Identifier.Id} has no add-on {command.Request.ReoccurringAddonId}.");
+        }
+
+        SoftwareProductPrerequisiteValidator.Validate(details.SoftwareProduct, current.Where(id => id != command.Request.ReoccurringAddonId).ToList());
+        var addon = details.SoftwareProduct.Addons.First(a => a.Id == command.Request.ReoccurringAddonId);
+        await AllocateAsync(command, addon.ChargifyComponentId, 0, cancellationToken).ConfigureAwait(false);
+        return await GetAsync(command, cancellationToken).ConfigureAwait(false);
+    }
 
     public async Task<SubscriptionModel> HandleAsync(SubscriptionCommand<ChargifyRequests.SubscriptionCancelRequest> command, CancellationToken cancellationToken = default)
     {
@@ -171,6 +248,39 @@ public class SubscriptionCommandHandler : ISubscriptionCommandHandler
     }
 
     private static string Flag(bool value) => value ? "Yes" : "No";
+
+    /// <summary>The subscription metafield that holds a product's library (as registration writes it).</summary>
+    private static string LibraryMetafield(string softwareProductId) => softwareProductId switch
+    {
+        "compass2" => "Compass 2 Library",
+        "compass5" => "Compass 5 Library",
+        "balance" => "Balance Library",
+        "insights" => "Insights Library",
+        "link_business" or "link_personal" => "Link Product Library",
+        _ => null,
+    };
+
+    /// <summary>A recurring add-on of the subscription's product that it does not have yet, whose prerequisites it has.</summary>
+    private async Task<SoftwareProduct.Models.SoftwareProductAddonModel> AddonToAddAsync<T>(SubscriptionCommand<T> command, string addonId, CancellationToken cancellationToken)
+        where T : ZettaVision.CloudCore.Domain.Requests.IAggregateRequest
+    {
+        RequiredStringValidator.Validate(addonId, "ReoccurringAddonId");
+        var details = await subscriptionQueryHandler.HandleAsync(new SubscriptionGetByIdWithDetailsQuery { Id = command.Identifier?.Id }, cancellationToken).ConfigureAwait(false);
+        var current = details.ReoccurringAddons?.Select(a => a.Id).ToList() ?? new List<string>();
+        if (current.Contains(addonId))
+        {
+            throw new InvalidOperationException($"Subscription {command.Identifier.Id} already has add-on {addonId}.");
+        }
+
+        SoftwareProductPrerequisiteValidator.Validate(details.SoftwareProduct, current.Append(addonId).ToList());
+        var addon = details.SoftwareProduct.Addons.First(a => a.Id == addonId);
+        return addon.IsReoccurring ? addon : throw new InvalidOperationException($"Add-on {addonId} is not recurring.");
+    }
+
+    private async Task AllocateAsync<T>(SubscriptionCommand<T> command, long componentId, decimal quantity, CancellationToken cancellationToken)
+        where T : ZettaVision.CloudCore.Domain.Requests.IAggregateRequest =>
+        await subscriptionWebClient.HandleAsync(new ChargifySubscription.Commands.SubscriptionCommand<ChargifyRequests.SubscriptionAllocateComponentRequest>(
+            await ChargifyIdentifierAsync(command, cancellationToken).ConfigureAwait(false), new ChargifyRequests.SubscriptionAllocateComponentRequest { ComponentId = componentId, Quantity = quantity }), cancellationToken).ConfigureAwait(false);
 
     private Task<SubscriptionModel> GetAsync<T>(SubscriptionCommand<T> command, CancellationToken cancellationToken)
         where T : ZettaVision.CloudCore.Domain.Requests.IAggregateRequest

@@ -107,3 +107,14 @@ public class SubscriptionIssueServiceCreditRequest
     public decimal Amount { get; set; }
     public string Memo { get; set; }
 }
+
+public class SubscriptionChangeNextBillingDateRequest
+{
+    public DateTime NextBillingAt { get; set; }
+}
+
+public class SubscriptionAllocateComponentRequest
+{
+    public long ComponentId { get; set; }
+    public decimal Quantity { get; set; }
+}
