@@ -13,6 +13,8 @@ internal static class CentralCatalogue
 {
     public static void Seed(HostFixture host)
     {
+        // The Pro stand-in's data file is read when the session counter's scan sources are first built.
+        host.App.Services.GetRequiredService<Backend.SessionCounter.ScanSources>();
         var store = host.App.Services.GetRequiredService<ChargifyStore>();
         store.Read(() =>
         {
