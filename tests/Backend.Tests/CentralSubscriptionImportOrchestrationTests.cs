@@ -36,7 +36,9 @@ public class CentralSubscriptionImportOrchestrationTests
     {
         CentralCatalogue.Seed(host);
         await host.PostAsync("/central/ChargifyProProduct/ChargifyProProductAddRequest", new { identifier = new { Id = "p1" }, request = new { Handle = "pro_evox" }, userId = "u1" });
-        host.App.Services.GetRequiredService<Bratalor.Central.Cloud.Domain.Common.Infrastructure.ICache>().Remove("chargifyproproducts.handleiddictionary");
+        // The handle map is cached for good once read: read it anew here, and leave it unread for the tests after.
+        var cache = host.App.Services.GetRequiredService<Bratalor.Central.Cloud.Domain.Common.Infrastructure.ICache>();
+        cache.Remove("chargifyproproducts.handleiddictionary");
         var id = (string)(await CentralCatalogue.RegisterAsync(host, "pro.import@example.com"))["ProcessInfo"]["SubscriptionId"];
         var run = await RunAsync(host, "SubscriptionImportOrchestration", new { Full = true });
         Assert.True("Completed" == (string)run["Status"], run.ToString());
@@ -49,6 +51,7 @@ public class CentralSubscriptionImportOrchestrationTests
         billing.MarkInvoicePaid(billing.Read(() => billing.Invoices.First(i => i.SubscriptionId == long.Parse(id)).Uid));
         import = await host.OkAsync("/central/SubscriptionProImport/SubscriptionProImportRerunRequest", new { identifier = new { Id = id, ETag = (string)import["ETag"] }, request = new { } });
         Assert.True("Completed" == (string)import["Status"], import.ToString());
+        cache.Remove("chargifyproproducts.handleiddictionary");
         var license = await host.OkAsync("/central/ProLicense/ProLicenseGetByIdQuery", new { ClinicId = (string)import["ProClinicId"], Id = (string)import["ProLicenseId"] });
         Assert.Equal((string)import["ProLicenseId"], (string)license["Id"]);
         var released = await host.OkAsync("/central/Subscription/SubscriptionReleaseProLicenseRequest", new { identifier = new { Id = id }, request = new { } });
