@@ -28,7 +28,7 @@ internal static class CentralCatalogue
             if (!store.ProductFamilies.Any(f => f.Handle == "fam_pro_compass"))
             {
                 store.ProductFamilies.Add(new ProductFamilyModel { Id = 20, Handle = "fam_pro_compass" });
-                store.Components.Add(new ComponentModel { Id = 61, ProductFamilyId = 20, Handle = "com_pads", Name = "Electrode pads", DefaultPricePointId = 611 });
+                store.Components.Add(new ComponentModel { Id = 61, ProductFamilyId = 20, Handle = "com_pads", Name = "Electrode pads", DefaultPricePointId = 611, Prices = new() { new ComponentPriceModel { PricePointId = 611, UnitPrice = 25 } } });
                 store.ComponentPricePoints.Add(new ComponentPricePointModel { Id = 611, ComponentId = 61, Handle = "pri_pads", Name = "Pads", Prices = new() { new ComponentPriceModel { PricePointId = 611, UnitPrice = 25 } } });
             }
 
