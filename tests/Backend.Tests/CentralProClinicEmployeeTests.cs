@@ -1,0 +1,35 @@
+namespace Backend.Tests;
+
+[Collection("host")]
+public class CentralProClinicEmployeeTests
+{
+    private readonly HostFixture host;
+
+    public CentralProClinicEmployeeTests(HostFixture host)
+    {
+        this.host = host;
+    }
+
+    /// <summary>An employee added by email to a Pro clinic gets a user (and the invitation mail) and is read back from Pro with that user.</summary>
+    [Fact]
+    public async Task AddsAnEmployeeByEmailAndReadsItBackWithItsUser()
+    {
+        CentralCatalogue.Seed(host);
+        await host.PostAsync("/central/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = "clinicemployeeresetpassword" }, request = new { Subject = "Welcome to {{ClinicName}}", Body = "Hello {{EmployeeName}}" }, userId = "u1" });
+        var employee = await host.OkAsync("/central/ProClinicEmployee/ProClinicEmployeeCreateRequest", new { identifier = new { ClinicId = "c1" }, request = new { Email = "Eve.Stone@example.com", FirstName = "Eve", LastName = "Stone" }, userId = "u1" });
+        var all = await host.OkAsync("/central/ProClinicEmployee/ProClinicEmployeeGetAllWithDetailsQuery", new { Query = new { ClinicId = "c1" } });
+        var read = all.Single(e => (string)e["ProClinicEmployee"]["Id"] == (string)employee["Id"]);
+        Assert.Equal("Eve", (string)read["User"]["GivenName"]);
+        Assert.Equal((string)employee["UserId"], (string)read["User"]["Id"]);
+    }
+
+    [Theory]
+    [InlineData("{\"FirstName\":\"A\",\"LastName\":\"B\"}", 422)]
+    [InlineData("{\"Email\":\"a@example.com\",\"UserId\":\"u9\"}", 422)]
+    [InlineData("{\"Email\":\"a@example.com\"}", 400)]
+    public async Task RefusesAnEmployeeWithoutExactlyOneOfEmailAndUser(string request, int expected)
+    {
+        var (status, _, _) = await host.PostAsync("/central/ProClinicEmployee/ProClinicEmployeeCreateRequest", new { identifier = new { ClinicId = "c1" }, request = Newtonsoft.Json.Linq.JObject.Parse(request) });
+        Assert.Equal(expected, status);
+    }
+}
