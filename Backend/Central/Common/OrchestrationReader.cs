@@ -33,10 +33,10 @@ public abstract class OrchestrationReader<TIdentifier, TModel> : IOrchestrationS
     {
         var models = QueryFilter.Filter(store.Collection(collection).Select(d => d.ToModelJson()), query, typeof(TModel))
             .Select(StoreJson.ToObject<TModel>)
-            .OrderByDescending(Backend.Lucid.LucidQuery.Created)
+            .OrderByDescending(m => m.AggregateInfo?.CreatedDate ?? DateTime.MinValue)
             .ToList();
         models.ForEach(m => m.History = null);
-        return Task.FromResult(Backend.Lucid.LucidQuery.Page(models, query.PageParameters));
+        return Task.FromResult(Backend.Central.SetupOrchestration.CentralPage.Of(models, query.PageParameters));
     }
 
     public async Task<TModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) =>

@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Infrastru
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.InsightsAccountImportOrchestration;
@@ -15,7 +16,7 @@ public class InsightsAccountImportOrchestrationRepository : OrchestrationReposit
     }
 }
 
-public class InsightsAccountImportOrchestrationReader : CentralOrchestrationReader<InsightsAccountImportOrchestrationIdentifier, InsightsAccountImportOrchestrationModel>, IInsightsAccountImportOrchestrationReader
+public class InsightsAccountImportOrchestrationReader : OrchestrationReader<InsightsAccountImportOrchestrationIdentifier, InsightsAccountImportOrchestrationModel>, IInsightsAccountImportOrchestrationReader
 {
     public InsightsAccountImportOrchestrationReader(CentralStore store)
         : base(store)

@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Infrastru
 using Bratalor.Central.Cloud.Domain.InvoiceNetSuiteImportOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.InvoiceNetSuiteImportOrchestration;
@@ -15,7 +16,7 @@ public class InvoiceNetSuiteImportOrchestrationRepository : OrchestrationReposit
     }
 }
 
-public class InvoiceNetSuiteImportOrchestrationReader : CentralOrchestrationReader<InvoiceNetSuiteImportOrchestrationIdentifier, InvoiceNetSuiteImportOrchestrationModel>, IInvoiceNetSuiteImportOrchestrationReader
+public class InvoiceNetSuiteImportOrchestrationReader : OrchestrationReader<InvoiceNetSuiteImportOrchestrationIdentifier, InvoiceNetSuiteImportOrchestrationModel>, IInvoiceNetSuiteImportOrchestrationReader
 {
     public InvoiceNetSuiteImportOrchestrationReader(CentralStore store)
         : base(store)

@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Infras
 using Bratalor.Central.Cloud.Domain.LastOrchestrationMonitorOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.LastOrchestrationMonitorOrchestration;
@@ -15,7 +16,7 @@ public class LastOrchestrationMonitorOrchestrationRepository : OrchestrationRepo
     }
 }
 
-public class LastOrchestrationMonitorOrchestrationReader : CentralOrchestrationReader<LastOrchestrationMonitorOrchestrationIdentifier, LastOrchestrationMonitorOrchestrationModel>, ILastOrchestrationMonitorOrchestrationReader
+public class LastOrchestrationMonitorOrchestrationReader : OrchestrationReader<LastOrchestrationMonitorOrchestrationIdentifier, LastOrchestrationMonitorOrchestrationModel>, ILastOrchestrationMonitorOrchestrationReader
 {
     public LastOrchestrationMonitorOrchestrationReader(CentralStore store)
         : base(store)

@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Infrastructu
 using Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.PaymentPlanCreatorOrchestration;
@@ -15,7 +16,7 @@ public class PaymentPlanCreatorOrchestrationRepository : OrchestrationRepository
     }
 }
 
-public class PaymentPlanCreatorOrchestrationReader : CentralOrchestrationReader<PaymentPlanCreatorOrchestrationIdentifier, PaymentPlanCreatorOrchestrationModel>, IPaymentPlanCreatorOrchestrationReader
+public class PaymentPlanCreatorOrchestrationReader : OrchestrationReader<PaymentPlanCreatorOrchestrationIdentifier, PaymentPlanCreatorOrchestrationModel>, IPaymentPlanCreatorOrchestrationReader
 {
     public PaymentPlanCreatorOrchestrationReader(CentralStore store)
         : base(store)

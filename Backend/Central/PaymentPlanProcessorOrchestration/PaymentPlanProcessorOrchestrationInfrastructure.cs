@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Infrastruc
 using Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.PaymentPlanProcessorOrchestration;
@@ -15,7 +16,7 @@ public class PaymentPlanProcessorOrchestrationRepository : OrchestrationReposito
     }
 }
 
-public class PaymentPlanProcessorOrchestrationReader : CentralOrchestrationReader<PaymentPlanProcessorOrchestrationIdentifier, PaymentPlanProcessorOrchestrationModel>, IPaymentPlanProcessorOrchestrationReader
+public class PaymentPlanProcessorOrchestrationReader : OrchestrationReader<PaymentPlanProcessorOrchestrationIdentifier, PaymentPlanProcessorOrchestrationModel>, IPaymentPlanProcessorOrchestrationReader
 {
     public PaymentPlanProcessorOrchestrationReader(CentralStore store)
         : base(store)

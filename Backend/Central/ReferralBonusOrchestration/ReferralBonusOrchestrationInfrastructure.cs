@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.ReferralBonusOrchestration;
@@ -15,7 +16,7 @@ public class ReferralBonusOrchestrationRepository : OrchestrationRepository<Refe
     }
 }
 
-public class ReferralBonusOrchestrationReader : CentralOrchestrationReader<ReferralBonusOrchestrationIdentifier, ReferralBonusOrchestrationModel>, IReferralBonusOrchestrationReader
+public class ReferralBonusOrchestrationReader : OrchestrationReader<ReferralBonusOrchestrationIdentifier, ReferralBonusOrchestrationModel>, IReferralBonusOrchestrationReader
 {
     public ReferralBonusOrchestrationReader(CentralStore store)
         : base(store)

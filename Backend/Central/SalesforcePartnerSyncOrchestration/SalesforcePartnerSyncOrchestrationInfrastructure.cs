@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Infrastru
 using Bratalor.Central.Cloud.Domain.SalesforcePartnerSyncOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.SalesforcePartnerSyncOrchestration;
@@ -15,7 +16,7 @@ public class SalesforcePartnerSyncOrchestrationRepository : OrchestrationReposit
     }
 }
 
-public class SalesforcePartnerSyncOrchestrationReader : CentralOrchestrationReader<SalesforcePartnerSyncOrchestrationIdentifier, SalesforcePartnerSyncOrchestrationModel>, ISalesforcePartnerSyncOrchestrationReader
+public class SalesforcePartnerSyncOrchestrationReader : OrchestrationReader<SalesforcePartnerSyncOrchestrationIdentifier, SalesforcePartnerSyncOrchestrationModel>, ISalesforcePartnerSyncOrchestrationReader
 {
     public SalesforcePartnerSyncOrchestrationReader(CentralStore store)
         : base(store)

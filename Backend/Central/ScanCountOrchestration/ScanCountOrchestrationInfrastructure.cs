@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.ScanCountOrchestration;
@@ -15,7 +16,7 @@ public class ScanCountOrchestrationRepository : OrchestrationRepository<ScanCoun
     }
 }
 
-public class ScanCountOrchestrationReader : CentralOrchestrationReader<ScanCountOrchestrationIdentifier, ScanCountOrchestrationModel>, IScanCountOrchestrationReader
+public class ScanCountOrchestrationReader : OrchestrationReader<ScanCountOrchestrationIdentifier, ScanCountOrchestrationModel>, IScanCountOrchestrationReader
 {
     public ScanCountOrchestrationReader(CentralStore store)
         : base(store)

@@ -1,6 +1,7 @@
 using Bratalor.Central.Cloud.Domain.SetupOrchestration.Commands;
 using Bratalor.Central.Cloud.Domain.SetupOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.SetupOrchestration.Models;
+using Backend.Central.Common;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
 
@@ -14,7 +15,7 @@ public class SetupOrchestrationRepository : OrchestrationRepository<SetupOrchest
     }
 }
 
-public class SetupOrchestrationReader : CentralOrchestrationReader<SetupOrchestrationIdentifier, SetupOrchestrationModel>, ISetupOrchestrationReader
+public class SetupOrchestrationReader : OrchestrationReader<SetupOrchestrationIdentifier, SetupOrchestrationModel>, ISetupOrchestrationReader
 {
     public SetupOrchestrationReader(CentralStore store)
         : base(store)

@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Infrastructu
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.SubscriptionImportOrchestration;
@@ -15,7 +16,7 @@ public class SubscriptionImportOrchestrationRepository : OrchestrationRepository
     }
 }
 
-public class SubscriptionImportOrchestrationReader : CentralOrchestrationReader<SubscriptionImportOrchestrationIdentifier, SubscriptionImportOrchestrationModel>, ISubscriptionImportOrchestrationReader
+public class SubscriptionImportOrchestrationReader : OrchestrationReader<SubscriptionImportOrchestrationIdentifier, SubscriptionImportOrchestrationModel>, ISubscriptionImportOrchestrationReader
 {
     public SubscriptionImportOrchestrationReader(CentralStore store)
         : base(store)

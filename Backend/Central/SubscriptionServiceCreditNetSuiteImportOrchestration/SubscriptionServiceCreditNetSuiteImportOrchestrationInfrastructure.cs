@@ -3,6 +3,7 @@ using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrche
 using Bratalor.Central.Cloud.Domain.SubscriptionServiceCreditNetSuiteImportOrchestration.Models;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
+using Backend.Central.Common;
 using Backend.Central.SetupOrchestration;
 
 namespace Backend.Central.SubscriptionServiceCreditNetSuiteImportOrchestration;
@@ -15,7 +16,7 @@ public class SubscriptionServiceCreditNetSuiteImportOrchestrationRepository : Or
     }
 }
 
-public class SubscriptionServiceCreditNetSuiteImportOrchestrationReader : CentralOrchestrationReader<SubscriptionServiceCreditNetSuiteImportOrchestrationIdentifier, SubscriptionServiceCreditNetSuiteImportOrchestrationModel>, ISubscriptionServiceCreditNetSuiteImportOrchestrationReader
+public class SubscriptionServiceCreditNetSuiteImportOrchestrationReader : OrchestrationReader<SubscriptionServiceCreditNetSuiteImportOrchestrationIdentifier, SubscriptionServiceCreditNetSuiteImportOrchestrationModel>, ISubscriptionServiceCreditNetSuiteImportOrchestrationReader
 {
     public SubscriptionServiceCreditNetSuiteImportOrchestrationReader(CentralStore store)
         : base(store)

@@ -9,42 +9,6 @@ using ZettaVision.CloudCore.Domain.Storage;
 namespace Backend.Central.SetupOrchestration;
 
 /// <summary>
-/// Reads Central's orchestration records of one kind (the collection that TIdentifier names): by id, newest first, or the newest.
-/// </summary>
-public abstract class CentralOrchestrationReader<TIdentifier, TModel> : IOrchestrationSequentialReader<TModel>
-    where TModel : OrchestrationModel
-{
-    private readonly CentralStore store;
-    private readonly string collection = IdentifierPath.CollectionOf(typeof(TIdentifier));
-
-    protected CentralOrchestrationReader(CentralStore store)
-    {
-        this.store = store;
-    }
-
-    public Task<TModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
-    {
-        var model = (store.Get($"{collection}/{query.Id}") ?? throw new ObjectNotFoundException($"{collection}/{query.Id} was not found.")).ToModel<TModel>();
-        if (!query.IncludeHistory) model.History = null;
-        return Task.FromResult(model);
-    }
-
-    public Task<PagedResult<TModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
-    {
-        var models = QueryFilter.Filter(store.Collection(collection).Select(d => d.ToModelJson()), query, typeof(TModel))
-            .Select(StoreJson.ToObject<TModel>)
-            .OrderByDescending(m => m.AggregateInfo?.CreatedDate ?? DateTime.MinValue)
-            .ToList();
-        models.ForEach(m => m.History = null);
-        return Task.FromResult(CentralPage.Of(models, query.PageParameters));
-    }
-
-    public async Task<TModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) =>
-        (await HandleAsync(new OrchestrationSequentialGetAllQuery(), cancellationToken)).Items.FirstOrDefault()
-        ?? throw new ObjectNotFoundException($"No {typeof(TModel).Name} found.");
-}
-
-/// <summary>
 /// What Central's readers share: the models of a query's collection filtered by the store's convention (QueryFilter),
 /// less the fields the reader tests itself, then by the reader's own test, sorted and paged.
 /// </summary>
