@@ -61,8 +61,8 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         Task.FromResult(store.Read(() => { Get(query.Id); return store.SubscriptionComponents.Where(c => c.SubscriptionId == query.Id).ToList(); }));
 
     /// <summary>
-    /// Creates the subscription and its first invoice. The charge is not collected: an invoice with
-    /// something to pay stays open, the amount stays on the balance and an automatic subscription is past due.
+    /// Creates the subscription and its first invoice. The charge is not collected: the invoice stays open,
+    /// the amount stays on the balance and an automatic subscription with something to pay is past due.
     /// </summary>
     public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionCreateRequest> command, CancellationToken cancellationToken = default) =>
         Task.FromResult(store.Read(() =>
@@ -270,7 +270,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         {
             Uid = "inv_" + id, Number = id.ToString(), SubscriptionId = s.Id, CustomerId = c.Id, CreatedAt = now, UpdatedAt = now, Currency = s.Currency,
             Customer = new CustomerSummaryModel { ChargifyId = c.Id, FirstName = c.FirstName, LastName = c.LastName, Organization = c.Organization },
-            Status = due > 0 ? "open" : "paid", SubtotalAmount = due > 0 ? quote.Subtotal / 100M : 0, DiscountAmount = due > 0 ? quote.Discount / 100M : 0,
+            Status = "open", SubtotalAmount = due > 0 ? quote.Subtotal / 100M : 0, DiscountAmount = due > 0 ? quote.Discount / 100M : 0,
             TaxAmount = 0, TotalAmount = due / 100M, LineItems = due > 0 ? quote.Lines : new(),
             BillingAddress = s.CreditCard == null ? null : new AddressModel { Street = s.CreditCard.BillingAddress, Line2 = s.CreditCard.BillingAddress2, City = s.CreditCard.BillingCity, State = s.CreditCard.BillingState, Zip = s.CreditCard.BillingZip, Country = s.CreditCard.BillingCountry },
             ShippingAddress = new AddressModel { Street = c.Address, Line2 = c.Address2, City = c.City, State = c.State, Zip = c.Zip, Country = c.Country }
