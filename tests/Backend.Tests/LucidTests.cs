@@ -56,6 +56,15 @@ public class LucidOrchestrationTests
     }
 
     [Fact]
+    public async Task ASetupOfTheRootAdministratorsMakesTheOneInTheSettings()
+    {
+        Assert.Equal("Completed", (string)(await host.RunAsync("SetupOrchestration", "OrchestrationCreateRequest", new { Input = new { SetupRootAdministrators = true } }))["Status"]);
+        var all = await host.LucidAsync("Administrator/AdministratorGetAllQuery", new { SearchText = "Root" });
+        var root = all.Single(a => (string)a["Name"]["FirstName"] == "Lucid" && (string)a["Name"]["LastName"] == "Root");
+        Assert.Contains("LucidSystemAdmin", root["Roles"].Select(r => (string)r));
+    }
+
+    [Fact]
     public async Task ACreateWithoutTheCallerIsRefusedAndAnUnknownIdIsNotFound()
     {
         await host.LucidAsync("SetupOrchestration/OrchestrationCreateRequest", new { request = new { Input = new { } } }, 400);

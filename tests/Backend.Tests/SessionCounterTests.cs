@@ -132,6 +132,15 @@ public class SessionCounterTests
         Assert.Equal(new[] { ("c1", 2), ("c2", 2) }, month.Select(m => ((string)m["Id"], (int)m["ScanCount"])).OrderBy(m => m.Item1));
     }
 
+    [Fact]
+    public async Task AFullRunRecountsAnAccountsRunningTotalsFromZero()
+    {
+        await FirstRunAsync();
+        Assert.Equal("Completed", (string)(await RunAsync(new { Full = true }))["State"]);
+        var february = await PostAsync("AccountMonthlyScanCount/AccountMonthlyScanCountGetByIdQuery", new { ProgramId = "pro", AccountId = "c2", Id = "194" });
+        Assert.Equal((2, 1), ((int)february["TotalScanCount"], (int)february["TotalClientCount"]));
+    }
+
     [Theory]
     [InlineData("MonthlyScanCount/MonthlyScanCountGetExcelFileQuery", null, 1)]
     [InlineData("AccountMonthlyScanCount/AccountMonthlyScanCountGetExcelFileQuery", "c1", 2)]

@@ -164,6 +164,9 @@ namespace Bratalor.SessionCounter.Domain.ScanCountRun.Runner
                     await GetLastMonthScanCountAsync(proAccountId).ConfigureAwait(false);
 
                 var latestMonthRecorded = GetLatestAccountMonthyScanRecorded(isFull, latestAccountMonthlyScanCount);
+                // A recount from the start month starts its totals from zero, not from an ignored record.
+                if (latestMonthRecorded != latestAccountMonthlyScanCount?.Id.GetDateFromMonthId())
+                    latestAccountMonthlyScanCount = null;
 
                 //completed month count recorded. no more months to record
                 if (latestMonthRecorded >= lastCompletedMonth)
@@ -357,6 +360,8 @@ namespace Bratalor.SessionCounter.Domain.ScanCountRun.Runner
             // The per-account records read below must already exist for every month counted here,
             // which the Pro account stage makes sure of.
             var latestMonthRecorded = GetLatestMonthyScanRecorded(isFull, latestMonthlyScanCount);
+            if (latestMonthRecorded != latestMonthlyScanCount?.Id.GetDateFromMonthId())
+                latestMonthlyScanCount = null;
 
             int numberOfMonthsTobeRecordedForMonthlyScans = ((lastCompletedMonth.Year - latestMonthRecorded.Year) * 12) +
                                                             (lastCompletedMonth.Month - latestMonthRecorded.Month);
