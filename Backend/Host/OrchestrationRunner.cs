@@ -9,7 +9,7 @@ namespace Backend.Host;
 /// <summary>
 /// Does what the durable-function host did: takes each Pending or Running orchestration record and sends the
 /// orchestration's own step requests (every request of its command handler but create, rewind and terminate) to
-/// its command handler again and again, with the input and what the last step returned, saving progress, until
+/// its command handler again and again, with the input and what the last step returned, saving the run's progress, until
 /// the result says there is no more (HasMore, unfinished ids); then marks it Completed, or Failed on an exception.
 /// </summary>
 public class OrchestrationRunner : BackgroundService
@@ -46,9 +46,10 @@ public class OrchestrationRunner : BackgroundService
         try
         {
             store.SetOrchestrationStatus(record.Path, OrchestrationRecords.Running);
-            var steps = dispatcher.CommandMethods(service, record.Collection)
-                .Where(m => !OwnRequests.Contains(Dispatcher.NameOf(m.Method.GetParameters()[0].ParameterType)))
-                .ToList();
+            var methods = dispatcher.CommandMethods(service, record.Collection).ToList();
+            var steps = methods.Where(m => !OwnRequests.Contains(Dispatcher.NameOf(m.Method.GetParameters()[0].ParameterType))).ToList();
+            var progressType = methods.Except(steps).Select(m => m.Method.ReturnType.GetGenericArguments().FirstOrDefault()?.GetProperty("Progress")?.PropertyType).FirstOrDefault(t => t != null);
+            var progress = progressType?.GetConstructor(Type.EmptyTypes) == null ? null : (JObject)StoreJson.ToJToken(Activator.CreateInstance(progressType));
             object last = null;
             foreach (var step in steps)
             {
@@ -56,7 +57,7 @@ public class OrchestrationRunner : BackgroundService
                 // gives is sent every id of that collection, a hundred at a time, as the orchestrator paged them
                 // (unless it pages its ids itself through a ContinuationToken).
                 var batches = IdBatches(step.Method, store, record, last) ?? new List<List<string>> { null };
-                foreach (var (batch, entity) in batches.SelectMany(b => Entities(step.Method, store.Get(record.Path)).Select(e => (b, e))))
+                foreach (var (batch, entity) in batches.SelectMany(b => Entities(step.Method, store.Get(record.Path), progressType).Select(e => (b, e))))
                 {
                     var ids = batch;
                     for (var pass = 0; pass < 1000; pass++)
@@ -64,7 +65,7 @@ public class OrchestrationRunner : BackgroundService
                         if (store.Get(record.Path)?.Content.Value<string>("Status") != OrchestrationRecords.Running)
                             return;
                         last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last, ids, entity), cancellationToken);
-                        store.SaveOrchestrationProgress(record.Path, last);
+                        store.SaveOrchestrationProgress(record.Path, progress != null && StoreJson.ToJToken(last) is JObject done ? Add(progress, progressType, done) : last);
                         ids = Unfinished(last);
                         if (!HasMore(last) && ids == null)
                             break;
@@ -88,7 +89,41 @@ public class OrchestrationRunner : BackgroundService
     }
 
     private static bool HasMore(object result) =>
-        result?.GetType().GetProperties().Any(p => p.PropertyType == typeof(bool) && (p.Name == "HasMore" || p.Name.StartsWith("IsMore")) && (bool)p.GetValue(result)) == true;
+        result?.GetType().GetProperties().Any(p => p.PropertyType == typeof(bool) && (p.Name == "HasMore" || p.Name.StartsWith("IsMore")) && (bool)p.GetValue(result)) == true
+        || result?.GetType().GetProperty("HasMore") == null && result?.GetType().GetProperty("ContinuationToken")?.GetValue(result) != null;
+
+    /// <summary>
+    /// The run's progress, in the shape of its model's Progress: each number of the step's result added to it, and each
+    /// other field it has (CheckedAllOnOrBefore, ...) set as the step left it; under the entity the step worked on, where
+    /// the progress keeps one per entity (the cache's CustomerWithMetadata, the scan count's Compass and Pro).
+    /// </summary>
+    private static JObject Add(JObject progress, Type type, JObject step)
+    {
+        var entity = type.GetProperties().FirstOrDefault(p => p.PropertyType.IsClass && p.PropertyType != typeof(string)
+            && step.Properties().Any(s => s.Value.Type == JTokenType.String && string.Equals((string)s.Value, p.Name, StringComparison.OrdinalIgnoreCase)));
+        if (entity != null)
+        {
+            if (progress[entity.Name] is not JObject)
+                progress[entity.Name] = entity.PropertyType.GetConstructor(Type.EmptyTypes) == null ? new JObject() : StoreJson.ToJToken(Activator.CreateInstance(entity.PropertyType));
+            Add((JObject)progress[entity.Name], entity.PropertyType, step);
+            return progress;
+        }
+
+        foreach (var property in type.GetProperties().Where(p => step[p.Name] is { Type: not JTokenType.Null }))
+        {
+            var (sum, value) = (progress[property.Name], step[property.Name]);
+            if (value is JObject inner && sum is JObject)
+                Add((JObject)sum, property.PropertyType, inner);
+            else if (value.Type == JTokenType.Integer && sum?.Type == JTokenType.Integer)
+                progress[property.Name] = (long)sum + (long)value;
+            else if (value.Type is JTokenType.Float or JTokenType.Integer && sum?.Type is JTokenType.Float or JTokenType.Integer)
+                progress[property.Name] = (double)sum + (double)value;
+            else
+                progress[property.Name] = value.DeepClone();
+        }
+
+        return progress;
+    }
 
     private static List<string> Unfinished(object result) =>
         result?.GetType().GetProperties().Where(p => p.Name.StartsWith("Unfinished") && p.PropertyType == typeof(IEnumerable<string>))
@@ -100,8 +135,11 @@ public class OrchestrationRunner : BackgroundService
         var idsProperty = requestType.GetProperties().FirstOrDefault(p => p.Name.EndsWith("Ids") && p.PropertyType == typeof(IEnumerable<string>));
         if (idsProperty == null || requestType.GetProperty("ContinuationToken") != null || record.Content["Input"]?[idsProperty.Name] != null || last?.GetType().GetProperty(idsProperty.Name) != null)
             return null;
-        var collection = idsProperty.Name.Substring(0, idsProperty.Name.Length - 3) + "s";
-        return store.Collection(collection).Select(d => d.Id).Chunk(100).Select(c => c.ToList()).ToList();
+        // The ids live in the collection of the longest leading words of their name that has any
+        // (AccountCalendarSyncIds: the account calendars).
+        var words = System.Text.RegularExpressions.Regex.Matches(idsProperty.Name[..^3], "[A-Z][^A-Z]*").Select(m => m.Value).ToList();
+        var collection = Enumerable.Range(1, words.Count).Reverse().Select(n => string.Concat(words.Take(n)) + "s").FirstOrDefault(c => store.Collection(c).Count > 0);
+        return collection == null ? new List<List<string>>() : store.Collection(collection).Select(d => d.Id).Chunk(100).Select(c => c.ToList()).ToList();
     }
 
     /// <summary>
@@ -133,13 +171,13 @@ public class OrchestrationRunner : BackgroundService
         var commandType = method.GetParameters()[0].ParameterType;
         var requestType = commandType.GetGenericArguments().Last();
         var request = Activator.CreateInstance(requestType);
-        var input = entity == null ? record.Content["Input"] as JObject : record.Content["Input"]?[entity] as JObject;
+        var input = entity == null ? record.Content["Input"] as JObject : record.Content["Input"]?[entity] as JObject ?? record.Content["Input"] as JObject;
         foreach (var property in requestType.GetProperties().Where(p => p.CanWrite))
         {
             // A window moves on: what the last step checked all of is where the next one starts.
             var source = last?.GetType().GetProperty(property.Name)
                 ?? (property.Name == "CheckOnOrAfter" ? last?.GetType().GetProperty("CheckedAllOnOrBefore") : null);
-            if (property.Name == "Entity" && entity != null)
+            if (property.Name is "Entity" or "SystemId" && entity != null)
                 property.SetValue(request, entity);
             else if (source != null && source.Name != property.Name && source.GetValue(last) is { } moved && property.PropertyType.IsInstanceOfType(moved))
                 property.SetValue(request, moved);
@@ -164,13 +202,16 @@ public class OrchestrationRunner : BackgroundService
 
     /// <summary>
     /// A step whose request names an Entity runs once per entity of the input (each object in it, e.g. the cache
-    /// orchestration's CustomerWithMetadata), with that entity's window; any other step runs once.
+    /// orchestration's CustomerWithMetadata), with that entity's window; one that names a SystemId runs once per system
+    /// that the progress counts (the scan count's Compass and Pro: "compass", "pro"); any other step runs once.
     /// </summary>
-    private static IEnumerable<string> Entities(MethodInfo method, StoredDocument record)
+    private static IEnumerable<string> Entities(MethodInfo method, StoredDocument record, Type progressType)
     {
         var requestType = method.GetParameters()[0].ParameterType.GetGenericArguments().Last();
         var entities = requestType.GetProperty("Entity")?.PropertyType == typeof(string) && record.Content["Input"] is JObject input
             ? input.Properties().Where(p => p.Value is JObject).Select(p => p.Name).ToList()
+            : requestType.GetProperty("SystemId")?.PropertyType == typeof(string) && progressType != null
+            ? progressType.GetProperties().Where(p => p.PropertyType.IsClass && p.PropertyType != typeof(string)).Select(p => p.Name.ToLowerInvariant()).ToList()
             : new List<string>();
         return entities.Count > 0 ? entities : new string[] { null };
     }

@@ -72,7 +72,7 @@ public abstract class InsightsOrchestrationReader<TIdentifier, TModel> : IOrches
 
     public Task<PagedResult<TModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
     {
-        var result = QueryFilter.Find<TModel>(store, query, collection);
+        var result = InsightsReading.Find<TModel>(store, query, models => models.Reverse(), collection);
         foreach (var model in result.Items)
             model.History = null;
         return Task.FromResult(result);
