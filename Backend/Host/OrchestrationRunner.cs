@@ -10,7 +10,8 @@ namespace Backend.Host;
 /// Does what the durable-function host did: takes each Pending or Running orchestration record and sends the
 /// orchestration's own step requests (every request of its command handler but create, rewind and terminate) to
 /// its command handler again and again, with the input and what the last step returned, saving the run's progress, until
-/// the result says there is no more (HasMore, unfinished ids); then marks it Completed, or Failed on an exception.
+/// the result says there is no more (HasMore, unfinished ids, a continuation token where it has no HasMore); then marks
+/// it Completed, or Failed on an exception.
 /// </summary>
 public class OrchestrationRunner : BackgroundService
 {
