@@ -35,7 +35,7 @@ public static class Versions
 /// <summary>A repository that keeps every version it writes (see Versions).</summary>
 public class VersionedRepository<TIdentifier, TAggregate, TModel> : AggregateRepository<TIdentifier, TAggregate, TModel>
 {
-    public VersionedRepository(CentralStore store)
+    public VersionedRepository(DocumentStore store)
         : base(store)
     {
     }

@@ -1,6 +1,9 @@
 using Backend.Host;
 using Backend.Insights.Common;
+using Backend.Insights.Orchestration;
+using Backend.Lucid;
 using Bratalor.Insights.Cloud.Domain.Article.Aggregate;
+using Bratalor.Insights.Cloud.Domain.Article.CalculatedProperties;
 using Bratalor.Insights.Cloud.Domain.Article.Commands;
 using Bratalor.Insights.Cloud.Domain.Article.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Article.Infrastructure;
@@ -39,18 +42,21 @@ public class ArticleReader : IArticleReader
 
     public Task<ArticleModel> HandleAsync(ArticleGetByIdAndVersionQuery query, CancellationToken cancellationToken = default)
     {
-        // Only the current version is kept: an older one is not found.
-        var article = QueryFilter.GetById<ArticleModel>(store, query);
-        if (article.AggregateInfo.Version != query.Version)
-            throw new ObjectNotFoundException($"Articles/{query.Id} version {query.Version} was not found.");
-        return Task.FromResult(article);
+        // Each version is kept by the repository at Articles/{id}/Versions/{version} (the query names no Versions segment).
+        var path = $"Articles/{query.Id}/Versions/{query.Version}";
+        return Task.FromResult(StoreJson.ToObject<ArticleModel>((store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.")).Content));
     }
 
+    /// <summary>Published is calculated on read from PublishDate (at query.UtcNow), so it is tested on the calculated value.</summary>
     public Task<PagedResult<ArticleWithoutBodyModel>> HandleAsync(ArticleGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsReading.Find<ArticleWithoutBodyModel>(store, query, all => all.Where(a => query.ExcludeIds == null || !query.ExcludeIds.Contains(a.Id))));
+        Task.FromResult(InsightsReading.Find<ArticleWithoutBodyModel>(store, LucidQuery.Without(query, nameof(query.Published)), all => all.Where(a =>
+        {
+            ArticlePropertyCalculator.AddProperties(a, query.UtcNow);
+            return (query.ExcludeIds == null || !query.ExcludeIds.Contains(a.Id)) && (query.Published == null || a.Published == query.Published);
+        })));
 }
 
-public class ArticleRepository : AggregateRepository<ArticleIdentifier, ArticleAggregate, ArticleModel>, IArticleRepository
+public class ArticleRepository : VersionedRepository<ArticleIdentifier, ArticleAggregate, ArticleModel>, IArticleRepository
 {
     public ArticleRepository(InsightsStore store)
         : base(store)

@@ -9,8 +9,8 @@ namespace ZettaVision.CloudCore.Domain.Storage;
 /// <summary>
 /// Answers a query object by convention over the models of its collection: `XOnOrAfter` ≥, `XBefore` &lt;,
 /// `XAfter` &gt;, `XOnOrBefore` ≤ (on model X or XDate, else on AggregateInfo), `XIds` contains (model XId, or Id),
-/// `Statuses`/`Types` contain (model Status/Type), `SearchText` in any string, and equality on the other
-/// properties the model also has. Properties the model lacks are ignored. Paging by PageParameters.
+/// `Statuses`/`Types` contain (model Status/Type), `SearchText` in any string, a list against a model list: holds any of
+/// its values, and equality on the other properties the model also has. Properties the model lacks are ignored. Paging by PageParameters.
 /// </summary>
 public static class QueryFilter
 {
@@ -121,6 +121,7 @@ public static class QueryFilter
     private static bool Equal(JToken model, JToken wanted)
     {
         if (model is JArray items && wanted is JValue) return items.Any(i => Equal(i, wanted));
+        if (model is JArray held && wanted is JArray asked) return asked.Any(w => held.Any(i => Equal(i, w)));
         if (model is JValue a && wanted is JValue b) return a.Type != JTokenType.Null && Compare(a, b) == 0;
         return JToken.DeepEquals(model, wanted);
     }
