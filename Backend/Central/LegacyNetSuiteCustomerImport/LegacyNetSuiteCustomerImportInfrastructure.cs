@@ -1,3 +1,5 @@
+using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Aggregate;
+using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Commands;
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Infrastructure;
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Models;
 using Bratalor.Central.Cloud.Domain.LegacyNetSuiteCustomerImport.Queries;
@@ -22,6 +24,14 @@ public class LegacyNetSuiteCustomerImportReader : ILegacyNetSuiteCustomerImportR
 
     public Task<PagedResult<LegacyNetSuiteCustomerImportModel>> HandleAsync(LegacyNetSuiteCustomerImportGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(CentralPage.Find<LegacyNetSuiteCustomerImportModel>(store, query));
+}
+
+public class LegacyNetSuiteCustomerImportRepository : AggregateRepository<LegacyNetSuiteCustomerImportIdentifier, LegacyNetSuiteCustomerImportAggregate, LegacyNetSuiteCustomerImportModel>, ILegacyNetSuiteCustomerImportRepository
+{
+    public LegacyNetSuiteCustomerImportRepository(CentralStore store)
+        : base(store)
+    {
+    }
 }
 
 /// <summary>The primary contact of each cached legacy customer (not deleted): the customer's person name, by customer id.</summary>
