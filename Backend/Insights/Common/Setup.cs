@@ -1,3 +1,4 @@
+using Backend.Host;
 using Bratalor.Insights.Cloud.Domain.Administrator.Commands;
 using Bratalor.Insights.Cloud.Domain.Administrator.Commands.Requests;
 using Bratalor.Insights.Cloud.Domain.Distributor.Aggregate;
@@ -56,11 +57,12 @@ public class Setup : ISetup
     private readonly IQuestionnaireCommandHandler questionnaires;
     private readonly IEnglishTextSyncOrchestrationCommandHandler englishTextSync;
     private readonly IVirtualItemRepository virtualItems;
+    private readonly InsightsStore store;
 
     public Setup(IConfiguration configuration, IAdministratorCommandHandler administrators, IProgramCommandHandler programs, ISoftwareProductCommandHandler softwareProducts,
         IDistributorRepository distributors, IDistributorProductCommandHandler distributorProducts, IEmailTemplateCommandHandler emailTemplates, ITextTemplateCommandHandler textTemplates,
         IQuestionOptionCommandHandler questionOptions, IQuestionOptionGroupCommandHandler questionOptionGroups, IQuestionnaireCommandHandler questionnaires,
-        IEnglishTextSyncOrchestrationCommandHandler englishTextSync, IVirtualItemRepository virtualItems)
+        IEnglishTextSyncOrchestrationCommandHandler englishTextSync, IVirtualItemRepository virtualItems, InsightsStore store)
     {
         this.configuration = configuration;
         this.administrators = administrators;
@@ -75,6 +77,7 @@ public class Setup : ISetup
         this.questionnaires = questionnaires;
         this.englishTextSync = englishTextSync;
         this.virtualItems = virtualItems;
+        this.store = store;
     }
 
     public Task SetupCosmosDbAsync(CancellationToken cancellationToken = default) => Task.CompletedTask;
@@ -112,8 +115,8 @@ public class Setup : ISetup
 
     public async Task SetupQuestionOptionGroupsAsync(CancellationToken cancellationToken = default)
     {
-        await AddAllAsync<QuestionOptionAddRequest>("QuestionOptions", (id, r) => questionOptions.HandleAsync(new QuestionOptionCommand<QuestionOptionAddRequest>(new QuestionOptionIdentifier(id), r, null), cancellationToken));
-        await AddAllAsync<QuestionOptionGroupAddRequest>("QuestionOptionGroups", (id, r) => questionOptionGroups.HandleAsync(new QuestionOptionGroupCommand<QuestionOptionGroupAddRequest>(new QuestionOptionGroupIdentifier(id), r, null), cancellationToken));
+        await AddAllAsync<QuestionOptionAddRequest>("QuestionOptions", (id, r) => questionOptions.HandleAsync(new QuestionOptionCommand<QuestionOptionAddRequest>(new QuestionOptionIdentifier(id), r, null), cancellationToken), "QuestionOptions");
+        await AddAllAsync<QuestionOptionGroupAddRequest>("QuestionOptionGroups", (id, r) => questionOptionGroups.HandleAsync(new QuestionOptionGroupCommand<QuestionOptionGroupAddRequest>(new QuestionOptionGroupIdentifier(id), r, null), cancellationToken), "QuestionOptionGroups");
     }
 
     public Task SetupQuestionnairesAsync(CancellationToken cancellationToken = default) =>
@@ -151,10 +154,14 @@ public class Setup : ISetup
 
     public Task GenerateWpEmailsHavingPendingInvitationsAsync(CancellationToken cancellationToken = default) => Task.CompletedTask;
 
-    private async Task AddAllAsync<TRequest>(string section, Func<string, TRequest, Task> add)
+    // Where the add handler refuses a name in use before it finds the id taken, the collection is given: an entry whose
+    // id it holds already is passed over.
+    private async Task AddAllAsync<TRequest>(string section, Func<string, TRequest, Task> add, string collection = null)
     {
         foreach (var settings in configuration.GetSection($"Insights:{section}").GetChildren())
         {
+            if (collection != null && store.Get($"{collection}/{settings["Id"]}") != null)
+                continue;
             try
             {
                 await add(settings["Id"], settings.Get<TRequest>());
