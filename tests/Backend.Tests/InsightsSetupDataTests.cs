@@ -34,8 +34,8 @@ public class InsightsSetupDataTests
     }
 
     [Theory]
-    [InlineData("AccountFood", "allfoods")]
-    [InlineData("AccountService", "services")]
+    [InlineData("AccountFood", "5")]
+    [InlineData("AccountService", "2")]
     public async Task AddsAnItemOfTheSpecialCollectionToTheAccount(string area, string collection)
     {
         Assert.Equal("Completed", (string)(await SetupAsync())["Status"]);
@@ -53,7 +53,7 @@ public class InsightsSetupDataTests
     {
         await SetupAsync();
         Assert.Equal("Completed", (string)(await InsightsWorld.RunAsync(host, "DistributorProductSyncOrchestration", null))["Status"]);
-        var (_, products, _) = await host.PostAsync("/insights/DistributorProduct/DistributorProductGetAllQuery", new { DistributorId = "jalreza" });
+        var (_, products, _) = await host.PostAsync("/insights/DistributorProduct/DistributorProductGetAllQuery", new { DistributorId = "1" });
         Assert.True((bool)Assert.Single(products, p => (string)p["Name"] == "Methyl B12")["PurchaseOptions"][0]["InStock"]);
     }
 
@@ -118,8 +118,8 @@ public class InsightsSetupDataTests
     public async Task SetupSeedsADistributorAQuestionOptionGroupAndAQuestionnaire()
     {
         await SetupAsync();
-        Assert.Equal("Jalreza", (string)(await host.PostAsync("/insights/Distributor/DistributorGetByIdQuery", new { Id = "jalreza" })).Body["Name"]);
-        Assert.Equal(new[] { "yes", "no" }, (await host.PostAsync("/insights/QuestionOptionGroup/QuestionOptionGroupGetByIdQuery", new { Id = "yesno" })).Body["QuestionOptionIds"].Values<string>());
+        Assert.Equal("Jalreza", (string)(await host.PostAsync("/insights/Distributor/DistributorGetByIdQuery", new { Id = "1" })).Body["Name"]);
+        Assert.Equal(new[] { "00000000000000000000000000000001", "00000000000000000000000000000002" }, (await host.PostAsync("/insights/QuestionOptionGroup/QuestionOptionGroupGetByIdQuery", new { Id = "yesno" })).Body["QuestionOptionIds"].Values<string>());
         Assert.Equal("Contraindications", (string)(await host.PostAsync("/insights/Questionnaire/QuestionnaireGetByIdQuery", new { Id = "contraindication" })).Body["Name"]);
     }
 }

@@ -14,16 +14,26 @@ using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Insights.Distributor;
 
+/// <summary>Ids in sequence, passing over those that the setup run gives the distributors (Insights:Distributors).</summary>
 public class DistributorIdGenerator : IDistributorIdGenerator
 {
     private readonly IdSequence ids;
+    private readonly HashSet<string> seeded;
 
-    public DistributorIdGenerator(IdSequence ids)
+    public DistributorIdGenerator(IdSequence ids, IConfiguration configuration)
     {
         this.ids = ids;
+        seeded = configuration.GetSection("Insights:Distributors").GetChildren().Select(s => s["Id"]).ToHashSet();
     }
 
-    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"Distributors");
+    public async Task<string> GetNextIdAsync(CancellationToken cancellationToken = default)
+    {
+        string id;
+        do
+            id = await ids.NextAsync($"Distributors");
+        while (seeded.Contains(id));
+        return id;
+    }
 }
 
 public class DistributorReader : IDistributorReader

@@ -47,16 +47,26 @@ public class VirtualItemRepository : AggregateRepository<VirtualItemIdentifier, 
     }
 }
 
+/// <summary>Ids in sequence, passing over those that the setup run gives the virtual items that stand for the special collections (Insights:VirtualItemSpecialCollections).</summary>
 public class VirtualItemIdGenerator : IVirtualItemIdGenerator
 {
     private readonly IdSequence ids;
+    private readonly HashSet<string> seeded;
 
-    public VirtualItemIdGenerator(IdSequence ids)
+    public VirtualItemIdGenerator(IdSequence ids, IConfiguration configuration)
     {
         this.ids = ids;
+        seeded = configuration.GetSection("Insights:VirtualItemSpecialCollections").GetChildren().Select(s => s["VirtualItemId"]).ToHashSet();
     }
 
-    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync("VirtualItems");
+    public async Task<string> GetNextIdAsync(CancellationToken cancellationToken = default)
+    {
+        string id;
+        do
+            id = await ids.NextAsync("VirtualItems");
+        while (seeded.Contains(id));
+        return id;
+    }
 }
 
 /// <summary>The images of virtual items, kept in the Insights blobs (served under the CDN base URL); a legacy graphic is referred to where it lies.</summary>
