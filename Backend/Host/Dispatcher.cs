@@ -1,4 +1,6 @@
 using System.Reflection;
+using Bratalor.Central.Cloud.Domain.Administrator.Queries;
+using Bratalor.Central.Cloud.Domain.User.Models;
 using Newtonsoft.Json.Linq;
 using ZettaVision.CloudCore.Domain;
 
@@ -18,6 +20,11 @@ public class Dispatcher
         ["sessioncounter"] = "Bratalor.SessionCounter.Domain",
     };
 
+    /// <summary>
+    /// Outside services whose handlers a service serves as its own: Central serves the Address service's countries.
+    /// </summary>
+    private static readonly IReadOnlyDictionary<string, string> HostedRoots = new Dictionary<string, string> { ["central"] = "Bratalor.Address.Domain" };
+
     private readonly IServiceProvider services;
     private readonly Dictionary<string, List<(Type Handler, MethodInfo Method)>> routes = new(StringComparer.OrdinalIgnoreCase);
     private readonly Dictionary<Type, (Type Handler, MethodInfo Method)> byCommandType = new();
@@ -27,7 +34,7 @@ public class Dispatcher
         this.services = services;
         foreach (var handler in handlerTypes)
         {
-            var root = ServiceRoots.FirstOrDefault(r => handler.Namespace?.StartsWith(r.Value + ".") == true);
+            var root = ServiceRoots.Concat(HostedRoots).FirstOrDefault(r => handler.Namespace?.StartsWith(r.Value + ".") == true);
             if (root.Key == null)
                 continue;
             var area = handler.Namespace.Substring(root.Value.Length + 1).Split('.')[0];
@@ -51,7 +58,39 @@ public class Dispatcher
                 byCommandType.TryAdd(parameter.ParameterType, (handler, method));
             }
         }
+
+        // The queries of the web clients' own contracts (Bratalor.Central.WebClient.Domain), which no handler of the
+        // service takes: Central's API answered them itself, from the request.
+        routes["central/Administrator/AdministratorGetByCurrentUserQuery"] = new() { (typeof(Dispatcher), ((Func<JObject, CancellationToken, Task<object>>)CurrentAdministratorAsync).Method) };
+        routes["central/User/UserGetAllUserRolesQuery"] = new() { (typeof(Dispatcher), ((Func<JObject, IEnumerable<CentralUserRoleEnum>>)AllUserRoles).Method) };
     }
+
+    /// <summary>
+    /// The administrator of the user whose sign-in token (the AccessToken of UserLoginRequest) comes with the request
+    /// as "Authorization: Bearer ..."; 404 when that user is no administrator.
+    /// </summary>
+    private async Task<object> CurrentAdministratorAsync(JObject body, CancellationToken cancellationToken)
+    {
+        var header = services.GetRequiredService<IHttpContextAccessor>().HttpContext?.Request.Headers.Authorization.ToString() ?? string.Empty;
+        JObject token;
+        try
+        {
+            token = JObject.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(header.StartsWith("Bearer ") ? header.Substring(7) : header)));
+        }
+        catch (Exception e) when (e is FormatException or Newtonsoft.Json.JsonException)
+        {
+            throw new UnauthorizedAccessException("No sign-in token came with the request.");
+        }
+
+        if (token.Value<DateTime?>("Expires") < DateTime.UtcNow)
+            throw new UnauthorizedAccessException("The sign-in token has expired.");
+        return await services.GetRequiredService<IAdministratorQueryHandler>().HandleAsync(new AdministratorGetByUserIdQuery { UserId = token.Value<string>("UserId") }, cancellationToken);
+    }
+
+    /// <summary>
+    /// Every role a Central user can hold.
+    /// </summary>
+    private IEnumerable<CentralUserRoleEnum> AllUserRoles(JObject body) => Enum.GetValues<CentralUserRoleEnum>();
 
     public IEnumerable<string> Routes => routes.Keys;
 

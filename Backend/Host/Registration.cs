@@ -52,18 +52,23 @@ public static class Registration
 
     public static void AddByConvention(this IServiceCollection services, IEnumerable<Assembly> assemblies)
     {
+        // The request a handler is called for (the sign-in token that comes with it: Dispatcher).
+        services.AddHttpContextAccessor();
         var classes = assemblies.SelectMany(Types)
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && !t.IsNested && IsOwn(t)
                 && !typeof(Exception).IsAssignableFrom(t) && !typeof(Attribute).IsAssignableFrom(t))
             .ToList();
-        var implementations = classes
+        var groups = classes
             .SelectMany(c => c.GetInterfaces().Where(IsOwn).Select(i => (Interface: i, Class: c)))
             .GroupBy(p => p.Interface)
-            .Where(g => g.Count() == 1)
-            .Select(g => g.Single())
             .ToList();
+        var implementations = groups.Where(g => g.Count() == 1).Select(g => g.Single()).ToList();
 
         var registered = new HashSet<Type>(services.Select(s => s.ServiceType));
+        // An interface that several services implement (CloudCore's ILastOrchestrationQueryHandler: Lucid's and
+        // Central's) goes to a class that takes it as the implementation of that class's own service.
+        static string ServiceOf(Type type) => type.Namespace?.Split('.').ElementAtOrDefault(1);
+        var shared = groups.Where(g => g.Count() > 1 && !registered.Contains(g.Key)).ToDictionary(g => g.Key, g => g.Select(p => p.Class).ToList());
         var pending = new Queue<Type>();
         foreach (var (service, implementation) in implementations)
         {
@@ -100,9 +105,13 @@ public static class Registration
             // A string that a constructor takes is a setting: "{Service}:{Class}:{parameter}" (Central:LibraryRequestCommandHandler:recieverEmail).
             var settings = type.GetConstructors().SelectMany(c => c.GetParameters()).Where(p => p.ParameterType == typeof(string))
                 .Select(p => $"{type.Namespace?.Split('.').ElementAtOrDefault(1)}:{type.Name}:{p.Name}").Distinct().ToList();
-            if (settings.Count > 0)
+            var own = type.GetConstructors().SelectMany(c => c.GetParameters())
+                .Select(p => shared.GetValueOrDefault(p.ParameterType)?.FirstOrDefault(c => ServiceOf(c) == ServiceOf(type))).Where(c => c != null).Distinct().ToList();
+            own.ForEach(pending.Enqueue);
+            if (settings.Count > 0 || own.Count > 0)
                 services.AddSingleton(type, sp => ActivatorUtilities.CreateInstance(sp, type,
-                    settings.Select(key => (object)(sp.GetRequiredService<IConfiguration>()[key] ?? throw new InvalidOperationException($"Setting {key} is missing."))).ToArray()));
+                    settings.Select(key => (object)(sp.GetRequiredService<IConfiguration>()[key] ?? throw new InvalidOperationException($"Setting {key} is missing.")))
+                        .Concat(own.Select(sp.GetRequiredService)).ToArray()));
             else
                 services.AddSingleton(type);
             Walk(type);

@@ -1,5 +1,7 @@
 // What Central keeps in its settings (the "Central" section of appsettings.json) rather than in its store.
 using Bratalor.Central.Cloud.Domain.Common.Infrastructure;
+using ZettaVision.CloudCore.Domain.LastOrchestration.Infrastructure;
+using ZettaVision.CloudCore.Domain.LastOrchestration.Models;
 
 namespace Backend.Central.Common;
 
@@ -59,4 +61,18 @@ public class LegacyCustomerMappingReader : ILegacyCustomerMappingReader
     public Task<IEnumerable<string>> GetRelatedLegacyCustomerIdsAsync(string legacyCustomerId) =>
         Task.FromResult<IEnumerable<string>>(configuration.GetSection("Central:LegacyCustomerMappings").Get<List<List<string>>>()?
             .Where(g => g.Contains(legacyCustomerId)).SelectMany(g => g).Where(id => id != legacyCustomerId).Distinct().ToList() ?? new List<string>());
+}
+
+/// <summary>Warning and restart thresholds per orchestration type (Central:LastOrchestrationSettings).</summary>
+public class LastOrchestrationSettingsReader : ILastOrchestrationSettingsReader
+{
+    private readonly IConfiguration configuration;
+
+    public LastOrchestrationSettingsReader(IConfiguration configuration)
+    {
+        this.configuration = configuration;
+    }
+
+    public Task<IEnumerable<LastOrchestrationSettingModel>> ReadFromCacheAsync(CancellationToken cancellationToken = default) =>
+        Task.FromResult<IEnumerable<LastOrchestrationSettingModel>>(configuration.GetSection("Central:LastOrchestrationSettings").Get<List<LastOrchestrationSettingModel>>() ?? new());
 }
