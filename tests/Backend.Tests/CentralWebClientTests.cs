@@ -1,3 +1,4 @@
+using Bratalor.Address.Domain.Country.Queries;
 using Bratalor.Address.Domain.Subdivision.Queries;
 using Bratalor.Central.Cloud.Domain.Agreement.Commands;
 using Bratalor.Central.Cloud.Domain.Agreement.Commands.Requests;
@@ -9,7 +10,12 @@ using Bratalor.Central.Cloud.Domain.CustomerMetric.Models;
 using Bratalor.Central.Cloud.Domain.CustomerMetric.Queries;
 using Bratalor.Central.Cloud.Domain.EmailTemplate.Commands;
 using Bratalor.Central.Cloud.Domain.EmailTemplate.Commands.Requests;
+using Bratalor.Central.Cloud.Domain.User.Models;
+using Bratalor.Central.WebClient.Domain.Administrator.Queries;
+using Bratalor.Central.WebClient.Domain.User.Queries;
+using Bratalor.Central.WebClient.Infrastructure.Administrator;
 using Bratalor.Central.WebClient.Infrastructure.Agreement;
+using Bratalor.Central.WebClient.Infrastructure.Country;
 using Bratalor.Central.WebClient.Infrastructure.Currency;
 using Bratalor.Central.WebClient.Infrastructure.CustomerMetric;
 using Bratalor.Central.WebClient.Infrastructure.EmailTemplate;
@@ -17,6 +23,7 @@ using Bratalor.Central.WebClient.Infrastructure.SessionCounterAccountMonthlyScan
 using Bratalor.Central.WebClient.Infrastructure.SessionCounterMonthlyScanCount;
 using Bratalor.Central.WebClient.Infrastructure.SessionCounterScanCountRun;
 using Bratalor.Central.WebClient.Infrastructure.Subdivision;
+using Bratalor.Central.WebClient.Infrastructure.User;
 using Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Queries;
 using Bratalor.SessionCounter.Domain.MonthlyScanCount.Queries;
 using Bratalor.SessionCounter.Domain.ScanCountRun.Commands;
@@ -38,10 +45,12 @@ public class CentralWebClientTests
 {
     private static readonly string[] Assemblies = { "Bratalor.Central.Cloud.Domain" };
     private readonly HttpClient http;
+    private readonly HostFixture host;
 
     public CentralWebClientTests(HostFixture host)
     {
         http = host.Client;
+        this.host = host;
     }
 
     private static AgreementCommand<T> Agreement<T>(string id, T request, string eTag = null) where T : IAgreementRequest =>
@@ -97,6 +106,46 @@ public class CentralWebClientTests
 
         Assert.Contains(await subdivisions.HandleAsync(new SubdivisionGetAllQuery { CountryId = "CA" }), s => s.Id == "BC");
         Assert.Equal("British Columbia", (await subdivisions.HandleAsync(new SubdivisionGetByIdQuery { CountryId = "CA", Id = "BC" })).Name);
+    }
+
+    [Fact]
+    public async Task ReadsTheCountries()
+    {
+        var countries = new CountryWebClient(http, Assemblies);
+
+        Assert.Contains(await countries.HandleAsync(new CountryGetAllQuery()), c => c.Id == "CA" && c.Name == "Canada");
+        Assert.Equal("Germany", (await countries.HandleAsync(new CountryGetByIdQuery { Id = "DE" })).Name);
+    }
+
+    [Fact]
+    public async Task ListsEveryCentralUserRole()
+    {
+        var roles = await new UserWebClient(http, Assemblies).HandleAsync(new UserGetAllUserRolesQuery());
+
+        Assert.Equal(Enum.GetValues<CentralUserRoleEnum>(), roles);
+    }
+
+    /// <summary>
+    /// The sign-in token of UserLoginRequest comes with the request as the Authorization header: the administrator of
+    /// that user comes back; a signed-in user who is no administrator is not found.
+    /// </summary>
+    [Fact]
+    public async Task ReadsTheAdministratorOfTheSignedInUser()
+    {
+        async Task<AdministratorWebClient> SignedInAsync(string userId, string email)
+        {
+            await host.CentralCommandAsync("User/UserChangePasswordRequest", new { Id = userId }, new { Password = "Secret-123x" });
+            var login = await host.CentralCommandAsync("User/UserLoginRequest", new { }, new { UserName = email, Password = "Secret-123x" });
+            var signedIn = new HttpClient { BaseAddress = http.BaseAddress };
+            signedIn.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)login["AccessToken"]);
+            return new AdministratorWebClient(signedIn, Assemblies);
+        }
+
+        var administrator = await host.CentralCommandAsync("Administrator/AdministratorCreateRequest", new { }, new { Email = "wc.current@example.com", PersonName = new { FirstName = "Cur", LastName = "Rent" }, Roles = new[] { "CentralAdministratorCustomerManager" } });
+        var user = await host.CentralCommandAsync("User/UserCreateRequest", new { }, new { Email = "wc.noadmin@example.com", Password = "Secret-123x" });
+
+        Assert.Equal((string)administrator["Id"], (await (await SignedInAsync((string)administrator["UserId"], "wc.current@example.com")).HandleAsync(new AdministratorGetByCurrentUserQuery())).Id);
+        await Assert.ThrowsAsync<ObjectNotFoundException>(async () => await (await SignedInAsync((string)user["Id"], "wc.noadmin@example.com")).HandleAsync(new AdministratorGetByCurrentUserQuery()));
     }
 
     [Fact]
