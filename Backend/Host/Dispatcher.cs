@@ -73,16 +73,18 @@ public class Dispatcher
     {
         var header = services.GetRequiredService<IHttpContextAccessor>().HttpContext?.Request.Headers.Authorization.ToString() ?? string.Empty;
         JObject token;
+        DateTime? expires;
         try
         {
             token = JObject.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(header.StartsWith("Bearer ") ? header.Substring(7) : header)));
+            expires = token.Value<DateTime?>("Expires");
         }
-        catch (Exception e) when (e is FormatException or Newtonsoft.Json.JsonException)
+        catch (Exception e) when (e is FormatException or InvalidCastException or Newtonsoft.Json.JsonException)
         {
             throw new UnauthorizedAccessException("No sign-in token came with the request.");
         }
 
-        if (token.Value<DateTime?>("Expires") < DateTime.UtcNow)
+        if (expires < DateTime.UtcNow)
             throw new UnauthorizedAccessException("The sign-in token has expired.");
         return await services.GetRequiredService<IAdministratorQueryHandler>().HandleAsync(new AdministratorGetByUserIdQuery { UserId = token.Value<string>("UserId") }, cancellationToken);
     }

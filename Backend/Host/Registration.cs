@@ -106,7 +106,7 @@ public static class Registration
             var settings = type.GetConstructors().SelectMany(c => c.GetParameters()).Where(p => p.ParameterType == typeof(string))
                 .Select(p => $"{type.Namespace?.Split('.').ElementAtOrDefault(1)}:{type.Name}:{p.Name}").Distinct().ToList();
             var own = type.GetConstructors().SelectMany(c => c.GetParameters())
-                .Select(p => shared.GetValueOrDefault(p.ParameterType)?.FirstOrDefault(c => ServiceOf(c) == ServiceOf(type))).Where(c => c != null).Distinct().ToList();
+                .Select(p => shared.GetValueOrDefault(p.ParameterType)?.Where(c => ServiceOf(c) == ServiceOf(type)).ToList()).Where(l => l?.Count == 1).Select(l => l[0]).Distinct().ToList();
             own.ForEach(pending.Enqueue);
             if (settings.Count > 0 || own.Count > 0)
                 services.AddSingleton(type, sp => ActivatorUtilities.CreateInstance(sp, type,
