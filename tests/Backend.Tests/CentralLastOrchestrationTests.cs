@@ -7,21 +7,16 @@ namespace Backend.Tests;
 [Collection("host")]
 public class CentralLastOrchestrationTests
 {
-    private readonly HostFixture host;
-
-    public CentralLastOrchestrationTests(HostFixture host)
-    {
-        this.host = host;
-    }
-
     /// <summary>
-    /// An invoice import of an invoice that NetSuite does not hold fails; a failed invoice import is past its warning
-    /// threshold as shipped (Central:LastOrchestrationSettings), so Central's last orchestrations list it and Central's
+    /// An invoice import of an invoice that NetSuite does not hold fails; on a host whose settings give invoice imports
+    /// no warning time, it is past its warning threshold at once, so Central's last orchestrations list it and Central's
     /// monitor sends a Teams alert about that run.
     /// </summary>
     [Fact]
     public async Task TheMonitorAlertsAboutAFailedCentralRun()
     {
+        var host = new HostFixture { Settings = new[] { "--Central:LastOrchestrationSettings:6:WarningThreshold=00:00:00" } };
+        await host.InitializeAsync();
         var failed = await host.CentralRunAsync("InvoiceNetSuiteImportOrchestration", "OrchestrationCreateRequest", new { Input = new { InvoiceIdsToImport = new[] { "lo-missing" } } });
         Assert.Equal("Failed", (string)failed["Status"]);
 
@@ -32,5 +27,6 @@ public class CentralLastOrchestrationTests
         Assert.Equal("Completed", (string)monitor["Status"]);
         Assert.Contains(monitor["Progress"]["Notifications"], n => (string)n["LastOrchestration"]["Id"] == (string)failed["Id"] && (string)n["LastOrchestration"]["Type"] == "InvoiceNetSuiteImportOrchestration");
         Assert.Contains(host.App.Services.GetRequiredService<Outbox>().Sent, m => m.Channel == "teams" && $"{m.Content}".StartsWith($"InvoiceNetSuiteImportOrchestration {failed["Id"]} "));
+        await host.DisposeAsync();
     }
 }

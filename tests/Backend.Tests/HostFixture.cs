@@ -16,9 +16,12 @@ public sealed class HostFixture : IAsyncLifetime
 
     public HttpClient Client { get; private set; }
 
+    /// <summary>Settings given on the command line, over Backend/appsettings.json.</summary>
+    public string[] Settings { get; init; } = Array.Empty<string>();
+
     public async Task InitializeAsync()
     {
-        App = BackendHost.Build(new[] { "--urls", "http://127.0.0.1:0" });
+        App = BackendHost.Build(new[] { "--urls", "http://127.0.0.1:0" }.Concat(Settings).ToArray());
         await App.StartAsync();
         var address = App.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         Client = new HttpClient { BaseAddress = new Uri(address) };
