@@ -1,6 +1,3 @@
-using Bratalor.Chargify.Domain;
-using Bratalor.Chargify.Domain.ReasonCode;
-
 namespace Backend.Tests;
 
 [Collection("host")]
@@ -16,15 +13,7 @@ public class CentralChurnReasonCodeTests
     [Fact]
     public async Task ListsTheBillingServicesReasonCodesInItsOrder()
     {
-        var chargify = host.App.Services.GetRequiredService<ChargifyStore>();
-        chargify.Read(() =>
-        {
-            chargify.ReasonCodes.Add(new ReasonCodeModel { Id = 2, Code = "price", Description = "Too expensive", Position = 2 });
-            chargify.ReasonCodes.Add(new ReasonCodeModel { Id = 1, Code = "unused", Description = "Not used", Position = 1 });
-            return true;
-        });
-
         var codes = await host.CentralAsync("ChurnReasonCode/ChurnReasonCodeGetAllQuery", new { });
-        Assert.Equal(new[] { "unused", "price" }, codes.Select(c => (string)c["Code"]).Take(2));
+        Assert.Equal(new[] { "unused", "price" }, codes.Select(c => (string)c["Code"]));
     }
 }

@@ -14,20 +14,19 @@ public class CentralPhysicalProductTests
     [Fact]
     public async Task AddsAProductOfTheCatalogueAndSellsItInACart()
     {
-        CentralCatalogue.Seed(host);
-        var (status, _, _) = await host.PostAsync("/central/PhysicalProduct/PhysicalProductAddRequest", new { identifier = new { Id = "com_pads" }, request = new { CategoryIds = Array.Empty<string>() }, userId = "u1" });
+        var (status, _, _) = await host.PostAsync("/central/PhysicalProduct/PhysicalProductAddRequest", new { identifier = new { Id = "com_hand_cradle" }, request = new { CategoryIds = Array.Empty<string>() }, userId = "u1" });
         Assert.True(status is 200 or 409);
-        var product = await host.OkAsync("/central/PhysicalProduct/PhysicalProductGetByIdWithExpandedDetailsQuery", new { Id = "com_pads", Currency = "USD" });
-        Assert.Equal("com_pads", (string)product["PhysicalProduct"]["Id"]);
-        Assert.Equal("Electrode pads", (string)product["Component"]["Name"]);
+        var product = await host.OkAsync("/central/PhysicalProduct/PhysicalProductGetByIdWithExpandedDetailsQuery", new { Id = "com_hand_cradle", Currency = "USD" });
+        Assert.Equal("com_hand_cradle", (string)product["PhysicalProduct"]["Id"]);
+        Assert.Equal("Hand cradle", (string)product["Component"]["Name"]);
 
         var methods = await host.OkAsync("/central/ShippingMethod/ShippingMethodGetAllQuery", new { Currency = "USD", Country = "US" });
         Assert.Contains(methods, m => (string)m["Id"] == "pri_shipping_ground");
 
-        var cart = await host.OkAsync("/central/ShoppingCart/ShoppingCartCreateRequest", new { identifier = new { }, request = new { Currency = "USD", Items = new[] { new { Id = "com_pads", Quantity = 2 } } } });
+        var cart = await host.OkAsync("/central/ShoppingCart/ShoppingCartCreateRequest", new { identifier = new { }, request = new { Currency = "USD", Items = new[] { new { Id = "com_hand_cradle", Quantity = 2 } } } });
         var read = await host.OkAsync("/central/ShoppingCart/ShoppingCartGetByIdQuery", new { Id = (string)cart["Id"] });
         Assert.Equal(2, (int)read["Items"][0]["Quantity"]);
-        Assert.Equal(50M, (decimal)read["Subtotal"]);
+        Assert.Equal(600M, (decimal)read["Subtotal"]);
     }
 
     [Theory]
@@ -36,7 +35,6 @@ public class CentralPhysicalProductTests
     [InlineData("/central/Promotion/PromotionCreateRequest", "{\"identifier\":{},\"request\":{\"Name\":\"Odd\",\"ProductFamilyHandle\":\"bratalor\",\"SoftwareProductIds\":[\"evox\"]}}", 400)]
     public async Task RefusesWhatTheCatalogueLacks(string route, string body, int expected)
     {
-        CentralCatalogue.Seed(host);
         var (status, answer, _) = await host.PostAsync(route, Newtonsoft.Json.Linq.JObject.Parse(body));
         Assert.True(expected == status, $"{status} {answer}");
     }
@@ -44,7 +42,6 @@ public class CentralPhysicalProductTests
     [Fact]
     public async Task CreatesAPromotionAndReadsItBack()
     {
-        CentralCatalogue.Seed(host);
         var promotion = await host.OkAsync("/central/Promotion/PromotionCreateRequest", new
         {
             identifier = new { },

@@ -14,7 +14,6 @@ public class CentralProClinicEmployeeTests
     [Fact]
     public async Task AddsAnEmployeeByEmailAndReadsItBackWithItsUser()
     {
-        CentralCatalogue.Seed(host);
         await host.PostAsync("/central/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = "clinicemployeeresetpassword" }, request = new { Subject = "Welcome to {{ClinicName}}", Body = "Hello {{EmployeeName}}" }, userId = "u1" });
         var employee = await host.OkAsync("/central/ProClinicEmployee/ProClinicEmployeeCreateRequest", new { identifier = new { ClinicId = "c1" }, request = new { Email = "Eve.Stone@example.com", FirstName = "Eve", LastName = "Stone" }, userId = "u1" });
         var all = await host.OkAsync("/central/ProClinicEmployee/ProClinicEmployeeGetAllWithDetailsQuery", new { Query = new { ClinicId = "c1" } });

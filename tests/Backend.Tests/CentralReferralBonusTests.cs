@@ -35,7 +35,6 @@ public class CentralReferralBonusTests
     [Fact]
     public async Task AnUnknownReferralCodeIsRefused()
     {
-        CentralCatalogue.Seed(host);
         var (status, _, _) = await host.PostAsync("/central/Registration/RegistrationCreateRequest", new { identifier = new { }, request = new { Currency = "USD", ReferralCode = CustomerReferralCodeCalculator.GetReferralCode("999999"), Plan = new { SoftwareProductId = "evox", PaymentFrequency = "Month" } } });
         Assert.Equal(400, status);
     }

@@ -1,41 +1,10 @@
-using Bratalor.Chargify.Domain;
-using Bratalor.Chargify.Domain.Component.Models;
-using Bratalor.Chargify.Domain.ProductFamily.Models;
 using Newtonsoft.Json.Linq;
 
 namespace Backend.Tests;
 
-/// <summary>
-/// Billing catalogue entries that Backend/Data/chargify.json does not hold yet (flat-rate shipping price points, the
-/// physical product family and one product in it), added to the billing stand-in as its set-up would, once.
-/// </summary>
+/// <summary>Helpers of the Central tests: posting commands, and a new customer's registration over the shipped catalogue.</summary>
 internal static class CentralCatalogue
 {
-    public static void Seed(HostFixture host)
-    {
-        // The Pro stand-in's data file is read when the session counter's scan sources are first built.
-        host.App.Services.GetRequiredService<Backend.SessionCounter.ScanSources>();
-        var store = host.App.Services.GetRequiredService<ChargifyStore>();
-        store.Read(() =>
-        {
-            if (!store.Components.Any(c => c.Handle == "com_shipping_flat_rate"))
-            {
-                store.Components.Add(new ComponentModel { Id = 51, ProductFamilyId = 10, Handle = "com_shipping_flat_rate", Name = "Shipping", DefaultPricePointId = 511 });
-                foreach (var (id, handle, price) in new[] { (511L, "pri_shipping_ground", 15M), (512L, "pri_shipping_international", 40M), (513L, "pri_shipping_pickup", 0M) })
-                    store.ComponentPricePoints.Add(new ComponentPricePointModel { Id = id, ComponentId = 51, Handle = handle, Name = handle, Prices = new() { new ComponentPriceModel { PricePointId = id, UnitPrice = price } } });
-            }
-
-            if (!store.ProductFamilies.Any(f => f.Handle == "fam_pro_compass"))
-            {
-                store.ProductFamilies.Add(new ProductFamilyModel { Id = 20, Handle = "fam_pro_compass" });
-                store.Components.Add(new ComponentModel { Id = 61, ProductFamilyId = 20, Handle = "com_pads", Name = "Electrode pads", DefaultPricePointId = 611, Prices = new() { new ComponentPriceModel { PricePointId = 611, UnitPrice = 25 } } });
-                store.ComponentPricePoints.Add(new ComponentPricePointModel { Id = 611, ComponentId = 61, Handle = "pri_pads", Name = "Pads", Prices = new() { new ComponentPriceModel { PricePointId = 611, UnitPrice = 25 } } });
-            }
-
-            return 0;
-        });
-    }
-
     /// <summary>Posts a command and returns its answer, failing on anything but 200.</summary>
     public static async Task<JToken> OkAsync(this HostFixture host, string route, object body)
     {
@@ -47,7 +16,6 @@ internal static class CentralCatalogue
     /// <summary>A new customer's registration of EVOX, paid monthly with a card token, run to its end: the registration as it ends.</summary>
     public static async Task<JToken> RegisterAsync(HostFixture host, string email, string referralCode = null)
     {
-        Seed(host);
         try
         {
             await host.PostAsync("/central/Agreement/AgreementAddRequest", new { identifier = new { Id = "pro" }, request = new { Name = "Pro terms", DocumentVersion = "1", Body = "Terms" }, userId = "u1" });

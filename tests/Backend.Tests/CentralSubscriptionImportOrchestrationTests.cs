@@ -34,7 +34,6 @@ public class CentralSubscriptionImportOrchestrationTests
     [Fact]
     public async Task ImportsANewProSubscriptionIntoPro()
     {
-        CentralCatalogue.Seed(host);
         await host.PostAsync("/central/ChargifyProProduct/ChargifyProProductAddRequest", new { identifier = new { Id = "p1" }, request = new { Handle = "pro_evox" }, userId = "u1" });
         // The handle map is cached for good once read: read it anew here, and leave it unread for the tests after.
         var cache = host.App.Services.GetRequiredService<Bratalor.Central.Cloud.Domain.Common.Infrastructure.ICache>();

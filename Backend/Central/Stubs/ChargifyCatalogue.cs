@@ -1,14 +1,16 @@
 using Bratalor.Chargify.Domain;
 using Bratalor.Chargify.Domain.Component.Models;
+using Bratalor.Chargify.Domain.Coupon.Models;
 using Bratalor.Chargify.Domain.Product.Models;
 using Bratalor.Chargify.Domain.ProductFamily.Models;
+using Bratalor.Chargify.Domain.ReasonCode;
 using Newtonsoft.Json;
 
 namespace Backend.Central.Stubs;
 
 /// <summary>
 /// The billing catalogue that nothing in the back end creates (product families, products, components and their
-/// price points), read into the Chargify stand-in when it is made, from the data file that the setting
+/// price points, coupons, churn reason codes), read into the Chargify stand-in when it is made, from the data file that the setting
 /// Central:ChargifyDataFile names (a path relative to the app base directory; nothing is loaded when it is unset).
 /// </summary>
 public class ChargifyCatalogue : IChargifyCatalogue
@@ -30,6 +32,8 @@ public class ChargifyCatalogue : IChargifyCatalogue
         store.ProductPricePoints.AddRange(data.ProductPricePoints);
         store.Components.AddRange(data.Components);
         store.ComponentPricePoints.AddRange(data.ComponentPricePoints);
+        store.Coupons.AddRange(data.Coupons);
+        store.ReasonCodes.AddRange(data.ReasonCodes);
     }
 
     private class Catalogue
@@ -39,5 +43,7 @@ public class ChargifyCatalogue : IChargifyCatalogue
         public List<ProductPricePointModel> ProductPricePoints { get; set; } = new();
         public List<ComponentModel> Components { get; set; } = new();
         public List<ComponentPricePointModel> ComponentPricePoints { get; set; } = new();
+        public List<CouponModel> Coupons { get; set; } = new();
+        public List<ReasonCodeModel> ReasonCodes { get; set; } = new();
     }
 }
