@@ -1,3 +1,5 @@
+using Stubs.Outbox;
+
 namespace Backend.Tests;
 
 /// <summary>The jobs that read the billing catalogue and the outside services' data that the program ships (Backend/Data, Backend/appsettings.json).</summary>
@@ -26,5 +28,32 @@ public class CentralCatalogueDataTests
     {
         var coupons = await host.OkAsync("/central/Coupon/CouponGetAllQuery", new { ProductFamilyHandle = "fam_pro_compass" });
         Assert.Contains(coupons, c => (string)c["Code"] == "WELCOME10");
+    }
+
+    /// <summary>
+    /// The setup run makes the templates, agreement and administrator that the settings name; then a library request
+    /// sends its mails through the shipped template. (The settings' Insights distributor maps Insights distributor "1",
+    /// which the tests' shared host may have given to a Lucid distributor: that step is seen on a fresh host.)
+    /// </summary>
+    [Fact]
+    public async Task TheSetupRunMakesTheTemplatesAgreementAndAdministratorOfTheSettings()
+    {
+        var run = await CentralSubscriptionImportOrchestrationTests.RunAsync(host, "SetupOrchestration", new { SetupRootAdministrators = true, SetupEmailTemplates = true, SetupAgreements = true });
+        Assert.True("Completed" == (string)run["Status"], run.ToString());
+        Assert.Single(await host.OkAsync("/central/Administrator/AdministratorGetAllQuery", new { Email = "root@example.com" }));
+        await host.OkAsync("/central/Agreement/AgreementGetByIdQuery", new { Id = "pro" });
+        await host.OkAsync("/central/EmailTemplate/EmailTemplateGetByIdQuery", new { Id = "subscriptionwelcomecompass2" });
+
+        var (status, _, _) = await host.PostAsync("/central/LibraryRequest/LibraryRequestItemCreateRequest", new { identifier = new { }, request = new { Item = new { Accountname = "Acme", FirstName = "Ann", LastName = "Lee", Email = "ann.setup@example.com", ItemName = "Setup zinc" } }, userId = "u1" });
+        Assert.Equal(204, status);
+        Assert.Contains(host.App.Services.GetRequiredService<Outbox>().Sent, m => m.Subject == "Library request: Setup zinc" && m.To == "ann.setup@example.com");
+    }
+
+    [Fact]
+    public async Task OnlyUnmappedLeavesOutAMappedProProduct()
+    {
+        await host.PostAsync("/central/ChargifyProProduct/ChargifyProProductAddRequest", new { identifier = new { Id = "p9" }, request = new { Handle = "pro_legacy_reader" }, userId = "u1" });
+        Assert.DoesNotContain(await host.OkAsync("/central/ChargifyProProduct/ChargifyProProductGetAllProProducts", new { OnlyUnmapped = true }), p => (string)p["Id"] == "p9");
+        Assert.Contains(await host.OkAsync("/central/ChargifyProProduct/ChargifyProProductGetAllProProducts", new { }), p => (string)p["Id"] == "p9");
     }
 }

@@ -72,6 +72,13 @@ namespace Bratalor.Central.Cloud.Domain.ChargifyProProduct.Queries
                 continuationToken = result.ContinuationToken;
             }
 
+            // With OnlyUnmapped, drops catalogue products whose id already has a link, as the sibling catalogue areas do.
+            if (query.OnlyUnmapped && proProducts.Any())
+            {
+                var mappedIds = new HashSet<string>((await this.GetAllAsync(new ChargifyProProductGetAllQuery(), cancellationToken).ConfigureAwait(false)).Select(c => c.Id));
+                proProducts = proProducts.Where(p => !mappedIds.Contains(p.Id)).ToList();
+            }
+
             return proProducts.OrderBy(p => p.Name).ToList();
         }
 
