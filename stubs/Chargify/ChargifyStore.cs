@@ -65,14 +65,25 @@ public class ChargifyStore
     public T Find<T>(IEnumerable<T> items, Func<T, bool> match, string what) =>
         items.FirstOrDefault(match) ?? throw new ObjectNotFoundException(what + " is not found.");
 
-    /// <summary>The continuation token is the offset of the next page; 20 items a page unless asked otherwise.</summary>
+    /// <summary>The continuation token is the number of the page, as the service's page parameter (the first is 1); 20 items a page unless asked otherwise.</summary>
     public static PagedResult<T> Page<T>(IEnumerable<T> items, PageParametersModel pageParameters)
     {
         var all = items.ToList();
-        var skip = int.TryParse(pageParameters?.ContinuationToken, out var offset) ? offset : 0;
+        var number = int.TryParse(pageParameters?.ContinuationToken, out var asked) && asked > 1 ? asked : 1;
         var take = pageParameters?.MaxItemCount ?? 20;
+        var skip = (number - 1) * take;
         var page = all.Skip(skip).Take(take).ToList();
-        return new PagedResult<T> { Items = page, Count = page.Count, ContinuationToken = skip + take < all.Count ? (skip + take).ToString() : null };
+        return new PagedResult<T> { Items = page, Count = page.Count, ContinuationToken = skip + take < all.Count ? (number + 1).ToString() : null };
+    }
+
+    /// <summary>The service's clock: its times are whole seconds, in UTC.</summary>
+    public static DateTime Now
+    {
+        get
+        {
+            var now = DateTime.UtcNow;
+            return now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
+        }
     }
 
     public static IEnumerable<T> Sort<T>(IEnumerable<T> items, Func<T, DateTime> key, SortEnum? sort) =>
@@ -83,8 +94,8 @@ public class ChargifyStore
     {
         var invoice = Find(Invoices, i => i.Uid == invoiceUid, "Invoice " + invoiceUid);
         var due = invoice.TotalAmount - invoice.CreditAmount - invoice.Payments.Sum(p => p.AppliedAmount);
-        invoice.Payments.Add(new InvoicePaymentModel { TransactionId = NewId(), TransactionTime = DateTime.UtcNow, OriginalAmount = due, AppliedAmount = due });
-        (invoice.Status, invoice.UpdatedAt) = ("paid", DateTime.UtcNow);
+        invoice.Payments.Add(new InvoicePaymentModel { TransactionId = NewId(), TransactionTime = Now, OriginalAmount = due, AppliedAmount = due });
+        (invoice.Status, invoice.UpdatedAt) = ("paid", Now);
         var subscription = Subscriptions.FirstOrDefault(s => s.Id == invoice.SubscriptionId);
         if (subscription != null)
         {

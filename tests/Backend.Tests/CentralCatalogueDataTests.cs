@@ -56,4 +56,32 @@ public class CentralCatalogueDataTests
         Assert.DoesNotContain(await host.OkAsync("/central/ChargifyProProduct/ChargifyProProductGetAllProProducts", new { OnlyUnmapped = true }), p => (string)p["Id"] == "p9");
         Assert.Contains(await host.OkAsync("/central/ChargifyProProduct/ChargifyProProductGetAllProProducts", new { }), p => (string)p["Id"] == "p9");
     }
+
+    [Fact]
+    public async Task ARegistrationInvoiceImportsIntoNetSuite()
+    {
+        var registration = await CentralCatalogue.RegisterAsync(host, "netsuite.lines@example.com");
+        var invoiceId = (string)registration["ProcessInfo"]["InvoiceId"];
+        var import = await host.OkAsync("/central/InvoiceNetSuiteImport/InvoiceNetSuiteImportAddRequest", new { identifier = new { Id = invoiceId }, request = new { }, userId = "u1" });
+        Assert.True("Completed" == (string)import["Status"], import.ToString());
+        Assert.False(string.IsNullOrEmpty((string)import["NetSuiteInvoiceId"]));
+    }
+
+    /// <summary>A customer changed after a run has its Pro import rerun by the next (incremental) run.</summary>
+    [Fact]
+    public async Task TheNextCustomerImportRunRerunsTheProImportOfAChangedCustomer()
+    {
+        var id = await host.CreateCustomerAsync("changed.import@example.com");
+        await host.CentralCommandAsync("CustomerProImport/CustomerProImportAddRequest", new { Id = id }, new { });
+        await host.CentralRunAsync("CustomerImportOrchestration", "OrchestrationCreateRequest", new { Input = new { Full = true } });
+        await Task.Delay(1100); // the service's times are whole seconds: the change comes a second after the import saw the customer
+
+        var customer = await host.CentralAsync("Customer/CustomerGetByIdQuery", new { Id = id });
+        await host.CentralCommandAsync("Customer/CustomerChangeContactInfoRequest", new { Id = id, ETag = (string)customer["ETag"] }, new { Name = new { FirstName = "Ann", LastName = "Changed" }, Email = "changed.import@example.com", Phone = "+14155552671" });
+        var run = await host.CentralRunAsync("CustomerImportOrchestration", "OrchestrationCreateRequest", new { Input = new { } });
+        Assert.True((string)run["Status"] == "Completed", run.ToString());
+
+        var import = await host.CentralAsync("CustomerProImport/CustomerProImportGetByIdQuery", new { Id = id });
+        Assert.Equal(2, (int)import["Metrics"]["RunCount"]);
+    }
 }

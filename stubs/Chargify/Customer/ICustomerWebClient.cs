@@ -52,7 +52,7 @@ public class InMemoryCustomerWebClient : ICustomerWebClient
             var r = command.Request;
             (c.Reference, c.FirstName, c.LastName, c.Email, c.CcEmails, c.Phone, c.Organization) = (r.Reference, r.FirstName, r.LastName, r.Email, r.CcEmails, r.Phone, r.Organization);
             (c.Address, c.Address2, c.City, c.State, c.Zip, c.Country) = (r.Address, r.Address2, r.City, r.State, r.Zip, r.Country);
-            (c.Locale, c.VatNumber, c.TaxExempt, c.UpdatedAt) = (r.Locale, r.VatNumber, r.TaxExempt, DateTime.UtcNow);
+            (c.Locale, c.VatNumber, c.TaxExempt, c.UpdatedAt) = (r.Locale, r.VatNumber, r.TaxExempt, ChargifyStore.Now);
             return c;
         }));
 
@@ -60,7 +60,7 @@ public class InMemoryCustomerWebClient : ICustomerWebClient
         Task.FromResult(store.Read(() =>
         {
             var r = command.Request;
-            var c = new CustomerModel { Id = store.NewId(), CreatedAt = DateTime.UtcNow, UpdatedAt = DateTime.UtcNow };
+            var c = new CustomerModel { Id = store.NewId(), CreatedAt = ChargifyStore.Now, UpdatedAt = ChargifyStore.Now };
             (c.Reference, c.FirstName, c.LastName, c.Email, c.CcEmails, c.Phone, c.Organization) = (r.Reference, r.FirstName, r.LastName, r.Email, r.CcEmails, r.Phone, r.Organization);
             (c.Address, c.Address2, c.City, c.State, c.Zip, c.Country, c.Locale, c.VatNumber, c.TaxExempt) = (r.Address, r.Address2, r.City, r.State, r.Zip, r.Country, r.Locale, r.VatNumber, r.TaxExempt);
             store.Customers.Add(c);

@@ -69,7 +69,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         {
             var r = command.Request;
             var quote = Quote(r);
-            var now = DateTime.UtcNow;
+            var now = ChargifyStore.Now;
             var customer = r.CustomerId is long customerId ? store.Find(store.Customers, c => c.Id == customerId, "Customer " + customerId) : NewCustomer(r.CustomerAttributes, now);
             var profile = r.PaymentProfileId is long profileId ? store.Find(store.PaymentProfiles, p => p.Id == profileId, "Payment profile " + profileId)
                 : r.CreditCardAttributes == null ? null : NewProfile(customer, r.CreditCardAttributes);
@@ -130,7 +130,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
             }
             else
             {
-                (s.State, s.CanceledAt) = ("canceled", DateTime.UtcNow);
+                (s.State, s.CanceledAt) = ("canceled", ChargifyStore.Now);
             }
         });
 
@@ -147,7 +147,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         });
 
     public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionHoldRequest> command, CancellationToken cancellationToken = default) =>
-        Change(command.Identifier, s => (s.State, s.OnHoldAt) = ("on_hold", DateTime.UtcNow));
+        Change(command.Identifier, s => (s.State, s.OnHoldAt) = ("on_hold", ChargifyStore.Now));
 
     public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangePaymentProfileRequest> command, CancellationToken cancellationToken = default) =>
         Change(command.Identifier, s => SetCard(s, store.Find(store.PaymentProfiles, p => p.Id == command.Request.PaymentProfileId && p.CustomerId == s.Customer.Id, "Payment profile " + command.Request.PaymentProfileId)));
@@ -164,7 +164,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
 
     // The current period ends, and the next charge falls, on the new date, which must lie ahead.
     public Task<SubscriptionModel> HandleAsync(SubscriptionCommand<SubscriptionChangeNextBillingDateRequest> command, CancellationToken cancellationToken = default) =>
-        Change(command.Identifier, s => s.CurrentPeriodEndsAt = command.Request.NextBillingAt > DateTime.UtcNow ? command.Request.NextBillingAt
+        Change(command.Identifier, s => s.CurrentPeriodEndsAt = command.Request.NextBillingAt > ChargifyStore.Now ? command.Request.NextBillingAt
             : throw new ArgumentException($"The next billing date {command.Request.NextBillingAt:o} is not in the future.", nameof(command.Request.NextBillingAt)));
 
     // Sets the component's quantity on the subscription (zero turns it off); it is billed from the next renewal on, nothing is charged now.
@@ -187,7 +187,7 @@ public class InMemorySubscriptionWebClient : ISubscriptionWebClient
         {
             var s = Get(identifier.Id);
             change(s);
-            s.UpdatedAt = DateTime.UtcNow;
+            s.UpdatedAt = ChargifyStore.Now;
             return s;
         }));
 
