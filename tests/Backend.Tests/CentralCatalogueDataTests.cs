@@ -1,3 +1,4 @@
+using Bratalor.Salesforce.Domain;
 using Stubs.Outbox;
 
 namespace Backend.Tests;
@@ -75,6 +76,7 @@ public class CentralCatalogueDataTests
         await host.CentralCommandAsync("CustomerProImport/CustomerProImportAddRequest", new { Id = id }, new { });
         await host.CentralRunAsync("CustomerImportOrchestration", "OrchestrationCreateRequest", new { Input = new { Full = true } });
         await Task.Delay(1100); // the service's times are whole seconds: the change comes a second after the import saw the customer
+        var runs = (int)(await host.CentralAsync("CustomerProImport/CustomerProImportGetByIdQuery", new { Id = id }))["Metrics"]["RunCount"];
 
         var customer = await host.CentralAsync("Customer/CustomerGetByIdQuery", new { Id = id });
         await host.CentralCommandAsync("Customer/CustomerChangeContactInfoRequest", new { Id = id, ETag = (string)customer["ETag"] }, new { Name = new { FirstName = "Ann", LastName = "Changed" }, Email = "changed.import@example.com", Phone = "+14155552671" });
@@ -82,6 +84,37 @@ public class CentralCatalogueDataTests
         Assert.True((string)run["Status"] == "Completed", run.ToString());
 
         var import = await host.CentralAsync("CustomerProImport/CustomerProImportGetByIdQuery", new { Id = id });
-        Assert.Equal(2, (int)import["Metrics"]["RunCount"]);
+        Assert.Equal(runs + 1, (int)import["Metrics"]["RunCount"]);
+    }
+
+    /// <summary>
+    /// On a fresh host (its own, so that its first customers get the ids that the shipped Salesforce accounts carry), the
+    /// metric sync updates the first customer's account and the partner sync sets that customer's Salesforce partner.
+    /// </summary>
+    [Fact]
+    public async Task TheSalesforceSyncsUpdateTheShippedAccountAndPartnerOfAFreshHostsFirstCustomer()
+    {
+        var fresh = new HostFixture();
+        await fresh.InitializeAsync();
+        try
+        {
+            var id = await fresh.CreateCustomerAsync("first.customer@example.com");
+            var salesforce = fresh.App.Services.GetRequiredService<SalesforceStore>();
+            var account = salesforce.Accounts.Single(a => a.ChargifyCustomerId == id);
+            await fresh.CentralCommandAsync("CustomerMetric/CustomerMetricAddRequest", new { Id = id }, new { LucidMetrics = new { FirstScanDate = "2024-01-02T00:00:00", LastScanDate = "2024-03-02T00:00:00", ScanCount = 7 } });
+
+            var metricSync = await fresh.CentralRunAsync("CustomerMetricSyncOrchestration", "OrchestrationCreateRequest", new { Input = new { Full = true } });
+            Assert.True((string)metricSync["Status"] == "Completed", metricSync.ToString());
+            Assert.Equal(7, account.Metrics.ScanCountLink);
+
+            var partnerSync = await fresh.CentralRunAsync("SalesforcePartnerSyncOrchestration", "OrchestrationCreateRequest", new { Input = new { } });
+            Assert.True((string)partnerSync["Status"] == "Completed", partnerSync.ToString());
+            var customer = await fresh.CentralAsync("Customer/CustomerGetByIdWithMetadataQuery", new { Id = id });
+            Assert.Equal(salesforce.Partners.Single(p => p.AccountId == account.Id).Id, (string)customer["Metadata"]["SalesforcePartnerId"]);
+        }
+        finally
+        {
+            await fresh.DisposeAsync();
+        }
     }
 }
