@@ -32,7 +32,7 @@ public class SubscriptionCompassImportReader : ISubscriptionCompassImportReader
     }
 
     public Task<SubscriptionCompassImportModel?> HandleAsync(SubscriptionCompassImportGetByIdQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(CentralPage.GetOrNull<SubscriptionCompassImportModel>(store, query));
+        Task.FromResult(QueryFilter.GetById<SubscriptionCompassImportModel>(store, query));
 
     public Task<PagedResult<SubscriptionCompassImportModel>> HandleAsync(SubscriptionCompassImportGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(CentralPage.Find<SubscriptionCompassImportModel>(store, query));

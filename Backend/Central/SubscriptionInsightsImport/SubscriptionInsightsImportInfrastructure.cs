@@ -28,7 +28,7 @@ public class SubscriptionInsightsImportReader : ISubscriptionInsightsImportReade
     }
 
     public Task<SubscriptionInsightsImportModel?> HandleAsync(SubscriptionInsightsImportGetByIdQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(CentralPage.GetOrNull<SubscriptionInsightsImportModel>(store, query));
+        Task.FromResult(QueryFilter.GetById<SubscriptionInsightsImportModel>(store, query));
 
     public Task<PagedResult<SubscriptionInsightsImportModel>> HandleAsync(SubscriptionInsightsImportGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(CentralPage.Find<SubscriptionInsightsImportModel>(store, query));

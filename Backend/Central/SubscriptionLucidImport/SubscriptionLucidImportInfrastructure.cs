@@ -28,7 +28,7 @@ public class SubscriptionLucidImportReader : ISubscriptionLucidImportReader
     }
 
     public Task<SubscriptionLucidImportModel?> HandleAsync(SubscriptionLucidImportGetByIdQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(CentralPage.GetOrNull<SubscriptionLucidImportModel>(store, query));
+        Task.FromResult(QueryFilter.GetById<SubscriptionLucidImportModel>(store, query));
 
     public Task<PagedResult<SubscriptionLucidImportModel>> HandleAsync(SubscriptionLucidImportGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(CentralPage.Find<SubscriptionLucidImportModel>(store, query));
