@@ -117,4 +117,39 @@ public class CentralCatalogueDataTests
             await fresh.DisposeAsync();
         }
     }
+
+    /// <summary>
+    /// Registrations of Compass 2 and Link Business (libraries and the Link agreement made through their routes) reach
+    /// their imports: the Lucid import completes, the Compass one stops at the unpaid invoice, and a referral to the Link
+    /// customer stops at the referrer's subscription not being active (no longer "Link Subscription not found").
+    /// </summary>
+    [Fact]
+    public async Task RegistrationsOfOtherSystemsProductsReachTheirImportsUpToThePaymentChecks()
+    {
+        await host.PostAsync("/central/Agreement/AgreementAddRequest", new { identifier = new { Id = "link" }, request = new { Name = "Link terms", DocumentVersion = "1", Body = "Terms" }, userId = "u1" });
+        await host.PostAsync("/central/ChargifyCompass2Product/ChargifyCompass2ProductAddRequest", new { identifier = new { Id = "cp1" }, request = new { Name = "Compass Evox", Handle = "compass_evox" }, userId = "u1" });
+        var compassLibrary = (string)(await host.OkAsync("/central/ChargifyCompass2Product/ChargifyCompass2ProductGetByIdQuery", new { Id = "cp1" }))["Name"];
+        var distributor = await host.OkAsync("/lucid/Distributor/DistributorCreateRequest", new { identifier = new { }, request = new { Name = "Link source data", Abbreviation = "LS", DescriptionSectionOptionIds = new[] { "1" } }, userId = "u1" });
+        await host.OkAsync("/central/ChargifyLucidDistributor/ChargifyLucidDistributorAddRequest", new { identifier = new { Id = (string)distributor["Id"] }, request = new { Name = "Link data library", Handle = "link_data_library" }, userId = "u1" });
+
+        var compass = await CentralCatalogue.RegisterAsync(host, "compass2.data@example.com", product: "compass2", library: compassLibrary);
+        var link = await CentralCatalogue.RegisterAsync(host, "link.data@example.com", product: "link_business", library: "Link data library");
+        var referrer = (string)link["ProcessInfo"]["CustomerId"];
+        var referred = await CentralCatalogue.RegisterAsync(host, "referred.data@example.com", Bratalor.Central.Cloud.Domain.Customer.CustomerReferralCodeCalculator.GetReferralCode(referrer));
+
+        // A registered customer's e-mail is its user's: the e-mail sync copies it to the customer, which the imports send on.
+        await CentralSubscriptionImportOrchestrationTests.RunAsync(host, "Auth0EmailSyncOrchestration", new { }, "OrchestrationCreateWithoutInputRequest");
+        var run = await CentralSubscriptionImportOrchestrationTests.RunAsync(host, "SubscriptionImportOrchestration", new { Full = true });
+        Assert.True("Completed" == (string)run["Status"], run.ToString());
+        var lucid = await host.OkAsync("/central/SubscriptionLucidImport/SubscriptionLucidImportGetByIdQuery", new { Id = (string)link["ProcessInfo"]["SubscriptionId"] });
+        Assert.True("Completed" == (string)lucid["Status"], lucid.ToString());
+        var compassImport = await host.OkAsync("/central/SubscriptionCompassImport/SubscriptionCompassImportGetByIdQuery", new { Id = (string)compass["ProcessInfo"]["SubscriptionId"] });
+        Assert.Contains("not paid", (string)compassImport["Error"]["Message"]);
+
+        await CentralSubscriptionImportOrchestrationTests.RunAsync(host, "ReferralBonusOrchestration", new { }, "OrchestrationCreateWithoutInputRequest");
+        var imports = await host.OkAsync("/central/ReferralBonusImport/ReferralBonusImportGetAllQuery", new { });
+        var bonus = imports.Single(i => (string)i["Referral"]["RegistrationId"] == (string)referred["Id"]);
+        Assert.Equal(referrer, (string)bonus["CustomerId"]);
+        Assert.Contains("not active", (string)bonus["Error"]["Message"]);
+    }
 }

@@ -13,8 +13,8 @@ internal static class CentralCatalogue
         return answer;
     }
 
-    /// <summary>A new customer's registration of EVOX, paid monthly with a card token, run to its end: the registration as it ends.</summary>
-    public static async Task<JToken> RegisterAsync(HostFixture host, string email, string referralCode = null)
+    /// <summary>A new customer's registration (of EVOX unless named), paid monthly with a card token, run to its end: the registration as it ends.</summary>
+    public static async Task<JToken> RegisterAsync(HostFixture host, string email, string referralCode = null, string product = "evox", string library = null)
     {
         try
         {
@@ -25,7 +25,7 @@ internal static class CentralCatalogue
         }
 
         const string route = "/central/Registration/";
-        var registration = await host.OkAsync(route + "RegistrationCreateRequest", new { identifier = new { }, request = new { Currency = "USD", ReferralCode = referralCode, Plan = new { SoftwareProductId = "evox", PaymentFrequency = "Month" } } });
+        var registration = await host.OkAsync(route + "RegistrationCreateRequest", new { identifier = new { }, request = new { Currency = "USD", ReferralCode = referralCode, Plan = new { SoftwareProductId = product, PaymentFrequency = "Month", LibraryName = library } } });
         object Id() => new { Id = (string)registration["Id"], ETag = (string)registration["ETag"] };
         registration = await host.OkAsync(route + "RegistrationChangeCustomerRequest", new { identifier = Id(), request = new { Name = new { FirstName = "Ada", LastName = "Moss" }, Email = email, Phone = "+14155550100", MedicalCredentials = new { Name = "Naturopath", CustomName = true } } });
         registration = await host.OkAsync(route + "RegistrationChangeShippingRequest", new { identifier = Id(), request = new { MethodId = "pri_shipping_ground", Addressee = "Ada Moss", Phone = "+14155550100", Address = new { Line1 = "1 Main St", City = "Fresno", Subdivision = "CA", PostalCode = "93650", Country = "US" } } });
