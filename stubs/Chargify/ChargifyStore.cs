@@ -109,7 +109,7 @@ public class ChargifyStore
     });
 }
 
-/// <summary>Fills a new site's catalogue (families, products, components, price points).</summary>
+/// <summary>Fills a new site's catalogue (families, products, components, price points, coupons, churn reason codes).</summary>
 public interface IChargifyCatalogue
 {
     void LoadInto(ChargifyStore store);
