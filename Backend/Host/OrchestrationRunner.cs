@@ -66,7 +66,7 @@ public class OrchestrationRunner : BackgroundService
                         if (store.Get(record.Path)?.Content.Value<string>("Status") != OrchestrationRecords.Running)
                             return;
                         last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last, ids, entity), cancellationToken);
-                        store.SaveOrchestrationProgress(record.Path, progress != null && StoreJson.ToJToken(last) is JObject done ? Add(progress, progressType, done) : last);
+                        store.SaveOrchestrationProgress(record.Path, progress != null && StoreJson.ToJToken(last) is JObject done ? Add(progress, progressType, done, last.GetType()) : last);
                         ids = Unfinished(last);
                         if (!HasMore(last) && ids == null)
                             break;
@@ -96,10 +96,18 @@ public class OrchestrationRunner : BackgroundService
     /// <summary>
     /// The run's progress, in the shape of its model's Progress: each number of the step's result added to it, and each
     /// other field it has (CheckedAllOnOrBefore, ...) set as the step left it; under the entity the step worked on, where
-    /// the progress keeps one per entity (the cache's CustomerWithMetadata, the scan count's Compass and Pro).
+    /// the progress keeps one per entity (the cache's CustomerWithMetadata, the scan count's Compass and Pro); or the
+    /// step's result itself, where the progress keeps a list of such results (the distributor sync's Changes).
     /// </summary>
-    private static JObject Add(JObject progress, Type type, JObject step)
+    private static JObject Add(JObject progress, Type type, JObject step, Type stepType = null)
     {
+        var list = type.GetProperties().FirstOrDefault(p => p.PropertyType.IsGenericType && p.PropertyType.GetGenericArguments()[0] == stepType);
+        if (list != null)
+        {
+            (progress[list.Name] as JArray ?? (JArray)(progress[list.Name] = new JArray())).Add(step);
+            return progress;
+        }
+
         var entity = type.GetProperties().FirstOrDefault(p => p.PropertyType.IsClass && p.PropertyType != typeof(string)
             && step.Properties().Any(s => s.Value.Type == JTokenType.String && string.Equals((string)s.Value, p.Name, StringComparison.OrdinalIgnoreCase)));
         if (entity != null)

@@ -52,7 +52,9 @@ public class InsightsSetupDataTests
     public async Task SyncsTheJalrezaStockOntoTheSeededProducts()
     {
         await SetupAsync();
-        Assert.Equal("Completed", (string)(await InsightsWorld.RunAsync(host, "DistributorProductSyncOrchestration", null))["Status"]);
+        var run = await InsightsWorld.RunAsync(host, "DistributorProductSyncOrchestration", null);
+        Assert.Equal("Completed", (string)run["Status"]);
+        Assert.Equal("1", (string)Assert.Single(run["Progress"]["Changes"])["DistributorId"]);
         var (_, products, _) = await host.PostAsync("/insights/DistributorProduct/DistributorProductGetAllQuery", new { DistributorId = "1" });
         Assert.True((bool)Assert.Single(products, p => (string)p["Name"] == "Methyl B12")["PurchaseOptions"][0]["InStock"]);
     }
