@@ -41,11 +41,14 @@ public class IdSequence
 {
     private readonly Dictionary<string, long> last = new();
 
-    public Task<string> NextAsync(string scope)
+    /// <summary>The scope's next id, passing over those given (ids that the setup run gives from the settings).</summary>
+    public Task<string> NextAsync(string scope, ICollection<string> passOver = null)
     {
         lock (last)
         {
-            last[scope] = last.GetValueOrDefault(scope) + 1;
+            do
+                last[scope] = last.GetValueOrDefault(scope) + 1;
+            while (passOver?.Contains(last[scope].ToString()) == true);
             return Task.FromResult(last[scope].ToString());
         }
     }

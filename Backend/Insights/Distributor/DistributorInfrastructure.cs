@@ -26,14 +26,7 @@ public class DistributorIdGenerator : IDistributorIdGenerator
         seeded = configuration.GetSection("Insights:Distributors").GetChildren().Select(s => s["Id"]).ToHashSet();
     }
 
-    public async Task<string> GetNextIdAsync(CancellationToken cancellationToken = default)
-    {
-        string id;
-        do
-            id = await ids.NextAsync($"Distributors");
-        while (seeded.Contains(id));
-        return id;
-    }
+    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync($"Distributors", seeded);
 }
 
 public class DistributorReader : IDistributorReader

@@ -27,7 +27,7 @@ public class EmailTemplateReader : IEmailTemplateReader
         Task.FromResult(QueryFilter.GetById<EmailTemplateModel>(store, query));
 
     public Task<EmailTemplateModel> HandleAsync(EmailTemplateGetByIdAndVersionQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.GetVersion<EmailTemplateModel>(store, query));
+        Task.FromResult(Versions.Get<EmailTemplateModel>(store, query));
 
     public Task<PagedResult<EmailTemplateModel>> HandleAsync(EmailTemplateGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<EmailTemplateModel>(store, query));

@@ -10,53 +10,9 @@ using ZettaVision.CloudCore.Domain.Storage;
 
 namespace Backend.Insights.Orchestration;
 
-/// <summary>
-/// An aggregate repository that also keeps each written version at `{path}/Versions/{version}`, for the
-/// GetByIdAndVersion queries.
-/// </summary>
-public class VersionedRepository<TIdentifier, TAggregate, TModel> : AggregateRepository<TIdentifier, TAggregate, TModel>
-{
-    public VersionedRepository(InsightsStore store)
-        : base(store)
-    {
-    }
-
-    public override async Task<TModel> InsertAsync(TAggregate aggregate, string createdByUserId = null, DateTime? _OccurredOn = null,
-        string eventId = null, DateTime? eventDate = null, CancellationToken cancellationToken = default)
-    {
-        var model = await base.InsertAsync(aggregate, createdByUserId, _OccurredOn, eventId, eventDate, cancellationToken);
-        KeepVersion(IdentifierPath.Of(aggregate));
-        return model;
-    }
-
-    public override async Task<TModel> UpdateAsync(AggregateWithMetadata<TAggregate> aggregateWithMetadata, string userId = null,
-        DateTime? _OccurredOn = null, CancellationToken cancellationToken = default)
-    {
-        var model = await base.UpdateAsync(aggregateWithMetadata, userId, _OccurredOn, cancellationToken);
-        KeepVersion(aggregateWithMetadata.Path ?? IdentifierPath.Of(aggregateWithMetadata.Aggregate));
-        return model;
-    }
-
-    private void KeepVersion(string path)
-    {
-        var document = Store.Get(path);
-        Store.Insert($"{path}/Versions/{document.AggregateInfo.Version}", document.ToModelJson(), document.AggregateInfo.LastModifiedByUserId);
-    }
-}
-
 /// <summary>Reading helpers shared by the Insights readers.</summary>
 public static class InsightsRead
 {
-    /// <summary>A version kept by <see cref="VersionedRepository{TIdentifier, TAggregate, TModel}"/>.</summary>
-    public static TModel GetVersion<TModel>(DocumentStore store, object query)
-    {
-        // The version's pair (Versions/n) goes after the aggregate's own path, wherever the query declares it.
-        var segments = IdentifierPath.Of(query).Split('/');
-        var pairs = Enumerable.Range(0, segments.Length / 2).Select(i => $"{segments[2 * i]}/{segments[2 * i + 1]}").ToList();
-        var path = string.Join("/", pairs.Where(p => !p.StartsWith("Versions/")).Concat(pairs.Where(p => p.StartsWith("Versions/"))));
-        return StoreJson.ToObject<TModel>((store.Get(path) ?? throw new ObjectNotFoundException($"{path} was not found.")).Content);
-    }
-
     /// <summary>
     /// Summaries (parent ids from the path, Id, ETag, BlobLastModifiedDate) of the documents whose path starts with
     /// the prefix (and lie in the collection, when given), modified on or after the date.

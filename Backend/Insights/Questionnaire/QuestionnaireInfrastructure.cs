@@ -28,7 +28,7 @@ public class QuestionnaireReader : IQuestionnaireReader
         Task.FromResult(InsightsReading.Find<QuestionnaireModel>(store, query));
 
     public Task<QuestionnaireModel> HandleAsync(QuestionnaireGetByIdAndVersionQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.GetVersion<QuestionnaireModel>(store, query));
+        Task.FromResult(Versions.Get<QuestionnaireModel>(store, query));
 
     public Task<bool> HandleAsync(QuestionnaireGetExistByIdQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(store.Get(IdentifierPath.Of(query)) != null);

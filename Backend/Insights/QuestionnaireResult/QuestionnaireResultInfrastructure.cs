@@ -25,7 +25,7 @@ public class QuestionnaireResultReader : IQuestionnaireResultReader
         Task.FromResult(QueryFilter.GetById<QuestionnaireResultModel>(store, query));
 
     public Task<QuestionnaireResultModel> HandleAsync(QuestionnaireResultGetByIdAndVersionQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.GetVersion<QuestionnaireResultModel>(store, query));
+        Task.FromResult(Versions.Get<QuestionnaireResultModel>(store, query));
 
     public Task<PagedResult<QuestionnaireResultModel>> HandleAsync(QuestionnaireResultGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<QuestionnaireResultModel>(store, query));

@@ -28,7 +28,7 @@ public class TermsAndConditionsAgreementReader : ITermsAndConditionsAgreementRea
         Task.FromResult(QueryFilter.GetById<TermsAndConditionsAgreementModel>(store, query));
 
     public Task<TermsAndConditionsAgreementModel> HandleAsync(TermsAndConditionsAgreementGetByIdAndVersionQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.GetVersion<TermsAndConditionsAgreementModel>(store, query));
+        Task.FromResult(Versions.Get<TermsAndConditionsAgreementModel>(store, query));
 
     public Task<PagedResult<TermsAndConditionsAgreementModel>> HandleAsync(TermsAndConditionsAgreementGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<TermsAndConditionsAgreementModel>(store, query));

@@ -25,7 +25,7 @@ public class TextTemplateReader : ITextTemplateReader
         Task.FromResult(QueryFilter.GetById<TextTemplateModel>(store, query));
 
     public Task<TextTemplateModel> HandleAsync(TextTemplateGetByIdAndVersionQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(InsightsRead.GetVersion<TextTemplateModel>(store, query));
+        Task.FromResult(Versions.Get<TextTemplateModel>(store, query));
 
     public Task<PagedResult<TextTemplateModel>> HandleAsync(TextTemplateGetAllQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(InsightsReading.Find<TextTemplateModel>(store, query));

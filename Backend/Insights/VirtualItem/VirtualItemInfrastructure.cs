@@ -59,14 +59,7 @@ public class VirtualItemIdGenerator : IVirtualItemIdGenerator
         seeded = configuration.GetSection("Insights:VirtualItemSpecialCollections").GetChildren().Select(s => s["VirtualItemId"]).ToHashSet();
     }
 
-    public async Task<string> GetNextIdAsync(CancellationToken cancellationToken = default)
-    {
-        string id;
-        do
-            id = await ids.NextAsync("VirtualItems");
-        while (seeded.Contains(id));
-        return id;
-    }
+    public Task<string> GetNextIdAsync(CancellationToken cancellationToken = default) => ids.NextAsync("VirtualItems", seeded);
 }
 
 /// <summary>The images of virtual items, kept in the Insights blobs (served under the CDN base URL); a legacy graphic is referred to where it lies.</summary>

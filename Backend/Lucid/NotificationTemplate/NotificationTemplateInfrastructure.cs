@@ -2,7 +2,6 @@ using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Aggregate;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Commands;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Models;
-using Backend.Central.Common;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain.Storage;
 

@@ -1,7 +1,6 @@
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Infrastructure;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Models;
 using Bratalor.Lucid.Cloud.Domain.NotificationTemplate.Queries;
-using Backend.Central.Common;
 using Backend.Host;
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Exceptions;

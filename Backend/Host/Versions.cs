@@ -1,10 +1,9 @@
-using Backend.Host;
 using Newtonsoft.Json.Linq;
 using ZettaVision.CloudCore.Domain;
 using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Storage;
 
-namespace Backend.Central.Common;
+namespace Backend.Host;
 
 /// <summary>
 /// Earlier versions of an aggregate, each kept as a copy at `{path}/Versions/{version}` (the path that a
