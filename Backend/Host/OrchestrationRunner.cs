@@ -66,7 +66,7 @@ public class OrchestrationRunner : BackgroundService
                         if (store.Get(record.Path)?.Content.Value<string>("Status") != OrchestrationRecords.Running)
                             return;
                         last = await dispatcher.InvokeCommandAsync(StepCommand(step.Method, store.Get(record.Path), last, ids, entity), cancellationToken);
-                        store.SaveOrchestrationProgress(record.Path, progress != null && StoreJson.ToJToken(last) is JObject done ? Add(progress, progressType, done, last.GetType()) : last);
+                        store.SaveOrchestrationProgress(record.Path, progress != null && StoreJson.ToJToken(last) is JObject done ? Add(progress, progressType, done, last.GetType(), entity) : last);
                         ids = Unfinished(last);
                         if (!HasMore(last) && ids == null)
                             break;
@@ -97,10 +97,15 @@ public class OrchestrationRunner : BackgroundService
     /// The run's progress, in the shape of its model's Progress: each number of the step's result added to it, and each
     /// other field it has (CheckedAllOnOrBefore, ...) set as the step left it; under the entity the step worked on, where
     /// the progress keeps one per entity (the cache's CustomerWithMetadata, the scan count's Compass and Pro); or the
-    /// step's result itself, where the progress keeps a list of such results (the distributor sync's Changes).
+    /// step's result itself, where the progress keeps a list of such results (the distributor sync's Changes). A step for one
+    /// system counts under that system's fields (the customer metric's Skipped in ProSkipped, Updated in ProUpdates, Month
+    /// in ProMonthCompleted).
     /// </summary>
-    private static JObject Add(JObject progress, Type type, JObject step, Type stepType = null)
+    private static JObject Add(JObject progress, Type type, JObject step, Type stepType = null, string system = null)
     {
+        if (system != null)
+            step = new JObject(step.Properties().Select(s => new JProperty(type.GetProperties().Select(p => p.Name).FirstOrDefault(p => p.Length > system.Length
+                && p.StartsWith(system, StringComparison.OrdinalIgnoreCase) && p[system.Length..].StartsWith(s.Name[..^1])) ?? s.Name, s.Value)));
         var list = type.GetProperties().FirstOrDefault(p => p.PropertyType.IsGenericType && p.PropertyType.GetGenericArguments()[0] == stepType);
         if (list != null)
         {
@@ -186,7 +191,7 @@ public class OrchestrationRunner : BackgroundService
             // A window moves on: what the last step checked all of is where the next one starts.
             var source = last?.GetType().GetProperty(property.Name)
                 ?? (property.Name == "CheckOnOrAfter" ? last?.GetType().GetProperty("CheckedAllOnOrBefore") : null);
-            if (property.Name is "Entity" or "SystemId" && entity != null)
+            if (property.Name is "Entity" or "SystemId" or "System" && entity != null)
                 property.SetValue(request, entity);
             else if (source != null && source.Name != property.Name && source.GetValue(last) is { } moved && property.PropertyType.IsInstanceOfType(moved))
                 property.SetValue(request, moved);
@@ -196,8 +201,8 @@ public class OrchestrationRunner : BackgroundService
                 property.SetValue(request, ids);
             else if (source != null && property.PropertyType.IsAssignableFrom(source.PropertyType))
                 property.SetValue(request, source.GetValue(last));
-            else if (input?[property.Name] != null)
-                property.SetValue(request, input[property.Name].ToObject(property.PropertyType, StoreJson.Serializer));
+            else if ((input?.GetValue(entity + property.Name, StringComparison.OrdinalIgnoreCase) ?? input?[property.Name]) is { } value)
+                property.SetValue(request, value.ToObject(property.PropertyType, StoreJson.Serializer));
         }
 
         var constructor = commandType.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
@@ -212,7 +217,9 @@ public class OrchestrationRunner : BackgroundService
     /// <summary>
     /// A step whose request names an Entity runs once per entity of the input (each object in it, e.g. the cache
     /// orchestration's CustomerWithMetadata), with that entity's window; one that names a SystemId runs once per system
-    /// that the progress counts (the scan count's Compass and Pro: "compass", "pro"); any other step runs once.
+    /// that the progress counts (the scan count's Compass and Pro: "compass", "pro"); one whose name names systems that
+    /// the progress keeps fields of runs once per such system, reading that system's fields of the input
+    /// (ProcessProOrCompass: "pro" with ProMonthCheckOnOrAfter, then "compass"); any other step runs once.
     /// </summary>
     private static IEnumerable<string> Entities(MethodInfo method, StoredDocument record, Type progressType)
     {
@@ -221,7 +228,8 @@ public class OrchestrationRunner : BackgroundService
             ? input.Properties().Where(p => p.Value is JObject).Select(p => p.Name).ToList()
             : requestType.GetProperty("SystemId")?.PropertyType == typeof(string) && progressType != null
             ? progressType.GetProperties().Where(p => p.PropertyType.IsClass && p.PropertyType != typeof(string)).Select(p => p.Name.ToLowerInvariant()).ToList()
-            : new List<string>();
+            : System.Text.RegularExpressions.Regex.Matches(requestType.Name, "[A-Z][^A-Z]*").Select(m => m.Value)
+                .Where(w => progressType?.GetProperties().Count(p => p.Name.Length > w.Length && p.Name.StartsWith(w)) >= 2).Select(w => w.ToLowerInvariant()).ToList();
         return entities.Count > 0 ? entities : new string[] { null };
     }
 

@@ -47,5 +47,15 @@ public class CentralCustomerMetricTests
         Assert.Equal(new DateTime(2024, 2, 1), (DateTime)metric["ProMetrics"]["Balance"]["FirstScanDate"]);
         Assert.Null((DateTime?)metric["ProMetrics"]["Select"]["LastScanDate"]);
         Assert.Equal(6, (int)metric["LucidMetrics"]["ScanCount"]);
+
+        // The run counts per system and keeps the months it completed, where the next incremental run starts.
+        var progress = run["Progress"];
+        Assert.True((int)progress["ProUpdates"] >= 1 && (int)progress["LucidUpdates"] >= 1, progress.ToString());
+        var lastMonth = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, 1).AddMonths(-1);
+        Assert.Equal(lastMonth, (DateTime)progress["ProMonthCompleted"]);
+        Assert.Equal(lastMonth, (DateTime)progress["CompassMonthCompleted"]);
+        var next = await host.CentralRunAsync("CustomerMetricOrchestration", "OrchestrationCreateRequest", new { Input = new { Full = false } });
+        Assert.Equal(lastMonth, (DateTime)next["Input"]["ProMonthCheckOnOrAfter"]);
+        Assert.Equal(lastMonth, (DateTime)next["Input"]["CompassMonthCheckOnOrAfter"]);
     }
 }

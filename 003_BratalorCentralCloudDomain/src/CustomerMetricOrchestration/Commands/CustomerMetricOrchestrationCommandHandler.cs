@@ -80,11 +80,15 @@ public class CustomerMetricOrchestrationCommandHandler : ICustomerMetricOrchestr
     public Task<CustomerMetricOrchestrationModel> HandleAsync(CustomerMetricOrchestrationCommand<OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default) =>
         repository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken);
 
-    /// <summary>Counts the months from MonthCheckOnOrAfter to LastMonth of the system named, or of Pro then Compass when none is.</summary>
+    /// <summary>
+    /// Counts the months from MonthCheckOnOrAfter to LastMonth of the system named, or of Pro then Compass when none is;
+    /// the result counts the customers updated and the accounts skipped, each once however many months it has.
+    /// </summary>
     public async Task<CustomerMetricOrchestrationProcessProOrCompassResultModel> HandleAsync(CustomerMetricOrchestrationCommand<CustomerMetricOrchestrationProcessProOrCompassRequest> command, CancellationToken cancellationToken = default)
     {
         var request = command.Request ?? throw new ArgumentNullException(nameof(command.Request));
         var result = new CustomerMetricOrchestrationProcessProOrCompassResultModel { System = request.System };
+        var (updated, skipped) = (new HashSet<string>(), new HashSet<string>());
         foreach (var system in request.System == null ? new[] { ProgramTypes.Pro, ProgramTypes.Compass } : new[] { request.System })
         {
             if (system != ProgramTypes.Pro && system != ProgramTypes.Compass)
@@ -115,7 +119,7 @@ public class CustomerMetricOrchestrationCommandHandler : ICustomerMetricOrchestr
                 {
                     if (!customers.TryGetValue(count.Id, out var customerId))
                     {
-                        result.Skipped++;
+                        skipped.Add(system + count.Id);
                         continue;
                     }
 
@@ -136,13 +140,14 @@ public class CustomerMetricOrchestrationCommandHandler : ICustomerMetricOrchestr
                         await SaveAsync(customerId, metric, new CustomerMetricAddRequest { Compass2Metrics = compass2 }, id => customerMetricCommandHandler.HandleAsync(new CustomerMetricCommand<CustomerMetricChangeCompass2MetricsRequest>(id, new CustomerMetricChangeCompass2MetricsRequest { Compass2Metrics = compass2 }, null), cancellationToken), cancellationToken).ConfigureAwait(false);
                     }
 
-                    result.Updated++;
+                    updated.Add(system + customerId);
                 }
 
                 result.Month = month;
             }
         }
 
+        (result.Updated, result.Skipped) = (updated.Count, skipped.Count);
         return result;
     }
 
