@@ -145,13 +145,20 @@ namespace Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Commands
                     processResult.LastCheckedLastModifiedDate = result.Items.Last().AggregateInfo.LastModifiedDate;
                     foreach (var user in result.Items)
                     {
+                        // A user without an e-mail has none to pass on to its customer or Lucid clients.
+                        if (string.IsNullOrEmpty(user.Email))
+                        {
+                            continue;
+                        }
+
                         if (await ProcessCustomerAsync(user, cancellationToken).ConfigureAwait(false))
                         {
                             processResult.CustomersUpdated++;
                         }
 
-                        // The client update is sent for every user, even when the customer e-mail
-                        // already matched. It is keyed by user id, and the identifier stays empty.
+                        // The client update is sent for every user with an e-mail, even when the
+                        // customer e-mail already matched. It is keyed by user id, and the identifier
+                        // stays empty.
                         var clientUpdate = await this.lucidClientWebClient.HandleAsync(new Bratalor.Lucid.Cloud.Domain.Client.Commands.ClientCommand<Lucid.Cloud.Domain.Client.Commands.Requests.ClientUpdateEmailWithUserIdRequest>(new Lucid.Cloud.Domain.Client.Commands.ClientIdentifier(), new Lucid.Cloud.Domain.Client.Commands.Requests.ClientUpdateEmailWithUserIdRequest {
                             Email = user.Email,
                             UserId = user.Id
@@ -204,8 +211,8 @@ namespace Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Commands
                 var userEmail = user.Email;
                 var customerEmail = customer.Email;
 
-                // Throws if the user's e-mail is null; a null customer e-mail counts as changed.
-                var emailChanged = !userEmail.Equals(customerEmail, StringComparison.InvariantCultureIgnoreCase);
+                // A null e-mail on only one side counts as changed.
+                var emailChanged = !string.Equals(userEmail, customerEmail, StringComparison.InvariantCultureIgnoreCase);
                 if (!emailChanged)
                 {
                     return false;
