@@ -169,7 +169,7 @@ public class ChargifyProAddonCommandHandler : IChargifyProAddonCommandHandler
 
             if (namesToValidate != null && namesToValidate.Any())
             {
-                allNames.UnionWith(namesToValidate);
+                allNames.UnionWith(namesToValidate.Select(n => StringNormalizer.Normalize(n, Common.Models.StringNormalizerLevelEnum.Full)));
             }
         }
 
@@ -178,8 +178,8 @@ public class ChargifyProAddonCommandHandler : IChargifyProAddonCommandHandler
             return;
         }
 
-        // Only the incoming name is normalized; stored names and aliases are compared as stored,
-        // so a match relies on them already being held in normalized form.
+        // The incoming name and the stored names and aliases are normalized the same way before
+        // they are compared.
         if (allNames.Contains(StringNormalizer.Normalize(name, Common.Models.StringNormalizerLevelEnum.Full)))
         {
             Exception ex =
@@ -226,7 +226,7 @@ public class ChargifyProAddonCommandHandler : IChargifyProAddonCommandHandler
 
             if (handlesToValidate != null && handlesToValidate.Any())
             {
-                allHandles.UnionWith(handlesToValidate);
+                allHandles.UnionWith(handlesToValidate.Select(h => StringNormalizer.Normalize(h, Common.Models.StringNormalizerLevelEnum.Full)));
             }
         }
 
@@ -235,7 +235,7 @@ public class ChargifyProAddonCommandHandler : IChargifyProAddonCommandHandler
             return;
         }
 
-        // As with names, only the incoming handle is normalized before the lookup.
+        // As with names, the incoming and stored handles are normalized the same way before the lookup.
         if (allHandles.Contains(StringNormalizer.Normalize(handle, Common.Models.StringNormalizerLevelEnum.Full)))
         {
             Exception ex =
