@@ -3,6 +3,7 @@ using ZettaVision.CloudCore.Domain.Models;
 using ZettaVision.CloudCore.Domain.Exceptions;
 using System.Text.Json;
 using System.Text;
+using System.Globalization;
 
 using Bratalor.Salesforce.Domain.Account;
 using Bratalor.Salesforce.Domain.Account.Queries;
@@ -526,7 +527,7 @@ public class CustomerQueryHandler : ICustomerQueryHandler
             // token from the billing system. Without a token or a lower bound, the range starts at
             // 2020-01-01 UTC.
             DateTime modifiedOnOrAfter = !string.IsNullOrEmpty(query.PageParameters?.ContinuationToken) ?
-                ChargifyTimestampNormalizer.Normalize(DateTime.Parse(query.PageParameters.ContinuationToken)) :
+                ChargifyTimestampNormalizer.Normalize(DateTime.Parse(query.PageParameters.ContinuationToken, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)) :
                 (query.DateOnOrAfter ?? new DateTime(2020, 01, 01, 0, 0, 0, DateTimeKind.Utc));
 
             // The upper bound is fixed on the first call only when the caller passes it. Otherwise
