@@ -96,7 +96,7 @@ public class CustomerMetricSyncOrchestrationCommandHandler : ICustomerMetricSync
             input.CheckOnOrAfter = lastSuccessful.Progress?.LastCheckedLastModifiedDate ?? lastSuccessful.Input?.CheckOnOrAfter;
 
             // Set filter for customer IDs not found in Salesforce (only if the flag is set)
-            input.CheckForCustomerIdsNotFoundInSalesforceIn = lastSuccessful.Progress.HasCustomerIdsNotFoundInSalesforce ? lastSuccessful.Id : null;
+            input.CheckForCustomerIdsNotFoundInSalesforceIn = lastSuccessful.Progress?.HasCustomerIdsNotFoundInSalesforce == true ? lastSuccessful.Id : null;
         }
         catch (ObjectNotFoundException)
         {
