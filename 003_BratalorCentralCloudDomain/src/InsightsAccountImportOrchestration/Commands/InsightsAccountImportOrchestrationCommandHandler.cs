@@ -326,7 +326,7 @@ public class InsightsAccountImportOrchestrationCommandHandler : IInsightsAccount
 		}
 
 		// After an add or rerun, any status other than Completed counts as an error.
-		if (insightsAccountImport.Status == ProcessStatusEnum.Completed)
+		if (insightsAccountImport?.Status == ProcessStatusEnum.Completed)
 		{
 			processResult.CompletedCount++;
 		}
