@@ -20,7 +20,6 @@ public class InMemoryProductFamilyWebClient : IProductFamilyWebClient
     public Task<ProductFamilyModel> HandleAsync(ProductFamilyGetByHandleQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(store.Read(() => store.Find(store.ProductFamilies, f => f.Handle == query.Handle, "Product family " + query.Handle)));
 
-    // The query carries no page parameters: all families come back on one page.
     public Task<PagedResult<ProductFamilyModel>> HandleAsync(ProductFamilyGetAllQuery query, CancellationToken cancellationToken = default) =>
-        Task.FromResult(store.Read(() => new PagedResult<ProductFamilyModel> { Items = store.ProductFamilies.ToList(), Count = store.ProductFamilies.Count }));
+        Task.FromResult(store.Read(() => ChargifyStore.Page(store.ProductFamilies, query.PageParameters)));
 }

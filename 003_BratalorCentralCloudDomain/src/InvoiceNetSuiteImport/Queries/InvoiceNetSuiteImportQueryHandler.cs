@@ -159,16 +159,31 @@ public class InvoiceNetSuiteImportQueryHandler : IInvoiceNetSuiteImportQueryHand
     }
 
     /// <summary>
-    /// Returns an empty list, never null, when no families come back; only the single result page
-    /// is read here.
+    /// Returns an empty list, never null, when no families come back; every result page is read,
+    /// following the continuation token until it is null.
     /// </summary>
     private async Task<IEnumerable<long>> GetAllChargifyProductFamilyIdsAsync()
     {
         var ids = new List<long>();
-        var results = await productFamilyWebClient.HandleAsync(new ProductFamilyGetAllQuery()).ConfigureAwait(false);
-        if (results.Items != null && results.Items.Any())
+        string? continuationToken = null;
+        while (true)
         {
-            ids.AddRange(results.Items.Select(i => i.Id));
+            var results = await productFamilyWebClient.HandleAsync(new ProductFamilyGetAllQuery
+            {
+                PageParameters = new()
+                {
+                    ContinuationToken = continuationToken
+                }
+            }).ConfigureAwait(false);
+            if (results.Items != null && results.Items.Any())
+            {
+                ids.AddRange(results.Items.Select(i => i.Id));
+            }
+            if (results.ContinuationToken == null)
+            {
+                break;
+            }
+            continuationToken = results.ContinuationToken;
         }
         return ids;
     }
