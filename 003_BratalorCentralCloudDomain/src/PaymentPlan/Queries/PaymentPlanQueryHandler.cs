@@ -327,7 +327,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlan.Queries
                     MaxItemCount = 200
                 };
 
-                var page = await GetAllPagedWithCustomerIdAsync(query.CustomerId, query.CanProcess, query.PageParameters, cancellationToken).ConfigureAwait(false);
+                var page = await GetAllPagedWithCustomerIdAsync(query.CustomerId, query.CanProcessIncludeAllStatuses == false ? query.CanProcess : null, query.PageParameters, cancellationToken).ConfigureAwait(false);
 
                 if (page.Items != null && page.Items.Any())
                 {
@@ -410,9 +410,14 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlan.Queries
                         .Where(p => p.AggregateInfo.CreatedDate >= query.CreatedOnOrAfter).ToList();
                 }
 
-                if (query.CanProcess != null)
+                if (query.CanProcess != null && query.CanProcessIncludeAllStatuses == false)
                 {
                     result = result.Where(i => CanProcessStatus(i.Status) == query.CanProcess.Value).ToList(); // Filter the results to just subscriptions that can be processed or cannot be processed
+                }
+
+                if (query.CanProcess == true && query.CanProcessIncludeAllStatuses)
+                {
+                    result = result.Where(i => i.Status != PaymentPlanStatusEnum.Completed && i.Status != PaymentPlanStatusEnum.Canceled).ToList(); // Plans on hold in any status, as the on_hold state filter gives without a customer id
                 }
 
                 if (query.Sort == PaymentPlanSortEnum.NextBillingDate)
