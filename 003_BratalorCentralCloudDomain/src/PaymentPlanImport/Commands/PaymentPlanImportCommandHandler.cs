@@ -378,6 +378,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
                     // calls. If one of those calls later fails, the import still references the
                     // subscription that was created.
                     model = await this.paymentPlanImportRepository.UpdateAsync(aggregateWithMetadata, model.AggregateInfo.LastModifiedByUserId, cancellationToken: cancellationToken).ConfigureAwait(false);
+                    aggregateWithMetadata = await this.paymentPlanImportRepository.LoadAsync(new PaymentPlanImportIdentifier(model.Id, model.ETag), cancellationToken).ConfigureAwait(false);
                     await this.subscriptionWebClient.HandleAsync(new SubscriptionCommand<SubscriptionHoldRequest>(new SubscriptionIdentifier()
                     {
                         Id = financialSubscription.Id
