@@ -463,7 +463,7 @@ namespace Bratalor.Central.Cloud.Domain.PhysicalProduct.Queries
 
         private async Task SetCurrencyPriceIfNeededAsync(PhysicalProductComponentModel? component, string currency)
         {
-            if (string.IsNullOrEmpty(currency) || currency == "USD")
+            if (component is null || string.IsNullOrEmpty(currency) || currency == "USD")
             {
                 return;
             }
