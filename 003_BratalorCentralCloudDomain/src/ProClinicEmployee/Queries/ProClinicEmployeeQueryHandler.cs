@@ -134,7 +134,7 @@ public class ProClinicEmployeeQueryHandler : IProClinicEmployeeQueryHandler
             foreach (var employee in result)
             {
                 // Employees whose user id was not returned simply keep a null User.
-                if (userLookup.ContainsKey(employee.ProClinicEmployee.UserId))
+                if (employee.ProClinicEmployee.UserId != null && userLookup.ContainsKey(employee.ProClinicEmployee.UserId))
                 {
                     var user = userLookup[employee.ProClinicEmployee.UserId];
                     employee.User = user;
