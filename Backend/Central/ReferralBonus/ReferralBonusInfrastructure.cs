@@ -35,7 +35,8 @@ public class ReferralBonusReader : IReferralBonusReader
         Task.FromResult(CentralPage.Find<ReferralBonusModel>(store, query, m => Matches(query, m),
             ms => ms.OrderByDescending(m => m.AggregateInfo.CreatedDate), Own));
 
-    private static readonly string[] Own = { "BonusSubscriptionId", "CustomerIdsOrReferralCustomerIds" };
+    // SearchText is the query handler's: it turns it into CustomerIdsOrReferralCustomerIds, and the reader filters by id only.
+    private static readonly string[] Own = { "BonusSubscriptionId", "CustomerIdsOrReferralCustomerIds", "SearchText" };
 
     public Task<IntWithContinuationTokenResultModel> HandleAsync(ReferralBonusGetCountQuery query, CancellationToken cancellationToken = default) =>
         Task.FromResult(new IntWithContinuationTokenResultModel { Value = All(query.Query).Count() });

@@ -110,7 +110,7 @@ public class ReferralBonusQueryHandler : IReferralBonusQueryHandler
         }
 
         // Fetch base
-        var baseResult = await referralBonusReader.HandleAsync(query.Query, cancellationToken).ConfigureAwait(false);
+        var baseResult = await HandleAsync(query.Query, cancellationToken).ConfigureAwait(false);
 
         // Create result
         var result = new PagedResult<ReferralBonusWithDetailsModel>()
