@@ -140,7 +140,10 @@ namespace Bratalor.Central.Cloud.Domain.Registration.Aggregate.Entities
 
             if(!this.SoftwareProduct.LibraryRequired)
             {
-                LibraryName = null;
+                if (!AddonsRequiredLibrary(AddonIds))
+                {
+                    LibraryName = null;
+                }
                 LibraryRequiresMedicalCredentials = false;
             }
         }
