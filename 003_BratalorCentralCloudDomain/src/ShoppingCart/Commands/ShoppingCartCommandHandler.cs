@@ -632,7 +632,7 @@ namespace Bratalor.Central.Cloud.Domain.ShoppingCart.Commands
                 throw new InvalidOperationException("PaymentToken or PaymentProfileId must be set to add a method of payment.");
             }
 
-            if (aggregate.ProcessInfo.PaymentToken != null)
+            if (hasToken)
             {
                 var gatewayHandle = gatewayHandleValidator.NormalizeAndValidate(aggregate.ProcessInfo.GatewayHandle);
                 createRequest.CreditCardAttributes = new Chargify.Domain.Subscription.Commands.Requests.SubscriptionCreditCardCreateRequest { ChargifyToken = aggregate.ProcessInfo.PaymentToken, GatewayHandle = gatewayHandle };
