@@ -6,7 +6,7 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionInsightsImport.Commands.Requ
     /// <summary>
     /// Sets the linked analytics account; accepted only while the import is running.
     /// </summary>
-    public class SubscriptionInsightsImportSetInsightsAccountIdRequest : IRegistrationRequest, IAggregateRequest
+    public class SubscriptionInsightsImportSetInsightsAccountIdRequest : ISubscriptionInsightsImportRequest, IAggregateRequest
     {
         [Required]
         public string InsightsAccountId { get; set; }
