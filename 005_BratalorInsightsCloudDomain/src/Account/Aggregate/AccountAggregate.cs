@@ -219,6 +219,7 @@ namespace Bratalor.Insights.Cloud.Domain.Account.Aggregate
                 {
                     CompassSettings = request.CompassSettings
                 });
+                ClearBusinessProfileDistributorInfoIfDistributorDoesNotMatchSettings();
             }
 
             // Only turns ShowProfessionalProducts on. Removing professional add-ons leaves the
