@@ -86,6 +86,7 @@ namespace Bratalor.Insights.Cloud.Domain.Account.Aggregate.Entities
             }
             set
             {
+                value = value?.ToList();
                 // Enumerates the sequence, which builds the distributor entities; an empty list
                 // becomes null.
                 if(value == null  || !value.Any())
