@@ -94,8 +94,8 @@ namespace Bratalor.Insights.Cloud.Domain.AccountCalendar.Queries
             var idChunks = (subQuery.Ids == null || !subQuery.Ids.Any()) ? new[] { (IEnumerable<string>)null } : subQuery.Ids.ChunkBy(100);
             foreach (var idChunk in idChunks)
             {
-                // The continuation token is not reset between id groups. After a group ends, the
-                // token is null again because the loop exits only on a null token.
+                // The continuation token is cleared when a group's last page is read, so each id
+                // group starts from its first page.
                 do
                 {
                     subQuery.PageParameters = new PageParametersModel()
@@ -114,6 +114,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountCalendar.Queries
 
                     if (pagedResult.ContinuationToken == null)
                     {
+                        continuationToken = null;
                         break;
                     }
 
