@@ -50,6 +50,7 @@ namespace Bratalor.Insights.Cloud.Domain.AccountMetric.Queries
             var idChunker = (subQuery.Ids?.Any() ?? false) ? subQuery.Ids.ChunkBy(400) : new List<IEnumerable<string>> { null };
             foreach (var idChunk in idChunker)
             {
+                continuationToken = null;
                 do
                 {
                     // At most 1000 rows per page; the token carries on from the last page read.
