@@ -92,9 +92,8 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationExportOrchestration.C
             if (englishTextDictionary == null) { englishTextDictionary = new Dictionary<string, EnglishTextModel>(); }
             
             List<AngularTranslationExportZipEntryModel> zipEntries = new List<AngularTranslationExportZipEntryModel>();
-            // Unlike creation, a null language list here throws, so the input must come from a job
-            // whose list was set.
-            foreach (string languageId in input.LanguageIds)
+            // A null language list, which creation accepts, is treated as no languages.
+            foreach (string languageId in input.LanguageIds ?? Enumerable.Empty<string>())
             {
                 IEnumerable<AngularTranslationExportZipEntryModel> entries = await this.GetAllEntriesForLanguageAsync(languageId, englishTextDictionary, cancellationToken).ConfigureAwait(false);
                 if (entries != null) { zipEntries.AddRange(entries); }
