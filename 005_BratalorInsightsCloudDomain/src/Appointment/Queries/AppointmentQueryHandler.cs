@@ -550,11 +550,10 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
                 throw new InvalidOperationException("Cannot get confirmationurl without timeZoneId");
             }
 
-            // Values are inserted without URL encoding, so they must not contain reserved query
-            // characters.
+            // Values are URL encoded, so reserved query characters in them are carried safely.
             var url = $"{customerPortalConfiguration.BaseUrl}/confirm-appointment" +
-                $"?aid={query.AccountId}&appointmentid={query.Id}&token={confirmationToken}" +
-                $"&timezoneid={timeZoneId}";
+                $"?aid={Uri.EscapeDataString(query.AccountId)}&appointmentid={Uri.EscapeDataString(query.Id)}&token={Uri.EscapeDataString(confirmationToken)}" +
+                $"&timezoneid={Uri.EscapeDataString(timeZoneId)}";
 
             return new AppointmentConfirmationUrlModel
             {
