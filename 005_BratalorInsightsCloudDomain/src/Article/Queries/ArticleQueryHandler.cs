@@ -435,9 +435,12 @@ namespace Bratalor.Insights.Cloud.Domain.Article.Queries
                 var questionId = questionIdWithResultsKeyValue.Key;
                 var results = questionIdWithResultsKeyValue.Value;
 
-                // The indexer throws KeyNotFoundException if the question query did not return a
-                // question that was asked for.
-                QuestionModel question = questionsDictionary[questionId];
+                // A question that the question query did not return is skipped, so its reasons
+                // keep no name.
+                if (!questionsDictionary.TryGetValue(questionId, out QuestionModel question))
+                {
+                    continue;
+                }
                 var questionName = question.Name;
 
                 foreach (string result in results)
