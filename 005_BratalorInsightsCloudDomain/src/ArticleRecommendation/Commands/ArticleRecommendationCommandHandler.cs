@@ -65,9 +65,12 @@ namespace Bratalor.Insights.Cloud.Domain.ArticleRecommendation.Commands
 
 		public async Task<ArticleRecommendationChangeSourceRecommendationsResultModel> HandleAsync(ArticleRecommendationCommand<ArticleRecommendationChangeSourceRecommendationsRequest> command, CancellationToken cancellationToken = default(CancellationToken))
 		{
+			if (command.Request == null)
+				throw new ArgumentNullException(nameof(command.Request));
+
 			RequiredStringValidator.Validate(command.Identifier.AccountId, "AccountId");
-			RequiredStringValidator.Validate(command.Identifier.AccountId, "ClientId");
-			RequiredStringValidator.Validate(command.Identifier.AccountId, "Id");
+			RequiredStringValidator.Validate(command.Request.ClientId, "ClientId");
+			RequiredStringValidator.Validate(command.Request.Source?.Id, "Id");
 			
 			ArticleRecommendationChangeSourceRecommendationsResultModel result = new ArticleRecommendationChangeSourceRecommendationsResultModel();
 
