@@ -278,8 +278,8 @@ namespace Bratalor.Insights.Cloud.Domain.ArticleTag.Queries
                 string continuationToken = null;
                 do
                 {
-                    // Each sub-query copies every filter except Name, so an unpaged query by exact
-                    // name is not narrowed by name here.
+                    // Each sub-query copies every filter, so an unpaged query by exact name is
+                    // narrowed by name here too.
                     ArticleTagGetAllQuery subQuery = new ArticleTagGetAllQuery
                     {
                         PageParameters = new ZettaVision.CloudCore.Domain.Models.PageParametersModel
@@ -287,6 +287,7 @@ namespace Bratalor.Insights.Cloud.Domain.ArticleTag.Queries
                             ContinuationToken = continuationToken
                         },
                         Ids = chunk,
+                        Name = query.Name,
                         NameStartsWith = query.NameStartsWith,
                         HasPublished = query.HasPublished,
                         HasPublishedOrUnpublished = query.HasPublishedOrUnpublished,
