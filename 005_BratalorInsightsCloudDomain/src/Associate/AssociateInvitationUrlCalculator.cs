@@ -1,3 +1,4 @@
+using System;
 using Bratalor.Insights.Cloud.Domain.Associate.Models;
 using Bratalor.Insights.Cloud.Domain.Common.Infrastructure;
 
@@ -19,7 +20,7 @@ namespace Bratalor.Insights.Cloud.Domain.Associate
         {
             string token = AssociateInvitationTokenCalculator.Calculate(associateId);
 
-            return $"{customerPortalConfiguration.BaseUrl}/confirm-associate?aid={accountId}&associateid={associateId}&token={token}&email={email}";
+            return $"{customerPortalConfiguration.BaseUrl}/confirm-associate?aid={accountId}&associateid={associateId}&token={token}&email={Uri.EscapeDataString(email ?? string.Empty)}";
         }
 
 
