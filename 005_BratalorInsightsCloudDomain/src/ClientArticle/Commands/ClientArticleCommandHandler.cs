@@ -404,11 +404,10 @@ namespace Bratalor.Insights.Cloud.Domain.ClientArticle.Commands
             };
 
             // For a child, "clientname" is overwritten with the parent's name and
-            // "childclientname" is set from the same parent value, so both placeholders hold the
-            // parent's short name.
+            // "childclientname" is set from the child's short name.
             if (effectiveParentClient != null)
             {
-                placeholderDictionary.Add("childclientname", effectiveParentClient.PersonInfo.Name.ToShort());
+                placeholderDictionary.Add("childclientname", effectiveClient.PersonInfo.Name.ToShort());
                 placeholderDictionary["clientname"] = effectiveParentClient.PersonInfo.Name.ToShort();
             }
 
