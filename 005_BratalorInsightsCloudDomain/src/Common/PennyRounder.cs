@@ -15,12 +15,12 @@ return Convert.ToDecimal(Math.Floor(amount * 100) / 100);
 
 public static decimal RoundDown(decimal amount)
 {
-return Convert.ToDecimal(Math.Floor((double)amount * 100) / 100);
+return Convert.ToDecimal(Math.Floor(amount * 100) / 100);
 }
 
 public static decimal RoundUp(decimal amount)
 {
-return Convert.ToDecimal(Math.Ceiling((double)amount * 100) / 100);
+return Convert.ToDecimal(Math.Ceiling(amount * 100) / 100);
 }
 
 /// <summary>
