@@ -397,7 +397,7 @@ namespace Bratalor.Insights.Cloud.Domain.CompassProgramRun.Aggregate
                         // by matching Id. Questionnaires that the new settings exclude are dropped
                         // along with their versions, and newly included ones start without a
                         // version.
-                        var questionnairieResultFromSettings = questionnaireResults.SingleOrDefault(q => q.Id == questionnaireResult.Id);
+                        var questionnairieResultFromSettings = questionnaireResults?.SingleOrDefault(q => q.Id == questionnaireResult.Id);
 
                         questionnairieResultFromSettings?.Apply(new ProgramRunQuestionnaireResultChangeVersionRequest { Version = questionnaireResult.Version });
                     }
