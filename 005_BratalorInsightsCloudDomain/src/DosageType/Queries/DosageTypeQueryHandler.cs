@@ -91,10 +91,10 @@ namespace Bratalor.Insights.Cloud.Domain.DosageType.Queries
 
             // More than 200 ids are deduplicated and split into chunks of 200, one chunk per
             // series of reads; for example 450 ids give chunks of 200, 200 and 50. With 200 or
-            // fewer, a single null chunk sends the ids filter as null.
+            // fewer, a single chunk carries the ids filter as given.
             var ids = query.Ids != null && query.Ids.Count() > 200
                 ? query.Ids.Distinct().ChunkBy(200)
-                : new List<List<string>> { null };
+                : new List<List<string>> { query.Ids?.ToList() };
 
             foreach (var chunk in ids)
             {
@@ -104,8 +104,8 @@ namespace Bratalor.Insights.Cloud.Domain.DosageType.Queries
                 while (true)
                 {
                     // Language is left off so the reader returns untranslated names; translation
-                    // is applied once over the merged list. ModifiedOnOrAfter and the caller's
-                    // page size are not passed on.
+                    // is applied once over the merged list. The caller's page size is not
+                    // passed on.
                     var dosageType = await dosageTypeReader.HandleAsync(new DosageTypeGetAllQuery
                     {
                         PageParameters = new PageParametersModel
@@ -115,6 +115,7 @@ namespace Bratalor.Insights.Cloud.Domain.DosageType.Queries
                         Ids = chunk,
                         Archived = query.Archived,
                         Name = query.Name,
+                        ModifiedOnOrAfter = query.ModifiedOnOrAfter,
                         Paged = true
                     }, cancellationToken).ConfigureAwait(false);
 
