@@ -159,11 +159,14 @@ namespace Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Commands
                 {
                     inputModel.CutOffDate = result.Input?.CutOffDate;
                 }
-                // The cut-off is moved 30 minutes before the last run's date, so content changed
-                // while that run was going is read again. For a last run at 10:00, the cut-off is
-                // 09:30. Reading the same content twice is harmless, because identical text is
-                // only counted as Skipped.
-                inputModel.CutOffDate = result.Progress?.RunDate?.AddMinutes(-30);
+                else
+                {
+                    // The cut-off is moved 30 minutes before the last run's date, so content changed
+                    // while that run was going is read again. For a last run at 10:00, the cut-off is
+                    // 09:30. Reading the same content twice is harmless, because identical text is
+                    // only counted as Skipped.
+                    inputModel.CutOffDate = result.Progress?.RunDate?.AddMinutes(-30);
+                }
             }
             catch (ObjectNotFoundException)
             {
