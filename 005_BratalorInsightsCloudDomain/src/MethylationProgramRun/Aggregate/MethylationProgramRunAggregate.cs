@@ -227,6 +227,7 @@ namespace Bratalor.Insights.Cloud.Domain.MethylationProgramRun.Aggregate
                     productIds.UnionWith(Results.Products.Where(p => p.SNPScores != null && p.SNPScores.Any()).Select(p => p.DistributorProductId));
                 }
                 ShoppingList = ShoppingList.Where(p => productIds.Contains(p)).ToList();
+                ShoppingListCombined = ShoppingListCombined?.Where(p => (ShoppingList?.Contains(p) ?? false) || (ShoppingListManuallyAdded?.Contains(p) ?? false)).ToList();
             }
 
             // Runs even when ShoppingList is null, so results always reflect the current scored
