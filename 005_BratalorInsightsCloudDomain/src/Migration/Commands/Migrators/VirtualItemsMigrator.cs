@@ -207,7 +207,8 @@ namespace Bratalor.Insights.Cloud.Domain.Migration.Commands.Migrators
             // does not create duplicates.
             var missinglegacyItems =
                 legacyItems
-                    .Where(i => !currentVitrualItemWithLegacyIdDictionary.ContainsKey(i.Id)).ToList();
+                    .Where(i => !currentVitrualItemWithLegacyIdDictionary.ContainsKey(i.Id))
+                    .GroupBy(i => i.Id).Select(g => g.First()).ToList();
 
              var stopwatch = new Stopwatch();
             stopwatch.Start();
