@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text;
 using Bratalor.Insights.Cloud.Domain.Account.Models;
 using Bratalor.Insights.Cloud.Domain.Client;
@@ -37,8 +38,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 				builder.Append(customerPortalConfiguration.BaseUrl + "/inviteprogramrunstart?");
 			}
 
-			// Values are appended without URL encoding, so an account name with & or spaces
-			// changes how the query string parses.
+			// The account name is URL encoded; the other values are appended as they are.
 			builder.Append("accountid=" + programRun.AccountId);
 
 			if (programRun.ClientId != null)
@@ -47,7 +47,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 			}
 
 			builder.Append("&programrunid=" + programRun.Id);
-			builder.Append("&invitedby=" + account.Name);
+			builder.Append("&invitedby=" + WebUtility.UrlEncode(account.Name));
 
 			// The client token is added only when there is a client id, the same condition as
 			// clientid.
@@ -92,7 +92,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 			}
 
 			builder.Append("&programrunid=" + programRun.Id);
-			builder.Append("&invitedby=" + account.Name);
+			builder.Append("&invitedby=" + WebUtility.UrlEncode(account.Name));
 
 			if (programRun.ClientId != null)
 			{
