@@ -108,7 +108,7 @@ namespace Bratalor.Insights.Cloud.Domain.Question.Queries
             };
 
             // Questions without an option group get no group and no options; both stay unset.
-            if (model.Question.QuestionOptionGroupId != null)
+            if (model.Question?.QuestionOptionGroupId != null)
             {
                 model.QuestionOptionGroup = await this.questionOptionGroupReader
                     .HandleAsync(new Bratalor.Insights.Cloud.Domain.QuestionOptionGroup.Queries.QuestionOptionGroupGetByIdQuery()
