@@ -81,8 +81,8 @@ namespace Bratalor.Insights.Cloud.Domain.QuestionOptionGroup.Queries
         {
             var entries = new List<QuestionOptionGroupModel>();
             // Over 200 ids are de-duplicated and split into chunks of 200, for example 450 ids
-            // give 200, 200 and 50. Otherwise one null chunk is used, meaning no id filter.
-            var idChunks = query.Ids != null && query.Ids.Count() > 200 ? Chunker.ChunkBy(query.Ids.Distinct(), 200) : new List<List<string>> { null };
+            // give 200, 200 and 50. Otherwise one chunk holds the ids, or null when no ids are set, meaning no id filter.
+            var idChunks = query.Ids != null && query.Ids.Count() > 200 ? Chunker.ChunkBy(query.Ids.Distinct(), 200) : new List<List<string>> { query.Ids?.Distinct().ToList() };
             foreach (var chunk in idChunks)
             {
                 var continuationToken = (string)null;
