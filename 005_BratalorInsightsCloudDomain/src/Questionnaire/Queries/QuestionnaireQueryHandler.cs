@@ -255,6 +255,7 @@ namespace Bratalor.Insights.Cloud.Domain.Questionnaire.Queries
                         }
 
                         continuationToken = pagedResult.ContinuationToken;
+                        continuationToken = string.IsNullOrEmpty(continuationToken) ? null : continuationToken;
 
                         if (continuationToken != null)
                         {
