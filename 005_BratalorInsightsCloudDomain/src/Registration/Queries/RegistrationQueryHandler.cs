@@ -89,7 +89,7 @@ namespace Bratalor.Insights.Cloud.Domain.Registration.Queries
             // reply echoes the address as the caller sent it.
             var email = query.Email.NormalizeAndValidate(nameof(query.Email));
             var existingUser = await GetUserWithEmailAsync(email, cancellationToken).ConfigureAwait(false);
-            // Counts as free when no single user matches; see GetUserWithEmailAsync.
+            // Counts as free when no user matches; see GetUserWithEmailAsync.
             if (existingUser == null)
             {
                 return new RegistrationEmailAvailableModel { Available = true, Email = query.Email };
@@ -157,9 +157,9 @@ namespace Bratalor.Insights.Cloud.Domain.Registration.Queries
         {
             email.Validate(nameof(email));
             var existingUsers = await userReader.HandleAsync(new UserGetAllQuery { Email = email }, cancellationToken).ConfigureAwait(false);
-            // Returns null unless exactly one user matches; with two or more matches the address
-            // counts as free.
-            return existingUsers.Items == null || existingUsers.Items.Count() != 1 ? null : existingUsers.Items.Single();
+            // Returns the first matching user, or null when no user matches; any match means the
+            // address is in use.
+            return existingUsers.Items?.FirstOrDefault();
         }
         #endregion
     }
