@@ -330,10 +330,7 @@ namespace Bratalor.Insights.Cloud.Domain.SparkScan.Aggregate
                 }
 
                 result[i] = (byte)(sum & 0xff);
-                if (sum > 255)
-                {
-                    carry = true;
-                }
+                carry = sum > 255;
             }
 
             return result.ToArray();
