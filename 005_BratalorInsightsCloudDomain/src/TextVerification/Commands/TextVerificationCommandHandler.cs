@@ -44,6 +44,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification.Commands
             CancellationToken cancellationToken = default(CancellationToken))
         {
 
+            command.Request.Text = phoneValidator.NormalizeAndValidateE164(command.Request.Text);
             TextVerificationCodeCalculator.ValidateVerificationToken(command.Request);
 
             return Task.FromResult(0);
