@@ -346,9 +346,8 @@ namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Aggregate
             this.ReferenceLink2 = null;
             this.IsCollection = false;
             this.IsVectored = false;
-            // Set to false here even when a CollectionId is given, unlike the create path, which
-            // derives it.
-            this.IsCollectionItem = false;
+            // Must follow CollectionIds, since it is derived from it.
+            this.IsCollectionItem = this.CalculateIsCollectionItem();
             this.Image = request.Image is null ? null : new MasterAndHtmlImageValueObject(request.Image);
             this.ValidateDescriptionAndDescriptionSectionsLength();
         }
