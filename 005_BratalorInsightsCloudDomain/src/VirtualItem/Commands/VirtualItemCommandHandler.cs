@@ -722,7 +722,25 @@ namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Commands
             // The code is the absolute value of the combined text's string hash, written as
             // decimal digits. The create handler recomputes it with this same method and compares,
             // so both sides must build the text in exactly this order.
-            return Math.Abs(stringBuilder.ToString().GetHashCode()).ToString();
+            return Math.Abs(GetStableHashCode(stringBuilder.ToString())).ToString();
+        }
+
+        /// <summary>
+        /// Hash of the text that is the same in every process and after every restart.
+        /// </summary>
+        private static int GetStableHashCode(string text)
+        {
+            unchecked
+            {
+                var hash = (int)2166136261;
+
+                foreach (var c in text)
+                {
+                    hash = (hash ^ c) * 16777619;
+                }
+
+                return hash;
+            }
         }
 
         /// <summary>
