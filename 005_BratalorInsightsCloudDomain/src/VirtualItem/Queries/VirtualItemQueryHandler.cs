@@ -26,6 +26,7 @@ using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.TextTranslation.Queries;
 using Bratalor.Insights.Cloud.Domain.Language.Queries;
 using Bratalor.Insights.Cloud.Domain.Account.Infrastructure;
+using Newtonsoft.Json;
 
 namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Queries
 {
@@ -285,7 +286,13 @@ namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Queries
                 return new List<VirtualItemDisplaySummaryModel>();
             }
 
-            // Translation runs after caching on the same item instances that the cache now holds.
+            // Translation runs on copies made by a JSON round trip, so the cached items keep their
+            // source text.
+            if (!string.IsNullOrEmpty(query.Language) && query.Language != "en")
+            {
+                virtualItems = JsonConvert.DeserializeObject<List<VirtualItemModel>>(JsonConvert.SerializeObject(virtualItems));
+            }
+
             foreach (var virtualItem in virtualItems)
             {
                 await ApplyTranslationsAsync(virtualItem, query.Language, cancellationToken).ConfigureAwait(false);
@@ -316,9 +323,13 @@ namespace Bratalor.Insights.Cloud.Domain.VirtualItem.Queries
         private async Task<VirtualItemModel> GetFromCacheAsync(string id, string language, CancellationToken cancellationToken = default)
         {
             RequiredStringValidator.Validate(id, nameof(id));
-            // An item is cached without a language, and the translation is applied after it is
-            // read from the cache.
+            // An item is cached without a language, and the translation is applied to a copy made
+            // by a JSON round trip, so the cached item keeps its source text.
             var result = await cache.GetOrAddAsync($"virtualitems.{id}", () => HandleAsync(new VirtualItemGetByIdQuery { Id = id }, cancellationToken)).ConfigureAwait(false);
+            if (!string.IsNullOrEmpty(language) && language != "en")
+            {
+                result = JsonConvert.DeserializeObject<VirtualItemModel>(JsonConvert.SerializeObject(result));
+            }
             await ApplyTranslationsAsync(result, language, cancellationToken).ConfigureAwait(false);
 
             return result;
