@@ -384,7 +384,11 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Commands
             // Sending may update the client again (marking the invite sent), so the returned model
             // is reassigned to keep the latest state.
             updateTask = SendAuthorizationNotificationToClientAsync(model).ConfigureAwait(false);
-            await updateTask;
+            ClientModel sentModel = await updateTask;
+            if (sentModel != null && sentModel.Id == model.Id)
+            {
+                model = sentModel;
+            }
 
             // Reminders are queued 1, 3 and 7 days after now for a pending remote scan; they are
             // set up even when the client already has a remote user and only got a pending-scan
