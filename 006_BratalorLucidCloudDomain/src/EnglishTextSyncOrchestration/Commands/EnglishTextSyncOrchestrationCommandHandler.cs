@@ -1398,7 +1398,7 @@ namespace Bratalor.Lucid.Cloud.Domain.EnglishTextSyncOrchestration.Commands
             foreach (var notificationTemplateModel in items)
             {
                 var id = EnglishText.EnglishTextIdCalculator.GetNotificationTemplateHtmlBodyId(notificationTemplateModel);
-                var text = notificationTemplateModel.Body;
+                var text = notificationTemplateModel.HtmlBody;
                 var currentEnglishText = !englishTextDictionary.ContainsKey(id) ? null : englishTextDictionary[id];
                 if (notificationTemplateModel.Archived || string.IsNullOrEmpty(text))
                 {
