@@ -132,11 +132,11 @@ namespace Bratalor.Lucid.Cloud.Domain.ScanResult.Commands
             Dictionary<string, BiomarkerModel>? biomarkerDictionary = biomarkers?.ToDictionary(b => b.Id) ??
                                                                       new Dictionary<string, BiomarkerModel>();
 
-            // Seeds every deviation ratio, the range and the item checks. It ends with the current
-            // UTC time in round-trip format, so two scans with identical readings still get
-            // different seeds and different results.
+            // Seeds every deviation ratio, the range and the item checks. It is built only from the
+            // account, the client and the readings, so two scans with identical readings get the
+            // same seed and the same results.
             string clientSignature =
-                $"{command.Identifier.AccountId}.{aggregateRequest.ClientId}.{GetNuralogixSignature(aggregateRequest.Overview)}.{DateTime.UtcNow.ToString("O")}";
+                $"{command.Identifier.AccountId}.{aggregateRequest.ClientId}.{GetNuralogixSignature(aggregateRequest.Overview)}";
 
             // Order matters: the range and the system results read the marker results, and
             // products and services read all three.
