@@ -62,8 +62,8 @@ namespace Bratalor.Lucid.Cloud.Domain.TextTranslation.Queries
         }
 
         /// <summary>
-        /// Collects every page into memory. IsMachineTranslation and PageParameters from the caller
-        /// are not passed to the inner queries, so every page starts from the first token.
+        /// Collects every page into memory. PageParameters from the caller are not passed to the
+        /// inner queries, so every page starts from the first token.
         /// </summary>
         private async Task<IEnumerable<TextTranslationModel>> GetAllAsync(TextTranslationGetAllQuery query, CancellationToken cancellationToken = default)
         {
@@ -77,7 +77,7 @@ namespace Bratalor.Lucid.Cloud.Domain.TextTranslation.Queries
                 // returning tokens would keep this loop going.
                 while (true)
                 {
-                    var page = await textTranslationReader.HandleAsync(new TextTranslationGetAllQuery { PageParameters = new PageParametersModel { ContinuationToken = continuationToken }, Language = query.Language }, cancellationToken).ConfigureAwait(false);
+                    var page = await textTranslationReader.HandleAsync(new TextTranslationGetAllQuery { PageParameters = new PageParametersModel { ContinuationToken = continuationToken }, Language = query.Language, IsMachineTranslation = query.IsMachineTranslation }, cancellationToken).ConfigureAwait(false);
 
                     // Pages with null or empty Items are skipped, but paging still goes on while a
                     // token is present.
@@ -105,7 +105,7 @@ namespace Bratalor.Lucid.Cloud.Domain.TextTranslation.Queries
 
                     while (true)
                     {
-                        var page = await textTranslationReader.HandleAsync(new TextTranslationGetAllQuery { PageParameters = new PageParametersModel { ContinuationToken = continuationToken }, Ids = chunk, Language = query.Language }, cancellationToken).ConfigureAwait(false);
+                        var page = await textTranslationReader.HandleAsync(new TextTranslationGetAllQuery { PageParameters = new PageParametersModel { ContinuationToken = continuationToken }, Ids = chunk, Language = query.Language, IsMachineTranslation = query.IsMachineTranslation }, cancellationToken).ConfigureAwait(false);
 
                         if (page.Items != null && page.Items.Any())
                         {
