@@ -1,3 +1,5 @@
+using Newtonsoft.Json.Linq;
+
 namespace Backend.Tests;
 
 [Collection("host")]
@@ -20,6 +22,21 @@ public class CentralProClinicEmployeeTests
         var read = all.Single(e => (string)e["ProClinicEmployee"]["Id"] == (string)employee["Id"]);
         Assert.Equal("Eve", (string)read["User"]["GivenName"]);
         Assert.Equal((string)employee["UserId"], (string)read["User"]["Id"]);
+    }
+
+    /// <summary>A Pro employee with no user is listed with a null User beside an employee whose user is read.</summary>
+    [Fact]
+    public async Task ListsAnEmployeeWithoutAUserBesideOneWithAUser()
+    {
+        await host.PostAsync("/central/EmailTemplate/EmailTemplateAddRequest", new { identifier = new { Id = "clinicemployeeresetpassword" }, request = new { Subject = "Welcome to {{ClinicName}}", Body = "Hello {{EmployeeName}}" }, userId = "u1" });
+        var employee = await host.OkAsync("/central/ProClinicEmployee/ProClinicEmployeeCreateRequest", new { identifier = new { ClinicId = "c2" }, request = new { Email = "Ivy.Moor@example.com", FirstName = "Ivy", LastName = "Moor" }, userId = "u1" });
+        var pro = host.App.Services.GetRequiredService<Bratalor.Pro.WebClient.Domain.ProStore>();
+        lock (pro.Lock)
+            pro.ClinicEmployees.Add(new() { Id = "e-nouser", ClinicId = "c2", ManageClinicLibraryIds = new List<string>(), Rights = new List<Bratalor.Pro.WebClient.Domain.ClinicEmployee.Models.ClinicEmployeeRights>() });
+
+        var all = await host.OkAsync("/central/ProClinicEmployee/ProClinicEmployeeGetAllWithDetailsQuery", new { Query = new { ClinicId = "c2" } });
+        Assert.Equal("Ivy", (string)all.Single(e => (string)e["ProClinicEmployee"]["Id"] == (string)employee["Id"])["User"]["GivenName"]);
+        Assert.Equal(JTokenType.Null, all.Single(e => (string)e["ProClinicEmployee"]["Id"] == "e-nouser")["User"]?.Type ?? JTokenType.Null);
     }
 
     [Theory]
