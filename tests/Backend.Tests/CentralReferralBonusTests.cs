@@ -32,6 +32,32 @@ public class CentralReferralBonusTests
         Assert.Contains("Link Subscription not found", (string)import["Error"]["Message"]);
     }
 
+    /// <summary>The detailed listing with search text finds the bonuses of the customers whose e-mail matches it.</summary>
+    [Fact]
+    public async Task TheDetailedListingFindsABonusByItsCustomersSearchText()
+    {
+        var owner = await host.CreateCustomerAsync("gale.bonusowner@example.com");
+        var referred = await host.CreateCustomerAsync("hal.bonusreferred@example.com");
+        await host.OkAsync("/central/ReferralBonus/ReferralBonusAddRequest", new
+        {
+            identifier = new { Id = "rb-search" },
+            request = new { Bonus = new { Amount = 25m, Date = DateTime.UtcNow, SubscriptionId = "s-rb", Currency = "USD" }, CustomerId = owner, Referral = new { CustomerId = referred, RegistrationId = "r-rb" }, Type = "LucidPurchase" },
+            userId = "u1"
+        });
+        var other = await host.CreateCustomerAsync("ida.bonusother@example.com");
+        await host.OkAsync("/central/ReferralBonus/ReferralBonusAddRequest", new
+        {
+            identifier = new { Id = "rb-other" },
+            request = new { Bonus = new { Amount = 25m, Date = DateTime.UtcNow, SubscriptionId = "s-rb", Currency = "USD" }, CustomerId = referred, Referral = new { CustomerId = other, RegistrationId = "r-rb2" }, Type = "LucidPurchase" },
+            userId = "u1"
+        });
+
+        var found = await host.OkAsync("/central/ReferralBonus/ReferralBonusGetAllWithDetailsQuery", new { Query = new { SearchText = "gale.bonusowner" } });
+        var bonus = Assert.Single(found);
+        Assert.Equal("rb-search", (string)bonus["ReferralBonus"]["Id"]);
+        Assert.Equal(owner, (string)bonus["Customer"]["Id"]);
+    }
+
     [Fact]
     public async Task AnUnknownReferralCodeIsRefused()
     {
