@@ -381,6 +381,7 @@ namespace Bratalor.Insights.Cloud.Domain.DistributorProduct.Queries
             // up to 1000.
             foreach (var distributorIdChunk in distributorIds.ChunkBy(100))
             {
+                continuationToken = null;
                 do
                 {
                     query.PageParameters = new PageParametersModel() { ContinuationToken = continuationToken, MaxItemCount = 1000 };
