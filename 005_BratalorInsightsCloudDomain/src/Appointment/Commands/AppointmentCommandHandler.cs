@@ -815,7 +815,7 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Commands
             if (appointmentNotificationAction == AppointmentNotificationActionEnum.SendConfirmationRequest)
             {
                 string appointmentConfirmationToken = AppointmentConfirmationTokenCalculator.Calculate(accountId, appointmentId);
-                requestUrl = this.customerPortalConfiguration.BaseUrl + "/confirm-appointment?aid=" + accountId + "&appointmentid=" + appointmentId + "&token=" + appointmentConfirmationToken + "&timezoneid=" + timeZoneId;
+                requestUrl = this.customerPortalConfiguration.BaseUrl + "/confirm-appointment?aid=" + accountId + "&appointmentid=" + appointmentId + "&token=" + appointmentConfirmationToken + "&timezoneid=" + Uri.EscapeDataString(timeZoneId);
             }
             else if (appointmentNotificationAction == AppointmentNotificationActionEnum.SendPaymentRequest)
             {
