@@ -28,4 +28,15 @@ public class InsightsArticleTagTests
 
         Assert.Equal("Completed", state);
     }
+
+    [Fact]
+    public async Task ListsOnlyTheTagOfTheGivenNameWhenUnpaged()
+    {
+        var name = "Sleep-" + Guid.NewGuid();
+        await host.PostAsync("/insights/ArticleTag/ArticleTagCreateRequest", new { request = new { Name = name }, userId = "u1" });
+        await host.PostAsync("/insights/ArticleTag/ArticleTagCreateRequest", new { request = new { Name = "Rest-" + Guid.NewGuid() }, userId = "u1" });
+        var (status, tags, _) = await host.PostAsync("/insights/ArticleTag/ArticleTagGetAllQuery", new { Name = name, Paged = false });
+        Assert.Equal(200, status);
+        Assert.Equal(name, (string)Assert.Single(tags)["Name"]);
+    }
 }
