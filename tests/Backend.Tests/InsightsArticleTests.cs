@@ -71,4 +71,20 @@ public class InsightsArticleTests
         var (sync, _, _) = await host.PostAsync("/insights/ArticleRecommendationAccountSync/ArticleRecommendationAccountSyncCreateRequest", new { identifier = new { Id = account }, request = new { }, userId = "u1" });
         Assert.Equal(200, sync);
     }
+
+    [Fact]
+    public async Task ShowsAnArticleWhoseRecommendationNamesAnUnknownQuestion()
+    {
+        var account = await InsightsWorld.NewAccountAsync(host, "free");
+        var article = await NewArticleAsync();
+        await host.PostAsync("/insights/ArticleRecommendation/ArticleRecommendationCreateRequest", new
+        {
+            identifier = new { AccountId = account },
+            request = new { ClientId = "1", ArticleId = article, Reason = new { Type = 1, Id = "questions.nosuchquestion.results.1" }, Source = new { Id = "s1", LastModifiedDate = DateTime.UtcNow } },
+            userId = "u1",
+        });
+        var (status, details, _) = await host.PostAsync("/insights/Article/ArticleGetByIdWithDetailsQuery", new { Id = article, AccountId = account, ClientId = "1" });
+        Assert.True(status == 200, details?.ToString());
+        Assert.Null((string)Assert.Single(details["Recommendations"])["ReasonName"]);
+    }
 }
