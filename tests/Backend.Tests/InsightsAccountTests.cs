@@ -138,6 +138,7 @@ public class InsightsAccountTests
     [InlineData("Auth0EmailSyncOrchestration", null)]
     [InlineData("ArticleRecommendationOrchestration", "{\"Input\":{\"Full\":true}}")]
     [InlineData("AngularTranslationExportOrchestration", "{\"Input\":{\"AngularProgramId\":\"customerportal\",\"LanguageIds\":[\"fr\"]}}")]
+    [InlineData("AngularTranslationExportOrchestration", "{\"Input\":{\"AngularProgramId\":\"customerportal\"}}")]
     [InlineData("DistributorProductSyncOrchestration", null)]
     public async Task OrchestrationsRunToCompletion(string area, string request)
     {
