@@ -99,7 +99,7 @@ namespace Bratalor.Insights.Cloud.Domain.QuestionOption.Queries
             // Id lists over 200 are de-duplicated and split into chunks of 200, for example 450
             // ids give chunks of 200, 200 and 50. Up to 200 ids go unchanged in one query, and a
             // single null chunk means no id filter at all.
-            var idChunks = (query.Ids != null && query.Ids.Count() > 200) ? Chunker.ChunkBy(query.Ids.Distinct(), 200) : new List<List<string>> { null };
+            var idChunks = (query.Ids != null && query.Ids.Count() > 200) ? Chunker.ChunkBy(query.Ids.Distinct(), 200) : new List<List<string>> { query.Ids?.ToList() };
             foreach (var chunk in idChunks)
             {
                 var continuationToken = (string)null;
