@@ -657,7 +657,7 @@ namespace Bratalor.Insights.Cloud.Domain.Registration.Commands
 
             PagedResult<UserModel> user = await this.userReader.HandleAsync(new ZettaVision.CloudCore.Domain.User.Queries.UserGetAllQuery { Email = email }, cancellationToken).ConfigureAwait(false);
 
-            return user.Items != null && user.Items.Count() == 1 ? user.Items.Single() : null;
+            return user.Items?.FirstOrDefault();
         }
 
         private async Task<string> CreateUserAsync(string email, string password, CancellationToken cancellationToken = default)
