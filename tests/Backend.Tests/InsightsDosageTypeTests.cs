@@ -26,4 +26,14 @@ public class InsightsDosageTypeTests
         var (status, _, _) = await host.PostAsync("/insights/DosageType/DosageTypeGetByIdQuery", new { Id = "no-such" });
         Assert.Equal(404, status);
     }
+
+    [Fact]
+    public async Task AnUnpagedReadByIdsReturnsOnlyThoseDosageTypes()
+    {
+        var (_, first, _) = await host.PostAsync("/insights/DosageType/DosageTypeCreateRequest", new { request = new { Name = "Drops " + Guid.NewGuid() }, userId = "u1" });
+        await host.PostAsync("/insights/DosageType/DosageTypeCreateRequest", new { request = new { Name = "Spray " + Guid.NewGuid() }, userId = "u1" });
+        var (status, read, _) = await host.PostAsync("/insights/DosageType/DosageTypeGetAllQuery", new { Paged = false, Ids = new[] { (string)first["Id"] } });
+        Assert.Equal(200, status);
+        Assert.Equal(new[] { (string)first["Id"] }, read.Select(t => (string)t["Id"]));
+    }
 }
