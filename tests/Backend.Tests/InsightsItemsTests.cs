@@ -111,6 +111,59 @@ public class InsightsItemsTests
     }
 
     [Fact]
+    public async Task AnUnpagedReadByIdsReturnsOnlyThoseQuestionOptionGroups()
+    {
+        var (_, option, _) = await Command("QuestionOption/QuestionOptionCreateRequest", new { }, new { Name = "Low " + Guid.NewGuid() });
+        var (_, first, _) = await Command("QuestionOptionGroup/QuestionOptionGroupCreateRequest", new { }, new { Name = "Mood " + Guid.NewGuid(), QuestionOptionIds = new[] { (string)option["Id"] } });
+        await Command("QuestionOptionGroup/QuestionOptionGroupCreateRequest", new { }, new { Name = "Energy " + Guid.NewGuid(), QuestionOptionIds = new[] { (string)option["Id"] } });
+        var (status, read, _) = await host.PostAsync("/insights/QuestionOptionGroup/QuestionOptionGroupGetAllQuery", new { Paged = false, Ids = new[] { (string)first["Id"] } });
+        Assert.Equal(200, status);
+        Assert.Equal(new[] { (string)first["Id"] }, read.Select(g => (string)g["Id"]));
+    }
+
+    [Fact]
+    public async Task AQuestionWithDetailsCarriesOnlyTheOptionsOfItsGroup()
+    {
+        var (_, option, _) = await Command("QuestionOption/QuestionOptionCreateRequest", new { }, new { Name = "Daily " + Guid.NewGuid() });
+        await Command("QuestionOption/QuestionOptionCreateRequest", new { }, new { Name = "Weekly " + Guid.NewGuid() });
+        var (_, group, _) = await Command("QuestionOptionGroup/QuestionOptionGroupCreateRequest", new { }, new { Name = "Often " + Guid.NewGuid(), QuestionOptionIds = new[] { (string)option["Id"] } });
+        var (_, question, _) = await Command("Question/QuestionCreateRequest", new { }, new { Name = "How often do you walk? " + Guid.NewGuid(), Type = "SingleSelect", QuestionOptionGroupId = (string)group["Id"] });
+        var (status, read, _) = await host.PostAsync("/insights/Question/QuestionGetByIdWithDetailsQuery", new { Id = (string)question["Id"] });
+        Assert.True(status == 200, read.ToString());
+        Assert.Equal(new[] { (string)option["Id"] }, read["QuestionOptions"].Select(o => (string)o["Id"]));
+    }
+
+    [Fact]
+    public async Task ATranslatedDisplaySummaryLeavesTheCachedItemInEnglish()
+    {
+        var name = "Nettle " + Guid.NewGuid();
+        var (_, draft, _) = await Command("VirtualItem/VirtualItemGenerateZLUNRequest", new { }, new { Name = name });
+        var (_, item, _) = await Command("VirtualItem/VirtualItemCreateRequest", new { }, new { Name = name, ZLUN = (string)draft["ZLUN"] });
+        var id = (string)item["Id"];
+        await Command("EnglishText/EnglishTextAddRequest", new { Id = $"virtualitems.{id}.name" }, new { Text = name, Type = "VirtualItemName" });
+        var (status, translation, _) = await Command("TextTranslation/TextTranslationAddRequest", new { Language = "es", Id = $"virtualitems.{id}.name" }, new { Text = "Ortiga" });
+        Assert.True(status == 200, translation.ToString());
+
+        var (_, spanish, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemGetDisplaySummaryFromCacheQuery", new { Id = id, Language = "es" });
+        Assert.Equal("Ortiga", (string)spanish["Name"]);
+        var (_, english, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemGetDisplaySummaryFromCacheQuery", new { Id = id, Language = "en" });
+        Assert.Equal(name, (string)english["Name"]);
+        var (_, spanishList, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemGetAllDisplaySummaryFromCacheQuery", new { Ids = new[] { id }, Language = "es" });
+        Assert.Equal("Ortiga", (string)spanishList[0]["Name"]);
+        var (_, englishList, _) = await host.PostAsync("/insights/VirtualItem/VirtualItemGetAllDisplaySummaryFromCacheQuery", new { Ids = new[] { id } });
+        Assert.Equal(name, (string)englishList[0]["Name"]);
+    }
+
+    [Fact]
+    public async Task AnItemImportedIntoACollectionIsACollectionItem()
+    {
+        var (_, collection, _) = await Command("VirtualItem/VirtualItemImportRequest", new { }, new { Name = "Greens " + Guid.NewGuid(), Linked = true });
+        var (status, item, _) = await Command("VirtualItem/VirtualItemImportRequest", new { }, new { Name = "Chard " + Guid.NewGuid(), Linked = true, CollectionId = (string)collection["Id"] });
+        Assert.True(status == 200, item.ToString());
+        Assert.True((bool)item["IsCollectionItem"]);
+    }
+
+    [Fact]
     public async Task ReportsTheQueues()
     {
         var (status, body, _) = await host.PostAsync("/insights/QueueStatistic/QueueStatisticGetAllQuery", new { });
