@@ -78,6 +78,14 @@ public class InsightsTextsTests
     }
 
     [Fact]
+    public async Task VerifiesACodeWithThePhoneNumberWrittenAsWhenItWasAskedFor()
+    {
+        var (_, generated, _) = await Command("TextVerification/TextVerificationGenerateCodeRequest", new { }, new { Text = "+1 (202) 555-0125" });
+        var (status, body, _) = await Command("TextVerification/TextVerificationVerifyCodeRequest", new { }, new { Text = "+1 (202) 555-0125", VerificationCode = (string)generated["Code"] });
+        Assert.True(status == 204, body?.ToString());
+    }
+
+    [Fact]
     public async Task ImportsAnXliffFileAsTranslations()
     {
         await Command("EnglishText/EnglishTextAddRequest", new { Id = "programs.imported.name" }, new { Text = "Hello", Type = "ProgramName" });
