@@ -109,7 +109,7 @@ namespace Bratalor.Insights.Cloud.Domain.QuestionOption.Queries
                 {
                     // Paged is forced to true on the inner query so the reader returns one page at
                     // a time; the caller's own page parameters are not used here.
-                    var result = await this.questionOptionReader.HandleAsync(new QuestionOptionGetAllQuery { PageParameters = new PageParametersModel { ContinuationToken = continuationToken }, Ids = chunk, Archived = query.Archived, Name = query.Name, Paged = true }, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+                    var result = await this.questionOptionReader.HandleAsync(new QuestionOptionGetAllQuery { PageParameters = new PageParametersModel { ContinuationToken = continuationToken }, Ids = chunk, Archived = query.Archived, Name = query.Name, ModifiedOnOrAfter = query.ModifiedOnOrAfter, Paged = true }, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 
                     if (result.Items != null && result.Items.Any())
                     {
