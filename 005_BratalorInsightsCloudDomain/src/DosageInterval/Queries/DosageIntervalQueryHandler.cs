@@ -115,6 +115,7 @@ namespace Bratalor.Insights.Cloud.Domain.DosageInterval.Queries
                         Ids = chunk,
                         Archived = query.Archived,
                         Name = query.Name,
+                        ModifiedOnOrAfter = query.ModifiedOnOrAfter,
                         Paged = true
                     }, cancellationToken).ConfigureAwait(false);
 
