@@ -421,7 +421,11 @@ namespace Bratalor.Lucid.Cloud.Domain.Client.Commands
             ClientModel model = await clientRepository.UpdateAsync(clientAggregate, command.Request, command.CreatedByUserId, cancellationToken).ConfigureAwait(false);
             
 
-            await SendAuthorizationNotificationToClientAsync(model, ClientRemoteInvitationTypeEnum.Share).ConfigureAwait(false);
+            ClientModel sentModel = await SendAuthorizationNotificationToClientAsync(model, ClientRemoteInvitationTypeEnum.Share).ConfigureAwait(false);
+            if (sentModel != null && sentModel.Id == model.Id)
+            {
+                model = sentModel;
+            }
 
             return model;
         }
