@@ -30,4 +30,21 @@ public class LucidTextTests
         var texts = await host.LucidAsync("EnglishText/EnglishTextGetAllQuery", new { DistributorId = distributorId, DistributorProductId = productId, Types = new[] { "DistributorProductName" } });
         Assert.Equal(count, texts.Count());
     }
+
+    /// <summary>An unpaged listing of a language keeps the machine-translation filter, with and without ids.</summary>
+    [Fact]
+    public async Task AnUnpagedTranslationListingKeepsTheMachineTranslationFilter()
+    {
+        foreach (var (key, machine) in new[] { ("FilterMachine", true), ("FilterHuman", false) })
+        {
+            await host.CommandAsync("EnglishText/EnglishTextAddRequest", new { Id = "appresources." + key }, new { Text = key, Type = "App" });
+            await host.CommandAsync("TextTranslation/TextTranslationAddRequest", new { Language = "de", Id = "appresources." + key }, new { Text = key + " de", Translate = true, IsMachineTranslation = machine, NeedsReview = machine });
+        }
+
+        var all = await host.LucidAsync("TextTranslation/TextTranslationGetAllQuery", new { Language = "de", Paged = false, IsMachineTranslation = true });
+        Assert.Contains(all, t => (string)t["Id"] == "appresources.FilterMachine");
+        Assert.All(all, t => Assert.True((bool)t["IsMachineTranslation"]));
+        var byIds = await host.LucidAsync("TextTranslation/TextTranslationGetAllQuery", new { Language = "de", Paged = false, IsMachineTranslation = false, Ids = new[] { "appresources.FilterMachine", "appresources.FilterHuman" } });
+        Assert.Equal(new[] { "appresources.FilterHuman" }, byIds.Select(t => (string)t["Id"]));
+    }
 }
