@@ -26,6 +26,17 @@ public class LucidSyncOrchestrationTests
         Assert.Equal("A trace element", (string)(await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = $"biomarkers.{id}.description" }))["Text"]);
     }
 
+    [Fact]
+    public async Task AnEnglishTextSyncStoresTheHtmlBodyOfANotificationTemplate()
+    {
+        await host.CommandAsync("NotificationTemplate/NotificationTemplateAddRequest", new { Id = "sync-html" }, new { Subject = "Hi {{name}}", Body = "Plain {{name}}", HtmlBody = "<p>Rich {{name}}</p>" });
+
+        var record = await host.RunAsync("EnglishTextSyncOrchestration", "OrchestrationCreateRequest", new { Input = new { FullScan = true } });
+        Assert.Equal("Completed", (string)record["Status"]);
+        Assert.Equal("Plain {{name}}", (string)(await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = "notificationtemplates.sync-html.body" }))["Text"]);
+        Assert.Equal("<p>Rich {{name}}</p>", (string)(await host.LucidAsync("EnglishText/EnglishTextGetByIdQuery", new { Id = "notificationtemplates.sync-html.htmlbody" }))["Text"]);
+    }
+
     /// <summary>Roles lost in the sign-in service are given back from the administrator, account and remote-user records.</summary>
     [Fact]
     public async Task ARoleSyncRestoresTheRolesOfAnAccountUser()
