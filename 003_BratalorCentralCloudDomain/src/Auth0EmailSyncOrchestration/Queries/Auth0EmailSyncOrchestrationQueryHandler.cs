@@ -12,26 +12,26 @@ namespace Bratalor.Central.Cloud.Domain.Auth0EmailSyncOrchestration.Queries
     /// </summary>
     public class Auth0EmailSyncOrchestrationQueryHandler : IAuth0EmailSyncOrchestrationQueryHandler
     {
-        private readonly IAuth0EmailSyncOrchestrationReader boostOrchestrationReader;
+        private readonly IAuth0EmailSyncOrchestrationReader auth0EmailSyncOrchestrationReader;
 
-        public Auth0EmailSyncOrchestrationQueryHandler(IAuth0EmailSyncOrchestrationReader boostOrchestrationReader)
+        public Auth0EmailSyncOrchestrationQueryHandler(IAuth0EmailSyncOrchestrationReader auth0EmailSyncOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.auth0EmailSyncOrchestrationReader = auth0EmailSyncOrchestrationReader;
         }
 
         public async Task<Auth0EmailSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await auth0EmailSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<ZettaVision.CloudCore.Domain.PagedResult<Auth0EmailSyncOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await auth0EmailSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<Auth0EmailSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await auth0EmailSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
 

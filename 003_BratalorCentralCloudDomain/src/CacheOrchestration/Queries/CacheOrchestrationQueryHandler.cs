@@ -14,26 +14,26 @@ namespace Bratalor.Central.Cloud.Domain.CacheOrchestration.Queries;
 [SuppressMessage("Design", "CA1062:Validate arguments of public methods", Justification = "Query not required to be argument checked")]
 public class CacheOrchestrationQueryHandler : ICacheOrchestrationQueryHandler
 {
-    private readonly ICacheOrchestrationReader boostOrchestrationReader;
+    private readonly ICacheOrchestrationReader cacheOrchestrationReader;
 
-    public CacheOrchestrationQueryHandler(ICacheOrchestrationReader boostOrchestrationReader)
+    public CacheOrchestrationQueryHandler(ICacheOrchestrationReader cacheOrchestrationReader)
     {
-        this.boostOrchestrationReader = boostOrchestrationReader;
+        this.cacheOrchestrationReader = cacheOrchestrationReader;
     }
 
     public async Task<CacheOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
     {
-        return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        return await cacheOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
     }
 
     public async Task<PagedResult<CacheOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
     {
-        return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        return await cacheOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
     }
 
     public async Task<CacheOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
     {
-        return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        return await cacheOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -52,9 +52,9 @@ public class CacheOrchestrationQueryHandler : ICacheOrchestrationQueryHandler
             // A page may come back with null or empty items yet still carry a token, so paging
             // continues.
             if(page.Items is not null && page.Items.Any())
-                foreach(var boostOrchestrationModel in page.Items)
-                    if(boostOrchestrationModel.Status == OrchestrationStatusEnum.Succeeded)
-                        return boostOrchestrationModel;
+                foreach(var cacheOrchestrationModel in page.Items)
+                    if(cacheOrchestrationModel.Status == OrchestrationStatusEnum.Succeeded)
+                        return cacheOrchestrationModel;
 
             // A null token marks the last page; stopping here ends the loop when no run has
             // succeeded.

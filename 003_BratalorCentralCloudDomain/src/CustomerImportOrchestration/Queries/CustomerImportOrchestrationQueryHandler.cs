@@ -11,31 +11,31 @@ namespace Bratalor.Central.Cloud.Domain.CustomerImportOrchestration.Queries
 {
     public class CustomerImportOrchestrationQueryHandler : ICustomerImportOrchestrationQueryHandler
     {
-        private readonly ICustomerImportOrchestrationReader boostOrchestrationReader;
+        private readonly ICustomerImportOrchestrationReader customerImportOrchestrationReader;
 
         public CustomerImportOrchestrationQueryHandler(
-            ICustomerImportOrchestrationReader boostOrchestrationReader
+            ICustomerImportOrchestrationReader customerImportOrchestrationReader
         )
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.customerImportOrchestrationReader = customerImportOrchestrationReader;
         }
         public async Task<CustomerImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader
+            return await customerImportOrchestrationReader
                 .HandleAsync(query, cancellationToken)
                 .ConfigureAwait(false);
         }
 
         public async Task<ZettaVision.CloudCore.Domain.PagedResult<CustomerImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader
+            return await customerImportOrchestrationReader
                 .HandleAsync(query, cancellationToken)
                 .ConfigureAwait(false);
         }
 
         public async Task<CustomerImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader
+            return await customerImportOrchestrationReader
                 .HandleAsync(query, cancellationToken)
                 .ConfigureAwait(false);
         }

@@ -13,32 +13,32 @@ namespace Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Queri
     /// <inheritdoc />
     public class InsightsAccountImportOrchestrationQueryHandler : IInsightsAccountImportOrchestrationQueryHandler
     {
-        private readonly IInsightsAccountImportOrchestrationReader  boostOrchestrationReader;
+        private readonly IInsightsAccountImportOrchestrationReader  insightsAccountImportOrchestrationReader;
 
         /// <summary>
         /// Constructor
         /// </summary>
-        public InsightsAccountImportOrchestrationQueryHandler(IInsightsAccountImportOrchestrationReader boostOrchestrationReader)
+        public InsightsAccountImportOrchestrationQueryHandler(IInsightsAccountImportOrchestrationReader insightsAccountImportOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;    
+            this.insightsAccountImportOrchestrationReader = insightsAccountImportOrchestrationReader;    
         }
 
         /// <inheritdoc />
         public async Task<InsightsAccountImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await insightsAccountImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc />
         public async Task<PagedResult<InsightsAccountImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await insightsAccountImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc />
         public async Task<InsightsAccountImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await insightsAccountImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc />

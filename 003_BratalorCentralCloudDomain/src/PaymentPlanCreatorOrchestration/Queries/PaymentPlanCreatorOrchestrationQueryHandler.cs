@@ -16,26 +16,26 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanCreatorOrchestration.Queries
     /// </summary>
     public class PaymentPlanCreatorOrchestrationQueryHandler : IPaymentPlanCreatorOrchestrationQueryHandler
     {
-        private readonly IPaymentPlanCreatorOrchestrationReader boostOrchestrationReader;
+        private readonly IPaymentPlanCreatorOrchestrationReader paymentPlanCreatorOrchestrationReader;
 
-        public PaymentPlanCreatorOrchestrationQueryHandler(IPaymentPlanCreatorOrchestrationReader boostOrchestrationReader)
+        public PaymentPlanCreatorOrchestrationQueryHandler(IPaymentPlanCreatorOrchestrationReader paymentPlanCreatorOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.paymentPlanCreatorOrchestrationReader = paymentPlanCreatorOrchestrationReader;
         }
 
         public async Task<PaymentPlanCreatorOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await paymentPlanCreatorOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<PaymentPlanCreatorOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await paymentPlanCreatorOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PaymentPlanCreatorOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await paymentPlanCreatorOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -14,15 +14,15 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Querie
 {
     public class PaymentPlanProcessorOrchestrationQueryHandler : IPaymentPlanProcessorOrchestrationQueryHandler
     {
-        private readonly IPaymentPlanProcessorOrchestrationReader boostOrchestrationReader;
+        private readonly IPaymentPlanProcessorOrchestrationReader paymentPlanProcessorOrchestrationReader;
 
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="boostOrchestrationReader"></param>
-        public PaymentPlanProcessorOrchestrationQueryHandler(IPaymentPlanProcessorOrchestrationReader boostOrchestrationReader)
+        /// <param name="paymentPlanProcessorOrchestrationReader"></param>
+        public PaymentPlanProcessorOrchestrationQueryHandler(IPaymentPlanProcessorOrchestrationReader paymentPlanProcessorOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.paymentPlanProcessorOrchestrationReader = paymentPlanProcessorOrchestrationReader;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Querie
         /// <returns></returns>
         public async Task<PaymentPlanProcessorOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await paymentPlanProcessorOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Querie
         /// <returns></returns>
         public async Task<PagedResult<PaymentPlanProcessorOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await paymentPlanProcessorOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanProcessorOrchestration.Querie
         /// <returns></returns>
         public async Task<PaymentPlanProcessorOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await paymentPlanProcessorOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc />

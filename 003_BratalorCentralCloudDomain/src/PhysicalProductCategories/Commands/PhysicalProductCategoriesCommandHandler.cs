@@ -25,10 +25,10 @@ namespace Bratalor.Central.Cloud.Domain.PhysicalProductCategories.Commands
         private readonly IPhysicalProductCategoriesRepository physicalProductCategoriesRepository;
         private readonly IPhysicalProductQueryHandler physicalProductQueryHandler;
 
-        public PhysicalProductCategoriesCommandHandler(IPhysicalProductCategoriesRepository physicalProductCategoriesRepository, IPhysicalProductQueryHandler boostQueryHandler)
+        public PhysicalProductCategoriesCommandHandler(IPhysicalProductCategoriesRepository physicalProductCategoriesRepository, IPhysicalProductQueryHandler physicalProductQueryHandler)
         {
             this.physicalProductCategoriesRepository = physicalProductCategoriesRepository;
-            this.physicalProductQueryHandler = boostQueryHandler;
+            this.physicalProductQueryHandler = physicalProductQueryHandler;
         }
 
         public async Task<PhysicalProductCategoriesModel> HandleAsync(PhysicalProductCategoriesCommand<PhysicalProductCategoriesCreateRequest> command, CancellationToken cancellationToken = default)

@@ -17,24 +17,24 @@ namespace Bratalor.Central.Cloud.Domain.ReferralBonusOrchestration.Queries
     /// </summary>
     public class ReferralBonusOrchestrationQueryHandler : IReferralBonusOrchestrationQueryHandler
     {
-        private readonly IReferralBonusOrchestrationReader boostOrchestrationReader;
+        private readonly IReferralBonusOrchestrationReader referralBonusOrchestrationReader;
 
-        public ReferralBonusOrchestrationQueryHandler(IReferralBonusOrchestrationReader boostOrchestrationReader)
+        public ReferralBonusOrchestrationQueryHandler(IReferralBonusOrchestrationReader referralBonusOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.referralBonusOrchestrationReader = referralBonusOrchestrationReader;
         }
 
         public async Task<ReferralBonusOrchestrationModel>
             HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
-            => await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            => await referralBonusOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         public async Task<PagedResult<ReferralBonusOrchestrationModel>>
             HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
-            => await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            => await referralBonusOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         public async Task<ReferralBonusOrchestrationModel>
             HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
-            => await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            => await referralBonusOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         /// <summary>
         /// Walks runs page by page in the order the GetAll query returns them and returns the first

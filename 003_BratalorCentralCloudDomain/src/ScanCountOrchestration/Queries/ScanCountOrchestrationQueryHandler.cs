@@ -20,22 +20,22 @@ namespace Bratalor.Central.Cloud.Domain.ScanCountOrchestration.Queries
         /// <summary>
         /// The field name differs from its type, but it is the only reader this handler uses.
         /// </summary>
-        private readonly IScanCountOrchestrationReader boostOrchestrationReader;
+        private readonly IScanCountOrchestrationReader scanCountOrchestrationReader;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ScanCountOrchestrationQueryHandler"/> class.
         /// </summary>
-        /// <param name="boostOrchestrationReader"><see cref="IScanCountOrchestrationReader"/></param>
-        public ScanCountOrchestrationQueryHandler(IScanCountOrchestrationReader boostOrchestrationReader) => this.boostOrchestrationReader = boostOrchestrationReader;
+        /// <param name="scanCountOrchestrationReader"><see cref="IScanCountOrchestrationReader"/></param>
+        public ScanCountOrchestrationQueryHandler(IScanCountOrchestrationReader scanCountOrchestrationReader) => this.scanCountOrchestrationReader = scanCountOrchestrationReader;
 
         /// <inheritdoc/>
-        public async Task<ScanCountOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default) => await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        public async Task<ScanCountOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default) => await scanCountOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         /// <inheritdoc/>
-        public async Task<PagedResult<ScanCountOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default) => await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        public async Task<PagedResult<ScanCountOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default) => await scanCountOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         /// <inheritdoc/>
-        public async Task<ScanCountOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) => await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        public async Task<ScanCountOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) => await scanCountOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         /// <inheritdoc/>
         public async Task<ScanCountOrchestrationModel> HandleAsync(ScanCountOrchestrationGetLastSuccessfulQuery query, CancellationToken cancellationToken = default)

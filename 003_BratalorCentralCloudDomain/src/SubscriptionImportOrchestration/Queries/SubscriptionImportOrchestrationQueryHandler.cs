@@ -13,26 +13,26 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Queries
 {
     public class SubscriptionImportOrchestrationQueryHandler : ISubscriptionImportOrchestrationQueryHandler
     {
-        private readonly ISubscriptionImportOrchestrationReader boostOrchestrationReader;
+        private readonly ISubscriptionImportOrchestrationReader subscriptionImportOrchestrationReader;
 
-        public SubscriptionImportOrchestrationQueryHandler(ISubscriptionImportOrchestrationReader boostOrchestrationReader)
+        public SubscriptionImportOrchestrationQueryHandler(ISubscriptionImportOrchestrationReader subscriptionImportOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.subscriptionImportOrchestrationReader = subscriptionImportOrchestrationReader;
         }
 
         public async Task<SubscriptionImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await subscriptionImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<SubscriptionImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await subscriptionImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<SubscriptionImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await subscriptionImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>

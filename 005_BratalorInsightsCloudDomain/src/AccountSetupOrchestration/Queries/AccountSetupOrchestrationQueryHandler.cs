@@ -13,11 +13,11 @@ namespace Bratalor.Insights.Cloud.Domain.AccountSetupOrchestration.Queries
     /// </summary>
     public class AccountSetupOrchestrationQueryHandler : IAccountSetupOrchestrationQueryHandler
     {
-        private readonly IAccountSetupOrchestrationReader boostOrchestrationReader;
+        private readonly IAccountSetupOrchestrationReader accountSetupOrchestrationReader;
 
-        public AccountSetupOrchestrationQueryHandler(IAccountSetupOrchestrationReader boostOrchestrationReader)
+        public AccountSetupOrchestrationQueryHandler(IAccountSetupOrchestrationReader accountSetupOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.accountSetupOrchestrationReader = accountSetupOrchestrationReader;
         }
 
         /// <summary>
@@ -25,17 +25,17 @@ namespace Bratalor.Insights.Cloud.Domain.AccountSetupOrchestration.Queries
         /// </summary>
         public async Task<AccountSetupOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.accountSetupOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<AccountSetupOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.accountSetupOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<AccountSetupOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.accountSetupOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
     }
 }

@@ -14,31 +14,31 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationExportOrchestration.Q
     /// </summary>
     public class AngularTranslationExportOrchestrationQueryHandler : IAngularTranslationExportOrchestrationQueryHandler, IOrchestrationQueryHandler<AngularTranslationExportOrchestrationModel>
     {
-        private readonly IAngularTranslationExportOrchestrationReader boostOrchestrationReader;
+        private readonly IAngularTranslationExportOrchestrationReader angularTranslationExportOrchestrationReader;
         private readonly IAngularTranslationExportOrchestrationFileReader angularTranslationExportOrchestrationFileReader;
 
         public AngularTranslationExportOrchestrationQueryHandler(
-           IAngularTranslationExportOrchestrationReader boostOrchestrationReader
+           IAngularTranslationExportOrchestrationReader angularTranslationExportOrchestrationReader
            , IAngularTranslationExportOrchestrationFileReader angularTranslationExportOrchestrationFileReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.angularTranslationExportOrchestrationReader = angularTranslationExportOrchestrationReader;
             this.angularTranslationExportOrchestrationFileReader = angularTranslationExportOrchestrationFileReader;
         }
 
         public async Task<AngularTranslationExportOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationExportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<AngularTranslationExportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query,
             CancellationToken cancellationToken = default)
         {
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationExportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<AngularTranslationExportOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationExportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Q
         /// Every query is forwarded unchanged to this reader; the handler adds no filtering or
         /// checks of its own.
         /// </summary>
-        private readonly IAngularTranslationImportOrchestrationReader boostOrchestrationReader;
+        private readonly IAngularTranslationImportOrchestrationReader angularTranslationImportOrchestrationReader;
 
         #endregion
 
@@ -31,9 +31,9 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Q
         /// <summary>
         /// Initializes a new instance of the <see cref="AngularTranslationImportOrchestrationQueryHandler"/> class.
         /// </summary>
-        public AngularTranslationImportOrchestrationQueryHandler(IAngularTranslationImportOrchestrationReader boostOrchestrationReader)
+        public AngularTranslationImportOrchestrationQueryHandler(IAngularTranslationImportOrchestrationReader angularTranslationImportOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.angularTranslationImportOrchestrationReader = angularTranslationImportOrchestrationReader;
         }
 
         #endregion
@@ -45,21 +45,21 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationImportOrchestration.Q
         {
             // Returns whatever the reader returns for the id, including its behaviour when no
             // orchestration matches.
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc/>
         public async Task<PagedResult<AngularTranslationImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
             // Paging is left to the reader and the query it receives.
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc/>
         public async Task<AngularTranslationImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
             // Gets the most recent orchestration as the reader defines it.
-            return await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         #endregion

@@ -13,28 +13,28 @@ namespace Bratalor.Insights.Cloud.Domain.ArticleTagCountOrchestration.Queries
     /// </summary>
     public class ArticleTagCountOrchestrationQueryHandler : IArticleTagCountOrchestrationQueryHandler, IOrchestrationQueryHandler<ArticleTagCountOrchestrationModel>
     {
-        private readonly IArticleTagCountOrchestrationReader boostOrchestrationReader;
+        private readonly IArticleTagCountOrchestrationReader articleTagCountOrchestrationReader;
 
-        public ArticleTagCountOrchestrationQueryHandler(IArticleTagCountOrchestrationReader boostOrchestrationReader)
+        public ArticleTagCountOrchestrationQueryHandler(IArticleTagCountOrchestrationReader articleTagCountOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.articleTagCountOrchestrationReader = articleTagCountOrchestrationReader;
         }
 
         public async Task<ArticleTagCountOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
             // The cast throws an invalid cast exception if the supplied reader does not also
             // implement the sequential reader for this model.
-            return await ((IOrchestrationSequentialReader<ArticleTagCountOrchestrationModel>)boostOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await ((IOrchestrationSequentialReader<ArticleTagCountOrchestrationModel>)articleTagCountOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<ArticleTagCountOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await ((IOrchestrationSequentialReader<ArticleTagCountOrchestrationModel>)boostOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await ((IOrchestrationSequentialReader<ArticleTagCountOrchestrationModel>)articleTagCountOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<ArticleTagCountOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await ((IOrchestrationSequentialReader<ArticleTagCountOrchestrationModel>)boostOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await ((IOrchestrationSequentialReader<ArticleTagCountOrchestrationModel>)articleTagCountOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
     }
 }

@@ -16,16 +16,16 @@ namespace Bratalor.Insights.Cloud.Domain.Auth0EmailSyncOrchestration.Queries
     {
         #region Data Members
 
-        readonly IAuth0EmailSyncOrchestrationReader boostOrchestrationReader;
+        readonly IAuth0EmailSyncOrchestrationReader auth0EmailSyncOrchestrationReader;
 
         #endregion
 
         #region Creation
 
         public Auth0EmailSyncOrchestrationQueryHandler(
-            IAuth0EmailSyncOrchestrationReader boostOrchestrationReader)
+            IAuth0EmailSyncOrchestrationReader auth0EmailSyncOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.auth0EmailSyncOrchestrationReader = auth0EmailSyncOrchestrationReader;
         }
 
         #endregion
@@ -34,17 +34,17 @@ namespace Bratalor.Insights.Cloud.Domain.Auth0EmailSyncOrchestration.Queries
 
         public async Task<Auth0EmailSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await auth0EmailSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<Auth0EmailSyncOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await auth0EmailSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<Auth0EmailSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await auth0EmailSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -23,26 +23,26 @@ namespace Bratalor.Insights.Cloud.Domain.EnglishTextSyncOrchestration.Queries
 
     public class EnglishTextSyncOrchestrationQueryHandler : IEnglishTextSyncOrchestrationQueryHandler, IOrchestrationQueryHandler<EnglishTextSyncOrchestrationModel>
     {
-        private readonly IEnglishTextSyncOrchestrationReader boostOrchestrationReader;
+        private readonly IEnglishTextSyncOrchestrationReader englishTextSyncOrchestrationReader;
 
-        public EnglishTextSyncOrchestrationQueryHandler (IEnglishTextSyncOrchestrationReader boostOrchestrationReader)
+        public EnglishTextSyncOrchestrationQueryHandler (IEnglishTextSyncOrchestrationReader englishTextSyncOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.englishTextSyncOrchestrationReader = englishTextSyncOrchestrationReader;
         }
 
         public async Task<EnglishTextSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await englishTextSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<EnglishTextSyncOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await englishTextSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<EnglishTextSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await englishTextSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>

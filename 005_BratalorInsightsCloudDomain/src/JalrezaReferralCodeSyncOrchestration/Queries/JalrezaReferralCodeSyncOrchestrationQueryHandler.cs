@@ -18,15 +18,15 @@ namespace Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Qu
         /// A single reader serves all three orchestration queries; this handler only forwards to it
         /// and adds no logic of its own.
         /// </summary>
-        private readonly IJalrezaReferralCodeSyncOrchestrationReader boostOrchestrationReader;
+        private readonly IJalrezaReferralCodeSyncOrchestrationReader jalrezaReferralCodeSyncOrchestrationReader;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="JalrezaReferralCodeSyncOrchestrationQueryHandler"/> class.
         /// </summary>
-        /// <param name="boostOrchestrationReader">Oh sreferralcode sync orchestration reader.</param>
-        public JalrezaReferralCodeSyncOrchestrationQueryHandler(IJalrezaReferralCodeSyncOrchestrationReader boostOrchestrationReader)
+        /// <param name="jalrezaReferralCodeSyncOrchestrationReader">Oh sreferralcode sync orchestration reader.</param>
+        public JalrezaReferralCodeSyncOrchestrationQueryHandler(IJalrezaReferralCodeSyncOrchestrationReader jalrezaReferralCodeSyncOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.jalrezaReferralCodeSyncOrchestrationReader = jalrezaReferralCodeSyncOrchestrationReader;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Qu
         {
             // Returns whatever the reader yields for the id. History is included only when the
             // query sets IncludeHistory.
-            var result = await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            var result = await jalrezaReferralCodeSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
             return result;
         }
 
@@ -53,7 +53,7 @@ namespace Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Qu
         {
             // Paging, the status filter and the created-after and created-before bounds are all
             // applied by the reader.
-            var result = await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            var result = await jalrezaReferralCodeSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
             return result;
         }
 
@@ -67,7 +67,7 @@ namespace Bratalor.Insights.Cloud.Domain.JalrezaReferralCodeSyncOrchestration.Qu
         {
             // Returns the most recent sync run as the reader orders them, so callers can show the
             // latest sync status without knowing its id.
-            var result = await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            var result = await jalrezaReferralCodeSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
             return result;
         }
     }

@@ -11,18 +11,18 @@ namespace Bratalor.Lucid.Cloud.Domain.EnglishTextSyncOrchestration.Queries
 {
     public class EnglishTextSyncOrchestrationQueryHandler : IEnglishTextSyncOrchestrationQueryHandler
     {
-        private readonly IEnglishTextSyncOrchestrationReader boostOrchestrationReader;
+        private readonly IEnglishTextSyncOrchestrationReader englishTextSyncOrchestrationReader;
 
-        public EnglishTextSyncOrchestrationQueryHandler(IEnglishTextSyncOrchestrationReader boostOrchestrationReader)
+        public EnglishTextSyncOrchestrationQueryHandler(IEnglishTextSyncOrchestrationReader englishTextSyncOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.englishTextSyncOrchestrationReader = englishTextSyncOrchestrationReader;
         }
 
-        public async Task<EnglishTextSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default) => await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        public async Task<EnglishTextSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default) => await this.englishTextSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
-        public async Task<PagedResult<EnglishTextSyncOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default) => await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        public async Task<PagedResult<EnglishTextSyncOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default) => await this.englishTextSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
-        public async Task<EnglishTextSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) => await this.boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        public async Task<EnglishTextSyncOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default) => await this.englishTextSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
 
         /// <summary>
         /// Pages through runs five at a time and returns the first Succeeded run met, relying on

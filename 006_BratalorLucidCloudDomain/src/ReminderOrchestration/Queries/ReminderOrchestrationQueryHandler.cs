@@ -12,11 +12,11 @@ namespace Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Queries
     /// </summary>
     public class ReminderOrchestrationQueryHandler : IReminderOrchestrationQueryHandler
     {
-        private readonly IReminderOrchestrationReader boostOrchestrationReader;
+        private readonly IReminderOrchestrationReader reminderOrchestrationReader;
 
-        public ReminderOrchestrationQueryHandler(IReminderOrchestrationReader boostOrchestrationReader)
+        public ReminderOrchestrationQueryHandler(IReminderOrchestrationReader reminderOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.reminderOrchestrationReader = reminderOrchestrationReader;
         }
 
         public async Task<ReminderOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
@@ -24,17 +24,17 @@ namespace Bratalor.Lucid.Cloud.Domain.ReminderOrchestration.Queries
             // The cast to IOrchestrationSequentialReader<ReminderOrchestrationModel> throws
             // InvalidCastException at call time if the injected reader does not implement that
             // interface.
-            return await ((IOrchestrationSequentialReader<ReminderOrchestrationModel>) boostOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            return await ((IOrchestrationSequentialReader<ReminderOrchestrationModel>) reminderOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
         }
 
         public async Task<PagedResult<ReminderOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await ((IOrchestrationSequentialReader<ReminderOrchestrationModel>) boostOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            return await ((IOrchestrationSequentialReader<ReminderOrchestrationModel>) reminderOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
         }
 
         public async Task<ReminderOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await ((IOrchestrationSequentialReader<ReminderOrchestrationModel>) boostOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            return await ((IOrchestrationSequentialReader<ReminderOrchestrationModel>) reminderOrchestrationReader).HandleAsync(query, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
         }
     }
 }

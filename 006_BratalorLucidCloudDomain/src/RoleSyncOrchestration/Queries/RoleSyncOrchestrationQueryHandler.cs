@@ -12,26 +12,26 @@ public class RoleSyncOrchestrationQueryHandler : IRoleSyncOrchestrationQueryHand
     /// <summary>
     /// Reader backing all sequential orchestration queries.
     /// </summary>
-    private readonly IRoleSyncOrchestrationReader boostOrchestrationReader;
+    private readonly IRoleSyncOrchestrationReader roleSyncOrchestrationReader;
 
-    public RoleSyncOrchestrationQueryHandler(IRoleSyncOrchestrationReader boostOrchestrationReader)
+    public RoleSyncOrchestrationQueryHandler(IRoleSyncOrchestrationReader roleSyncOrchestrationReader)
     {
-        this.boostOrchestrationReader = boostOrchestrationReader;
+        this.roleSyncOrchestrationReader = roleSyncOrchestrationReader;
     }
 
     public async Task<RoleSyncOrchestrationModel?> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
     {
-        return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        return await roleSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
     }
 
     public async Task<PagedResult<RoleSyncOrchestrationModel>?> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
     {
-        return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        return await roleSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
     }
 
     public async Task<RoleSyncOrchestrationModel?> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
     {
-        return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+        return await roleSyncOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>

@@ -12,26 +12,26 @@ namespace Bratalor.Lucid.Cloud.Domain.TextTranslationImportOrchestration.Queries
     /// </summary>
     public class TextTranslationImportOrchestrationQueryHandler : ITextTranslationImportOrchestrationQueryHandler
     {
-        private readonly ITextTranslationImportOrchestrationReader boostOrchestrationReader;
+        private readonly ITextTranslationImportOrchestrationReader textTranslationImportOrchestrationReader;
 
-        public TextTranslationImportOrchestrationQueryHandler(ITextTranslationImportOrchestrationReader boostOrchestrationReader)
+        public TextTranslationImportOrchestrationQueryHandler(ITextTranslationImportOrchestrationReader textTranslationImportOrchestrationReader)
         {
-            this.boostOrchestrationReader = boostOrchestrationReader;
+            this.textTranslationImportOrchestrationReader = textTranslationImportOrchestrationReader;
         }
 
         public async Task<TextTranslationImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetByIdQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await textTranslationImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<PagedResult<TextTranslationImportOrchestrationModel>> HandleAsync(OrchestrationSequentialGetAllQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await textTranslationImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<TextTranslationImportOrchestrationModel> HandleAsync(OrchestrationSequentialGetLastQuery query, CancellationToken cancellationToken = default)
         {
-            return await boostOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
+            return await textTranslationImportOrchestrationReader.HandleAsync(query, cancellationToken).ConfigureAwait(false);
         }
     }
 }
