@@ -22,12 +22,12 @@ namespace Bratalor.Lucid.Cloud.Domain.AccountMetric.Queries
 	public class AccountMetricQueryHandler : IAccountMetricQueryHandler
 	{
 		private readonly IAccountMetricReader accountMetricReader;
-        private readonly IClientQueryHandler accountMetricQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
 
-        public AccountMetricQueryHandler(IAccountMetricReader accountMetricReader, IClientQueryHandler accountMetricQueryHandler)
+        public AccountMetricQueryHandler(IAccountMetricReader accountMetricReader, IClientQueryHandler clientQueryHandler)
 		{
 			this.accountMetricReader = accountMetricReader;
-            this.accountMetricQueryHandler = accountMetricQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
 		}
 
 		public async Task<AccountMetricModel> HandleAsync(AccountMetricGetByIdQuery query,

@@ -17,12 +17,12 @@ namespace Bratalor.Lucid.Cloud.Domain.AccountMonthMetric.Queries
     public class AccountMonthMetricQueryHandler : IAccountMonthMetricQueryHandler
     {
         private readonly IAccountMonthMetricReader accountMonthMetricReader;
-        private readonly IClientQueryHandler accountMonthMetricQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
 
-        public AccountMonthMetricQueryHandler(IAccountMonthMetricReader accountMonthMetricReader, IClientQueryHandler accountMonthMetricQueryHandler)
+        public AccountMonthMetricQueryHandler(IAccountMonthMetricReader accountMonthMetricReader, IClientQueryHandler clientQueryHandler)
         {
             this.accountMonthMetricReader = accountMonthMetricReader;
-            this.accountMonthMetricQueryHandler = accountMonthMetricQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
         }
 
         public async Task<AccountMonthMetricModel> HandleAsync(AccountMonthMetricGetByIdQuery query, CancellationToken cancellationToken = default)

@@ -18,7 +18,7 @@ namespace Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Queries
     {
         #region Private Variables
         private readonly IAccountProductGroupReader accountProductGroupReader;
-        private readonly IClientQueryHandler accountProductGroupQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
         private readonly IDistributorProductQueryHandler distributorProductQueryHandler;
         #endregion
 
@@ -26,12 +26,12 @@ namespace Bratalor.Lucid.Cloud.Domain.AccountProductGroup.Queries
         /// <summary>
         /// Class Constructor
         /// </summary>
-        /// <param name="accountProductGroupReader"></param> <param name="accountProductGroupQueryHandler"></param> <param name="distributorProductQueryHandler"></param>
+        /// <param name="accountProductGroupReader"></param> <param name="clientQueryHandler"></param> <param name="distributorProductQueryHandler"></param>
         
-        public AccountProductGroupQueryHandler(IAccountProductGroupReader accountProductGroupReader, IClientQueryHandler accountProductGroupQueryHandler, IDistributorProductQueryHandler distributorProductQueryHandler)
+        public AccountProductGroupQueryHandler(IAccountProductGroupReader accountProductGroupReader, IClientQueryHandler clientQueryHandler, IDistributorProductQueryHandler distributorProductQueryHandler)
         {
             this.accountProductGroupReader = accountProductGroupReader;
-            this.accountProductGroupQueryHandler = accountProductGroupQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
             this.distributorProductQueryHandler = distributorProductQueryHandler;
         }
         #endregion

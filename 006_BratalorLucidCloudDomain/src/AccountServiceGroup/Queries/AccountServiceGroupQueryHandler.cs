@@ -14,16 +14,16 @@ namespace Bratalor.Lucid.Cloud.Domain.AccountServiceGroup.Queries
     public class AccountServiceGroupQueryHandler : IAccountServiceGroupQueryHandler
     {
         private readonly IAccountServiceGroupReader accountServiceGroupReader;
-        private readonly IClientQueryHandler accountServiceGroupQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
         private readonly IServiceQueryHandler serviceQueryHandler;
 
         public AccountServiceGroupQueryHandler(
             IAccountServiceGroupReader accountServiceGroupReader,
-            IClientQueryHandler accountServiceGroupQueryHandler,
+            IClientQueryHandler clientQueryHandler,
             IServiceQueryHandler serviceQueryHandler)
         {
             this.accountServiceGroupReader = accountServiceGroupReader;
-            this.accountServiceGroupQueryHandler = accountServiceGroupQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
             this.serviceQueryHandler = serviceQueryHandler;
         }
 

@@ -17,12 +17,12 @@ namespace Bratalor.Lucid.Cloud.Domain.ClientGroup.Queries
     public class ClientGroupQueryHandler : IClientGroupQueryHandler
     {
         private readonly IClientGroupReader clientGroupReader;
-        private readonly IClientQueryHandler clientGroupQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
 
-        public ClientGroupQueryHandler(IClientGroupReader clientGroupReader, IClientQueryHandler clientGroupQueryHandler)
+        public ClientGroupQueryHandler(IClientGroupReader clientGroupReader, IClientQueryHandler clientQueryHandler)
         {
             this.clientGroupReader = clientGroupReader;
-            this.clientGroupQueryHandler = clientGroupQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
         }
         
         public async Task<ClientGroupModel> HandleAsync(ClientGroupGetByIdQuery query, CancellationToken cancellationToken = default)
@@ -85,7 +85,7 @@ namespace Bratalor.Lucid.Cloud.Domain.ClientGroup.Queries
             {
                 // Only non-archived clients are returned, so Clients can hold fewer entries than
                 // ClientIds.
-                model.Clients = (await clientGroupQueryHandler.HandleAsync(new ClientGetAllSummariesQuery
+                model.Clients = (await clientQueryHandler.HandleAsync(new ClientGetAllSummariesQuery
                 {
                     Query = new ClientGetAllQuery
                     {

@@ -14,14 +14,14 @@ namespace Bratalor.Lucid.Cloud.Domain.MonthAccountMetric.Queries
         /// <summary>
         /// This field is assigned but never read in this class.
         /// </summary>
-        private readonly IClientQueryHandler monthAccountMetricQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
 
         public MonthAccountMetricQueryHandler(
             IMonthAccountMetricReader monthAccountMetricReader,
-            IClientQueryHandler monthAccountMetricQueryHandler)
+            IClientQueryHandler clientQueryHandler)
         {
             this.monthAccountMetricReader = monthAccountMetricReader;
-            this.monthAccountMetricQueryHandler = monthAccountMetricQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
         }
 
         public async Task<MonthAccountMetricModel> HandleAsync(MonthAccountMetricGetByIdQuery query, CancellationToken cancellationToken = default)

@@ -12,12 +12,12 @@ namespace Bratalor.Lucid.Cloud.Domain.SystemMonthMetric.Queries
     public class SystemMonthMetricQueryHandler : ISystemMonthMetricQueryHandler
     {
         private readonly ISystemMonthMetricReader systemMonthMetricReader;
-        private readonly IClientQueryHandler systemMonthMetricQueryHandler;
+        private readonly IClientQueryHandler clientQueryHandler;
 
-        public SystemMonthMetricQueryHandler(ISystemMonthMetricReader systemMonthMetricReader, IClientQueryHandler systemMonthMetricQueryHandler)
+        public SystemMonthMetricQueryHandler(ISystemMonthMetricReader systemMonthMetricReader, IClientQueryHandler clientQueryHandler)
         {
             this.systemMonthMetricReader = systemMonthMetricReader;
-            this.systemMonthMetricQueryHandler = systemMonthMetricQueryHandler;
+            this.clientQueryHandler = clientQueryHandler;
         }
 
         public async Task<SystemMonthMetricModel> HandleAsync(SystemMonthMetricGetByIdQuery query, CancellationToken cancellationToken = default)
