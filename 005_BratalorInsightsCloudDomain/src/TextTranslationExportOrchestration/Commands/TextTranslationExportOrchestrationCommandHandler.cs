@@ -23,8 +23,8 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Comm
 {
     public class TextTranslationExportOrchestrationCommandHandler : ITextTranslationExportOrchestrationCommandHandler
     {
-        private readonly ITextTranslationExportOrchestrationRepository accountSetupOrchestrationRepository;
-        private readonly Queries.ITextTranslationExportOrchestrationQueryHandler accountSetupOrchestrationQueryHandler;
+        private readonly ITextTranslationExportOrchestrationRepository textTranslationExportOrchestrationRepository;
+        private readonly Queries.ITextTranslationExportOrchestrationQueryHandler textTranslationExportOrchestrationQueryHandler;
         private readonly ILanguageQueryHandler languageQueryHandler;
         private readonly IDistributorQueryHandler distributorQueryHandler;
         private readonly ITextTranslationExportOrchestrationLocalizationFileRepository textTranslationExportOrchestrationLocalizationFileRepository;
@@ -36,8 +36,8 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Comm
 
 
         public TextTranslationExportOrchestrationCommandHandler(
-            ITextTranslationExportOrchestrationRepository accountSetupOrchestrationRepository,
-            Queries.ITextTranslationExportOrchestrationQueryHandler accountSetupOrchestrationQueryHandler,
+            ITextTranslationExportOrchestrationRepository textTranslationExportOrchestrationRepository,
+            Queries.ITextTranslationExportOrchestrationQueryHandler textTranslationExportOrchestrationQueryHandler,
             ILanguageQueryHandler languageQueryHandler,
             IDistributorQueryHandler distributorQueryHandler,
             ITextTranslationExportOrchestrationLocalizationFileRepository textTranslationExportOrchestrationLocalizationFileRepository,
@@ -46,8 +46,8 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Comm
             TextTranslation.Queries.ITextTranslationQueryHandler textTranslationQueryHandler,
             TextTranslation.Commands.ITextTranslationCommandHandler textTranslationCommandHandler, IMachineTranslator machineTranslator)
         {
-            this.accountSetupOrchestrationRepository = accountSetupOrchestrationRepository;
-            this.accountSetupOrchestrationQueryHandler = accountSetupOrchestrationQueryHandler;
+            this.textTranslationExportOrchestrationRepository = textTranslationExportOrchestrationRepository;
+            this.textTranslationExportOrchestrationQueryHandler = textTranslationExportOrchestrationQueryHandler;
             this.languageQueryHandler = languageQueryHandler;
             this.distributorQueryHandler = distributorQueryHandler;
             this.textTranslationExportOrchestrationLocalizationFileRepository = textTranslationExportOrchestrationLocalizationFileRepository;
@@ -70,17 +70,17 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslationExportOrchestration.Comm
 
             await ValidateDistributorIdsAsync(command.Request.Input.DistributorIds).ConfigureAwait(false);
 
-            return await accountSetupOrchestrationRepository.CreateAsync(command.Request.Input, cancellationToken).ConfigureAwait(false);
+            return await textTranslationExportOrchestrationRepository.CreateAsync(command.Request.Input, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<TextTranslationExportOrchestrationModel> HandleAsync(TextTranslationExportOrchestrationCommand<Orchestration.Commands.Requests.OrchestrationRewindRequest> command, CancellationToken cancellationToken = default)
         {
-            return await accountSetupOrchestrationRepository.RewindAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
+            return await textTranslationExportOrchestrationRepository.RewindAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<TextTranslationExportOrchestrationModel> HandleAsync(TextTranslationExportOrchestrationCommand<Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
         {
-            return await accountSetupOrchestrationRepository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
+            return await textTranslationExportOrchestrationRepository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
         }
 
         private async Task ValidateDistributorIdsAsync(IEnumerable<string> distributorIds)
