@@ -24,17 +24,17 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationExportOrchestration.C
     /// </summary>
     public class AngularTranslationExportOrchestrationCommandHandler : IAngularTranslationExportOrchestrationCommandHandler
     {
-        private readonly IAngularTranslationExportOrchestrationRepository accountSetupOrchestrationRepository;
-        private readonly IAngularTranslationExportOrchestrationQueryHandler accountSetupOrchestrationQueryHandler;
+        private readonly IAngularTranslationExportOrchestrationRepository angularTranslationExportOrchestrationRepository;
+        private readonly IAngularTranslationExportOrchestrationQueryHandler angularTranslationExportOrchestrationQueryHandler;
         private readonly ILanguageQueryHandler languageQueryHandler;
         private readonly IAngularTranslationExportOrchestrationFileRepository angularTranslationExportOrchestrationFileRepository;
         private readonly ITextTranslationQueryHandler textTranslationQueryHandler;
         private readonly IEnglishTextQueryHandler englishTextQueryHandler;
 
-        public AngularTranslationExportOrchestrationCommandHandler(IAngularTranslationExportOrchestrationRepository accountSetupOrchestrationRepository, IAngularTranslationExportOrchestrationQueryHandler accountSetupOrchestrationQueryHandler, ILanguageQueryHandler languageQueryHandler, IAngularTranslationExportOrchestrationFileRepository angularTranslationExportOrchestrationFileRepository, ITextTranslationQueryHandler textTranslationQueryHandler, IEnglishTextQueryHandler englishTextQueryHandler)
+        public AngularTranslationExportOrchestrationCommandHandler(IAngularTranslationExportOrchestrationRepository angularTranslationExportOrchestrationRepository, IAngularTranslationExportOrchestrationQueryHandler angularTranslationExportOrchestrationQueryHandler, ILanguageQueryHandler languageQueryHandler, IAngularTranslationExportOrchestrationFileRepository angularTranslationExportOrchestrationFileRepository, ITextTranslationQueryHandler textTranslationQueryHandler, IEnglishTextQueryHandler englishTextQueryHandler)
         {
-            this.accountSetupOrchestrationRepository = accountSetupOrchestrationRepository;
-            this.accountSetupOrchestrationQueryHandler = accountSetupOrchestrationQueryHandler;
+            this.angularTranslationExportOrchestrationRepository = angularTranslationExportOrchestrationRepository;
+            this.angularTranslationExportOrchestrationQueryHandler = angularTranslationExportOrchestrationQueryHandler;
             this.languageQueryHandler = languageQueryHandler;
             this.angularTranslationExportOrchestrationFileRepository = angularTranslationExportOrchestrationFileRepository;
             this.textTranslationQueryHandler = textTranslationQueryHandler;
@@ -63,17 +63,17 @@ namespace Bratalor.Insights.Cloud.Domain.AngularTranslationExportOrchestration.C
             }
 
             // A null language list is passed through unchanged.
-            return await this.accountSetupOrchestrationRepository.CreateAsync(command.Request.Input, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationExportOrchestrationRepository.CreateAsync(command.Request.Input, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<AngularTranslationExportOrchestrationModel> HandleAsync(AngularTranslationExportOrchestrationCommand<Orchestration.Commands.Requests.OrchestrationRewindRequest> command, CancellationToken cancellationToken = default)
         {
-            return await this.accountSetupOrchestrationRepository.RewindAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationExportOrchestrationRepository.RewindAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<AngularTranslationExportOrchestrationModel> HandleAsync(AngularTranslationExportOrchestrationCommand<Orchestration.Commands.Requests.OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
         {
-            return await this.accountSetupOrchestrationRepository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
+            return await this.angularTranslationExportOrchestrationRepository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
