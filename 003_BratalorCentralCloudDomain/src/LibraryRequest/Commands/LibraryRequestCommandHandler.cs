@@ -28,9 +28,9 @@ namespace Bratalor.Central.Cloud.Domain.LibraryRequest.Commands
         /// <summary>
         /// The receiver email address is added to the recipients of every request email.
         /// </summary>
-        public LibraryRequestCommandHandler(IEmailTemplateCommandHandler emailTemplateQueryHandler, string recieverEmail, ILibraryRequestImageRepository libraryRequestImageRepository)
+        public LibraryRequestCommandHandler(IEmailTemplateCommandHandler emailTemplateCommandHandler, string recieverEmail, ILibraryRequestImageRepository libraryRequestImageRepository)
         {
-            this.emailTemplateCommandHandler = emailTemplateQueryHandler;
+            this.emailTemplateCommandHandler = emailTemplateCommandHandler;
             this.receiverEmail = recieverEmail;
             this.libraryRequestImageRepository = libraryRequestImageRepository;
         }
