@@ -27,8 +27,8 @@ namespace Bratalor.Lucid.Cloud.Domain.TextTranslationExportOrchestration.Command
 public class TextTranslationExportOrchestrationCommandHandler :
     ITextTranslationExportOrchestrationCommandHandler
 {
-        private readonly ITextTranslationExportOrchestrationRepository accountSetupOrchestrationRepository;
-        private readonly ITextTranslationExportOrchestrationQueryHandler accountSetupOrchestrationQueryHandler;
+        private readonly ITextTranslationExportOrchestrationRepository textTranslationExportOrchestrationRepository;
+        private readonly ITextTranslationExportOrchestrationQueryHandler textTranslationExportOrchestrationQueryHandler;
         private readonly ILanguageQueryHandler languageQueryHandler;
         private readonly ITextTranslationExportOrchestrationLocalizationFileRepository textTranslationExportOrchestrationLocalizationFileRepository;
         private readonly IXliffWriter xliffWriter;
@@ -39,8 +39,8 @@ public class TextTranslationExportOrchestrationCommandHandler :
         private readonly IMachineTranslator machineTranslator;
 
         public TextTranslationExportOrchestrationCommandHandler(
-            ITextTranslationExportOrchestrationRepository accountSetupOrchestrationRepository,
-            ITextTranslationExportOrchestrationQueryHandler accountSetupOrchestrationQueryHandler,
+            ITextTranslationExportOrchestrationRepository textTranslationExportOrchestrationRepository,
+            ITextTranslationExportOrchestrationQueryHandler textTranslationExportOrchestrationQueryHandler,
             ILanguageQueryHandler languageQueryHandler,
             ITextTranslationExportOrchestrationLocalizationFileRepository textTranslationExportOrchestrationLocalizationFileRepository,
             IXliffWriter xliffWriter,
@@ -50,8 +50,8 @@ public class TextTranslationExportOrchestrationCommandHandler :
             IDistributorQueryHandler distributorQueryHandler,
             IMachineTranslator machineTranslator)
         {
-            this.accountSetupOrchestrationRepository = accountSetupOrchestrationRepository;
-            this.accountSetupOrchestrationQueryHandler = accountSetupOrchestrationQueryHandler;
+            this.textTranslationExportOrchestrationRepository = textTranslationExportOrchestrationRepository;
+            this.textTranslationExportOrchestrationQueryHandler = textTranslationExportOrchestrationQueryHandler;
             this.languageQueryHandler = languageQueryHandler;
             this.textTranslationExportOrchestrationLocalizationFileRepository = textTranslationExportOrchestrationLocalizationFileRepository;
             this.xliffWriter = xliffWriter;
@@ -76,17 +76,17 @@ public class TextTranslationExportOrchestrationCommandHandler :
             // filter.
             await ValidateDistributorIdsAsync(command.Request.Input.DistributorIds).ConfigureAwait(false);
 
-            return await accountSetupOrchestrationRepository.CreateAsync(command.Request.Input, cancellationToken).ConfigureAwait(false);
+            return await textTranslationExportOrchestrationRepository.CreateAsync(command.Request.Input, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<TextTranslationExportOrchestrationModel> HandleAsync(TextTranslationExportOrchestrationCommand<OrchestrationRewindRequest> command, CancellationToken cancellationToken = default)
         {
-            return await accountSetupOrchestrationRepository.RewindAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
+            return await textTranslationExportOrchestrationRepository.RewindAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<TextTranslationExportOrchestrationModel> HandleAsync(TextTranslationExportOrchestrationCommand<OrchestrationTerminateRequest> command, CancellationToken cancellationToken = default)
         {
-            return await accountSetupOrchestrationRepository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
+            return await textTranslationExportOrchestrationRepository.TerminateAsync(command.Identifier, command.Request.Reason, cancellationToken).ConfigureAwait(false);
         }
 
         private async Task ValidateDistributorIdsAsync(IEnumerable<string> distributorIds)
