@@ -98,13 +98,13 @@ public static class BackendHost
     /// </summary>
     public static int StatusOf(Exception exception) => exception switch
     {
-        ArgumentException or ValidationException or JsonException => 400,
-        ObjectNotFoundException => 404,
-        ObjectAlreadyExistsException => 409,
-        OptimisticConcurrencyException => 412,
-        UnauthorizedAccessException => 403,
-        UnsupportedMediaTypeException => 415,
-        InvalidOperationException => 422,
-        _ => 500,
+        ArgumentException or ValidationException or JsonException => StatusCodes.Status400BadRequest,
+        ObjectNotFoundException => StatusCodes.Status404NotFound,
+        ObjectAlreadyExistsException => StatusCodes.Status409Conflict,
+        OptimisticConcurrencyException => StatusCodes.Status412PreconditionFailed,
+        UnauthorizedAccessException => StatusCodes.Status403Forbidden,
+        UnsupportedMediaTypeException => StatusCodes.Status415UnsupportedMediaType,
+        InvalidOperationException => StatusCodes.Status422UnprocessableEntity,
+        _ => StatusCodes.Status500InternalServerError,
     };
 }
