@@ -1,4 +1,3 @@
-using System;
 using Bratalor.Insights.Cloud.Domain.Associate.Models;
 using Bratalor.Insights.Cloud.Domain.Common.Infrastructure;
 
