@@ -113,6 +113,8 @@ public class SessionCounterTests
         Assert.Equal(LastCompletedMonthId, (string)(await PostAsync("MonthlyScanCount/MonthlyScanCountGetLatestQuery", new { ProgramId = "pro" }))["Id"]);
         var quarter = await PostAsync("MonthlyScanCount/MonthlyScanCountGetAllWithDateFiltersQuery", new { ProgramId = "pro", StartMonthStartDate = "2024-01-01", EndMonthStartDate = "2024-03-01" });
         Assert.Equal(new[] { "195", "194", "193" }, quarter.Select(m => (string)m["Id"]));
+        var fromMarch = await PostAsync("MonthlyScanCount/MonthlyScanCountGetAllWithDateFiltersQuery", new { ProgramId = "pro", StartMonthStartDate = "2024-03-01" });
+        Assert.Equal(new[] { LastCompletedMonthId, "195" }, new[] { fromMarch.First, fromMarch.Last }.Select(m => (string)m["Id"]));
         var (_, page, response) = await host.PostAsync("/sessioncounter/MonthlyScanCount/MonthlyScanCountGetAllQuery", new { ProgramId = "compass", PageParameters = new { MaxItemCount = 2 } });
         Assert.Equal(2, page.Count());
         Assert.Equal("2", response.Headers.GetValues("continuation-token").Single());

@@ -5,7 +5,7 @@ using ZettaVision.CloudCore.Domain;
 namespace Bratalor.SessionCounter.Domain.AccountMonthlyScanCount.Queries;
 
 /// <summary>
-/// Both dates must be given for the range filter to apply; with only one, every month is returned.
+/// Both dates are optional; a date left null does not limit the results on that side.
 /// </summary>
 [Identifier("AccountMonthlyScanCounts")]
 public class AccountMonthlyScanCountGetAllWithDateFiltersQuery

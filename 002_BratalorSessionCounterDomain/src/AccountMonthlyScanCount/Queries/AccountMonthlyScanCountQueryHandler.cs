@@ -88,11 +88,11 @@ public class AccountMonthlyScanCountQueryHandler : IAccountMonthlyScanCountQuery
             AccountId = query.AccountId
         }).ConfigureAwait(false)).Items;
 
-        // If either bound is missing, no filter is applied.
-        if (!query.StartMonthStartDate.HasValue || !query.EndMonthStartDate.HasValue) return accountMonthlyScanCounts;
+        // If both bounds are missing, no filter is applied; a missing one leaves that side open.
+        if (!query.StartMonthStartDate.HasValue && !query.EndMonthStartDate.HasValue) return accountMonthlyScanCounts;
 
-        var startMonthId = query.StartMonthStartDate.Value.GetMonthNumberSince2008();
-        var endMonthId = query.EndMonthStartDate.Value.GetMonthNumberSince2008();
+        var startMonthId = query.StartMonthStartDate?.GetMonthNumberSince2008() ?? int.MinValue;
+        var endMonthId = query.EndMonthStartDate?.GetMonthNumberSince2008() ?? int.MaxValue;
 
         // The ids are parsed as month numbers; a non-numeric id throws FormatException during
         // enumeration. The null check returns null if the item list is null.

@@ -84,8 +84,8 @@ public class MonthlyScanCountQueryHandler : IMonthlyScanCountQueryHandler
     }
 
     /// <summary>
-    /// Filters the program's counts to an inclusive month range; if either bound is missing, all
-    /// months are returned unfiltered.
+    /// Filters the program's counts to an inclusive month range; a missing bound leaves that side
+    /// open, and with neither bound all months are returned unfiltered.
     /// </summary>
     public async Task<IEnumerable<MonthlyScanCountModel>> HandleAsync(MonthlyScanCountGetAllWithDateFiltersQuery query)
     {
@@ -95,12 +95,12 @@ public class MonthlyScanCountQueryHandler : IMonthlyScanCountQueryHandler
             ProgramId = query.ProgramId
         }).ConfigureAwait(false)).Items;
 
-        if (!query.StartMonthStartDate.HasValue || !query.EndMonthStartDate.HasValue) return monthlyScanCounts;
+        if (!query.StartMonthStartDate.HasValue && !query.EndMonthStartDate.HasValue) return monthlyScanCounts;
 
-        // Both dates are turned into month numbers with the same function that the record ids are
-        // compared against.
-        var startMonthId = query.StartMonthStartDate.Value.GetMonthNumberSince2008();
-        var endMonthId = query.EndMonthStartDate.Value.GetMonthNumberSince2008();
+        // Each given date is turned into a month number with the same function that the record ids
+        // are compared against; a missing one leaves that side of the range open.
+        var startMonthId = query.StartMonthStartDate?.GetMonthNumberSince2008() ?? int.MinValue;
+        var endMonthId = query.EndMonthStartDate?.GetMonthNumberSince2008() ?? int.MaxValue;
 
         // Each id is parsed as an integer, so a non-numeric id throws FormatException when the
         // sequence is enumerated. The result is lazy and is evaluated each time it is enumerated.
