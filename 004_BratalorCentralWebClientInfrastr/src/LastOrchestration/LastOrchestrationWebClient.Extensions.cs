@@ -24,10 +24,10 @@ namespace Bratalor.Central.WebClient.Infrastructure.LastOrchestration
         {
             try
             {
-                // take is fixed at 1, so callers only ever get at most one entry back per call.
+                // No take limit is passed, so every entry comes back.
                 var response = await this.autoWebClient.GetAllAsync(
                     query?.PastWarningThreshold,
-                    take: 1,
+                    take: null,
                     cancellationToken: cancellationToken).ConfigureAwait(false);
 
                 // The result list is returned as received, with no paging token.
