@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Models;
 using ZettaVision.CloudCore.Domain;
-using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Orchestration.Models;
 using ZettaVision.CloudCore.Domain.Orchestration.Queries;
 
@@ -87,7 +86,7 @@ namespace Bratalor.Central.Cloud.Domain.InsightsAccountImportOrchestration.Queri
             
             // Reached only after every page was read without a Succeeded item, which includes the
             // case where no runs exist at all.
-            throw new ObjectNotFoundException("No successful incremental sync runs were found");
+            return null;
         }
     }
 }
