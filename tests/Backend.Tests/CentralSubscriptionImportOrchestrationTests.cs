@@ -57,4 +57,22 @@ public class CentralSubscriptionImportOrchestrationTests
         Assert.Equal((string)import["ProLicenseId"], (string)released["Id"]);
         Assert.False((bool)released["Claim"]["IsClaimed"]);
     }
+
+    /// <summary>On a fresh host (its own, so that no run has completed yet) the last successful run is none.</summary>
+    [Fact]
+    public async Task TheLastSuccessfulRunOfAFreshHostIsNone()
+    {
+        var fresh = new HostFixture();
+        await fresh.InitializeAsync();
+        try
+        {
+            var (status, last, _) = await fresh.PostAsync("/central/SubscriptionImportOrchestration/SubscriptionImportOrchestrationGetLastSuccessfulQuery", new { });
+            Assert.Equal(200, status);
+            Assert.Equal(JTokenType.Null, last.Type);
+        }
+        finally
+        {
+            await fresh.DisposeAsync();
+        }
+    }
 }

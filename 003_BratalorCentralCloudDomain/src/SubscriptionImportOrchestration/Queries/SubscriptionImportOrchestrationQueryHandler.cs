@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Infrastructure;
 using Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Models;
 using ZettaVision.CloudCore.Domain;
-using ZettaVision.CloudCore.Domain.Exceptions;
 using ZettaVision.CloudCore.Domain.Models;
 using ZettaVision.CloudCore.Domain.Orchestration.Models;
 using ZettaVision.CloudCore.Domain.Orchestration.Queries;
@@ -75,9 +74,8 @@ namespace Bratalor.Central.Cloud.Domain.SubscriptionImportOrchestration.Queries
                 continuationToken = queryResult.ContinuationToken;
             }
 
-            // Throws rather than returning null, so callers must handle the case where no run has
-            // ever completed.
-            throw new ObjectNotFoundException("No successful incremental sync runs were found");
+            // Null when no run has ever completed.
+            return null;
         }
     }
 }
