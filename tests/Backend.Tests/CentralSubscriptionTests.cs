@@ -65,4 +65,20 @@ public class CentralSubscriptionTests
         var import = await host.OkAsync("/central/SubscriptionServiceCreditNetSuiteImport/SubscriptionServiceCreditNetSuiteImportGetByIdQuery", new { Id = id });
         Assert.Equal(id, (string)import["Id"]);
     }
+
+    /// <summary>A service credit to book for a customer whose NetSuite import failed (no NetSuite customer id) stops at that import.</summary>
+    [Fact]
+    public async Task AServiceCreditImportStopsAtAFailedCustomerNetSuiteImport()
+    {
+        var id = await SubscriptionIdAsync("sub.credit.nocustomer@example.com");
+        var customerId = (string)(await host.OkAsync("/central/Subscription/SubscriptionGetByIdQuery", new { Id = id }))["Customer"]["Id"];
+        var customerImport = await host.OkAsync("/central/CustomerNetSuiteImport/CustomerNetSuiteImportAddRequest", new { identifier = new { Id = customerId }, request = new { Currency = "GBP" } });
+        Assert.Equal("Error", (string)customerImport["Status"]);
+        var billing = host.App.Services.GetRequiredService<Bratalor.Chargify.Domain.Subscription.ISubscriptionWebClient>();
+        await billing.HandleAsync(new Bratalor.Chargify.Domain.Subscription.Commands.SubscriptionCommand<Bratalor.Chargify.Domain.Subscription.Commands.Requests.SubscriptionIssueServiceCreditRequest>(new(long.Parse(id)), new() { Amount = 25, Memo = "goodwill" }));
+
+        var import = await host.OkAsync("/central/SubscriptionServiceCreditNetSuiteImport/SubscriptionServiceCreditNetSuiteImportAddRequest", new { identifier = new { Id = id }, request = new { } });
+        Assert.Equal("Error", (string)import["Status"]);
+        Assert.Contains("does not contain a NS Customer Id", (string)import["Error"]["Message"]);
+    }
 }

@@ -296,11 +296,11 @@ public class SubscriptionServiceCreditNetSuiteImportCommandHandler(
         catch (ObjectNotFoundException)
         {
             customerNetSuiteImport = await customerNetSuiteImportCommandHandler.HandleAsync(new CustomerNetSuiteImportCommand<CustomerNetSuiteImportAddRequest>(new CustomerNetSuiteImportIdentifier { Id = subscription.Customer.Id.ToString() }, new CustomerNetSuiteImportAddRequest()), cancellationToken).ConfigureAwait(false);
+        }
 
-            if (customerNetSuiteImport.NetSuiteCustomerId == null)
-            {
-                throw new Exception($"Customer NetSuite Import {subscription.Customer.Id} is not successful and does not contain a NS Customer Id");
-            }
+        if (customerNetSuiteImport.NetSuiteCustomerId == null)
+        {
+            throw new Exception($"Customer NetSuite Import {subscription.Customer.Id} is not successful and does not contain a NS Customer Id");
         }
 
         return customerNetSuiteImport;
