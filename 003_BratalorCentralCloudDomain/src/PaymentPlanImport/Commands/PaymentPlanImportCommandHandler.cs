@@ -339,7 +339,8 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
                 }
                 // The financial subscription is only created when the product subscription's
                 // metadata has no id yet. The metadata update below is what marks it as created
-                // for later runs.
+                // for later runs; a rerun after a failed hold or metadata update reuses the id
+                // already stored on the import instead of creating a second one.
                 if (string.IsNullOrEmpty(subscriptionWithMetadata.Metadata.Finance.FinancialSubscriptionId))
                 {
                     var metafields = new Dictionary<string, string>()
@@ -353,7 +354,9 @@ namespace Bratalor.Central.Cloud.Domain.PaymentPlanImport.Commands
                     {
                         Handle = $"com_{subscriptionWithMetadata.Subscription.SoftwareProduct.Id}_financed"
                     }, cancellationToken).ConfigureAwait(false);
-                    var financialSubscription = await this.subscriptionWebClient.HandleAsync(new SubscriptionCommand<SubscriptionCreateRequest>(new SubscriptionIdentifier(), new SubscriptionCreateRequest()
+                    var financialSubscription = !string.IsNullOrEmpty(aggregateWithMetadata.Aggregate.FinancialSubscriptionId)
+                        ? await this.subscriptionWebClient.HandleAsync(new Chargify.Domain.Subscription.Queries.SubscriptionGetByIdQuery() { Id = long.Parse(aggregateWithMetadata.Aggregate.FinancialSubscriptionId) }, cancellationToken).ConfigureAwait(false)
+                        : await this.subscriptionWebClient.HandleAsync(new SubscriptionCommand<SubscriptionCreateRequest>(new SubscriptionIdentifier(), new SubscriptionCreateRequest()
                     {
                         CustomerId = long.Parse(subscriptionWithMetadata.Subscription.Customer.Id),
                         ProductHandle = this.commonConfiguration.ChargifyPaymentPlanProductHandle,
