@@ -119,6 +119,21 @@ public class InsightsAccountTests
         Assert.Equal("sam@example.com", (string)Assert.Single(found)["Email"]);
     }
 
+    /// <summary>The token in an associate's invitation link is made with the secret that the settings give.</summary>
+    [Fact]
+    public async Task AnAssociateInvitationTokenFollowsTheConfiguredSecret()
+    {
+        var other = new HostFixture { Settings = new[] { "--Insights:CustomerPortal:AssociateInvitationTokenSecret=another-secret" } };
+        await other.InitializeAsync();
+        var id = await InsightsWorld.NewAccountAsync(other, "free", "professional");
+        await other.PostAsync("/insights/AccountAppointmentSetting/AccountAppointmentSettingAddRequest", new { identifier = new { Id = id }, request = new { }, userId = "u1" });
+        var (_, associate, _) = await other.PostAsync("/insights/Associate/AssociateCreateRequest", new { identifier = new { AccountId = id }, request = new { AccountId = id, Name = new { FirstName = "Sam", LastName = "Aide" }, Email = "sam@example.com" }, userId = "u1" });
+        var (_, url, _) = await other.PostAsync("/insights/Associate/AssociateGetInvitationUrlQuery", new { Id = (string)associate["Id"] });
+        var token = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes((string)associate["Id"] + ".another-secret"))).ToLowerInvariant();
+        Assert.Contains("&token=" + token + "&", (string)url["Url"]);
+        await other.DisposeAsync();
+    }
+
     [Fact]
     public async Task SetupSeedsTheRootAdministratorAndTheProducts()
     {

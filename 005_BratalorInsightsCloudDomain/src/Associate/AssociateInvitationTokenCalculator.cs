@@ -5,14 +5,12 @@ namespace Bratalor.Insights.Cloud.Domain.Associate
 {
     public static class AssociateInvitationTokenCalculator
     {
-        public static string Calculate(string associateId)
+        public static string Calculate(string associateId, string secret)
         {
             if (associateId == null)
             {
                 throw new System.ArgumentNullException(nameof(associateId));
             }
-
-            const string secret = "YOUR_INVITATION_TOKEN_SECRET";
 
             string inputString = associateId + "." + secret;
             string md5Hash = Md5Hasher.GetHash(inputString);
@@ -21,9 +19,9 @@ namespace Bratalor.Insights.Cloud.Domain.Associate
         }
 
 
-        public static bool IsValidToken(string associateId, string confirmationToken)
+        public static bool IsValidToken(string associateId, string confirmationToken, string secret)
         {
-            string calculatedToken = Calculate(associateId);
+            string calculatedToken = Calculate(associateId, secret);
             return string.Equals(calculatedToken, confirmationToken, System.StringComparison.InvariantCultureIgnoreCase);
         }
     }

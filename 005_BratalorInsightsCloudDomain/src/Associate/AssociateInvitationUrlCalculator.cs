@@ -17,7 +17,7 @@ namespace Bratalor.Insights.Cloud.Domain.Associate
 
         public string Calculate(string associateId, string accountId, string email)
         {
-            string token = AssociateInvitationTokenCalculator.Calculate(associateId);
+            string token = AssociateInvitationTokenCalculator.Calculate(associateId, customerPortalConfiguration.AssociateInvitationTokenSecret);
 
             return $"{customerPortalConfiguration.BaseUrl}/confirm-associate?aid={accountId}&associateid={associateId}&token={token}&email={Uri.EscapeDataString(email ?? string.Empty)}";
         }

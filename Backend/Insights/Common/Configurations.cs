@@ -9,9 +9,12 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     public CustomerPortalConfiguration(IConfiguration configuration)
     {
         BaseUrl = configuration["Insights:CustomerPortal:BaseUrl"];
+        AssociateInvitationTokenSecret = configuration["Insights:CustomerPortal:AssociateInvitationTokenSecret"];
     }
 
     public string BaseUrl { get; }
+
+    public string AssociateInvitationTokenSecret { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

@@ -8,5 +8,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Root address of the customer portal.
         /// </summary>
         string BaseUrl { get; }
+
+        /// <summary>
+        /// Secret mixed into the token of an associate invitation link.
+        /// </summary>
+        string AssociateInvitationTokenSecret { get; }
     }
 }
