@@ -8,11 +8,10 @@ namespace Bratalor.Insights.Cloud.Domain.Invitation
     /// </summary>
     public static class InvitationTokenCalculator
     {
-        public static string Calculate(string accountId, string invitationId)
+        public static string Calculate(string accountId, string invitationId, string salt)
         {
             if (accountId == null) throw new ArgumentNullException(nameof(accountId));
             if (invitationId == null) throw new ArgumentNullException(nameof(invitationId));
-            const string salt = "YOUR_INVITATION_TOKEN_SALT";
             return Md5Hasher.GetHash($"{accountId}.{invitationId}.{salt}").ToLowerInvariant();
         }
     }

@@ -10,11 +10,14 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     {
         BaseUrl = configuration["Insights:CustomerPortal:BaseUrl"];
         AssociateInvitationTokenSecret = configuration["Insights:CustomerPortal:AssociateInvitationTokenSecret"];
+        InvitationTokenSalt = configuration["Insights:CustomerPortal:InvitationTokenSalt"];
     }
 
     public string BaseUrl { get; }
 
     public string AssociateInvitationTokenSecret { get; }
+
+    public string InvitationTokenSalt { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

@@ -13,5 +13,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Secret mixed into the token of an associate invitation link.
         /// </summary>
         string AssociateInvitationTokenSecret { get; }
+
+        /// <summary>
+        /// Salt mixed into the token of a client invitation link.
+        /// </summary>
+        string InvitationTokenSalt { get; }
     }
 }

@@ -341,7 +341,7 @@ namespace Bratalor.Insights.Cloud.Domain.Invitation.Queries
       RequiredStringValidator.Validate(query.AccountId, nameof(query.AccountId));
       RequiredStringValidator.Validate(query.Id, nameof(query.Id));
 
-      string token = InvitationTokenCalculator.Calculate(query.AccountId, query.Id);
+      string token = InvitationTokenCalculator.Calculate(query.AccountId, query.Id, this.customerPortalConfiguration.InvitationTokenSalt);
       // The ids are joined in without URL escaping, so they must already be URL-safe.
       string invitationUrl = this.customerPortalConfiguration.BaseUrl + "/invitations/" + query.Id + "?aid=" + query.AccountId + "&token=" + token;
 
