@@ -8,10 +8,9 @@ namespace Bratalor.Insights.Cloud.Domain.Invitation
     /// </summary>
     public static class InvitationClientCreateTokenCalculator
     {
-        public static string Calculate(string accountId)
+        public static string Calculate(string accountId, string salt)
         {
             if (accountId == null) throw new ArgumentNullException(nameof(accountId));
-            const string salt = "YOUR_CLIENT_CREATE_TOKEN_SALT";
             return Md5Hasher.GetHash($"{accountId}.{salt}").ToLowerInvariant();
         }
     }

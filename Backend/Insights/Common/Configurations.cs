@@ -11,6 +11,7 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
         BaseUrl = configuration["Insights:CustomerPortal:BaseUrl"];
         AssociateInvitationTokenSecret = configuration["Insights:CustomerPortal:AssociateInvitationTokenSecret"];
         InvitationTokenSalt = configuration["Insights:CustomerPortal:InvitationTokenSalt"];
+        ClientCreateTokenSalt = configuration["Insights:CustomerPortal:ClientCreateTokenSalt"];
     }
 
     public string BaseUrl { get; }
@@ -18,6 +19,8 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     public string AssociateInvitationTokenSecret { get; }
 
     public string InvitationTokenSalt { get; }
+
+    public string ClientCreateTokenSalt { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

@@ -18,5 +18,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Salt mixed into the token of a client invitation link.
         /// </summary>
         string InvitationTokenSalt { get; }
+
+        /// <summary>
+        /// Salt mixed into the token of an account's schedule link.
+        /// </summary>
+        string ClientCreateTokenSalt { get; }
     }
 }

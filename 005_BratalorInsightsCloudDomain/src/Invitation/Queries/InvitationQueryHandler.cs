@@ -363,7 +363,7 @@ namespace Bratalor.Insights.Cloud.Domain.Invitation.Queries
       RequiredStringValidator.Validate(query.AccountId, nameof(query.AccountId));
 
       // This token depends on the account only, so every schedule link of one account is the same.
-      string token = InvitationClientCreateTokenCalculator.Calculate(query.AccountId);
+      string token = InvitationClientCreateTokenCalculator.Calculate(query.AccountId, this.customerPortalConfiguration.ClientCreateTokenSalt);
       string scheduleUrl = this.customerPortalConfiguration.BaseUrl + "/client-appointment-invite?aid=" + query.AccountId + "&token=" + token;
 
       var result = new InvitationScheduleUrlModel
