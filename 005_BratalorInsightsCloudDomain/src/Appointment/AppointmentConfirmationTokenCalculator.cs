@@ -10,12 +10,12 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment
         /// </summary>
         /// <param name="accountId">AccountId</param>
         /// <param name="appointmentId">Appointment id</param>
+        /// <param name="salt">Salt from the settings</param>
         /// <returns></returns>
-        public static string Calculate(string accountId, string appointmentId)
+        public static string Calculate(string accountId, string appointmentId, string salt)
         {
             if (accountId == null) throw new ArgumentNullException(nameof(accountId));
             if (appointmentId == null) throw new ArgumentNullException(nameof(appointmentId));
-            const string salt = "YOUR_CONFIRMATION_TOKEN_SALT";
             return Md5Hasher.GetHash($"{accountId}.{appointmentId}.{salt}").ToLowerInvariant();
         }
 
@@ -25,10 +25,11 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment
         /// <param name="accountId">AccountId</param>
         /// <param name="appointmentId">Appointment id</param>
         /// <param name="confirmationToken">Confirmation token</param>
+        /// <param name="salt">Salt from the settings</param>
         /// <returns>Returns true if the hash match the one calculated from the other values</returns>
-        public static bool IsValidToken(string accountId, string appointmentId, string confirmationToken)
+        public static bool IsValidToken(string accountId, string appointmentId, string confirmationToken, string salt)
         {
-            return string.Equals(Calculate(accountId, appointmentId), confirmationToken, StringComparison.InvariantCultureIgnoreCase);
+            return string.Equals(Calculate(accountId, appointmentId, salt), confirmationToken, StringComparison.InvariantCultureIgnoreCase);
         }
     }
 }

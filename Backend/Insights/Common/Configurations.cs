@@ -12,6 +12,7 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
         AssociateInvitationTokenSecret = configuration["Insights:CustomerPortal:AssociateInvitationTokenSecret"];
         InvitationTokenSalt = configuration["Insights:CustomerPortal:InvitationTokenSalt"];
         ClientCreateTokenSalt = configuration["Insights:CustomerPortal:ClientCreateTokenSalt"];
+        AppointmentConfirmationTokenSalt = configuration["Insights:CustomerPortal:AppointmentConfirmationTokenSalt"];
     }
 
     public string BaseUrl { get; }
@@ -21,6 +22,8 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     public string InvitationTokenSalt { get; }
 
     public string ClientCreateTokenSalt { get; }
+
+    public string AppointmentConfirmationTokenSalt { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

@@ -814,7 +814,7 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Commands
             string requestUrl = null;
             if (appointmentNotificationAction == AppointmentNotificationActionEnum.SendConfirmationRequest)
             {
-                string appointmentConfirmationToken = AppointmentConfirmationTokenCalculator.Calculate(accountId, appointmentId);
+                string appointmentConfirmationToken = AppointmentConfirmationTokenCalculator.Calculate(accountId, appointmentId, this.customerPortalConfiguration.AppointmentConfirmationTokenSalt);
                 requestUrl = this.customerPortalConfiguration.BaseUrl + "/confirm-appointment?aid=" + accountId + "&appointmentid=" + appointmentId + "&token=" + appointmentConfirmationToken + "&timezoneid=" + Uri.EscapeDataString(timeZoneId);
             }
             else if (appointmentNotificationAction == AppointmentNotificationActionEnum.SendPaymentRequest)

@@ -530,7 +530,7 @@ namespace Bratalor.Insights.Cloud.Domain.Appointment.Queries
                 throw new InvalidOperationException($"Cannot get confirmation token url if appointment is already confirmed");
             }
 
-            var confirmationToken = AppointmentConfirmationTokenCalculator.Calculate(query.AccountId, query.Id);
+            var confirmationToken = AppointmentConfirmationTokenCalculator.Calculate(query.AccountId, query.Id, customerPortalConfiguration.AppointmentConfirmationTokenSalt);
 
             // The client's linked account time zone is preferred, so the time shown in the portal
             // matches the client's own settings.

@@ -23,5 +23,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Salt mixed into the token of an account's schedule link.
         /// </summary>
         string ClientCreateTokenSalt { get; }
+
+        /// <summary>
+        /// Salt mixed into the token of an appointment confirmation link.
+        /// </summary>
+        string AppointmentConfirmationTokenSalt { get; }
     }
 }
