@@ -8,11 +8,10 @@ namespace Bratalor.Insights.Cloud.Domain.Client
     /// </summary>
     public static class ClientTokenCalculator
     {
-        public static string Calculate(string accountId, string clientId)
+        public static string Calculate(string accountId, string clientId, string salt)
         {
             if (accountId == null) throw new ArgumentNullException(nameof(accountId));
             if (clientId == null) throw new ArgumentNullException(nameof(clientId));
-            const string salt = "YOUR_CLIENT_TOKEN_SALT";
             return Md5Hasher.GetHash($"{accountId}.{clientId}.{salt}").ToLowerInvariant();
         }
     }

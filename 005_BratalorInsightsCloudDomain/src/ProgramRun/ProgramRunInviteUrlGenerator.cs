@@ -53,7 +53,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 			// clientid.
 			if (programRun.ClientId != null)
 			{
-			builder.Append("&clienttoken=" + ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId));
+			builder.Append("&clienttoken=" + ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId, customerPortalConfiguration.ClientTokenSalt));
 			}
 
 			// Token from account id and run id; the portal can use it to check that the ids were
@@ -96,7 +96,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 
 			if (programRun.ClientId != null)
 			{
-			builder.Append("&clienttoken=" + ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId));
+			builder.Append("&clienttoken=" + ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId, customerPortalConfiguration.ClientTokenSalt));
 			}
 
 			builder.Append("&programruntoken=" + ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id));

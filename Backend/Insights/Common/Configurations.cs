@@ -13,6 +13,7 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
         InvitationTokenSalt = configuration["Insights:CustomerPortal:InvitationTokenSalt"];
         ClientCreateTokenSalt = configuration["Insights:CustomerPortal:ClientCreateTokenSalt"];
         AppointmentConfirmationTokenSalt = configuration["Insights:CustomerPortal:AppointmentConfirmationTokenSalt"];
+        ClientTokenSalt = configuration["Insights:CustomerPortal:ClientTokenSalt"];
     }
 
     public string BaseUrl { get; }
@@ -24,6 +25,8 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     public string ClientCreateTokenSalt { get; }
 
     public string AppointmentConfirmationTokenSalt { get; }
+
+    public string ClientTokenSalt { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

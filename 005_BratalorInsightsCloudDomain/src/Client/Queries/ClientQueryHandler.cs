@@ -16,6 +16,7 @@ using Bratalor.Insights.Cloud.Domain.Account.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.Administrator.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.Administrator;
 using Bratalor.Insights.Cloud.Domain.Common;
+using Bratalor.Insights.Cloud.Domain.Common.Infrastructure;
 using Bratalor.Insights.Cloud.Domain.Common.Validators;
 using ZettaVision.CloudCore.Domain.Models;
 using System.Threading;
@@ -61,6 +62,7 @@ namespace Bratalor.Insights.Cloud.Domain.Client.Queries
         private readonly AccountPropertyCalculator accountPropertyCalculator;
         private readonly IClientReader clientReader;
         private readonly IAggregateEventReader aggregateEventReader;
+        private readonly ICustomerPortalConfiguration customerPortalConfiguration;
 
         public ClientQueryHandler(IClientReader clientReader, 
             IAggregateEventReader aggregateEventReader,
@@ -77,7 +79,8 @@ namespace Bratalor.Insights.Cloud.Domain.Client.Queries
             IMethylationProgramRunReader methylationProgramRunReader,
             IDistributorProductQueryHandler distributorProductQueryHandler, 
             DistributorProductToDisplaySummaryConverter distributorProductToDisplaySummaryConverter,
-            AccountPropertyCalculator accountPropertyCalculator)
+            AccountPropertyCalculator accountPropertyCalculator,
+            ICustomerPortalConfiguration customerPortalConfiguration)
         {
             this.clientExcelWriter = clientExcelWriter;
             this.accountQueryHandler = accountQueryHandler;
@@ -95,6 +98,7 @@ namespace Bratalor.Insights.Cloud.Domain.Client.Queries
             this.accountPropertyCalculator = accountPropertyCalculator;
             this.clientReader = clientReader;
             this.aggregateEventReader = aggregateEventReader;
+            this.customerPortalConfiguration = customerPortalConfiguration;
         }
 
         /// <summary>
@@ -1118,7 +1122,7 @@ namespace Bratalor.Insights.Cloud.Domain.Client.Queries
 
             // The token is derived from the stored account and client ids, not from the query
             // values.
-            model.ClientToken = ClientTokenCalculator.Calculate(client.AccountId, client.Id);
+            model.ClientToken = ClientTokenCalculator.Calculate(client.AccountId, client.Id, customerPortalConfiguration.ClientTokenSalt);
 
             return model;
         }

@@ -28,5 +28,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Salt mixed into the token of an appointment confirmation link.
         /// </summary>
         string AppointmentConfirmationTokenSalt { get; }
+
+        /// <summary>
+        /// Salt mixed into the token with which a client opens its own links.
+        /// </summary>
+        string ClientTokenSalt { get; }
     }
 }

@@ -42,6 +42,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Commands
         private readonly IMethylationProgramRunRepository methylationProgramRunRepository;
         private readonly IBasicFoodProgramRunRepository basicFoodProgramRunRepository;
         private readonly ICompassProgramRunRepository compassProgramRunRepository;
+        private readonly ICustomerPortalConfiguration customerPortalConfiguration;
 
         public ProgramRunClientCreateCommandHandler(
             IProgramRunRepository programRunRepository,
@@ -53,7 +54,8 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Commands
             IAdvancedFoodProgramRunRepository advancedFoodProgramRunRepository,
             IMethylationProgramRunRepository methylationProgramRunRepository,
             IBasicFoodProgramRunRepository basicFoodProgramRunRepository,
-            ICompassProgramRunRepository compassProgramRunRepository)
+            ICompassProgramRunRepository compassProgramRunRepository,
+            ICustomerPortalConfiguration customerPortalConfiguration)
         {
             this.programRunRepository = programRunRepository;
             this.clientRepository = clientRepository;
@@ -65,6 +67,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Commands
             this.methylationProgramRunRepository = methylationProgramRunRepository;
             this.basicFoodProgramRunRepository = basicFoodProgramRunRepository;
             this.compassProgramRunRepository = compassProgramRunRepository;
+            this.customerPortalConfiguration = customerPortalConfiguration;
         }
 
         /// <summary>
@@ -127,7 +130,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Commands
                 {
                     Client = client,
                     ProgramRun = programRun,
-                    ClientToken = new Client.Models.ClientClientTokenModel { ClientToken = Bratalor.Insights.Cloud.Domain.Client.ClientTokenCalculator.Calculate(client.AccountId, client.Id) }
+                    ClientToken = new Client.Models.ClientClientTokenModel { ClientToken = Bratalor.Insights.Cloud.Domain.Client.ClientTokenCalculator.Calculate(client.AccountId, client.Id, customerPortalConfiguration.ClientTokenSalt) }
                 };
         }
 

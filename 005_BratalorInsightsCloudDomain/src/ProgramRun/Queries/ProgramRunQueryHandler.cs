@@ -528,7 +528,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Queries
             {
                 throw new InvalidOperationException("Program Run Client Id cannot be null");
             }
-            model.ClientToken = ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId);
+            model.ClientToken = ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId, customerPortalConfiguration.ClientTokenSalt);
 
             return model;
         }
