@@ -10,20 +10,19 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification
 {
     public static class TextVerificationCodeCalculator
     {
-        public static string Calculate(string text)
+        public static string Calculate(string text, string secret)
         {
             var date = DateTime.UtcNow;
             var minute = new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, 0);
-            return Calculate(text, minute);
+            return Calculate(text, minute, secret);
         }
 
 
-        private static string Calculate(string text, DateTime minute) {
+        private static string Calculate(string text, DateTime minute, string secret) {
 
             RequiredStringValidator.Validate(text, nameof(text));
             TimeSpanResolutionValidator.ValidateOneMinuteResolution(minute.TimeOfDay, nameof(minute));
 
-            const string secret = "YOUR_TEXT_VERIFICATION_SECRET";
             var txt = Md5Hasher.GetHash($"{text}.{minute.Ticks}.{secret}").ToLowerInvariant();
             var c = BitConverter.ToUInt32(Encoding.UTF8.GetBytes(txt), 0) % 1000000;
             var code = c.ToString().PadLeft(6, '0');
@@ -31,7 +30,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification
         }
 
 
-        public static void ValidateVerificationToken(TextVerificationVerifyCodeRequest request)
+        public static void ValidateVerificationToken(TextVerificationVerifyCodeRequest request, string secret)
         {
             var date = DateTime.UtcNow;
             var minute = new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, 0);
@@ -39,7 +38,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification
             for (var i = 0; i <= 33; i++)
             {
                 startMiutesTimeSpan = startMiutesTimeSpan.AddMinutes(1);
-                var possibleCode = Calculate(request.Text, startMiutesTimeSpan);
+                var possibleCode = Calculate(request.Text, startMiutesTimeSpan, secret);
                 if (possibleCode == request.VerificationCode)
                 {
                     return;

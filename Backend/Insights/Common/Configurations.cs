@@ -14,6 +14,7 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
         ClientCreateTokenSalt = configuration["Insights:CustomerPortal:ClientCreateTokenSalt"];
         AppointmentConfirmationTokenSalt = configuration["Insights:CustomerPortal:AppointmentConfirmationTokenSalt"];
         ClientTokenSalt = configuration["Insights:CustomerPortal:ClientTokenSalt"];
+        TextVerificationSecret = configuration["Insights:CustomerPortal:TextVerificationSecret"];
     }
 
     public string BaseUrl { get; }
@@ -27,6 +28,8 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     public string AppointmentConfirmationTokenSalt { get; }
 
     public string ClientTokenSalt { get; }
+
+    public string TextVerificationSecret { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

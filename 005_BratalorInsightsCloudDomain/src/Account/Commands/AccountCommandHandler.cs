@@ -1012,7 +1012,7 @@ namespace Bratalor.Insights.Cloud.Domain.Account.Commands
                 {
                     Text = command.Request.CommunicationPreference.Text,
                     VerificationCode = command.Request.TextVerificationCode,
-                });
+                }, this.customerPortalConfiguration.TextVerificationSecret);
             }
 
             var account = await this.accountRepository.LoadAsync(command.Identifier, cancellationToken).ConfigureAwait(false);

@@ -33,5 +33,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Salt mixed into the token with which a client opens its own links.
         /// </summary>
         string ClientTokenSalt { get; }
+
+        /// <summary>
+        /// Secret mixed into the code texted to verify a phone number.
+        /// </summary>
+        string TextVerificationSecret { get; }
     }
 }

@@ -299,7 +299,7 @@ namespace Bratalor.Insights.Cloud.Domain.Registration.Commands
                 {
                     Text = registration.CommunicationPreference.Text,
                     VerificationCode = command.Request.TextVerificationCode
-                });            
+                }, this.customerPortalConfiguration.TextVerificationSecret);            
 
             AggregateWithMetadata<RegistrationAggregate> registrationAggregateWithMetadata = await this.registrationRepository.LoadAsync(command.Identifier, cancellationToken).ConfigureAwait(false);
 

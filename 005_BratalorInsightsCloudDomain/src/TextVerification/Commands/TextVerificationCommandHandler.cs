@@ -14,13 +14,15 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification.Commands
         private readonly IPhoneValidator phoneValidator;
         private readonly ITextTemplateCommandHandler textTemplateCommandHandler;
         private readonly ITexter texter;
+        private readonly ICustomerPortalConfiguration customerPortalConfiguration;
 
 
-        public TextVerificationCommandHandler(IPhoneValidator phoneValidator, ITextTemplateCommandHandler textTemplateCommandHandler, ITexter texter)
+        public TextVerificationCommandHandler(IPhoneValidator phoneValidator, ITextTemplateCommandHandler textTemplateCommandHandler, ITexter texter, ICustomerPortalConfiguration customerPortalConfiguration)
         {
             this.phoneValidator = phoneValidator;
             this.textTemplateCommandHandler = textTemplateCommandHandler;
             this.texter = texter;
+            this.customerPortalConfiguration = customerPortalConfiguration;
         }
 
         public Task<TextVerificationModel> HandleAsync(TextVerificationCommand<TextVerificationGenerateCodeRequest> command, CancellationToken cancellationToken = default(CancellationToken))
@@ -28,7 +30,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification.Commands
             command.Request.Text = phoneValidator.NormalizeAndValidateE164(command.Request.Text);
             phoneValidator.ValidateCountry(command.Request.Text, new[] { "US", "CA" });
 
-            var verificationToken = TextVerificationCodeCalculator.Calculate(command.Request.Text);
+            var verificationToken = TextVerificationCodeCalculator.Calculate(command.Request.Text, customerPortalConfiguration.TextVerificationSecret);
 
             var model = new TextVerificationModel
             {
@@ -45,7 +47,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification.Commands
         {
 
             command.Request.Text = phoneValidator.NormalizeAndValidateE164(command.Request.Text);
-            TextVerificationCodeCalculator.ValidateVerificationToken(command.Request);
+            TextVerificationCodeCalculator.ValidateVerificationToken(command.Request, customerPortalConfiguration.TextVerificationSecret);
 
             return Task.FromResult(0);
         }
@@ -54,7 +56,7 @@ namespace Bratalor.Insights.Cloud.Domain.TextVerification.Commands
         {
             command.Request.Text = phoneValidator.NormalizeAndValidateE164(command.Request.Text);
             phoneValidator.ValidateCountry(command.Request.Text, new[] { "US", "CA" });
-            var verificationToken = TextVerificationCodeCalculator.Calculate(command.Request.Text);
+            var verificationToken = TextVerificationCodeCalculator.Calculate(command.Request.Text, customerPortalConfiguration.TextVerificationSecret);
 
             var placeholderDictionary = new Dictionary<string, string> { { "code", verificationToken } };
             var populatedTextTemplateModel = await textTemplateCommandHandler.HandleAsync(new TextTemplateCommand<TextTemplateCreatePopulatedTextTemplateRequest>(new TextTemplateIdentifier("textverification"), new TextTemplateCreatePopulatedTextTemplateRequest { PlaceholderDictionary = placeholderDictionary }, null), cancellationToken).ConfigureAwait(false);
