@@ -63,6 +63,24 @@ public class InsightsClientTests
         Assert.Equal((string)article["Id"], (string)read["ArticleId"]);
     }
 
+    /// <summary>A client's article summary lists every article sent to it, past the first page of 100.</summary>
+    [Fact]
+    public async Task SummarisesEveryArticleSentToAClient()
+    {
+        var consumer = await InsightsWorld.NewAccountAsync(host, "free");
+        var account = await InsightsWorld.NewAccountAsync(host, "free", "professional");
+        var (_, client) = await NewClientAsync(account, $"c{Guid.NewGuid():N}@example.com");
+        await host.PostAsync("/insights/Client/ClientLinkRequest", new { identifier = new { AccountId = account, Id = (string)client["Id"], ETag = (string)client["ETag"] }, request = new { RemoteClient = new { AccountId = consumer, Id = "1" } }, userId = "u1" });
+        for (var i = 0; i < 101; i++)
+        {
+            var (_, article, _) = await host.PostAsync("/insights/Article/ArticleCreateRequest", new { request = new { Name = "Diet " + Guid.NewGuid(), Summary = "About diet", Body = "<p>Diet</p>" }, userId = "u1" });
+            await host.PostAsync("/insights/ClientArticle/ClientArticleCreateRequest", new { identifier = new { AccountId = account }, request = new { ClientId = (string)client["Id"], ArticleId = (string)article["Id"], Message = "Read this" }, userId = "u1" });
+        }
+
+        var (_, summary, _) = await host.PostAsync("/insights/ClientArticle/ClientArticleGetAllSummaryQuery", new { AccountId = account, ClientId = (string)client["Id"] });
+        Assert.Equal(101, summary.Count());
+    }
+
     [Theory]
     [InlineData("BasicFoodProgramRun", "professional", 200)]
     [InlineData("AdvancedFoodProgramRun", "professional", 200)]

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZettaVision.CloudCore.Domain;
+using ZettaVision.CloudCore.Domain.Models;
 using Bratalor.Insights.Cloud.Domain.Article.Models;
 using Bratalor.Insights.Cloud.Domain.Article.Queries;
 using Bratalor.Insights.Cloud.Domain.ClientArticle.Infrastructure;
@@ -126,26 +127,33 @@ namespace Bratalor.Insights.Cloud.Domain.ClientArticle.Queries
         }
 
         /// <summary>
-        /// Only the first page of the underlying query is returned, since PageParameters is left
-        /// unset. The continuation token is always null, so any further results cannot be reached.
+        /// Every page of the underlying query is read, so all of the client's articles are
+        /// returned and the continuation token is always null.
         /// </summary>
         public async Task<PagedResult<ClientArticleSummaryModel>> HandleAsync(ClientArticleGetAllSummaryQuery query, CancellationToken cancellationToken = default)
         {
             RequiredStringValidator.Validate(query.AccountId, nameof(query.AccountId));
             RequiredStringValidator.Validate(query.ClientId, nameof(query.ClientId));
 
-            List<ClientArticleSummaryModel> items = 
-                (await this.HandleAsync(new ClientArticleGetAllQuery
+            List<ClientArticleSummaryModel> items = new List<ClientArticleSummaryModel>();
+            string continuationToken = null;
+            do
+            {
+                PagedResult<ClientArticleModel> page = await this.HandleAsync(new ClientArticleGetAllQuery
                 {
+                    PageParameters = new PageParametersModel { ContinuationToken = continuationToken },
                     AccountId = query.AccountId,
                     ClientId = query.ClientId
-                }, cancellationToken).ConfigureAwait(false))
-                .Items
-                .Select(x => new ClientArticleSummaryModel
-                { 
-                    Id = x.Id,
-                    LastSentDate = x.LastSentDate
-                }).ToList();
+                }, cancellationToken).ConfigureAwait(false);
+                items.AddRange(page.Items
+                    .Select(x => new ClientArticleSummaryModel
+                    {
+                        Id = x.Id,
+                        LastSentDate = x.LastSentDate
+                    }));
+                continuationToken = page.ContinuationToken;
+            }
+            while (continuationToken != null);
 
             return new PagedResult<ClientArticleSummaryModel>()
             {
