@@ -101,6 +101,23 @@ public class InsightsTextsTests
         Assert.Equal("Hola", (string)translation["Text"]);
     }
 
+    /// <summary>An unpaged listing of a language keeps the machine-translation filter, with and without ids.</summary>
+    [Fact]
+    public async Task AnUnpagedTranslationListingKeepsTheMachineTranslationFilter()
+    {
+        foreach (var (key, machine) in new[] { ("filtermachine", true), ("filterhuman", false) })
+        {
+            await Command("EnglishText/EnglishTextAddRequest", new { Id = $"programs.{key}.description" }, new { Text = key, Type = "ProgramDescription" });
+            await Command("TextTranslation/TextTranslationAddRequest", new { Language = "de", Id = $"programs.{key}.description" }, new { Text = key + " de", IsMachineTranslation = machine });
+        }
+
+        var (_, all, _) = await host.PostAsync("/insights/TextTranslation/TextTranslationGetAllQuery", new { Language = "de", Paged = false, IsMachineTranslation = true });
+        Assert.Contains(all, t => (string)t["Id"] == "programs.filtermachine.description");
+        Assert.All(all, t => Assert.True((bool)t["IsMachineTranslation"]));
+        var (_, byIds, _) = await host.PostAsync("/insights/TextTranslation/TextTranslationGetAllQuery", new { Language = "de", Paged = false, IsMachineTranslation = false, Ids = new[] { "programs.filtermachine.description", "programs.filterhuman.description" } });
+        Assert.Equal(new[] { "programs.filterhuman.description" }, byIds.Select(t => (string)t["Id"]));
+    }
+
     [Fact]
     public async Task SyncsTheJalrezaReferralCodes()
     {

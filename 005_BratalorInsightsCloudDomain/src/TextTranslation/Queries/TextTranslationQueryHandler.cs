@@ -69,7 +69,8 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslation.Queries
                         {
                             ContinuationToken = continuationToken
                         },
-                        Language = query.Language
+                        Language = query.Language,
+                        IsMachineTranslation = query.IsMachineTranslation
                     }, cancellationToken).ConfigureAwait(false);
 
                     if (pagedResult.Items != null && pagedResult.Items.Any())
@@ -98,7 +99,8 @@ namespace Bratalor.Insights.Cloud.Domain.TextTranslation.Queries
                                 ContinuationToken = continuationToken
                             },
                             Ids = chunk,
-                            Language = query.Language
+                            Language = query.Language,
+                            IsMachineTranslation = query.IsMachineTranslation
                         }, cancellationToken).ConfigureAwait(false);
 
                         if (pagedResult.Items != null && pagedResult.Items.Any())
