@@ -3,6 +3,8 @@ namespace Bratalor.Insights.Cloud.Domain.SparkScan.Aggregate
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Security.Cryptography;
+    using System.Text;
 
     using Newtonsoft.Json;
     using ZettaVision.CloudCore.Domain;
@@ -254,8 +256,9 @@ namespace Bratalor.Insights.Cloud.Domain.SparkScan.Aggregate
 
         byte[] CalculateVoiceSignatureBytes()
         {
-            // Hashes the JSON text of the amplitudes and keeps the 4 bytes of the resulting int.
-            var amplitudeHash = BitConverter.GetBytes(JsonConvert.SerializeObject(this.Voice.FastFourierTransform.Amplitudes).GetHashCode());
+            // Hashes the JSON text of the amplitudes with MD5, the same in every process; its first 4
+            // bytes are kept.
+            var amplitudeHash = MD5.HashData(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(this.Voice.FastFourierTransform.Amplitudes)));
 
             // create 16 byte array (guid)
             var voiceSignatureBytes = new byte[16];
