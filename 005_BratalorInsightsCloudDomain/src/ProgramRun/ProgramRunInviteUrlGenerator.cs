@@ -58,7 +58,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 
 			// Token from account id and run id; the portal can use it to check that the ids were
 			// not altered.
-			builder.Append("&programruntoken=" + ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id));
+			builder.Append("&programruntoken=" + ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id, customerPortalConfiguration.ProgramRunTokenKey));
 
 			if (parent != null)
 			{
@@ -99,7 +99,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 			builder.Append("&clienttoken=" + ClientTokenCalculator.Calculate(programRun.AccountId, programRun.ClientId, customerPortalConfiguration.ClientTokenSalt));
 			}
 
-			builder.Append("&programruntoken=" + ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id));
+			builder.Append("&programruntoken=" + ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id, customerPortalConfiguration.ProgramRunTokenKey));
 
 			if (parent != null)
 			{

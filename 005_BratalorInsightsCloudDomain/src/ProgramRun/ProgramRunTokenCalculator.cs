@@ -6,17 +6,16 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun
 {
     public static class ProgramRunTokenCalculator
     {
-        public static string Calculate(ProgramRunIdentifier programRunIdentifier)
+        public static string Calculate(ProgramRunIdentifier programRunIdentifier, string key)
         {
-            return Calculate(programRunIdentifier.AccountId, programRunIdentifier.Id);
+            return Calculate(programRunIdentifier.AccountId, programRunIdentifier.Id, key);
         }
 
-        public static string Calculate(string accountId, string programRunId)
+        public static string Calculate(string accountId, string programRunId, string key)
         {
             RequiredStringValidator.Validate(accountId, nameof(accountId));
             RequiredStringValidator.Validate(programRunId, nameof(programRunId));
 
-            var key = "<program-run-token-key>";
             var toEncrypt = $"{accountId}.{programRunId}.{key}";
             var hash = Md5Hasher.GetHash(toEncrypt);
             return hash.ToLowerInvariant();

@@ -15,6 +15,7 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
         AppointmentConfirmationTokenSalt = configuration["Insights:CustomerPortal:AppointmentConfirmationTokenSalt"];
         ClientTokenSalt = configuration["Insights:CustomerPortal:ClientTokenSalt"];
         TextVerificationSecret = configuration["Insights:CustomerPortal:TextVerificationSecret"];
+        ProgramRunTokenKey = configuration["Insights:CustomerPortal:ProgramRunTokenKey"];
     }
 
     public string BaseUrl { get; }
@@ -30,6 +31,8 @@ public class CustomerPortalConfiguration : ICustomerPortalConfiguration
     public string ClientTokenSalt { get; }
 
     public string TextVerificationSecret { get; }
+
+    public string ProgramRunTokenKey { get; }
 }
 
 public class CdnConfiguration : ICdnConfiguration

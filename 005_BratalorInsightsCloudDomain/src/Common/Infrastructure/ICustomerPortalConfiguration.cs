@@ -38,5 +38,10 @@ namespace Bratalor.Insights.Cloud.Domain.Common.Infrastructure
         /// Secret mixed into the code texted to verify a phone number.
         /// </summary>
         string TextVerificationSecret { get; }
+
+        /// <summary>
+        /// Key mixed into the token with which a program run's links are opened.
+        /// </summary>
+        string ProgramRunTokenKey { get; }
     }
 }

@@ -507,7 +507,7 @@ namespace Bratalor.Insights.Cloud.Domain.ProgramRun.Queries
 
             // The token is derived from the stored run's account and run ids, not from the query
             // values, so the run must exist first. The by-id lookup ensures that.
-            model.ProgramRunToken = ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id);
+            model.ProgramRunToken = ProgramRunTokenCalculator.Calculate(programRun.AccountId, programRun.Id, customerPortalConfiguration.ProgramRunTokenKey);
 
             return model;
         }
