@@ -63,24 +63,6 @@ public class CentralInsightsAccountImportTests
         Assert.Equal("Completed", (string)import["Status"]);
     }
 
-    /// <summary>On a fresh host (its own, so that no run has succeeded yet) the last successful run is none.</summary>
-    [Fact]
-    public async Task TheLastSuccessfulRunOfAFreshHostIsNone()
-    {
-        var fresh = new HostFixture();
-        await fresh.InitializeAsync();
-        try
-        {
-            var (status, last, _) = await fresh.PostAsync("/central/InsightsAccountImportOrchestration/InsightsAccountImportOrchestrationGetLastSuccessfulQuery", new { });
-            Assert.Equal(200, status);
-            Assert.Equal(JTokenType.Null, last.Type);
-        }
-        finally
-        {
-            await fresh.DisposeAsync();
-        }
-    }
-
     [Theory]
     [InlineData("InsightsAccountImportAddRequest", "no-such-account", null, 404)]
     [InlineData("InsightsAccountImportRerunRequest", "1", null, 400)]

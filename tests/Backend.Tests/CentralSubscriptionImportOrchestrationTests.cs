@@ -58,7 +58,8 @@ public class CentralSubscriptionImportOrchestrationTests
         Assert.False((bool)released["Claim"]["IsClaimed"]);
     }
 
-    /// <summary>On a fresh host (its own, so that no run has completed yet) the last successful run is none.</summary>
+    /// <summary>On a fresh host (its own, so that no run has completed yet) the last successful run of the
+    /// subscription import and of the Insights account import is none.</summary>
     [Fact]
     public async Task TheLastSuccessfulRunOfAFreshHostIsNone()
     {
@@ -66,9 +67,12 @@ public class CentralSubscriptionImportOrchestrationTests
         await fresh.InitializeAsync();
         try
         {
-            var (status, last, _) = await fresh.PostAsync("/central/SubscriptionImportOrchestration/SubscriptionImportOrchestrationGetLastSuccessfulQuery", new { });
-            Assert.Equal(200, status);
-            Assert.Equal(JTokenType.Null, last.Type);
+            foreach (var area in new[] { "SubscriptionImportOrchestration", "InsightsAccountImportOrchestration" })
+            {
+                var (status, last, _) = await fresh.PostAsync($"/central/{area}/{area}GetLastSuccessfulQuery", new { });
+                Assert.Equal(200, status);
+                Assert.Equal(JTokenType.Null, last.Type);
+            }
         }
         finally
         {
